@@ -1,0 +1,11 @@
+public enum CHILD_MESH_POINT
+{
+	BODY = 1,
+	FOOT,
+	ARM,
+	HEAD,
+	HAIR,
+	FACE,
+	LEFT_WEAPON,
+	RIGHT_WEAPON
+}

@@ -1,0 +1,6 @@
+public enum COLLIDER_CHECK_TYPE
+{
+	DEFAULT,
+	COLLIDER,
+	TRIGGER
+}

@@ -1,0 +1,7 @@
+public enum CULTURE_TYPE
+{
+	DISTRICT,
+	FOOD,
+	CULTURE,
+	TREASURE
+}

@@ -1,0 +1,6 @@
+public enum CullState
+{
+	NotCull,
+	Culling,
+	Culled
+}

@@ -1,0 +1,5 @@
+public enum CullType
+{
+	UnCull,
+	Cull
+}

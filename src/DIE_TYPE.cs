@@ -1,0 +1,7 @@
+public enum DIE_TYPE
+{
+	RAGDOLL,
+	ANIMATION,
+	QTE,
+	Destroy
+}

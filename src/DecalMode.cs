@@ -1,0 +1,5 @@
+public enum DecalMode
+{
+	MESH_COLLIDER,
+	MESH_FILTER
+}

@@ -1,0 +1,1 @@
+public delegate void DoHurt(FightInfo hurtInfo, HurtGameObject hurtTarget);

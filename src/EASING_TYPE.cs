@@ -1,0 +1,4 @@
+public enum EASING_TYPE
+{
+	LINEAR
+}

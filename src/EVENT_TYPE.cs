@@ -1,0 +1,4 @@
+public enum EVENT_TYPE
+{
+	NORMAL_ACTION
+}

@@ -1,0 +1,8 @@
+public enum FiveElementType
+{
+	FET_METAI,
+	FET_WOOD,
+	FET_WATER,
+	FET_FIRE,
+	FET_EARTH
+}

@@ -1,0 +1,6 @@
+public enum GREEN_TYPE
+{
+	DAN,
+	CAI,
+	ZA
+}

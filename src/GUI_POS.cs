@@ -1,0 +1,6 @@
+public enum GUI_POS
+{
+	UIPOS_LEFT,
+	UIPOS_RIGHT,
+	UIPOS_MIDDLE
+}

@@ -1,0 +1,6 @@
+public enum HARM_FREQUENCY_TYPE
+{
+	ONCE,
+	FREQUENCY,
+	AWAYS
+}

@@ -1,0 +1,7 @@
+public enum HELP_POS
+{
+	MIDDLE,
+	BOTTOM,
+	TOP,
+	MIDDLE_MOUSE
+}

@@ -1,0 +1,10 @@
+public enum HURT_BEV_TYPE
+{
+	NONE,
+	STAND,
+	RECEDE,
+	FALL_DOWN,
+	FLY,
+	NORMAL,
+	FALL_BACK
+}

@@ -1,0 +1,6 @@
+public enum HURT_STATE
+{
+	NORMAL = 1,
+	AIR,
+	LAYDOWN
+}

@@ -1,0 +1,5 @@
+public enum HatredType
+{
+	Normal,
+	ToDead
+}

@@ -1,0 +1,5 @@
+public enum HelpType
+{
+	collision,
+	Script
+}

@@ -1,0 +1,1 @@
+public delegate void HitAHurtGameobject(HurtGameObject hurtGO, HarmMonoBase harmMono, HitEventArgs e);

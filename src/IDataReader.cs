@@ -1,0 +1,4 @@
+public interface IDataReader
+{
+	void ReadData(string[] str, ref int index);
+}

@@ -1,0 +1,4 @@
+public interface IFactory
+{
+	void Create();
+}

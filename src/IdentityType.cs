@@ -1,0 +1,7 @@
+public enum IdentityType
+{
+	Boss = 1,
+	Timid,
+	Bar,
+	Elite
+}

@@ -1,0 +1,8 @@
+public enum ItemCfgType
+{
+	ITCT_UNKNOWN,
+	ITCT_EQUIP,
+	ITCT_PELLET,
+	ITCT_STUFF,
+	ITCT_OTHER
+}

@@ -1,0 +1,6 @@
+public enum ItemOwner
+{
+	ITO_NOOWNER,
+	ITO_HEROFOLDER,
+	ITO_SHOP
+}

@@ -1,0 +1,7 @@
+public enum ItemTradeType
+{
+	ITEM_BUY_SELL,
+	ITEM_BUY_ONLY,
+	ITEM_SELL_ONLY,
+	ITEM_TRADE_UNAVAILABLE
+}

@@ -1,0 +1,6 @@
+public enum MESSAGE_BUTTON
+{
+	NONE,
+	YES,
+	NO
+}

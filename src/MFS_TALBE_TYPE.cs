@@ -1,0 +1,7 @@
+public enum MFS_TALBE_TYPE
+{
+	PLAYER,
+	MONSTER,
+	NPC,
+	MAX = 1
+}

@@ -1,0 +1,5 @@
+public enum MOI_Type
+{
+	Normal,
+	Scene
+}

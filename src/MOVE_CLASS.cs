@@ -1,0 +1,4 @@
+public enum MOVE_CLASS
+{
+	CAST = 5
+}

@@ -1,0 +1,9 @@
+public enum MissionState
+{
+	MS_Completed,
+	MS_UnAccept,
+	MS_UnAccept_Canot,
+	MS_Doing,
+	MS_Doing_Cmp,
+	MS_Didnot_failed
+}

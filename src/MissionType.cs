@@ -1,0 +1,6 @@
+public enum MissionType
+{
+	Main = 1,
+	Branch,
+	Other
+}

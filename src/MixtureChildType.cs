@@ -1,0 +1,16 @@
+public enum MixtureChildType
+{
+	MCT_HUIFU,
+	MCT_GONGJI,
+	MCT_FANGYU,
+	MCT_MUDU,
+	MCT_XUEBING,
+	MCT_QIANGHUA,
+	MCT_1,
+	MCT_2,
+	MCT_3,
+	MCT_4,
+	MCT_5,
+	MCT_6,
+	MCT_NULL = 100
+}

@@ -1,0 +1,7 @@
+public enum ORG_TYPE
+{
+	OT_PLAYER,
+	OT_MONSTER,
+	OT_NPC,
+	OT_COUNT
+}

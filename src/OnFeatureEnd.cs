@@ -1,0 +1,1 @@
+public delegate void OnFeatureEnd(int areaID, int ID);

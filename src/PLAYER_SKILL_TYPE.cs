@@ -1,0 +1,10 @@
+public enum PLAYER_SKILL_TYPE
+{
+	PUPPET,
+	SWORD,
+	FIRE,
+	SHIELD,
+	CURSE,
+	EVIL,
+	ELF
+}

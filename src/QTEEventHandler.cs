@@ -1,0 +1,1 @@
+public delegate void QTEEventHandler(object sender, QTEEventArgs e);

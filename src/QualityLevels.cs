@@ -1,0 +1,8 @@
+public enum QualityLevels
+{
+	Fast,
+	Simple,
+	Good,
+	Beautiful,
+	Fantastic
+}

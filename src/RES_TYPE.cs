@@ -1,0 +1,13 @@
+public enum RES_TYPE
+{
+	GAMEOBJECT,
+	TEXTURE,
+	AUDIO,
+	VIDEO,
+	SHADER,
+	MATERIAL,
+	TEXT,
+	FONT,
+	ANIM,
+	OBJECT
+}

@@ -1,0 +1,7 @@
+public enum ROLE_INFO_TYPE
+{
+	HUMAN,
+	MONSTER,
+	BEAST,
+	PUPPET
+}

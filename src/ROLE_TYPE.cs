@@ -1,0 +1,10 @@
+public enum ROLE_TYPE
+{
+	RT_PLAYER = 1,
+	RT_COMRADE,
+	RT_PET,
+	RT_MONSTER,
+	RT_NPC,
+	RT_ROLEPART,
+	RT_PUPPET
+}

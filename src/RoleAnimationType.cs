@@ -1,0 +1,19 @@
+public enum RoleAnimationType
+{
+	Unknow,
+	Normal,
+	Movie,
+	WEAPON_AdeptTalent1,
+	WEAPON_AdeptTalent2,
+	WEAPON_AdeptTalent3,
+	WEAPON_AdeptTalent4,
+	MAGICWEAPON_AdeptTalent1,
+	MAGICWEAPON_AdeptTalent2,
+	MAGICWEAPON_AdeptTalent3,
+	MAGICWEAPON_AdeptTalent4,
+	DWEAPON_AdeptTalent1,
+	DWEAPON_AdeptTalent2,
+	DWEAPON_AdeptTalent3,
+	DWEAPON_AdeptTalent4,
+	Max
+}

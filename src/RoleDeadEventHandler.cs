@@ -1,0 +1,1 @@
+public delegate void RoleDeadEventHandler(object sender, RoleDeadArgs e);

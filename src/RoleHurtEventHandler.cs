@@ -1,0 +1,1 @@
+public delegate void RoleHurtEventHandler(object sender, RoleHurtArgs e);

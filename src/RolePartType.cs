@@ -1,0 +1,5 @@
+public enum RolePartType
+{
+	SwordFormation,
+	Amount
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Base type for the show and hide props.
+/// </summary>
+public class SGMonoDisAppear : StageGateMonoBase
+{
+}

@@ -1,0 +1,5 @@
+public enum SHAKE_TYPE
+{
+	RANDOM = 1,
+	SPRING
+}

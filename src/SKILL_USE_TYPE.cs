@@ -1,0 +1,6 @@
+public enum SKILL_USE_TYPE
+{
+	ONCE,
+	LOOP,
+	COMBO
+}
