@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UI.Event.Command;
 
 /// <summary>
 /// 附魔界面

@@ -37,7 +37,7 @@ public class ControlEventQTE : ControlEventBase {
         targetGameObject = go;
         id = qteID;
     }
-    public ControlEventQTE(Boolean Forced, int qteID)
+    public ControlEventQTE(Boolean Forced, int qteID = -1)
         : base(Forced)
     {
         m_iInputId = CONTROL_INPUT.QTE;

@@ -9,7 +9,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Qarth;
 
 public class DialogController : SingletonMono<DialogController>
 {

@@ -193,6 +193,61 @@ public enum ACTION_INDEX
 
 	
 	
+	ACTION_DIE						= AN_DIE,
+	AN_DEAD						= AN_DIE,
+	ACTION_INDEX_IDLE						= AN_IDLE,
+	AN_STAND						= AN_IDLE,
+	RUN						= AN_RUN,
+	ACTION_INVALID						= AN_NONE,
+	/// <summary>
+	/// Actions that skills and stage code name beyond the table above; they count up from 0x7D0 (2000).
+	/// </summary>
+	ACTION_ATTACK_SIMPLE_1						= 0x7D0,
+	ACTION_PUSH_BACK_INDEX,
+	ACTION_PUSH_FORWARD_INDEX,
+	ACTION_PUSH_LEFT_INDEX,
+	ACTION_PUSH_RIGHT_INDEX,
+	ACTION_PUSH_STAND_INDEX,
+	ACTION_STRUCK,
+	ACTION_YW02,
+	ACT_1014G,
+	ACT_BE_ATTACKED0,
+	ACT_BE_ATTACKED1,
+	ACT_BE_HIT,
+	ACT_FLINCH,
+	ACT_YWJN,
+	AC_STAND,
+	AI_3,
+	AN_ATTACK7,
+	AN_BORN_RETURN,
+	AN_GET_HIT_1,
+	AN_HIT_UPSKY,
+	AN_HURT,
+	AN_HURT_FKSTRIKE_FLY,
+	AN_READY,
+	AN_REDWOLF_D,
+	AN_SKILL,
+	AN_SKILLHIT,
+	AN_SKILL_02,
+	AN_SKILL_FREEZING_END,
+	AN_SKILL_JLTD,
+	AN_SKILL_ONE_002,
+	AN_SKILL_TREAD_FINISH,
+	AN_SMART_SKILL_CHARGE,
+	AN_WAIT,
+	AN_WIN,
+	APPEAR,
+	BOSS11_SKILL05,
+	CASTSPELLPREP,
+	CITYHALLBOSS_K18,
+	FIGHT_EX_SKILL_02_DOWN,
+	HITFLY_TEST,
+	HURT_FALLDOWN,
+	NM_STAND1,
+	ROLEAC_FAINT,
+	SECOND_FORM_ATTACK,
+	SHUAIXUE_SK2,
+	Z_CJ_2,
 }
 /// <summary>
 /// The values are explicit, and Null at zero is the invalid kind, so an unset field reads as Null.
@@ -202,6 +257,7 @@ public enum ACTIVE_TYPE
 	Null		= 0,	// 无效
 	Function	= 1,	// 功能
 	Distance	= 2,	// 距离
+	ACTIVE_WHEN_SOME_HERO,
 }
 public enum ADEPT_ATTRIBUTE
 {

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using System;
-using UpdateEvents;
-using BW.Domain.UserMeta.EquipCfg;
 
 using MedicineImage = UpdateEvents.SetPanelTextureImage.EquipMedicineImage;
 

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
-using CachedDecals;
 using UnityEngine;
-using AppEngine;
-using Att;
 
 //--------------------------------------------//
 //----------------装备UI部分------------------//
@@ -477,7 +474,7 @@ public partial class EquipPlane : GUIBase
 	/// is assigned to the toggle if given, else to the single button, else to every button in the
 	/// list, as the click sound when isClick is true and as the hover sound when it is false.
 	/// </summary>
-	public void SetSound(bool isClick,int clickID,AudioSource audio, UIButton button,List<UIButton> buttons ,UIStateToggleBtn toggle)
+	public void SetSound(bool isClick,int clickID,AudioSource audio, UIButton button = null,List<UIButton> buttons = null,UIStateToggleBtn toggle = null)
 	{
 		// With no source passed in, the sound table is initialized and a source is made from
 		// clickID; if that still yields null, the immediate IDs play nothing and the others assign
@@ -596,7 +593,7 @@ public partial class EquipPlane : GUIBase
     /// </summary>
     /// <param name="tag"></param> 
     /// <param name="bIsFull"></param>
-	public void ClearData(EquipCfgType tag, bool bIsFull)
+	public void ClearData(EquipCfgType tag, bool bIsFull = false)
     {   //全部清除
         // A full clear empties the three category maps but leaves m_mapItmeInfo_Chuck untouched,
         // so IDs filed there keep blocking AddData.

@@ -9,7 +9,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Games.Events;
 
 /// <summary>
 /// 耀斑事件

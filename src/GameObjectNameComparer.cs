@@ -5,7 +5,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Mono.Xml;
 using System;
 
 public class GameObjectNameComparer : IComparer

@@ -5,7 +5,6 @@
  * those factions by position.
  */
 using System.Collections.Generic;
-using ManagerLoad;
 using UnityUtility;
 
 public class HatedOrgInfo:Singleton<HatedOrgInfo>

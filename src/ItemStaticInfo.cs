@@ -9,7 +9,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using System.Runtime.CompilerServices;
-using ProtoBuf;
 using UnityUtility;
 
 /// <summary>

@@ -5,7 +5,6 @@
  * MinMapEz reads map.active to decide which one to call.
  */
 using UnityEngine;
-using DecalUtility;
 
 public class MinMap : GUIBase
 {

@@ -5,5 +5,6 @@ public enum MissionState
 	MS_UnAccept_Canot,
 	MS_Doing,
 	MS_Doing_Cmp,
-	MS_Didnot_failed
+	MS_Didnot_failed,
+	MS_None,
 }

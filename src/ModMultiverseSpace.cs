@@ -10,16 +10,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using PEStorage;
-using PRIFILE;
-using PEMessage;
-using PEManager;
-using PERATE;
-using PECS;
-using PEMainPlayer;
-using PEStatus;
-using PESteer;
-using NewOption;
 using NS_RoleBaseFun;
 /// <summary>
 /// 多元空间 模块
@@ -162,6 +152,7 @@ public class ModMultiverseSpace : Module
     { 
         ST_SIMPLE = 0,
         ST_HARD = 1,
+        ST_SOFT = ST_SIMPLE,
     }
     const string PATH = "Multiverse";
     /// <summary>

@@ -3,7 +3,6 @@
  * rule.
  */
 using UnityEngine;
-using DeckSystem;
 /// <summary>
 /// 技能表中数据
 /// </summary>

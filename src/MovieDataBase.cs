@@ -8,12 +8,12 @@ using UnityUtility;
 public class MovieDataBase : IMovieBase
 {
     protected bool m_bStart = false;
-    protected bool m_bEnd = false;
+    protected bool m_bDone = false;
 
     public virtual void Write(CSerializer cs) {}
     public virtual void Read(CSerializer cs) {}
     public virtual void TextRead(List<string> infoList, ref int index) {}
     public virtual void Destroy() {}
-    public virtual void Clear() { m_bEnd = false; m_bStart = false; }
+    public virtual void Clear() { m_bDone = false; m_bStart = false; }
     public virtual bool Update() { return true; }
 }

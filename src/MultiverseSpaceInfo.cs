@@ -5,9 +5,6 @@
  * rebuilds a teleport from the position saved on entry and loads that scene. The player's
  * multiverse module is read from role 1 and cached in _modmultiverse.
  */
-using Engine;
-using GCGame;
-using Engine.Utility;
 using UnityEngine;
 
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Util;
 
 /// <summary>
 /// NPC role whose modules depend on its NpcInfo; a bevNodeType of -1 means no behaviour, skill,

@@ -1,6 +1,4 @@
 using UnityEngine;
-using GameDefine;
-using Games.GlobeDefine;
 
 public class NpcTalk_1
 {

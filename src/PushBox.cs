@@ -1,5 +1,4 @@
 using UnityEngine;
-using NewResourceSolution;
 
 /// <summary>
 /// Box the player pushes after entering its trigger; F toggles between pushing and released.

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using UnityUtility;
 using System.Collections.Generic;
-using LuaInterface;
 
 /// <summary>
 /// Plays a list of stages one after another; each stage has its own list of timed event nodes that

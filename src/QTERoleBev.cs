@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityUtility;
-using UnityUtilitySystem;
 
 
 /// <summary>

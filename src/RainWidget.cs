@@ -3,7 +3,6 @@
  * stop. Play fails if either system is missing.
  */
 using UnityEngine;
-using Games.Events;
 
 /// <summary>
 /// 下雨效果

@@ -2,8 +2,6 @@
  * Plain record pairing a part ID and type with a bind position and prefab path.
  */
 using UnityEngine;
-using DeckSystem;
-using GameUtils;
 
 public class RolePartInfo
 {

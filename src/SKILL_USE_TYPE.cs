@@ -2,5 +2,6 @@ public enum SKILL_USE_TYPE
 {
 	ONCE,
 	LOOP,
-	COMBO
+	COMBO,
+	ONCETIME = ONCE,
 }

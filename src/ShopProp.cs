@@ -1,12 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
-using PureMVC.Core;
-using TORTEZAGame.Animation;
 using System;
 using System.Timers;
-using DecalSystem;
 using System.Resources;
-using LitJson;
 
 public class ShopProp
 {

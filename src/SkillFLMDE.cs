@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using NewResourceSolution;
 using NS_RoleBaseFun;
 using UnityEngine;
 using UnityUtility;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using UnityUtility;
-using NetProto;
 
 /// <summary>
 /// HLLYYS皇陵夜雨首

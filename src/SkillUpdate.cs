@@ -2,13 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using NS_QTE;
 using ArrayList = System.Collections.Generic.List<object>;
-using PVPCommon;
-using Scripts.CustomComponent;
 using UnityUtility;
 using NS_RoleBaseFun;
-using CSharpUtility;
 using System.Linq;
 
 /// <summary>

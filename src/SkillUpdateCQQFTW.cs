@@ -54,9 +54,9 @@ public class SkillUpdateCQQFTW : CSkillBase
 
     public SkillUpdateCQQFTW()
     {
-        m_sTargetType = (short)Type.SKILL_TARGET_TYPE.STT_SELF;
-        m_sRangeType = (short)Type.SKILL_RANGE_TYPE.SRT_ROLE_3;
-        m_sStopAnimateState = (short)Type.SKILL_STOP_ANIMATE_STATE.SSAS_014;
+        m_sTargetType = (short)SKILL_TARGET_TYPE.STT_SELF;
+        m_sRangeType = (short)SKILL_RANGE_TYPE.SRT_ROLE_3;
+        m_sStopAnimateState = (short)SKILL_STOP_ANIMATE_STATE.SSAS_014;
     }
 
     /// <summary>

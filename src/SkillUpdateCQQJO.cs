@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DecalSystem;
-using ResCheckList;
 using UnityEngine;
 using UnityUtility;
 using System.Xml.Serialization;

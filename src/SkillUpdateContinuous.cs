@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityUtility;
-using NSLayerSceneUtility;
 
 /// <summary>
 /// 技能持续效果

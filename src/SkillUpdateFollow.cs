@@ -2,10 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using UnityUtility;
-using AppDebug;
-using CutResult;
 using NS_RoleBaseFun;
-using RoleCmdl;
 
 /// <summary>
 /// 跟随类型

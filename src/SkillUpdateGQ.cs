@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using UnityUtility;
-using AppDebug;
-using CutResult;
 using NS_RoleBaseFun;
 
 /// <summary>

@@ -5,7 +5,6 @@ using Object = UnityEngine.Object;
 using UnityEngine;
 
 using UnityUtility;
-using UnityExtension;
 
 
 /// <summary>

@@ -5,7 +5,6 @@ using Object = UnityEngine.Object;
 using UnityEngine;
 
 using UnityUtility;
-using UnityExtension;
 using NS_RoleBaseFun;
 /// <summary>
 /// Removes every role in CSkillBase.SJMonsters, keeps an effect following the caster, and every 2

@@ -38,8 +38,8 @@ public class SkillUpdateKLDB : CSkillBase
 
     public SkillUpdateKLDB()
     {
-        m_sTargetType = (int)UtilityRoleResource.SKILL_TARGET_TYPE.STT_TARGET;
-        m_sRangeType = (int)UtilityRoleResource.SKILL_RANGE_TYPE.SRT_FAN_SHAPED;
+        m_sTargetType = (int)SKILL_TARGET_TYPE.STT_TARGET;
+        m_sRangeType = (int)SKILL_RANGE_TYPE.SRT_FAN_SHAPED;
         m_sStopAnimateState = (int)ModAnimation.ANIMATION_TYPE.AT_ATTACK;
     }
 

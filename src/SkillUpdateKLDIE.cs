@@ -21,8 +21,8 @@ public class SkillUpdateKLDIE : CSkillBase
 
     public SkillUpdateKLDIE()
     {
-        m_sTargetType = (int)UtilityRoleResource.SKILL_TARGET_TYPE.STT_ALLY_SELF;
-        m_sRangeType = (int)UtilityRoleResource.SKILL_RANGE_TYPE.SRT_SELF;
+        m_sTargetType = (int)SKILL_TARGET_TYPE.STT_ALLY_SELF;
+        m_sRangeType = (int)SKILL_RANGE_TYPE.SRT_SELF;
         m_sStopAnimateState = (int)ModAnimation.ANIMATION_TYPE.AT_ATTACK;
     }
 

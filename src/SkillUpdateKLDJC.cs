@@ -48,8 +48,8 @@ public class SkillUpdateKLDJC : CSkillBase
     FightCameraArea fca;
     public SkillUpdateKLDJC()
     {
-        m_sTargetType = (int)UtilityRoleResource.SKILL_TARGET_TYPE.STT_SIGLE;
-        m_sRangeType = (int)UtilityRoleResource.SKILL_RANGE_TYPE.SRT_FAN_SHAPED;
+        m_sTargetType = (int)SKILL_TARGET_TYPE.STT_SIGLE;
+        m_sRangeType = (int)SKILL_RANGE_TYPE.SRT_FAN_SHAPED;
         m_sStopAnimateState = (int)ModAnimation.ANIMATION_TYPE.AT_ATTACK;
     }
 

@@ -33,8 +33,8 @@ public class SkillUpdateKLFD : CSkillBase
 
     public SkillUpdateKLFD()
     {
-        m_sTargetType = (int)UtilityRoleResource.SKILL_TARGET_TYPE.STT_ENEMY;
-        m_sRangeType = (int)UtilityRoleResource.SKILL_RANGE_TYPE.SRT_FAN_SHAPED;
+        m_sTargetType = (int)SKILL_TARGET_TYPE.STT_ENEMY;
+        m_sRangeType = (int)SKILL_RANGE_TYPE.SRT_FAN_SHAPED;
         m_sStopAnimateState = (int)ModAnimation.ANIMATION_TYPE.AT_ATTACK;
     }
 

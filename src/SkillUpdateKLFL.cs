@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using UnityUtility;
-using ActorSystem;
 
 /// <summary>
 /// Ray-based skill: it deletes every role in SJMonsters, then every 2 seconds fires a ray effect

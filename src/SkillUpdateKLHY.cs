@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using UnityUtility;
-using ActorSystem;
 
 /// <summary>
 /// Aura skill: it deletes summoned roles, keeps effect m_iEffect on the caster, and applies

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using UnityUtility;
-using ActorSystem;
 
 /// <summary>
 /// Burst skill: it plays an animation and a one-off effect, deals damage 1.5 seconds later, then

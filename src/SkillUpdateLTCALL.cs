@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using XmlConfig;
 using UnityEngine;
-using NS_RoleSystem;
 using UnityUtility;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityUtility;
-using Utility;
 
 /// <summary>
 /// 技能名字：衣衣转圈还有爱

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityUtility;
-using Utility;
 
 /// <summary>
 /// Dash skill: the caster moves toward a random point near the target and stops early on the first

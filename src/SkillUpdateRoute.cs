@@ -1,4 +1,3 @@
-using NS_FightInfo;
 using NS_RoleBaseFun;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using NS_RoleBaseFun;
-using GameDefine;
 
 /// <summary>
 /// Skill that binds a start effect to the user's top point and applies its single configured value

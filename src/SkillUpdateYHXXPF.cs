@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityUtility;
-using Skill_Cmd_;
 
 public class SkillUpdateYHXXPF : CSkillBase 
 {

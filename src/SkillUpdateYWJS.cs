@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System;
 using UnityUtility;
 using NS_RoleBaseFun;
-using UnityInputManager;
 
 //元婴技能 召唤闪电
 public class SkillUpdateYWJS : CSkillBase

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityUtility;
-using BehaviorTree;
 
 /// <summary>
 /// Boss skill state machine: plays effects, spawns three monsters, keeps the boss 5 units below its

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityUtility;
-using BehaviorTree;
 
 /// <summary>
 /// Boss skill: plays an animation and start effect, then after m_fBreakTime buffs the boss and

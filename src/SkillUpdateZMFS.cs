@@ -307,7 +307,7 @@ public class SkillUpdateZMFS : CSkillBase
                      m_cSourceRole.GetModule(MODULE_TYPE.MT_BUFF) as ModBuffProperty;
                     modBuffPro.DelBuff(116);
 
-                    GameObject gameCameraBox = GameObject.Find("CameraRenderBox");
+                    gameCameraBox = GameObject.Find("CameraRenderBox");
                     if (gameCameraBox != null)
                     {
                         gameCameraBox.transform.FindChild("15").gameObject.SetActiveRecursively(false);

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityUtility;
 using System.Collections.Generic;
-using MecanimSystem;
 
 //终末血魂（刃舞技能）
 public class SkillUpdateZMXH : CSkillBase

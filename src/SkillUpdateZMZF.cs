@@ -3,7 +3,6 @@ using System.IO;
 using UnityEngine;
 using UnityUtility;
 using System.Collections.Generic;
-using MecanimSystem;
 
 //暮冥之芙（镜头拉近）
 public class SkillUpdateZMZF : CSkillBase

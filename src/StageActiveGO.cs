@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using bev.h2d;
 
 [AddComponentMenu("关卡2/简单/激活物体")]
 public class StageActiveGO : StageState

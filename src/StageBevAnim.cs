@@ -14,6 +14,7 @@ public class StageBevAnim : UpdateBevBase
     {
         Auto = 0,
         Frame = 1,
+        Time = Auto,
     }
 
     //播放方向

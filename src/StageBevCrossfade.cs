@@ -12,6 +12,7 @@ public class StageBevCrossfade : UpdateBevBase
         Time = 1,
         Point = 2,
         TimePoint = 3,
+        None = Auto,
     }
 
     //播放方向

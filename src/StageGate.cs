@@ -3,7 +3,6 @@
  * child config categories numbered 0 to 3.
  */
 using UnityEngine;
-using ClientDataModule;
 
 public enum StageGateType
 {

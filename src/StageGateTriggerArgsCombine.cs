@@ -21,6 +21,13 @@ public class StageGateTriggerArgsCombine
     public GameObject Obj;
     public StageGateTriggerArgs Param;
 
+    // Commands that a StageTriggerCollider takes: back to active, or switched off.
+    public enum CmdType
+    {
+        Revert = StageTriggerCollider.StateActive,
+        Disactive = StageTriggerCollider.StateDisactive,
+    }
+
     public StageGateTriggerArgsCombine() { }
     /// <summary>
     /// Builds arguments with no role and the given state number.

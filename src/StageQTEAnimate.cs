@@ -7,8 +7,6 @@
  */
 using System.Collections.Generic;
 using UnityEngine;
-using Diagram.Comp;
-using Diagram;
 
 /// <summary>
 /// 单一动画

@@ -9,8 +9,6 @@
  */
 using System.Collections.Generic;
 using UnityEngine;
-using Diagram.Comp;
-using Diagram;
 
 /// <summary>
 /// 直接绝对位移

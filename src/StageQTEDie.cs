@@ -3,8 +3,6 @@
  * ignored.
  */
 using UnityEngine;
-using Diagram.Comp;
-using Diagram;
 
 /// <summary>
 /// 直接杀死自己

@@ -6,8 +6,6 @@
  */
 using System.Collections.Generic;
 using UnityEngine;
-using Diagram.Comp;
-using Diagram;
 
 /// <summary>
 /// 进入该关卡状态 可来回转换

@@ -6,8 +6,6 @@
  */
 using System.Collections.Generic;
 using UnityEngine;
-using Diagram.Comp;
-using Diagram;
 
 /// <summary>
 /// 跳一个点

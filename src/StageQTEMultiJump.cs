@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using bev.h2d;
 
 [AddComponentMenu("关卡2/角色控制/多段跳")]
 public class StageQTEMultiJump : StageState

@@ -8,7 +8,7 @@ public static class StageRoleCtl
 {
     public static RoleHurtEventHandler m_InstanceHandleHurt = null;
 
-    public static bool MFSToQTE(QTEBase qte, RoleHurtEventHandler handler, bool force)
+    public static bool MFSToQTE(QTEBase qte, RoleHurtEventHandler handler, bool force = false)
     {
         if (Player.Instance == null)
         {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using EZGUI.Animation;
-using NS_LockView;
 
 /// <summary>
 /// Countdown display. It steps a toggle button through its states over a given time and then

@@ -1,4 +1,3 @@
-using Commons;
 [UnityEngine.AddComponentMenu(" 特效/特效销毁拖尾脱离")]
 //特效销毁拖尾脱离
 public class TailDetachMono : UnityEngine.MonoBehaviour

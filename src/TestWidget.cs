@@ -3,7 +3,6 @@
  * on stop, and hands the widget back through base.Stop and Release.
  */
 using UnityEngine;
-using Games.Events;
 
 /// <summary>
 /// 示例

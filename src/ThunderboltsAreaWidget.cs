@@ -10,7 +10,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Games.Events;
 //附近闪电
 #region 程序
 public class ThunderboltsAreaWidget : CFantasyWidget

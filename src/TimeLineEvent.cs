@@ -14,7 +14,7 @@ public class TimeLineEvent : UpdateBevBase
     /// The lists are cleared first, so events never carry over; eventTime must have at least as
     /// many entries as call.
     /// </summary>
-    public void SetValue(float time, Callback[] call, float[] eventTime)
+    public void SetValue(float time, Callback[] call = null, float[] eventTime = null)
     {
         Destroy();
         Time = time;

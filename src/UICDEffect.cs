@@ -8,7 +8,6 @@
  */
 using System;
 using System.Reflection;
-using LuaInterface;
 using UnityEngine;
 
 public class UICDEffect : MonoBehaviour

@@ -384,7 +384,7 @@ public class UISimpleMenu
     }
 
     //关闭当前菜单对象
-    public void CloseMenu(bool bIsDestroy)
+    public void CloseMenu(bool bIsDestroy = false)
     {
         // Closing a menu that is not shown does nothing, even with destroy requested.
         if (!IsRender)

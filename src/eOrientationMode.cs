@@ -8,4 +8,5 @@ public enum eOrientationMode
 {
     NODE,
     TANGENT,
+    NODE_ORIENTATION = NODE,
 }

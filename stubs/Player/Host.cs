@@ -1,0 +1,122 @@
+// The host example: plays Unity's part and no more. It makes the GameObject "Main" with the game's
+// Main component, steps frames, reads typed commands (standard input, or a command file given as the
+// argument) and prints what the game shows.
+using System;
+using System.IO;
+using UnityEngine;
+
+namespace Host
+{
+    public static class PlayerHost
+    {
+        public const float FrameTime = 1f / 30f;
+
+        public static int Main(string[] args)
+        {
+            TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
+            new GameObject("Main").AddComponent<global::Main>();
+            string line;
+            while (!EngineHost.QuitRequested && (line = input.ReadLine()) != null)
+            {
+                try
+                {
+                    Run(line.Trim());
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("error: " + e.Message);
+                }
+            }
+            return 0;
+        }
+
+        public static void Run(string line)
+        {
+            if (line.Length == 0 || line.StartsWith("#"))
+                return;
+            string[] parts = line.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+            string arg = parts.Length > 1 ? parts[1].Trim() : "";
+            switch (parts[0].ToLowerInvariant())
+            {
+                case "frames":
+                    Frames(arg.Length > 0 ? int.Parse(arg) : 1);
+                    break;
+                case "key":
+                    Input.PressKey(ParseKey(arg));
+                    Frames(1);
+                    break;
+                case "hold":
+                    Input.HoldKey(ParseKey(arg));
+                    break;
+                case "release":
+                    Input.ReleaseKey(ParseKey(arg));
+                    break;
+                case "mouse":
+                    string[] xy = arg.Split(' ');
+                    Input.SetMousePosition(float.Parse(xy[0]), float.Parse(xy[1]));
+                    break;
+                case "click":
+                    Click(arg);
+                    Frames(1);
+                    break;
+                case "dump":
+                    Dump(arg);
+                    break;
+                case "quit":
+                    Application.Quit();
+                    break;
+                default:
+                    Console.WriteLine("unknown command: " + parts[0]);
+                    break;
+            }
+        }
+
+        static void Frames(int count)
+        {
+            for (int i = 0; i < count && !EngineHost.QuitRequested; i++)
+                EngineHost.Step(FrameTime);
+        }
+
+        static KeyCode ParseKey(string name)
+        {
+            return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
+        }
+
+        // A UI kit control at that hierarchy path, else an OnGUI button with that text.
+        static void Click(string path)
+        {
+            GameObject go = GameObject.Find(path);
+            if (go != null && UIClick.Click(go))
+                return;
+            GUI.QueueClick(path);
+        }
+
+        static void Dump(string path)
+        {
+            if (path.Length > 0)
+            {
+                GameObject go = GameObject.Find(path);
+                if (go == null)
+                    Console.WriteLine("not found: " + path);
+                else
+                    Dump(go.transform, 0);
+                return;
+            }
+            foreach (GameObject root in EngineHost.RootObjects())
+                Dump(root.transform, 0);
+        }
+
+        static void Dump(Transform t, int depth)
+        {
+            if (!t.gameObject.activeSelf)
+                return;
+            string line = new string(' ', depth * 2) + t.name;
+            SpriteText text = t.GetComponent<SpriteText>();
+            if (text != null)
+                line += " \"" + text.Text + "\"";
+            Console.WriteLine(line);
+            for (int i = 0; i < t.childCount; i++)
+                Dump(t.GetChild(i), depth + 1);
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Program.Tests
+{
+    // Starts the game the way the host does: a GameObject named Main with the Main component, then frames.
+    public static class Game
+    {
+        public const float FrameTime = 1f / 30f;
+
+        public static global::Main Start(int frames = 1)
+        {
+            EngineHost.Reset();
+            global::Main main = new GameObject("Main").AddComponent<global::Main>();
+            Frames(frames);
+            return main;
+        }
+
+        public static void Frames(int count)
+        {
+            for (int i = 0; i < count; i++)
+                EngineHost.Step(FrameTime);
+        }
+    }
+}
