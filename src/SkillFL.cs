@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using XmlConfig;
 
 /// <summary>
 /// Self-buff skill. After m_fBreakTime seconds it adds m_iBuffId, and m_iSecondBuffId when

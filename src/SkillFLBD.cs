@@ -1,5 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
+using XmlConfig;
+using UnityUtility;
 
 /// <summary>
 /// Sector attack on enemies. After m_fEffBreakTime it spawns the ready effect. During each [hit

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using XmlConfig;
 
 /// <summary>
 /// Debuff skill. Half a second after the animation starts, every role returned by GetNearestEnmitys

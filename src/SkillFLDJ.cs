@@ -55,8 +55,8 @@ public class SkillFLDJ : CSkillBase
     private int m_iCount;
     public SkillFLDJ()
     {
-        m_sTargetType = (short)SkillManager.SkillTargetType.GROUND;
-        m_sRangeType = (short)SkillManager.SkillRangeType.CIRCLE;
+        m_sTargetType = (short)XmlConfig.SkillTargetType.GROUND;
+        m_sRangeType = (short)XmlConfig.SkillRangeType.CIRCLE;
         m_sStopAnimateState = 4;
     }
     /// <summary>

@@ -55,8 +55,8 @@ public class SkillFLDR : CSkillBase
 
     public SkillFLDR()
     {
-        m_sTargetType = (short)SkillManager.SkillTargetType.SELF;
-        m_sRangeType = (short)SkillManager.SkillRangeType.CIRCLE;
+        m_sTargetType = (short)XmlConfig.SkillTargetType.SELF;
+        m_sRangeType = (short)XmlConfig.SkillRangeType.CIRCLE;
         m_sStopAnimateState = 4;
     }
     /// <summary>

@@ -57,8 +57,8 @@ public class SkillFLHL : CSkillBase
     const short SKILL_STATUS_END = 6; // 技能结束
     public SkillFLHL()
     {
-        m_sTargetType = (short)SkillManager.SkillTargetType.SELF;
-        m_sRangeType = (short)SkillManager.SkillRangeType.CIRCLE;
+        m_sTargetType = (short)XmlConfig.SkillTargetType.SELF;
+        m_sRangeType = (short)XmlConfig.SkillRangeType.CIRCLE;
         m_sStopAnimateState = 4;
     }
     public SkillFLHL(SkillFLHL suhl)

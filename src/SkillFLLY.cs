@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityUtility;
 
 /// <summary>
 /// Multi-hit skill: after a ready effect, one strike effect spawns and its collider is switched on

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using UnityUtility;
 
 /// <summary>
 /// Strike skill that binds one effect to the caster and, during each timed window, turns on that

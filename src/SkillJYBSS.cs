@@ -74,7 +74,7 @@ public class SkillJYBSS: CSkillBase
 
         // The KZSY effect is also spawned at every point, so it must be loaded along with the
         // start effect.
-        KeyValuePair<string, Type>[] kshouyiList = UtilityRoleResource.GetEffectResPath((int)Effect.KZSY);
+        KeyValuePair<string, Type>[] kshouyiList = UtilityRoleResource.GetEffectResPath((int)EffectEnum.KZSY);
 
         if (kshouyiList != null)
         {
@@ -182,7 +182,7 @@ public class SkillJYBSS: CSkillBase
                 // m_lstNowEffectId[i] lines up with targetPos[i].
                 for (int i = 0; i < m_iCount; i++)
                 {
-                    SingletonMono<EffectManager>.GetInstance().AddEffectFixure((int)Effect.KZSY, targetPos[i], m_cSourceRole.GetTrans().rotation);
+                    SingletonMono<EffectManager>.GetInstance().AddEffectFixure((int)EffectEnum.KZSY, targetPos[i], m_cSourceRole.GetTrans().rotation);
                     m_lstNowEffectId.Add(SingletonMono<EffectManager>.GetInstance().AddEffectFixure(m_iStartEffect, targetPos[i], m_cSourceRole.GetTrans().rotation));
                 }
                 // All the timing below is measured from this moment.

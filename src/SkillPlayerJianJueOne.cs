@@ -10,6 +10,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using NS_RoleBaseFun;
+using UnityUtility;
 
 public class SkillPlayerJianJueOne : SkillPlayer 
 {

@@ -756,7 +756,7 @@ public class SkillUpdateBYXY : CSkillBase
     private void EffectCallBack(object arg, object arg1)
     {
         Collider coll = arg1 as Collider;
-        Role entity = coll.gameObject.GetRoleScriptFromGo();
+        Role entity = NS_RoleBaseFun.RoleBaseFun.GetRoleScriptFromGo(coll.gameObject);
         if (entity != null && entity._roleType != m_cSourceRole._roleType)
         {
             ModFight mf = (ModFight)entity.GetModule(MODULE_TYPE.MT_FIGHT);

@@ -373,7 +373,7 @@ public class SkillUpdateBYBC : CSkillBase
 				CEffectData effectData =   Singleton<EffectTableManager>.GetInstance().GetEffectInfo(m_iReadyEffect);
 				if (m_iReadyEffect !=0)
 				{
-					if(effectData.Type == (int)EFFECT_TYPE.BIND)
+					if(effectData.Type == (int)CEffectData.EFFECT_TYPE.EFFECT_TYPE_BIND)
 					{
 						GameObject effObj0 = GetMeshObjByBone(m_cSourceRole,m_strReadyEffectPart).gameObject;
 					    m_iNowEffectId =		SingletonMono<EffectManager>.GetInstance ().AddEffectBind(m_iReadyEffect,effObj0);
@@ -401,7 +401,7 @@ public class SkillUpdateBYBC : CSkillBase
 				m_fCTime = GameTime.time;
 				count++;
 				CEffectData effectData =   Singleton<EffectTableManager>.GetInstance().GetEffectInfo(m_iShootEffect);
-				if(effectData !=null && effectData.Type == (int)EFFECT_TYPE.RAY)
+				if(effectData !=null && effectData.Type == (int)CEffectData.EFFECT_TYPE.EFFECT_TYPE_RAY)
 				{
 					Vector3 vecFromPos = GetMeshPosByBone(m_cSourceRole, m_strShootEffectPart);
 					Role Target = m_cTargetRole;

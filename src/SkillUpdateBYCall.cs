@@ -248,7 +248,7 @@ public class SkillUpdateBYCall : CSkillBase
 					                       					 GameObjSpawn.SpawnType.MONSTER,
 					                      					     ORG_TYPE.OT_MONSTER,
 					                     					     m_cSourceRole.SpawnInfo.areaName,m_cSourceRole); 
-						GameData.Instance.ScrMan.Exec((short)SCRIPT_TYPE.ST_CREATE_MONSTER, SDP);
+						GameData.Instance.ScrMan.Exec((short)SD_MODULE_TYPE.SDMT_SPAWN_MONSTER, SDP);
 					}
 
 					m_sUpdateStatus = SKILL_STATUS_SHOOT_END;//动作结束后,跳到下一状态

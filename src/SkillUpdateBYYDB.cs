@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using UnityUtility;
 
 /// <summary>
 /// Lunging skill: plays a tread animation while sliding forward, then the main animation, with

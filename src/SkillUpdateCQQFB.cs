@@ -2,6 +2,7 @@ using UnityEngine;
 using NS_RoleBaseFun;
 using System.Collections.Generic;
 using System;
+using UnityUtility;
 
 /// <summary>
 /// Skill that plays one animation, spawns an effect whose own collider damages enemies through

@@ -40,7 +40,7 @@ public class SkillUpdateContinuousSelf : CSkillBase
     {
         m_sTargetType       = TARGET_TYPE.TT_FRIEND;
         m_sRangeType        = TARGET_TYPE.TT_FRIEND;
-        m_sStopAnimateState = ACTION_INDEX.AI_3;
+        m_sStopAnimateState = (short)ACTION_INDEX.AI_3;
     }
 
     /// <summary>

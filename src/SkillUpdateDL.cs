@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using NS_RoleBaseFun;
+using UnityUtility;
 
 /// <summary>
 /// API技能持续效果
@@ -46,7 +47,7 @@ public class SkillUpdateDL : CSkillBase
     {
         m_sTargetType = TARGET_TYPE.TT_SELF;
         m_sRangeType = TARGET_TYPE.TT_FRIEND;
-        m_sStopAnimateState = ACTION_INDEX.AI_3;
+        m_sStopAnimateState = (short)ACTION_INDEX.AI_3;
     }
 
     /// <summary>

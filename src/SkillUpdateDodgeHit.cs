@@ -41,7 +41,7 @@ public class SkillUpdateDodgeHit : CSkillBase
 
     public SkillUpdateDodgeHit()
     {
-        m_sTargetType = ((Int16)TargetType.ENEMY);
+        m_sTargetType = ((Int16)TARGET_TYPE.TT_ENEMY);
         m_sRangeType = ((Int16)TargetRangeType.SINGLE);
         m_sStopAnimateState = ((int)ACTION_INDEX.ACTION_DIE);
     }

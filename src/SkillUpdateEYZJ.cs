@@ -50,8 +50,8 @@ public class SkillUpdateEYZJ : CSkillBase
     /// </summary>
     public SkillUpdateEYZJ()
     {
-        m_sTargetType = (short)TargetType.TT_SINGLE;
-        m_sRangeType = (short)RangeType.RT_SALVO;
+        m_sTargetType = (short)TARGET_TYPE.TT_SINGLE;
+        m_sRangeType = (short)RANGE_TYPE.RT_SALVO;
         m_sStopAnimateState = (short)StopAnimateState.eSAS_Never;
     }
     public SkillUpdateEYZJ(SkillUpdateEYZJ suec)

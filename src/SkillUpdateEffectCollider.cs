@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using UnityUtility;
 
 /// <summary>
 /// 技能 – 更新 特效碰撞

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityUtility;
 
 /// <summary>
 /// Timed soul-explosion skill. Update walks a status machine from BEGIN to END and returns false

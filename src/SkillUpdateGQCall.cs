@@ -187,7 +187,7 @@ public class SkillUpdateGQCall : CSkillBase
               //创建信息数据块
               SDM_SpawnMonster.SD_SpawnMonster data = SDM_SpawnMonster.CreateSpawnData(m_iMonsterId, m_lisPos[i], m_cSourceRole.GetTrans().rotation, GameObjSpawn.SpawnType.MONSTER, ORG_TYPE.OT_PLAYER,m_cSourceRole.SpawnInfo.areaName, m_cSourceRole);
               //刷出
-              GameData.Instance.ScrMan.Exec((int)ESD_Base.SD_SPAWN_MONSTER, (SD_Base)data);
+              GameData.Instance.ScrMan.Exec((int)SD_MODULE_TYPE.SDMT_SPAWN_MONSTER, (SD_Base)data);
             }
             m_sUpdateStatus++;
           }

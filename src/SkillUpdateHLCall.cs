@@ -185,7 +185,7 @@ public class SkillUpdateHLCall : CSkillBase
                             // so clones drop in from above the caster's level, not the sampled
                             // point's height.
                             SDM_SpawnMonster.SD_SpawnMonster sp = SDM_SpawnMonster.CreateSpawnData(m_iMonsterId, new Vector3(m_lisPos[i].x, m_cSourceRole.GetPos().y + 1, m_lisPos[i].z) + Vector3.up * 2, m_cSourceRole.GetTrans().rotation, GameObjSpawn.SpawnType.MONSTER, ORG_TYPE.OT_PLAYER, m_cSourceRole.SpawnInfo.areaName, m_cSourceRole);
-                            GameData.Instance.ScrMan.Exec((int)SD_Base.TYPE.SPAWN_MONSTER, sp);
+                            GameData.Instance.ScrMan.Exec((int)SD_MODULE_TYPE.SDMT_SPAWN_MONSTER, sp);
 
                             //创建特效
                             SingletonMono<EffectManager>.GetInstance().AddEffectFixure(m_iMonsterAppearEff, m_lisPos[i], Quaternion.identity);

@@ -256,7 +256,7 @@ public class SkillUpdateHLJZC : SkillPlayer
                             m_lstEffId.Add(EffectManager.GetInstance().AddEffectFixure(674, m_lstPos[count], Quaternion.Euler(0, 45 * count, 0)));
                             int temp = EffectManager.GetInstance().AddEffectFixure(676, m_lstPos[count], Quaternion.identity);
                             SkillAutoOpenCheck skillHit = ActorManager.GetInstance().GetObject(temp).AddComponent<SkillAutoOpenCheck>();
-                            skillHit.Init(GameTime.time, 0.3f, m_cSourceRole, m_fHitValue2, m_iHitId2, m_iBuffId, VForce, HForce);
+                            skillHit.Init(GameTime.time, 0.3f, m_cSourceRole, m_fHitValue2, m_iHitId2, m_iBuffId, m_fVForce, m_fHForce);
                             ScreenShockController.GetInstance().Shock(m_iShockId2);
                         }
                         // After 0.3s from the last reset the next point starts; both timers and

@@ -349,7 +349,7 @@ public class SkillUpdateHLRush : SkillPlayer
                 fi.hurtBev = SkillHitID;
                 fi.attackPoint = m_cSourceRole.GetPos();
 
-                fi.attackForce = new Vector3(0, VForce, HForce);
+                fi.attackForce = new Vector3(0, m_fVForce, m_fHForce);
                 modfightM.Hurt(fi, ACTION_INDEX.AN_NONE);
             }
         }

@@ -383,7 +383,7 @@ public class SkillUpdateKLSWFT : CSkillBase
                                 // change.
                                 fi._damage = m_lstHurtValue[i] * (float)(-1);
                                 fi._fightType = (FightInfo.FightType)m_sDamageType;
-                                fi.hurtBev = (int)SkillHurtAniBevType.ShaRuHuanBev1;
+                                fi.hurtBev = (int)RoleHurtBevType.ShaRuHuanBev1;
 
                                 for (int b = 0; b < m_iCount; b++)
                                 {
@@ -396,11 +396,11 @@ public class SkillUpdateKLSWFT : CSkillBase
                                         // each hit applies.
                                         if (i > 1)
                                         {
-                                            roleEb.ColliderProperty.Start(fi, (int)(SkillHurtBevType.ShaRuHuanBev1));
+                                            roleEb.ColliderProperty.Start(fi, (int)(RoleHurtBevType.ShaRuHuanBev1));
                                         }
                                         else
                                         {
-                                            roleEb.ColliderProperty.Start(fi, (int)(SkillHurtBevType.ShaRuHuan1));
+                                            roleEb.ColliderProperty.Start(fi, (int)(RoleHurtBevType.ShaRuHuan1));
                                         }
                                     }
                                 }
@@ -463,7 +463,7 @@ public class SkillUpdateKLSWFT : CSkillBase
                                 fi._role = m_cSourceRole;
                                 fi._damage = m_lstHurtValue[i] * (float)(-1);
                                 fi._fightType = (FightInfo.FightType)m_sDamageType;
-                                fi.hurtBev = (int)SkillHurtAniBevType.ShaRuHuanBev2;
+                                fi.hurtBev = (int)RoleHurtBevType.ShaRuHuanBev2;
 
                                 for (int b = 0; b < m_iCount; b++)
                                 {
@@ -472,11 +472,11 @@ public class SkillUpdateKLSWFT : CSkillBase
                                     {
                                         if (i > 1)
                                         {
-                                            roleEb.ColliderProperty.Start(fi, (int)(SkillHurtBevType.ShaRuHuanBev1));
+                                            roleEb.ColliderProperty.Start(fi, (int)(RoleHurtBevType.ShaRuHuanBev1));
                                         }
                                         else
                                         {
-                                            roleEb.ColliderProperty.Start(fi, (int)(SkillHurtBevType.ShaRuHuan1));
+                                            roleEb.ColliderProperty.Start(fi, (int)(RoleHurtBevType.ShaRuHuan1));
                                         }
                                     }
                                 }
@@ -541,7 +541,7 @@ public class SkillUpdateKLSWFT : CSkillBase
                                 fi._role = m_cSourceRole;
                                 fi._damage = m_lstHurtValue[i] * (float)(-1);
                                 fi._fightType = (FightInfo.FightType)m_sDamageType;
-                                fi.hurtBev = (int)SkillHurtAniBevType.ShaRuHuanBev2;
+                                fi.hurtBev = (int)RoleHurtBevType.ShaRuHuanBev2;
 
                                 for (int b = 0; b < m_iCount; b++)
                                 {
@@ -550,11 +550,11 @@ public class SkillUpdateKLSWFT : CSkillBase
                                     {
                                         if (i > 1)
                                         {
-                                            roleEb.ColliderProperty.Start(fi, (int)(SkillHurtBevType.ShaRuHuanBev1));
+                                            roleEb.ColliderProperty.Start(fi, (int)(RoleHurtBevType.ShaRuHuanBev1));
                                         }
                                         else
                                         {
-                                            roleEb.ColliderProperty.Start(fi, (int)(SkillHurtBevType.ShaRuHuan1));
+                                            roleEb.ColliderProperty.Start(fi, (int)(RoleHurtBevType.ShaRuHuan1));
                                         }
                                     }
                                 }

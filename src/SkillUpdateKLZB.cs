@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityUtility;
 
 /// <summary>
 /// Skill state machine: each Update advances m_sUpdateStatus at most one step from BEGIN through

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System;
 using UnityEngine;
+using UnityUtility;
 
 /// <summary>
 /// Forward strike: turns to face the target, spawns a ready effect, uses only the first hit entry

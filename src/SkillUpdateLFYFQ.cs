@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using UnityUtility;
 
 public class SkillUpdateLFYFQ : CSkillBase
 {
@@ -467,7 +468,7 @@ public class SkillUpdateLFYFQ : CSkillBase
         sFght._fightType = (FightInfo.FightType)m_sDamageType;
         sFght.screenShakeID = 1;
         sFght.timeScaleID = 1;
-        sFght.hurtBev = (short)BEV_ID.BEV_HIT_UPSKY;
+        sFght.hurtBev = (short)RoleHurtBevType.FLY;
         mFight.Hurt(sFght,ACTION_INDEX.AN_HIT_UPSKY);
     }
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using NS_RoleBaseFun;
+using UnityUtility;
 
 public class SkillUpdateLFYJSQY : CSkillBase
 {

@@ -231,7 +231,7 @@ public class SkillUpdateLTCALL : CSkillBase
                                                                         m_cSourceRole.SpawnInfo.areaName,                                //转过来
                                                                         m_cSourceRole);   //重生结点
                         // Spawning runs through the script manager with the prepared data.
-                        GameData.Instance.ScrMan.Exec(SCRIPT_ID.SCRIPT_ID_SPAWN_MONSTER, spawnData);
+                        GameData.Instance.ScrMan.Exec((int)SD_MODULE_TYPE.SDMT_SPAWN_MONSTER, spawnData);
                     }
                     ++m_sUpdateStatus;
                 }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using UnityUtility;
 
 /// <summary>
 /// Skill that lays a ray effect in front of the caster and gives m_iBuffId to every monster its

@@ -192,7 +192,7 @@ public class SkillUpdateLine : CSkillBase
                     CEffectData cEffectData = Singleton<EffectTableManager>.GetInstance().GetEffectInfo(m_iShootEffect);
                     // Only Trigged effects are fired, because the code below expects an
                     // EffectRadial component and a collider on the spawned object.
-                    if (cEffectData != null && cEffectData.Type == (short)Global.effect_type.Trigged)
+                    if (cEffectData != null && cEffectData.Type == (short)CEffectData.EFFECT_TYPE.EFFECT_TYPE_RAY)
                     {
                         Vector3 shootStartPos = GetMeshPosByBone(m_cSourceRole, m_strShootEffectPart);
                         // Direction is caster forward plus m_vecDir, so a nonzero m_vecDir tilts

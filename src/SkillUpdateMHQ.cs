@@ -162,7 +162,7 @@ public class SkillUpdateMHQ : CSkillBase
                     if (m_iMonsterID != 0)
                     {
                         SDM_SpawnMonster.SD_SpawnMonster smd_Monster = SDM_SpawnMonster.CreateSpawnData(m_iMonsterID, m_cSourceRole.GetPos(), m_cSourceRole.GetTrans().rotation, GameObjSpawn.SpawnType.MONSTER, ORG_TYPE.OT_MONSTER, m_cSourceRole.SpawnInfo.areaName, m_cSourceRole);
-                        GameData.Instance.ScrMan.Exec(SCRIPT_ACTION.SACT_SPAWN, smd_Monster);
+                        GameData.Instance.ScrMan.Exec((int)SD_MODULE_TYPE.SDMT_SPAWN_MONSTER, smd_Monster);
 
                     }
 

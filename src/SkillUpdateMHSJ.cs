@@ -195,7 +195,7 @@ public class SkillUpdateMHSJ : CSkillBase
                                 {
                                     pos = RoleBaseFun.GetPosOnAngleRadius(m_vecPos, 5f, 45.0f * n);
                                     SDM_SpawnMonster.SD_SpawnMonster smd_Monster = SDM_SpawnMonster.CreateSpawnData(m_lisMonsterId[0], pos, Quaternion.Euler(0, -3f * n, 0), GameObjSpawn.SpawnType.MONSTER, ORG_TYPE.OT_MONSTER, m_cSourceRole.SpawnInfo.areaName, m_cSourceRole);
-                                    GameData.Instance.ScrMan.Exec(SCRIPT_ACTION.SACT_SPAWN, smd_Monster);
+                                    GameData.Instance.ScrMan.Exec((int)SD_MODULE_TYPE.SDMT_SPAWN_MONSTER, smd_Monster);
 
                                 }
 
@@ -206,14 +206,14 @@ public class SkillUpdateMHSJ : CSkillBase
                                 {
                                     pos = RoleBaseFun.GetPosOnAngleRadius(m_vecPos, 9f, 30 * (n - 8));
                                     SDM_SpawnMonster.SD_SpawnMonster smd_Monster = SDM_SpawnMonster.CreateSpawnData(m_lisMonsterId[0], pos, Quaternion.Euler(0, -3f * n, 0), GameObjSpawn.SpawnType.MONSTER, ORG_TYPE.OT_MONSTER, m_cSourceRole.SpawnInfo.areaName, m_cSourceRole);
-                                    GameData.Instance.ScrMan.Exec(SCRIPT_ACTION.SACT_SPAWN, smd_Monster);
+                                    GameData.Instance.ScrMan.Exec((int)SD_MODULE_TYPE.SDMT_SPAWN_MONSTER, smd_Monster);
 
                                 }
                                 else if (n >= 20)
                                 {
                                     pos = RoleBaseFun.GetPosOnAngleRadius(m_vecPos, 13f, 30f * (n - 20));
                                     SDM_SpawnMonster.SD_SpawnMonster smd_Monster = SDM_SpawnMonster.CreateSpawnData(m_lisMonsterId[0], pos, Quaternion.Euler(0, -3f * n, 0), GameObjSpawn.SpawnType.MONSTER, ORG_TYPE.OT_MONSTER, m_cSourceRole.SpawnInfo.areaName, m_cSourceRole);
-                                    GameData.Instance.ScrMan.Exec(SCRIPT_ACTION.SACT_SPAWN, smd_Monster);
+                                    GameData.Instance.ScrMan.Exec((int)SD_MODULE_TYPE.SDMT_SPAWN_MONSTER, smd_Monster);
 
                                 }
                             }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityUtility;
+using NS_RoleBaseFun;
 
 /// <summary>
 /// Boss skill that plays a cast animation, shows a warning marker after four seconds, then spawns a
@@ -130,7 +131,7 @@ public class SkillUpdateMJDLC : CSkillBase
         // The harm info takes the negated m_fHateValue as its damage. m_fHurtValue is read from
         // the table but is not used here.
         fight._damage = m_fHateValue * (-1);
-        fight.hurtBev = (int)EAnimationEventHurtBevType.AnimationEventHurtBevType_None;
+        fight.hurtBev = (int)RoleHurtBevType.NORMAL;
         fight._fightType = (FightInfo.FightType)m_sDamageType;
         m_harm.SetHarmInfo(fight);
         // base.Init runs last, so the FightInfo above takes m_cSourceRole as it stood before this

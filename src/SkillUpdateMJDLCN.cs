@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityUtility;
+using NS_RoleBaseFun;
 
 /// <summary>
 /// Variant of the poison-mist skill that uses fixed effect 752 for the mist and deals damage in
@@ -123,7 +124,7 @@ public class SkillUpdateMJDLCN : CSkillBase
         fight._role = m_cSourceRole;
         // Damage comes from the negated m_fHateValue. m_fHurtValue is not used.
         fight._damage = m_fHateValue * (-1);
-        fight.hurtBev = (int)EAnimationEventHurtBevType.AnimationEventHurtBevType_None;
+        fight.hurtBev = (int)RoleHurtBevType.NORMAL;
         fight._fightType = (FightInfo.FightType)m_sDamageType;
         m_harm.SetHarmInfo(fight);
         base.Init(sourceRole, targetRole, targetPos);

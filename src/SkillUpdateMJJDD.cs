@@ -271,7 +271,7 @@ public class SkillUpdateMJJDD : CSkillBase
                     {
                         m_bIsOffsetTime = true;
                         CEffectData effectData = Singleton<EffectTableManager>.GetInstance().GetEffectInfo(m_iReadyEffect);
-                        if (effectData != null && effectData.Type == (int)EffectRes.EffectType.Bind)
+                        if (effectData != null && effectData.Type == (int)CEffectData.EFFECT_TYPE.EFFECT_TYPE_BIND)
                         {
                             GameObject skillObj = GetMeshObjByBone(m_cSourceRole, m_strReadyEffectPart).gameObject;
                             m_iNowEffectId = SingletonMono<EffectManager>.GetInstance().AddEffectBind(m_iReadyEffect, skillObj);
@@ -285,7 +285,7 @@ public class SkillUpdateMJJDD : CSkillBase
                         m_bIsBreak = true;
                         SingletonMono<EffectManager>.GetInstance().Delete(m_iNowEffectId);
                         CEffectData effectData = Singleton<EffectTableManager>.GetInstance().GetEffectInfo(m_iShootEffect);
-                        if (effectData != null && effectData.Type == (int)EffectRes.EffectType.Ray)
+                        if (effectData != null && effectData.Type == (int)CEffectData.EFFECT_TYPE.EFFECT_TYPE_RAY)
                         {
                             //施展特效创建
                             Vector3 skillPos = GetMeshPosByBone(m_cSourceRole, m_strShootEffectPart);
@@ -385,7 +385,7 @@ public class SkillUpdateMJJDD : CSkillBase
         Role role = NS_RoleBaseFun.RoleBaseFun.GetRoleScriptFromGo(go);
         CalculationValue(0, m_cSourceRole, role, contactPoints[0].point);
         SDM_SpawnMonster.SD_SpawnMonster spw = SDM_SpawnMonster.CreateSpawnData(m_iMonsterId, contactPoints[0].point, m_cSourceRole.GetTrans().rotation, GameObjSpawn.SpawnType.MONSTER, ORG_TYPE.OT_MONSTER, m_cSourceRole.SpawnInfo.areaName, m_cSourceRole);
-        GameData.Instance.ScrMan.Exec((uint)Eg_BS_ID.SpawnMonster, spw);
+        GameData.Instance.ScrMan.Exec((int)SD_MODULE_TYPE.SDMT_SPAWN_MONSTER, spw);
         // Advances from SHOOT_MIDDLE to the damage over time setup state.
         m_sUpdateStatus++;
     }

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using NS_RoleBaseFun;
+using UnityUtility;
 
 /// <summary>
 /// 蔓蒺藜刺

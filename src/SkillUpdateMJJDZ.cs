@@ -309,7 +309,7 @@ public class SkillUpdateMJJDZ : CSkillBase
                         // spot, raised 0.2 units, face the caster's direction, and use the
                         // caster's area.
                         SDM_SpawnMonster.SD_SpawnMonster data = SDM_SpawnMonster.CreateSpawnData(m_iMonsterId, new Vector3(pos.x, pos.y + 0.2f, pos.z), m_cSourceRole.GetTrans().rotation, GameObjSpawn.SpawnType.MONSTER, ORG_TYPE.OT_MONSTER, m_cSourceRole.SpawnInfo.areaName, m_cSourceRole);
-                        GameData.Instance.ScrMan.Exec((int)ENUM_SCRIPT_TYPE.SCRIPT_SPAWN_MONSTER, data);
+                        GameData.Instance.ScrMan.Exec((int)SD_MODULE_TYPE.SDMT_SPAWN_MONSTER, data);
                         m_iCount++;
                     }
                     //时间超时，结束

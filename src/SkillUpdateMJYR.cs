@@ -1,3 +1,4 @@
+using XmlConfig;
 /// <summary>
 /// Boss attack as a state machine: a ground effect with its own hit check, then a left or right
 /// swing whose head collider hurts opponents. Each Update advances at most one state.

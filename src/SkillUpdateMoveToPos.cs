@@ -1,3 +1,4 @@
+using XmlConfig;
 /// <summary>
 /// Skill that moves the caster toward a configured world point, turns it to face the target, then
 /// pins it there for a set time.

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using XmlConfig;
 
 /// <summary>
 /// Ranged attack: switches a camera feature, fires a projectile from the head bone toward the

@@ -49,7 +49,7 @@ public class SkillUpdateNYSHT : CSkillBase
     public SkillUpdateNYSHT()
     {
         m_sTargetType = (SKILL_TARGET_TYPE.enTSelfPos);
-        m_sRangeType = (SKILL_RANGE_TYPE_CHOICE.enRTChoiceEnemy);
+        m_sRangeType = (SKILL_RANGE_TYPE.SRT_SINGLE);
         m_sStopAnimateState = (short)ACTION_INDEX.AN_IDLE;
     }
 

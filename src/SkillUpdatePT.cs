@@ -9,6 +9,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using UnityUtility;
 
 public class SkillUpdatePT : CSkillBase
 {

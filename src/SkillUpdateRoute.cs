@@ -319,7 +319,7 @@ public class SkillUpdateRoute : CSkillBase
 
                         // Only an Attached effect is bound to the bone and shifted by
                         // m_vecOffsetPos; other types spawn nothing here.
-                        if (effectData != null && effectData.Type == (int)EffectInfo.EffectType.Attached)
+                        if (effectData != null && effectData.Type == (int)CEffectData.EFFECT_TYPE.EFFECT_TYPE_BIND)
                         {
                             GameObject gameObject = GetMeshObjByBone(m_cSourceRole, m_strReadyEffectPart).gameObject;
                             m_iNowEffectId = SingletonMono<EffectManager>.GetInstance().AddEffectBind(m_iReadyEffect, gameObject);
@@ -335,7 +335,7 @@ public class SkillUpdateRoute : CSkillBase
                         SingletonMono<EffectManager>.GetInstance().Delete(m_iNowEffectId);
                         CEffectData effectData = Singleton<EffectTableManager>.GetInstance().GetEffectInfo(m_iShootEffect);
 
-                        if (effectData != null && effectData.Type == (int)EffectInfo.EffectType.Raycast)
+                        if (effectData != null && effectData.Type == (int)CEffectData.EFFECT_TYPE.EFFECT_TYPE_RAY)
                         {
                             Vector3 BonePos = GetMeshPosByBone(m_cSourceRole, m_strShootEffectPart);         
                             Role AttackRole = m_cTargetRole;

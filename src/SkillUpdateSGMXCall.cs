@@ -327,7 +327,7 @@ public class SkillUpdateSGMXCall : CSkillBase
                             m_cSourceRole.SpawnInfo.areaName,
                             m_cSourceRole);
 
-                        GameData.Instance.ScrMan.Exec((int)SD_Base.ExecType.SpawnMonster, spawnMonster);
+                        GameData.Instance.ScrMan.Exec((int)SD_MODULE_TYPE.SDMT_SPAWN_MONSTER, spawnMonster);
                         SingletonMono<EffectManager>.GetInstance().AddEffectFixure(543, m_lisPos[num], m_cSourceRole.GetTrans().rotation);
                         SingletonMono<EffectManager>.GetInstance().Delete(m_lstEffId[num]);
                         m_fCreateTime = GameTime.time;
@@ -356,7 +356,7 @@ public class SkillUpdateSGMXCall : CSkillBase
                             m_cSourceRole.SpawnInfo.areaName,
                             m_cSourceRole);
 
-                        GameData.Instance.ScrMan.Exec((int)SD_Base.ExecType.SpawnMonster, spawnMonster);
+                        GameData.Instance.ScrMan.Exec((int)SD_MODULE_TYPE.SDMT_SPAWN_MONSTER, spawnMonster);
                         SingletonMono<EffectManager>.GetInstance().AddEffectFixure(543, m_lisPos[num + 1], m_cSourceRole.GetTrans().rotation);
                         SingletonMono<EffectManager>.GetInstance().Delete(m_lstEffId[num + 1]);
 

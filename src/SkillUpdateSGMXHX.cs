@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using UnityUtility;
 
 /// <summary>
 /// 降龙-十八掌-亢龙有悔-得意技

@@ -266,7 +266,7 @@ public class SkillUpdateSanXiaoCao : CSkillBase
                             // area.
                             SDM_SpawnMonster.SD_SpawnMonster spMInfo = SDM_SpawnMonster.CreateSpawnData(m_iMonsterId, new Vector3(pos.x, m_cSourceRole.GetPos().y + 0.5f, pos.z), Quaternion.identity,
                                                       GameObjSpawn.SpawnType.MONSTER, ORG_TYPE.OT_MONSTER, m_cSourceRole.SpawnInfo.areaName, m_cSourceRole);
-                            GameData.Instance.ScrMan.Exec((int)ScriptKey.SPAWN_MONSTER, spMInfo);
+                            GameData.Instance.ScrMan.Exec((int)SD_MODULE_TYPE.SDMT_SPAWN_MONSTER, spMInfo);
                         }
 
                         m_sUpdateStatus++;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using UnityUtility;
 
 /// <summary>
 /// 冰雪天羅 镰鼬特效用

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityUtility;
 
 /// <summary>
 /// Boss ray skill: dashes toward a point near the target, then fires m_iHitCount rays. Each ray

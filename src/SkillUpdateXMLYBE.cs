@@ -31,7 +31,7 @@ public class SkillUpdateXMLYBE : CSkillBase
 	public SkillUpdateXMLYBE()
 	{
 		m_sTargetType = 0;
-		m_sRangeType = SKIILL_RANGE_TYPE.SRT_SPHERE;
+		m_sRangeType = SKILL_RANGE_TYPE.SRT_SPHERE;
 		m_sStopAnimateState = (short)ACTION_INDEX.APPEAR;
 	}	
 

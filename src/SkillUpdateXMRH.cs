@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using UnityUtility;
 
 /// <summary>
 /// 烈火光波
@@ -30,7 +31,7 @@ public class SkillUpdateXMRH : CSkillBase
 	public SkillUpdateXMRH()
 	{
 		m_sTargetType = 2;
-		m_sRangeType = SKIILL_RANGE_TYPE.SRT_LINE;
+		m_sRangeType = SKILL_RANGE_TYPE.SRT_LINE;
 		m_sStopAnimateState = (short)ACTION_INDEX.APPEAR;
 	}	
 

@@ -30,7 +30,7 @@ public class SkillUpdateXXZZ : CSkillBase
 	public SkillUpdateXXZZ()
 	{
 		m_sTargetType = 4;
-		m_sRangeType = SKIILL_RANGE_TYPE.SRT_RECTANGLE;
+		m_sRangeType = SKILL_RANGE_TYPE.SRT_RECTANGLE;
 		m_sStopAnimateState = (short)ACTION_INDEX.APPEAR;
 	}	
 

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using NS_RoleBaseFun;
+using UnityUtility;
 /// <summary>
 /// Skill that winds up, shows a ready effect, then fires a ray effect toward a random point near
 /// m_vecPos; impact spawns a boom effect and applies buffs.

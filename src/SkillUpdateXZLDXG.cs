@@ -10,6 +10,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using NS_RoleBaseFun;
 
 //召唤小诸莉target为Pos
 public class SkillUpdateXZLDXG : CSkillBase
@@ -408,7 +409,7 @@ public class SkillUpdateXZLDXG : CSkillBase
                     CEffectData cEffect = Singleton<EffectTableManager>.GetInstance().GetEffectInfo(m_iReadyEffect);
                     // Circle effects are bound to the named bone and shifted by m_vecOffsetPos;
                     // any other type is placed once at the role's position and rotation.
-                    if (cEffect.Type == Table.EffectCategory.Circle)
+                    if (cEffect.Type == (int)CEffectData.EFFECT_TYPE.EFFECT_TYPE_BIND)
                     {
                         GameObject ReadyEffectFrom = GetMeshObjByBone(m_cSourceRole, m_strReadyEffectPart).gameObject;
                         m_iNowEffectId = SingletonMono<EffectManager>.GetInstance().AddEffectBind(m_iReadyEffect, ReadyEffectFrom);
@@ -430,7 +431,7 @@ public class SkillUpdateXZLDXG : CSkillBase
                     // Only Bullet-type effects can be fired; otherwise an error is logged, the
                     // state stays SHOOT_MIDDLE, and m_bIsBreak keeps this block from running
                     // again.
-                    if (cEffect != null && cEffect.Type == Table.EffectCategory.Bullet)
+                    if (cEffect != null && cEffect.Type == (int)CEffectData.EFFECT_TYPE.EFFECT_TYPE_RAY)
                     {
                         Vector3 vecBulletPos = GetMeshPosByBone(m_cSourceRole, m_strShootEffectPart);
                         if (m_cTargetRole != null)

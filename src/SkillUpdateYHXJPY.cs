@@ -9,6 +9,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using NS_RoleBaseFun;
 
 //月下夏洁Pos
 public class SkillUpdateYHXJPY : CSkillBase

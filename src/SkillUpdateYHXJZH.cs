@@ -51,8 +51,8 @@ public class SkillUpdateYHXJZH : CSkillBase
 	public SkillUpdateYHXJZH()
         :base()
     {
-		m_sTargetType = (short)TARGETTYPE.TT_NONE;
-		m_sRangeType = (short)RANGETYPE.RT_NONE;
+		m_sTargetType = (short)TARGET_TYPE.TT_NONE;
+		m_sRangeType = (short)RANGE_TYPE.RT_NONE;
 		m_sStopAnimateState = (short)GAMECHARACTER_NPCAISTATE.STAY_ON_GROUND;
 	}
 
@@ -230,7 +230,7 @@ m_iInitalId = suc.m_iInitalId;
 						CEffectData cdata = Singleton<EffectTableManager>.GetInstance().GetEffectInfo(m_iEffectId);
 						// Reference-pooled effects are attached to the caster and follow it; other
 						// types are placed once at the caster's current position and rotation.
-						if (cdata.Type == (int)EffectPoolType.EM_Refurence)
+						if (cdata.Type == (int)CEffectData.EFFECT_TYPE.EFFECT_TYPE_BIND)
 						{
 							SingletonMono<EffectManager>.GetInstance().AddEffectBind(m_iEffectId, m_cSourceRole.GetTrans().gameObject);
 						}
@@ -255,7 +255,7 @@ m_iInitalId = suc.m_iInitalId;
 							// Only x and z come from the configured point; height is the caster's
 							// current y plus 1, so spawns follow the caster's ground level.
 							SDM_SpawnMonster.SD_SpawnMonster SpawnMonsterMessage = SDM_SpawnMonster.CreateSpawnData(m_iMonsterId, new UnityEngine.Vector3(LstPos[i].x, m_cSourceRole.GetPos().y + 1.0f, LstPos[i].z), m_cSourceRole.GetTrans().rotation, GameObjSpawn.SpawnType.MONSTER, ORG_TYPE.OT_MONSTER, m_cSourceRole.SpawnInfo.areaName, m_cSourceRole);
-							GameData.Instance.ScrMan.Exec((short)DESIGN_MODLE.DM_SPAWN_MONSTER, SpawnMonsterMessage);
+							GameData.Instance.ScrMan.Exec((short)SD_MODULE_TYPE.SDMT_SPAWN_MONSTER, SpawnMonsterMessage);
 						}
 						m_fCreateTime = GameTime.time;
 						m_sUpdateStatus = SKILL_STATUS_SHOOT_MIDDLE;

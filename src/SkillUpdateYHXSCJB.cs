@@ -65,8 +65,8 @@ public class SkillUpdateYHXSCJB : CSkillBase
     public SkillUpdateYHXSCJB()
         : base()
     {
-        m_sTargetType = (short)TARGETTYPE.TT_MONSTER;
-        m_sRangeType = (short)RANGETYPE.RT_HURT_CIRCLE;
+        m_sTargetType = (short)TARGET_TYPE.TT_MONSTER;
+        m_sRangeType = (short)RANGE_TYPE.RT_HURT_CIRCLE;
         m_sStopAnimateState = (short)GAMECHARACTER_NPCAISTATE.STAY_ON_GROUND;
     }
 

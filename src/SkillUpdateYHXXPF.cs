@@ -32,7 +32,7 @@ public class SkillUpdateYHXXPF : CSkillBase
     public SkillUpdateYHXXPF()
     {
         this.m_sTargetType = (short)MAGIC_TARGETTYPE.TYPE_POINT;
-        this.m_sRangeType = (short)Skill_RANGE_TYPE.RANGE_RANGE;
+        this.m_sRangeType = (short)SKILL_RANGE_TYPE.RANGE_RANGE;
         m_sStopAnimateState =(short)4;
     }
     /// <summary>

@@ -447,7 +447,7 @@ public class SkillUpdateYWBQ : CSkillBase
 
                             CEffectData eff = Singleton<EffectTableManager>.GetInstance().GetEffectInfo(m_iShootEffect);
                             //发射aoe产生的子弹
-                            if (eff != null && eff.Type == (int)EffectTable.eEffectType.EFFECT_TYPE_RAY)
+                            if (eff != null && eff.Type == (int)CEffectData.EFFECT_TYPE.EFFECT_TYPE_RAY)
                             {
                                 //获得枪口位置
                                 Vector3 vPos = GetMeshPosByBone(m_cSourceRole, m_strShootEffectPart);

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using UnityUtility;
 
 public class SkillUpdateYWBQD : CSkillBase
 {
@@ -377,7 +378,7 @@ public class SkillUpdateYWBQD : CSkillBase
                             // lowers HP. The remaining entries of the hit lists are not read here.
                             fi._damage = -1 * m_lstHurtValue[0];
                             fi._role = m_cSourceRole;
-                            fi.hurtBev = eHurtBevType.eEF_explode;
+                            fi.hurtBev = RoleHurtBevType.FLY;
                             Effect.ColliderProperty.Start(fi, (int)eRoleAttr.HP);
                             // The bomb and its warning are removed as soon as the blast collider
                             // starts.
@@ -676,7 +677,7 @@ public class SkillUpdateYWBQD : CSkillBase
                                     // volley, but a different hurt type.
                                     fi._damage = -1 * m_lstHurtValue[0];
                                     fi._role = m_cSourceRole;
-                                    fi.hurtBev = eHurtBevType.eEF_sector;
+                                    fi.hurtBev = RoleHurtBevType.BACK;
                                     Effect.ColliderProperty.Start(fi, (int)eRoleAttr.HP);
                                     EffectManager.GetInstance().Delete(m_lstEffectBoomIdD[Index]);
                                     EffectManager.GetInstance().Delete(m_lstEffectBoomWarningIdD[Index]);

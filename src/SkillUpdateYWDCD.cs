@@ -104,7 +104,7 @@ public class SkillUpdateYWDCD : CSkillBase
     public SkillUpdateYWDCD()
         : base()
     {
-        m_sTargetType = (Int16)CSkillBase.TAGRG_TYPE.TARGET_TYPE_NONE;
+        m_sTargetType = (Int16)TARGET_TYPE.TT_NONE;
         m_sRangeType = (Int16)CSkillBase.RANGE_TYPE.RANGE_TPYE_CYCLE;
     }
     /// <summary>

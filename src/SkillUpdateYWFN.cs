@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using NS_RoleBaseFun;
+using UnityUtility;
 
 public class SkillUpdateYWFN : CSkillBase {
     //技能阶段

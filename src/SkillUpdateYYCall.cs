@@ -219,11 +219,11 @@ public class SkillUpdateYYCall : CSkillBase
                     m_cSourceRole.GetTrans().position = new Vector3(m_vecPos.x, m_vecPos.y - 5, m_vecPos.z);
                     // Monsters are spawned with the boss as owner and in the boss's spawn area.
                     SDM_SpawnMonster.SD_SpawnMonster sd = SDM_SpawnMonster.CreateSpawnData(m_iMonsterId, m_vecMPos, m_cSourceRole.GetTrans().rotation, GameObjSpawn.SpawnType.MONSTER, ORG_TYPE.OT_MONSTER, m_cSourceRole.SpawnInfo.areaName, m_cSourceRole);
-                    GameData.Instance.ScrMan.Exec((int)SDM_Manager.SD_ToDo_Type.SP, sd);
+                    GameData.Instance.ScrMan.Exec((int)SD_MODULE_TYPE.SDMT_SPAWN_MONSTER, sd);
                     SDM_SpawnMonster.SD_SpawnMonster sdi = SDM_SpawnMonster.CreateSpawnData(m_iMonsterIdi, m_vecMIPos, m_cSourceRole.GetTrans().rotation, GameObjSpawn.SpawnType.MONSTER, ORG_TYPE.OT_MONSTER, m_cSourceRole.SpawnInfo.areaName, m_cSourceRole);
-                    GameData.Instance.ScrMan.Exec((int)SDM_Manager.SD_ToDo_Type.SP, sdi);
+                    GameData.Instance.ScrMan.Exec((int)SD_MODULE_TYPE.SDMT_SPAWN_MONSTER, sdi);
                     SDM_SpawnMonster.SD_SpawnMonster sdii = SDM_SpawnMonster.CreateSpawnData(m_iMonsterIdii, m_vecMIIPos, m_cSourceRole.GetTrans().rotation, GameObjSpawn.SpawnType.MONSTER, ORG_TYPE.OT_MONSTER, m_cSourceRole.SpawnInfo.areaName, m_cSourceRole);
-                    GameData.Instance.ScrMan.Exec((int)SDM_Manager.SD_ToDo_Type.SP, sdii);
+                    GameData.Instance.ScrMan.Exec((int)SD_MODULE_TYPE.SDMT_SPAWN_MONSTER, sdii);
                 }
                 // Fixed 3 second hold measured from the cast effect; if m_fBreakTime is 3 or more
                 // the spawn never fires before the state advances.

@@ -297,7 +297,7 @@ public class SkillUpdateYYJG : CSkillBase
                         m_bIsOffsetTime = true;
 
                         CEffectData readyEffectData = Singleton<EffectTableManager>.GetInstance().GetEffectInfo(m_iReadyEffect);
-                        if (readyEffectData.Type == (short)EFFECT_MODEL_TYPE.EMT_BIND)
+                        if (readyEffectData.Type == (short)CEffectData.EFFECT_TYPE.EFFECT_TYPE_BIND)
                         {
                             GameObject parent = GetMeshObjByBone(m_cSourceRole, m_strReadyEffectPart).gameObject;
                             m_iNowEffectId = SingletonMono<EffectManager>.GetInstance().AddEffectBind(m_iReadyEffect, parent);
@@ -323,7 +323,7 @@ public class SkillUpdateYYJG : CSkillBase
                         SingletonMono<EffectManager>.GetInstance().Delete(m_iNowEffectId);
 
                         CEffectData shootEffectData = Singleton<EffectTableManager>.GetInstance().GetEffectInfo(m_iShootEffect);
-                        if (shootEffectData != null && shootEffectData.Type == (short)EFFECT_MODEL_TYPE.EMT_RADIAL)
+                        if (shootEffectData != null && shootEffectData.Type == (short)CEffectData.EFFECT_TYPE.EFFECT_TYPE_RAY)
                         {
                             Vector3 sourcePos = GetMeshPosByBone(m_cSourceRole, m_strShootEffectPart);
                             Role targetRole = m_cTargetRole;

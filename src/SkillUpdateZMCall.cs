@@ -171,7 +171,7 @@ public class SkillUpdateZMCall : CSkillBase
                         // is passed along with the spawn data.
                         SDM_SpawnMonster.SD_SpawnMonster spawnData = SDM_SpawnMonster.CreateSpawnData(m_iMonsterId, vecBirthPoint, m_cSourceRole.GetTrans().rotation, GameObjSpawn.SpawnType.MONSTER, ORG_TYPE.OT_MONSTER, m_cSourceRole.SpawnInfo.areaName, m_cSourceRole);
 
-                        GameData.Instance.ScrMan.Exec((int)SPAWN_TYPE.ST_MONSTER, spawnData);
+                        GameData.Instance.ScrMan.Exec((int)SD_MODULE_TYPE.SDMT_SPAWN_MONSTER, spawnData);
                     }
                     m_sUpdateStatus++;
                 }

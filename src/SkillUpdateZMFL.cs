@@ -361,7 +361,7 @@ public class SkillUpdateZMFL : CSkillBase
                     CEffectData sourceData = Singleton<EffectTableManager>.GetInstance().GetEffectInfo(m_iReadyEffect);
                     if (m_iReadyEffect != 0)
                     {
-                        if (sourceData.Type == (int)EFFECT_TYPE.SPECIAL_EFFECT)
+                        if (sourceData.Type == (int)CEffectData.EFFECT_TYPE.EFFECT_TYPE_BIND)
                         {
                             GameObject parentGo = GetMeshObjByBone(m_cSourceRole, m_strReadyEffectPart).gameObject;
                             m_iNowEffectId = SingletonMono<EffectManager>.GetInstance().AddEffectBind(m_iReadyEffect, parentGo);
@@ -383,7 +383,7 @@ public class SkillUpdateZMFL : CSkillBase
                 {
                     m_bIsBreak = true;
                     CEffectData tempData = Singleton<EffectTableManager>.GetInstance().GetEffectInfo(m_iShootEffect);
-                    if (tempData != null && tempData.Type == (int)EFFECT_TYPE.RAY_EFFECT)
+                    if (tempData != null && tempData.Type == (int)CEffectData.EFFECT_TYPE.EFFECT_TYPE_RAY)
                     {
                         Vector3 tempVec3 = GetMeshPosByBone(m_cSourceRole, m_strShootEffectPart);
                         Role tempRole = m_cTargetRole;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using UnityUtility;
 
 /// <summary>
 /// Timed multi-hit skill: swaps the camera render box, plays a summon animation with a fixed effect
@@ -264,7 +265,7 @@ public class SkillUpdateZMFS : CSkillBase
                             {
                                 // Start is called every frame while the window is open, not once;
                                 // the hit flag records that the collider was armed.
-                                effType.ColliderProperty.Start(fightInfo, (int)ACTION_HIT_REACT_TYPE.ACTION_HIT_REACT_FKFROZEN);
+                                effType.ColliderProperty.Start(fightInfo, (int)ACTION_INDEX.AN_HURT_STAND);
                                 m_lstIsHit[i] = true;
                             }
                         }

@@ -266,7 +266,7 @@ public class SkillUpdateZMLH : CSkillBase
                                     _role = m_cSourceRole,
                                     _damage = m_lstHurtValue[i] * (-1),
                                     _fightType = (FightInfo.FightType)m_sDamageType,
-                                    hurtBev = (int)HURT_TYPE.BEV_1,
+                                    hurtBev = (int)RoleHurtBevType.BACK,
                                     attackPoint = m_cSourceRole.GetPos(),
                                     timeScaleID = 1,
                                     skillID = this.ID

@@ -67,7 +67,7 @@ public class SkillUpdateZMXH : CSkillBase
     public SkillUpdateZMXH()
     {
         //技能流派
-        m_sTargetType = (short)TARGE_TYPE.E_TARGET_BUFFPOSROLE;
+        m_sTargetType = (short)TARGET_TYPE.E_TARGET_BUFFPOSROLE;
 
         m_sRangeType = 4;
 

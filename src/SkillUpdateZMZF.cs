@@ -58,7 +58,7 @@ public class SkillUpdateZMZF : CSkillBase
     public SkillUpdateZMZF()
     {
         //技能流派
-        m_sTargetType = (short)TARGE_TYPE.E_TARGET_SROLE;
+        m_sTargetType = (short)TARGET_TYPE.E_TARGET_SROLE;
 
         m_sRangeType = (short)RANGE_TYPE.E_RANGE_POINTTOAREA;
 

@@ -334,12 +334,12 @@ public class SkillUpdateZZCC : CSkillBase
                 {
                     m_fCallTime = GameTime.time;
                     SDM_SpawnMonster.SD_SpawnMonster farData = SDM_SpawnMonster.CreateSpawnData(m_iFarMonster, m_lstSpawnPoint[m_iCallCount], m_cSourceRole.GetTrans().rotation, GameObjSpawn.SpawnType.MONSTER, ORG_TYPE.OT_MONSTER, m_cSourceRole.SpawnInfo.areaName, m_cSourceRole);
-                    GameData.Instance.ScrMan.Exec((int)SceneEvent.EvtFunc.SpawnMonster, farData);
+                    GameData.Instance.ScrMan.Exec((int)SD_MODULE_TYPE.SDMT_SPAWN_MONSTER, farData);
                     // Near monsters spawn at a random point within 6 units of the target, while
                     // far monsters use the fixed configured spawn points.
                     Vector3 targetPos = NS_RoleBaseFun.RoleBaseFun.GetRandomPosInRadius(m_cTargetRole.GetPos(), 6.0f);
                     SDM_SpawnMonster.SD_SpawnMonster nearData = SDM_SpawnMonster.CreateSpawnData(m_iNearMonster, targetPos, m_cSourceRole.GetTrans().rotation, GameObjSpawn.SpawnType.MONSTER, ORG_TYPE.OT_MONSTER, m_cSourceRole.SpawnInfo.areaName, m_cSourceRole);
-                    GameData.Instance.ScrMan.Exec((int)SceneEvent.EvtFunc.SpawnMonster, nearData);
+                    GameData.Instance.ScrMan.Exec((int)SD_MODULE_TYPE.SDMT_SPAWN_MONSTER, nearData);
                     m_iCallCount++;
                 }
 

@@ -1,0 +1,137 @@
+/*
+ * Runs the skills being cast. CreateSkill clones the table prototype of a skill id
+ * (CSkillStaticManager), initialises it with the caster, the target and the target point and
+ * keeps it in m_lstSkill; every frame each kept skill is updated, and one whose Update returns
+ * false is taken out and destroyed. DestorySkill ends a skill at once (the skill state does this
+ * when its role is hurt, dies or is stopped before the skill reached its change point). A skill
+ * may take itself out of m_lstSkill during its own Update. A player's skill that has released the
+ * player is ended when the player casts the next one.
+ */
+using System.Collections.Generic;
+using UnityEngine;
+
+public class CSkillManager : MonoBehaviour
+{
+	static CSkillManager s_cInstance;
+
+	/// <summary>
+	/// 正在运行的技能
+	/// </summary>
+	public List<CSkillBase> m_lstSkill = new List<CSkillBase>();
+
+	/// <summary>
+	/// The manager, made on first use on its own GameObject under Main.
+	/// </summary>
+	public static CSkillManager Instance
+	{
+		get
+		{
+			if (s_cInstance == null)
+			{
+				GameObject go = new GameObject("CSkillManager");
+				if (Main.Instance != null)
+				{
+					go.transform.parent = Main.Instance.transform;
+				}
+				else
+				{
+					DontDestroyOnLoad(go);
+				}
+				s_cInstance = go.AddComponent<CSkillManager>();
+			}
+			return s_cInstance;
+		}
+	}
+
+	void Awake()
+	{
+		if (s_cInstance == null)
+		{
+			s_cInstance = this;
+		}
+	}
+
+	void OnDestroy()
+	{
+		if (s_cInstance == this)
+		{
+			s_cInstance = null;
+		}
+	}
+
+	public CSkillBase CreateSkill(int id, Role sourceRole)
+	{
+		return CreateSkill(id, sourceRole, null, Vector3.zero);
+	}
+
+	public CSkillBase CreateSkill(int id, Role sourceRole, Role targetRole, Vector3 targetPos)
+	{
+		if (sourceRole == null)
+		{
+			return null;
+		}
+		CSkillBase prototype = CSkillStaticManager.GetInstance().GetSkill(id);
+		if (prototype == null)
+		{
+			Debug.LogWarning("CSkillManager: no skill " + id);
+			return null;
+		}
+
+		CSkillBase skill = prototype.Clone();
+		if (skill is SkillPlayer)
+		{
+			EndReleasedPlayerSkills(sourceRole);
+		}
+		skill.Init(sourceRole, targetRole, targetPos);
+		m_lstSkill.Add(skill);
+		return skill;
+	}
+
+	public void DestorySkill(CSkillBase skill)
+	{
+		if (skill == null)
+		{
+			return;
+		}
+		m_lstSkill.Remove(skill);
+		if (!skill.IsEnd)
+		{
+			skill.Destory();
+		}
+	}
+
+	void EndReleasedPlayerSkills(Role sourceRole)
+	{
+		CSkillBase[] skills = m_lstSkill.ToArray();
+		foreach (CSkillBase skill in skills)
+		{
+			SkillPlayer playerSkill = skill as SkillPlayer;
+			if (playerSkill != null && playerSkill.m_cSourceRole == sourceRole && playerSkill.IsBack() && playerSkill.CanChangeState())
+			{
+				DestorySkill(playerSkill);
+			}
+		}
+	}
+
+	void Update()
+	{
+		if (m_lstSkill.Count == 0)
+		{
+			return;
+		}
+		CSkillBase[] skills = m_lstSkill.ToArray();
+		foreach (CSkillBase skill in skills)
+		{
+			// A skill destroyed or taken out by an earlier one this frame is not run again.
+			if (!m_lstSkill.Contains(skill))
+			{
+				continue;
+			}
+			bool running = skill.Update();
+			if (!running)
+			{
+				DestorySkill(skill);
+			}
+		}
+	}
+}

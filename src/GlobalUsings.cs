@@ -1,0 +1,2 @@
+// Several files use the UnityUtility types (CSerializer, EffectBase, ...) without naming the namespace.
+global using UnityUtility;

@@ -1,0 +1,117 @@
+/*
+ * The player's camera module: a camera rig (cameraControl, the pivot that follows the player;
+ * cameraFather under it; the camera itself) that follows the player, can be locked by cut-scenes
+ * (isLockCamera), shaken by hits and skills, and turned to look at a target.
+ */
+using UnityEngine;
+
+public class ModCamera : Module
+{
+	public enum CameraState
+	{
+		Follow = 0,
+		MouseOrbit,
+		LookTarget,
+		Lock,
+	}
+
+	public GameObject cameraControl;
+	public GameObject cameraFather;
+	public Transform cameraTransform;
+	public Camera mainCamera;
+
+	public bool isLockCamera = false;
+	public bool isSmooth = false;
+
+	public float distance = 8f;
+	public float height = 4f;
+
+	private CameraState m_eState = CameraState.Follow;
+	private Vector3 m_vShake = Vector3.zero;
+	private float m_fShakeTime = 0f;
+	private float m_fShakeLeft = 0f;
+	private Transform m_cLookTarget;
+
+	public ModCamera(Role role) : base(role)
+	{
+		ModType = MODULE_TYPE.MT_CAMERA;
+	}
+
+	public override bool Init()
+	{
+		if (cameraControl == null)
+		{
+			cameraControl = new GameObject("CameraControl");
+			cameraFather = new GameObject("CameraFather");
+			cameraFather.transform.parent = cameraControl.transform;
+			cameraFather.transform.localPosition = new Vector3(0f, height, -distance);
+			Camera cam = Camera.main;
+			if (cam == null)
+			{
+				GameObject go = new GameObject("Main Camera");
+				go.tag = "MainCamera";
+				cam = go.AddComponent<Camera>();
+			}
+			mainCamera = cam;
+			cameraTransform = cam.transform;
+			cameraTransform.parent = cameraFather.transform;
+			cameraTransform.localPosition = Vector3.zero;
+			cameraTransform.localRotation = Quaternion.identity;
+			if (ActorManager.GetInstance().MainCamera == null)
+				ActorManager.GetInstance().MainCamera = cam.gameObject;
+		}
+		return true;
+	}
+
+	public CameraState GetCameraState()
+	{
+		return m_eState;
+	}
+
+	public void SetCameraState(CameraState state)
+	{
+		m_eState = state;
+	}
+
+	/// <summary>
+	/// Shakes the camera by up to amplitude, dying away over time seconds.
+	/// </summary>
+	public void ShakeCameraPosition(Vector3 amplitude, float time)
+	{
+		m_vShake = amplitude;
+		m_fShakeTime = Mathf.Max(0.01f, time);
+		m_fShakeLeft = m_fShakeTime;
+	}
+
+	public void CameraLookTarget(Transform target, float h, float dis)
+	{
+		m_cLookTarget = target;
+		height = h;
+		distance = dis;
+		m_eState = CameraState.LookTarget;
+	}
+
+	public override void Process()
+	{
+		if (cameraControl == null || m_cRole == null || m_cRole.GetTrans() == null)
+			return;
+		if (!isLockCamera)
+		{
+			cameraControl.transform.position = m_cRole.GetPos();
+			cameraFather.transform.localPosition = new Vector3(0f, height, -distance);
+			Transform look = m_eState == CameraState.LookTarget && m_cLookTarget != null ? m_cLookTarget : m_cRole.GetTrans();
+			cameraFather.transform.LookAt(look.position + Vector3.up);
+		}
+		if (cameraTransform != null && cameraTransform.parent == cameraFather.transform)
+		{
+			if (m_fShakeLeft > 0f)
+			{
+				m_fShakeLeft -= GameTime.deltaTime;
+				float k = Mathf.Max(0f, m_fShakeLeft / m_fShakeTime);
+				cameraTransform.localPosition = new Vector3(Random.Range(-1f, 1f) * m_vShake.x, Random.Range(-1f, 1f) * m_vShake.y, Random.Range(-1f, 1f) * m_vShake.z) * k * 0.1f;
+			}
+			else
+				cameraTransform.localPosition = Vector3.zero;
+		}
+	}
+}

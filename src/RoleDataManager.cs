@@ -1,0 +1,116 @@
+/*
+ * The role tables (GameData.Instance.RoleData), loaded on first use from Resources:
+ * conf/MonsterInfo - one monster a line, tab separated: ID, name, model id, identity (1 boss,
+ *   2 timid, 3 common, 4 elite), max HP, physical attack, physical defence, magic attack, magic
+ *   defence, walk speed, view range, attack range, prepare distance, prepare time, behaviour tree
+ *   (-1 none), born behaviour, die rule, soul amount, then skill ids separated by '|';
+ * conf/NpcInfo - one NPC a line, tab separated: ID, name, model id, walk speed, view range,
+ *   prepare distance, behaviour tree (-1 none), head picture path.
+ * Empty lines and lines starting with # or // are skipped. Missions are added by the mission
+ * loader (AddMissionInfo).
+ */
+using System.Collections.Generic;
+
+public class RoleDataManager
+{
+	private Dictionary<int, MonsterInfo> m_dicMonster;
+	private Dictionary<int, NpcInfo> m_dicNpc;
+	private Dictionary<int, MissionInfo> m_dicMission = new Dictionary<int, MissionInfo>();
+
+	private static float F(string[] c, int i, float def)
+	{
+		return i < c.Length && c[i].Trim().Length > 0 ? float.Parse(c[i].Trim()) : def;
+	}
+
+	private static int I(string[] c, int i, int def)
+	{
+		return i < c.Length && c[i].Trim().Length > 0 ? int.Parse(c[i].Trim()) : def;
+	}
+
+	private void LoadMonsters()
+	{
+		m_dicMonster = new Dictionary<int, MonsterInfo>();
+		foreach (string line in NS_RoleBaseFun.RoleBaseFun.LoadConfInAssets("MonsterInfo"))
+		{
+			string[] c = line.Split('\t');
+			if (c.Length < 3)
+				continue;
+			MonsterInfo m = new MonsterInfo();
+			m.ID = I(c, 0, 0);
+			m.Name = c[1].Trim();
+			m.ModelID = I(c, 2, 0);
+			m.Identity = (IdentityType)I(c, 3, (int)IdentityType.Bar);
+			m.MaxHp = F(c, 4, 100f);
+			m.PhyAtk = F(c, 5, 10f);
+			m.PhyDef = F(c, 6, 0f);
+			m.MagAtk = F(c, 7, 0f);
+			m.MagDef = F(c, 8, 0f);
+			m.walkSpeed = F(c, 9, 3f);
+			m.ViewRange = F(c, 10, 15f);
+			m.AttackRange = F(c, 11, 2f);
+			m.prepareDis = F(c, 12, 2f);
+			m.PrepareTime = F(c, 13, 2f);
+			m.bevNodeType = I(c, 14, -1);
+			m.BornBev = I(c, 15, 0);
+			m.DieRule = I(c, 16, 0);
+			m.SoulAmount = I(c, 17, 0);
+			if (c.Length > 18)
+			{
+				foreach (string s in c[18].Split('|'))
+				{
+					if (s.Trim().Length > 0)
+						m._attackSkill.Add(new MonsterSkill(int.Parse(s.Trim()), SkillUselRule.Init));
+				}
+			}
+			m_dicMonster[m.ID] = m;
+		}
+	}
+
+	private void LoadNpcs()
+	{
+		m_dicNpc = new Dictionary<int, NpcInfo>();
+		foreach (string line in NS_RoleBaseFun.RoleBaseFun.LoadConfInAssets("NpcInfo"))
+		{
+			string[] c = line.Split('\t');
+			if (c.Length < 3)
+				continue;
+			NpcInfo n = new NpcInfo();
+			n.ID = I(c, 0, 0);
+			n.Name = c[1].Trim();
+			n.ModelID = I(c, 2, 0);
+			n.walkSpeed = F(c, 3, 3f);
+			n.ViewRange = F(c, 4, 15f);
+			n.prepareDis = F(c, 5, 2f);
+			n.bevNodeType = I(c, 6, -1);
+			n.HeadPicPath = c.Length > 7 ? c[7].Trim() : string.Empty;
+			m_dicNpc[n.ID] = n;
+		}
+	}
+
+	public MonsterInfo GetMonsterInfoByID(int id)
+	{
+		if (m_dicMonster == null)
+			LoadMonsters();
+		MonsterInfo m;
+		return m_dicMonster.TryGetValue(id, out m) ? m : null;
+	}
+
+	public NpcInfo GetNpcByType(int id)
+	{
+		if (m_dicNpc == null)
+			LoadNpcs();
+		NpcInfo n;
+		return m_dicNpc.TryGetValue(id, out n) ? n : null;
+	}
+
+	public void AddMissionInfo(int id, MissionInfo info)
+	{
+		m_dicMission[id] = info;
+	}
+
+	public MissionInfo GetMissionInfo(int id)
+	{
+		MissionInfo m;
+		return m_dicMission.TryGetValue(id, out m) ? m : null;
+	}
+}

@@ -1,0 +1,55 @@
+/*
+ * The role model table (Resources "conf/RoleModel"), loaded on first use. One model a line, cells
+ * separated by tabs: ID, prefab path, animation set index, then any number of attack table ids.
+ * Empty lines and lines starting with # or // are skipped.
+ */
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class RoleModelData : Singleton<RoleModelData>
+{
+	private const string CONFIG_PATH = "conf/RoleModel";
+
+	private Dictionary<int, RoleModelInfo> m_dicModel = new Dictionary<int, RoleModelInfo>();
+
+	public RoleModelData()
+	{
+		ReadData();
+	}
+
+	public RoleModelInfo GetRoleModelInfo(int modelID)
+	{
+		RoleModelInfo info;
+		if (m_dicModel.TryGetValue(modelID, out info))
+			return info;
+		return null;
+	}
+
+	private void ReadData()
+	{
+		TextAsset asset = ResourceLoader.Load(CONFIG_PATH, typeof(TextAsset)) as TextAsset;
+		if (asset == null)
+			return;
+		foreach (string raw in asset.text.Split('\n'))
+		{
+			string line = raw.Trim();
+			if (line.Length == 0 || line.StartsWith("#") || line.StartsWith("//"))
+				continue;
+			string[] cells = line.Split('\t');
+			if (cells.Length < 3)
+				continue;
+			RoleModelInfo info = new RoleModelInfo();
+			info.ID = int.Parse(cells[0].Trim());
+			info.Path = cells[1].Trim();
+			info.AnimationIndex = int.Parse(cells[2].Trim());
+			for (int i = 3; i < cells.Length; i++)
+			{
+				string c = cells[i].Trim();
+				if (c.Length > 0)
+					info.AttackTable.Add(int.Parse(c));
+			}
+			m_dicModel[info.ID] = info;
+		}
+	}
+}

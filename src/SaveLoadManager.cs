@@ -1,0 +1,203 @@
+/*
+ * Saves the running game into one of five slots (auto and four manual ones) and loads it back.
+ * Save gathers the player's scene, position and facing, the states of the current level's
+ * components (kept per scene in SDManager.SDSave, so scenes visited before keep theirs) and the
+ * journal notes, and writes them to <persistentDataPath>/Save/save_<slot>.sav. Load reads a slot:
+ * a missing or broken file leaves the game as it is and returns false; otherwise the save becomes
+ * SDManager.SDSave, the journal is restored and the saved scene is loaded, where the level
+ * components read their states back and the player is put where he was.
+ * Manual saving is allowed only in scenes whose table row says so (IsCanMudalSave).
+ */
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityUtility;
+
+public class SaveLoadManager
+{
+    public enum tagSL
+    {
+        Save_Auto = 0,
+        Save_0 = 0,
+        Save_One = 1,
+        Save_Two = 2,
+        Save_Three = 3,
+        Save_Four = 4,
+    }
+
+    static Dictionary<tagSL, SaveInfo> s_mapInfoCache = new Dictionary<tagSL, SaveInfo>();
+    static bool s_bKeyLocked;
+
+    /// <summary>
+    /// Set while the save/load screen holds the keys; the screen clears it when it closes.
+    /// </summary>
+    public static void SetKey(bool locked)
+    {
+        s_bKeyLocked = locked;
+    }
+
+    public static string SaveFolder
+    {
+        get { return Application.persistentDataPath + "/Save"; }
+    }
+
+    public static string GetSavePath(tagSL slot)
+    {
+        return SaveFolder + "/save_" + (int)slot + ".sav";
+    }
+
+    public static tagSL SystemtagToSL(SystemTag tag)
+    {
+        switch (tag)
+        {
+            case SystemTag.SAVE_CHILD_ONE:
+            case SystemTag.LOAD_CHILD_ONE:
+                return tagSL.Save_One;
+            case SystemTag.SAVE_CHILD_TWO:
+            case SystemTag.LOAD_CHILD_TWO:
+                return tagSL.Save_Two;
+            case SystemTag.SAVE_CHILD_THREE:
+            case SystemTag.LOAD_CHILD_THREE:
+                return tagSL.Save_Three;
+            case SystemTag.SAVE_CHILD_FOUR:
+            case SystemTag.LOAD_CHILD_FOUR:
+                return tagSL.Save_Four;
+            default:
+                return tagSL.Save_Auto;
+        }
+    }
+
+    public static bool IsCanMudalSave()
+    {
+        return SceneManager.scenenInfo != null && SceneManager.scenenInfo.isCanMudalSave;
+    }
+
+    public static bool IsHaveSavedata()
+    {
+        foreach (tagSL slot in new tagSL[] { tagSL.Save_Auto, tagSL.Save_One, tagSL.Save_Two, tagSL.Save_Three, tagSL.Save_Four })
+        {
+            if (SDManager.GetSaveInfo(slot) != null)
+                return true;
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// Writes the running game into a slot; null when it could not be written.
+    /// </summary>
+    public static SaveInfo Save(tagSL slot)
+    {
+        SaveData data = SDManager.SDSave ?? new SaveData();
+
+        SceneInfo scene = SceneManager.scenenInfo;
+        if (scene != null)
+        {
+            data.SceneID = scene.id;
+            data.GetScene(scene.id).StageStateList = SingletonMono<StageManager>.GetInstance().GetSaveData();
+        }
+        if (Player.Instance != null && Player.Instance.GetTrans() != null)
+        {
+            data.PlayerPos = Player.Instance.GetPos();
+            data.PlayerRotY = Player.Instance.GetTrans().eulerAngles.y;
+        }
+
+        data.Info = new SaveInfo();
+        data.Info.ShowIndex = slot;
+        data.Info.MapName = scene != null ? scene.mapName : string.Empty;
+        data.Info.SaveTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+
+        CSerializer cs = new CSerializer();
+        cs.BeginWrite();
+        data.Write(cs);
+        byte[] bytes = cs.GetWriteBytes();
+        cs.EndWrite();
+
+        try
+        {
+            Directory.CreateDirectory(SaveFolder);
+            new CFile(GetSavePath(slot)).WriteBytesAll(bytes);
+        }
+        catch (Exception e)
+        {
+            Debug.LogError("SaveLoadManager: cannot write " + GetSavePath(slot) + ": " + e.Message);
+            return null;
+        }
+
+        SDManager.SDSave = data;
+        s_mapInfoCache[slot] = data.Info;
+        Debug.Log("Saved slot " + slot + " (" + data.Info.MapName + ", " + data.Info.SaveTime + ")");
+        return data.Info;
+    }
+
+    /// <summary>
+    /// Loads a slot into the running game. False (and nothing changed) when the slot is empty or
+    /// its file is broken.
+    /// </summary>
+    public static bool Load(tagSL slot)
+    {
+        SaveData data = ReadFile(slot);
+        if (data == null)
+            return false;
+
+        SDManager.SDSave = data;
+        if (Player.Instance != null)
+            Player.Instance.SystemHandbook.GetSDNote(data.Note);
+
+        SceneInfo scene = GameData.Instance != null && GameData.Instance.cacheData != null
+            ? GameData.Instance.cacheData.getSceneInfo(data.SceneID) : null;
+        if (scene != null)
+        {
+            // The saved scene becomes the current one and is loaded at its start point; the
+            // player is then put where he was saved.
+            SceneManager.scenenInfo = scene;
+            SceneManager.LoadLevel(scene.name, true, false, false);
+        }
+        if (Player.Instance != null && Player.Instance.GetTrans() != null)
+        {
+            Player.Instance.GetTrans().position = data.PlayerPos;
+            Player.Instance.GetTrans().rotation = Quaternion.Euler(0f, data.PlayerRotY, 0f);
+        }
+        Debug.Log("Loaded slot " + slot + " (" + data.Info.MapName + ", " + data.Info.SaveTime + ")");
+        return true;
+    }
+
+    /// <summary>
+    /// The whole save of a slot, or null for a missing or broken file. A good header is kept, so
+    /// the screens get the same SaveInfo until the slot is saved again.
+    /// </summary>
+    public static SaveData ReadFile(tagSL slot)
+    {
+        byte[] bytes = new CFile(GetSavePath(slot)).ReadBytesAll();
+        if (bytes == null)
+        {
+            s_mapInfoCache.Remove(slot);
+            return null;
+        }
+
+        SaveData data = new SaveData();
+        CSerializer cs = new CSerializer();
+        try
+        {
+            cs.BeginRead(bytes);
+            data.Read(cs);
+        }
+        catch (Exception e)
+        {
+            Debug.LogWarning("SaveLoadManager: broken save " + GetSavePath(slot) + ": " + e.Message);
+            s_mapInfoCache.Remove(slot);
+            return null;
+        }
+        finally
+        {
+            cs.EndRead();
+        }
+
+        SaveInfo cached;
+        if (s_mapInfoCache.TryGetValue(slot, out cached) && cached.SaveTime == data.Info.SaveTime)
+            data.Info = cached;
+        else
+            s_mapInfoCache[slot] = data.Info;
+        return data;
+    }
+}

@@ -1,0 +1,139 @@
+/*
+ * The scene: its role manager (RoleMan), the current scene's info (scenenInfo) and the teleport
+ * that led into it (currentTeleport), and level changes. SceneManager is a component that Main
+ * adds once (it survives level loads); its Update runs the roles. LoadLevel moves the player
+ * inside the scene or loads another level (the roles of the old level are removed, the player is
+ * placed at the teleport's target point or the scene's start point, and the new scene's teleports
+ * are placed); LoadLanding goes back to the landing scene.
+ */
+using UnityEngine;
+
+public class SceneManager : MonoBehaviour
+{
+	public static SceneManager Instance;
+
+	/// <summary>
+	/// 角色管理器
+	/// </summary>
+	public static RoleManager RoleMan = new RoleManager();
+
+	/// <summary>
+	/// 当前场景信息
+	/// </summary>
+	public static SceneInfo scenenInfo;
+
+	/// <summary>
+	/// 当前使用的传送门
+	/// </summary>
+	public static TeleportInfo currentTeleport;
+
+	/// <summary>
+	/// The scene LoadLanding goes to.
+	/// </summary>
+	public static string LandingScene = Scene.CHARACTER_LOGIN;
+
+	/// <summary>
+	/// The level being loaded, placed once the load is done (OnLevelWasLoaded).
+	/// </summary>
+	private static bool s_bPlaceAfterLoad = false;
+	private static bool s_bUseTeleport = false;
+
+	void Awake()
+	{
+		if (Instance != null && Instance != this)
+		{
+			Destroy(this);
+			return;
+		}
+		Instance = this;
+		if (RoleMan == null)
+			RoleMan = new RoleManager();
+		DontDestroyOnLoad(gameObject);
+	}
+
+	void Update()
+	{
+		if (RoleMan != null)
+			RoleMan.Process();
+	}
+
+	/// <summary>
+	/// Loads level name. bNewScene false: only moves the player to the teleport's target point in
+	/// this scene. bUseTeleport: the player is placed at currentTeleport's target point, else at
+	/// the scene's start point. bAsync is accepted for the loading screen and loads at once here.
+	/// </summary>
+	public static void LoadLevel(string name, bool bNewScene, bool bUseTeleport, bool bAsync)
+	{
+		if (!bNewScene)
+		{
+			PlacePlayer(bUseTeleport);
+			return;
+		}
+		if (bUseTeleport && currentTeleport != null && GameData.Instance != null && GameData.Instance.cacheData != null)
+		{
+			SceneInfo target = GameData.Instance.cacheData.getSceneInfo(currentTeleport.targetSceneId);
+			if (target != null)
+				scenenInfo = target;
+		}
+		if (RoleMan != null)
+			RoleMan.ClearRoles(true);
+		s_bPlaceAfterLoad = true;
+		s_bUseTeleport = bUseTeleport;
+		Application.LoadLevel(name);
+		// The stand-in engine loads at once; a real load calls OnLevelWasLoaded later.
+		if (s_bPlaceAfterLoad && Application.loadedLevelName == name)
+			AfterLoad();
+	}
+
+	void OnLevelWasLoaded(int level)
+	{
+		if (s_bPlaceAfterLoad)
+			AfterLoad();
+	}
+
+	private static void AfterLoad()
+	{
+		s_bPlaceAfterLoad = false;
+		PlacePlayer(s_bUseTeleport);
+		if (scenenInfo != null)
+			TeleportManager.InitTeleport(scenenInfo.id);
+	}
+
+	/// <summary>
+	/// Puts the player at the teleport's target point or at the scene's start point.
+	/// </summary>
+	private static void PlacePlayer(bool bUseTeleport)
+	{
+		Player player = RoleMan != null ? RoleMan.GetPlayer() : null;
+		if (player == null)
+			return;
+		if (bUseTeleport && currentTeleport != null)
+		{
+			player.SetPos(new Vector3(currentTeleport.playerX, currentTeleport.playerY, currentTeleport.playerZ));
+			player.SetRat(Quaternion.Euler(0f, currentTeleport.rotY, 0f));
+		}
+		else if (scenenInfo != null)
+		{
+			player.SetPos(new Vector3(scenenInfo.posX, scenenInfo.posY, scenenInfo.posZ));
+			player.SetRat(Quaternion.Euler(0f, scenenInfo.rotY, 0f));
+		}
+		if (scenenInfo != null)
+		{
+			PlayerInfo.PLAYER_REVIVE_POSITION = new Vector3(scenenInfo.revive_x, scenenInfo.revive_y, scenenInfo.revive_z);
+			PlayerInfo.PLAYER_REVIVE_ROTATION = new Vector3(0f, scenenInfo.revive_rot_y, 0f);
+		}
+	}
+
+	/// <summary>
+	/// Back to the landing scene: the scene's roles are removed, a dead player is revived.
+	/// </summary>
+	public static void LoadLanding()
+	{
+		currentTeleport = null;
+		Player player = RoleMan != null ? RoleMan.GetPlayer() : null;
+		if (player != null && (player.IsDead() || player.IsDieing()))
+			player.Revive();
+		GameTime.Start();
+		LoadLevel(LandingScene, true, false, false);
+	}
+}

@@ -1,0 +1,163 @@
+// Stand-in for UnityEngine.Application: paths, level loading (at the end of the frame), quitting and
+// log callbacks.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+	public sealed class Application
+	{
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+		static string s_LoadedLevelName = "";
+		static int s_LoadedLevel;
+		static LogCallback s_LogCallback;
+		static LogCallback s_LogCallbackThreaded;
+		[ThreadStatic] static bool s_InLogCallback;
+
+		public static bool isPlaying { get { return true; } }
+		public static bool isEditor { get { return false; } }
+		public static bool isWebPlayer { get { return false; } }
+		public static bool isMobilePlatform { get { return false; } }
+		public static bool isConsolePlatform { get { return false; } }
+		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
+		public static string unityVersion { get { return "4.6.0f3"; } }
+		public static string productName { get { return "Program"; } }
+		public static string companyName { get { return ""; } }
+		public static string version { get { return "1.0"; } }
+		public static int targetFrameRate { get; set; }
+		public static bool runInBackground { get; set; }
+		public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
+		public static bool isLoadingLevel { get { return EngineHost.IsLoadingLevel; } }
+		public static int levelCount { get { return EngineHost.Levels.Count; } }
+		public static string loadedLevelName { get { return s_LoadedLevelName; } }
+		public static int loadedLevel { get { return s_LoadedLevel; } }
+		public static bool isFocused { get { return true; } }
+
+		// Resources root: UNITY_RESOURCES, else <current dir>/Assets/Resources if present, else the build-time path.
+		internal static string ResourcesRoot
+		{
+			get
+			{
+				string env = Environment.GetEnvironmentVariable("UNITY_RESOURCES");
+				if (!string.IsNullOrEmpty(env)) return Path.GetFullPath(env);
+				string local = Path.Combine(Directory.GetCurrentDirectory(), "Assets", "Resources");
+				if (Directory.Exists(local)) return Path.GetFullPath(local);
+				foreach (System.Reflection.AssemblyMetadataAttribute a in typeof(Application).Assembly.GetCustomAttributes(typeof(System.Reflection.AssemblyMetadataAttribute), false))
+					if (a.Key == "ResourcesRoot" && !string.IsNullOrEmpty(a.Value)) return Path.GetFullPath(a.Value);
+				return Path.GetFullPath(local);
+			}
+		}
+
+		// The "Assets" folder: the parent of the Resources root.
+		public static string dataPath
+		{
+			get
+			{
+				string parent = Path.GetDirectoryName(ResourcesRoot.TrimEnd('/', '\\'));
+				return (parent ?? ".").Replace('\\', '/');
+			}
+		}
+
+		public static string streamingAssetsPath { get { return dataPath + "/StreamingAssets"; } }
+
+		public static string persistentDataPath
+		{
+			get
+			{
+				string path = Environment.GetEnvironmentVariable("PROGRAM_DATA");
+				if (string.IsNullOrEmpty(path))
+					path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Program");
+				Directory.CreateDirectory(path);
+				return path.Replace('\\', '/');
+			}
+		}
+
+		public static string temporaryCachePath
+		{
+			get
+			{
+				string path = Path.Combine(Path.GetTempPath(), "Program");
+				Directory.CreateDirectory(path);
+				return path.Replace('\\', '/');
+			}
+		}
+
+		public static void Quit() { EngineHost.QuitRequested = true; }
+
+		public static void LoadLevel(string name) { EngineHost.RequestLevel(name, -1, false, null); }
+		public static void LoadLevel(int index) { EngineHost.RequestLevel(null, index, false, null); }
+		public static void LoadLevelAdditive(string name) { EngineHost.RequestLevel(name, -1, true, null); }
+		public static void LoadLevelAdditive(int index) { EngineHost.RequestLevel(null, index, true, null); }
+
+		public static AsyncOperation LoadLevelAsync(string name)
+		{
+			AsyncOperation op = new AsyncOperation();
+			EngineHost.RequestLevel(name, -1, false, op);
+			return op;
+		}
+
+		public static AsyncOperation LoadLevelAsync(int index)
+		{
+			AsyncOperation op = new AsyncOperation();
+			EngineHost.RequestLevel(null, index, false, op);
+			return op;
+		}
+
+		public static AsyncOperation LoadLevelAdditiveAsync(string name)
+		{
+			AsyncOperation op = new AsyncOperation();
+			EngineHost.RequestLevel(name, -1, true, op);
+			return op;
+		}
+
+		public static bool CanStreamedLevelBeLoaded(string levelName) { return true; }
+		public static bool CanStreamedLevelBeLoaded(int levelIndex) { return true; }
+
+		internal static void SetLoadedLevel(string name, int index)
+		{
+			s_LoadedLevelName = name ?? "";
+			s_LoadedLevel = index;
+		}
+
+		public static void RegisterLogCallback(LogCallback handler) { s_LogCallback = handler; }
+		public static void RegisterLogCallbackThreaded(LogCallback handler) { s_LogCallbackThreaded = handler; }
+
+		internal static void DispatchLog(string condition, string stackTrace, LogType type)
+		{
+			if (s_InLogCallback) return;
+			s_InLogCallback = true;
+			try
+			{
+				LogCallback a = s_LogCallback;
+				if (a != null) a(condition, stackTrace, type);
+				LogCallback b = s_LogCallbackThreaded;
+				if (b != null) b(condition, stackTrace, type);
+			}
+			catch (Exception e)
+			{
+				Console.Error.WriteLine("Exception in log callback: " + e);
+			}
+			finally
+			{
+				s_InLogCallback = false;
+			}
+		}
+
+		// No browser here: the request is written to the log.
+		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
+		public static void CaptureScreenshot(string filename) { }
+		public static void CaptureScreenshot(string filename, int superSize) { }
+		public static void ExternalCall(string functionName, params object[] args) { }
+
+		internal static void Reset()
+		{
+			s_LoadedLevelName = "";
+			s_LoadedLevel = 0;
+			targetFrameRate = 0;
+			runInBackground = false;
+			backgroundLoadingPriority = ThreadPriority.Normal;
+		}
+	}
+}

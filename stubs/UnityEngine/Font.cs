@@ -1,0 +1,16 @@
+// Stand-in for UnityEngine.Font: a font asset with its material; no glyphs.
+namespace UnityEngine
+{
+	public sealed class Font : Object
+	{
+		public Material material;
+		public int fontSize = 16;
+		public int lineHeight = 16;
+
+		public Font() { }
+		public Font(string name) { this.name = name; }
+
+		public bool HasCharacter(char c) { return true; }
+		public void RequestCharactersInTexture(string characters) { }
+	}
+}

@@ -1,0 +1,17 @@
+// Stand-in for UnityEngine.StackTraceUtility: the caller's stack as text.
+namespace UnityEngine
+{
+	public class StackTraceUtility
+	{
+		public static string ExtractStackTrace()
+		{
+			return new System.Diagnostics.StackTrace(1, true).ToString();
+		}
+
+		public static string ExtractStringFromException(object exception)
+		{
+			System.Exception e = exception as System.Exception;
+			return e != null ? e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace : "";
+		}
+	}
+}
