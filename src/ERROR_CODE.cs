@@ -217,7 +217,6 @@ public enum ACTION_INDEX
 	ACT_FLINCH,
 	ACT_YWJN,
 	AC_STAND,
-	AI_3,
 	AN_ATTACK7,
 	AN_BORN_RETURN,
 	AN_GET_HIT_1,
@@ -248,6 +247,8 @@ public enum ACTION_INDEX
 	SECOND_FORM_ATTACK,
 	SHUAIXUE_SK2,
 	Z_CJ_2,
+	// Skills store it as their stop-animate state, the third one.
+	AI_3						= 3,
 }
 /// <summary>
 /// The values are explicit, and Null at zero is the invalid kind, so an unset field reads as Null.
