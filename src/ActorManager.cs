@@ -13,6 +13,14 @@ public class ActorManager : Singleton<ActorManager>
 	}
 
 	/// <summary>
+	/// The same for an id given unsigned (a ROLE_TYPE value of the legacy prototype).
+	/// </summary>
+	public GameObject GetObject(uint id)
+	{
+		return id > int.MaxValue ? null : GetObject((int)id);
+	}
+
+	/// <summary>
 	/// The effect's or role's GameObject, null when the id is unknown or its object is gone.
 	/// </summary>
 	public GameObject GetObject(int id)

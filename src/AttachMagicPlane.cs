@@ -353,7 +353,7 @@ public class AttachMagicPlane : GUIBase {
 
                 // [金焰燎原]新手引导附魔操作
                 // 如果前一步引导已完成,继续执行附魔引导
-                HelpGroup hp;
+                HelpBase.HelpItem hp;
                 if ((Player.Instance._helpBase.m_HelpGroup.TryGetValue(1001012, out hp)) && hp.finished)
                 {
                     GameData.Instance.ScrMan.Exec(44, 1001013);

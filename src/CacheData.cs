@@ -38,6 +38,24 @@ public class CacheData
     }
 
     /// <summary>
+    /// The scene of a saved map id: its number, else its scene name; null when unknown.
+    /// </summary>
+    public SceneInfo getSceneInfo(string mapId)
+    {
+        if (string.IsNullOrEmpty(mapId))
+            return null;
+        int id;
+        if (int.TryParse(mapId.Trim(), out id))
+            return getSceneInfo(id);
+        foreach (SceneInfo info in m_mapSceneInfo.Values)
+        {
+            if (info.name == mapId)
+                return info;
+        }
+        return null;
+    }
+
+    /// <summary>
     /// Every teleport point placed in the given scene; an empty list when it has none.
     /// </summary>
     public List<TeleportInfo> getTeleports(int sceneId)

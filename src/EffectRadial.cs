@@ -12,7 +12,7 @@ public class EffectRadial : EffectBase
 {
     public Vector3 m_vecVelocity;
 
-    Action<int, GameObject, ContactPoint[]> m_actCallBack;
+    Callback<int, GameObject, ContactPoint[]> m_actCallBack;
 
     public void SetParam(int id, Vector3 velocity, float time)
     {
@@ -23,7 +23,7 @@ public class EffectRadial : EffectBase
         m_fStartTime = GameTime.time;
     }
 
-    public void SetCallBackFun(Action<int, GameObject, ContactPoint[]> callBack)
+    public void SetCallBackFun(Callback<int, GameObject, ContactPoint[]> callBack)
     {
         m_actCallBack = callBack;
     }

@@ -510,7 +510,7 @@ public partial class EquipPlane : GUIBase
             if (bDblClick)
             {
                 m_weaponMain.material.mainTexture = (Texture)ResourceLoader.Load(IMAGEPATH, typeof(Texture));
-                OnListOperate(false, 0);
+                OnListOperate(false, 0, false);
             }
         }
         else
@@ -587,7 +587,7 @@ public partial class EquipPlane : GUIBase
             if (bDblClick)
             {
                 m_weaponAdd.material.mainTexture = (Texture)ResourceLoader.Load(IMAGEPATH, typeof(Texture));
-                OnListOperate(false, 0);
+                OnListOperate(false, 0, false);
             }
         }
         else
@@ -660,7 +660,7 @@ public partial class EquipPlane : GUIBase
             if (bDblClick)
             {
                 m_MRBT_Tou.material.mainTexture = (Texture)ResourceLoader.Load(IMAGEPATH, typeof(Texture));
-                OnListOperate(false, 0);
+                OnListOperate(false, 0, false);
             }
         }
         else
@@ -730,7 +730,7 @@ public partial class EquipPlane : GUIBase
             if (bDblClick)
             {
                 m_MRBT_Xiong.material.mainTexture = (Texture)ResourceLoader.Load(IMAGEPATH, typeof(Texture));
-                OnListOperate(false, 0);
+                OnListOperate(false, 0, false);
             }
         }
         else
@@ -801,7 +801,7 @@ public partial class EquipPlane : GUIBase
             if (bDblClick)
             {
                 m_MRBT_Zu.material.mainTexture = (Texture)ResourceLoader.Load(IMAGEPATH, typeof(Texture));
-                OnListOperate(false, 0);
+                OnListOperate(false, 0, false);
             }
         }
         else
@@ -871,7 +871,7 @@ public partial class EquipPlane : GUIBase
             if (bDblClick)
             {
                 m_MRBT_Wan.material.mainTexture = (Texture)ResourceLoader.Load(IMAGEPATH, typeof(Texture));
-                OnListOperate(false, 0);
+                OnListOperate(false, 0, false);
             }
         }
         else

@@ -251,7 +251,7 @@ public partial class EquipPlane : GUIBase
                     EquipPlane.EquipItemInfo item = null;
                     if (((Renderer)m_MRBT_Jie).material.mainTexture != (Texture)ResourceLoader.Load(EquipPlane.IMAGEPATH, typeof(Texture)) && m_mapItemInfo_Shiwu.TryGetValue(m_UIID_Jie, out item))
                     {
-                        SetItemInfo(item, false);
+                        SetItemInfo(item, false, false);
                     }
                     // A second tap counts as a repeat only if it lands within fSpaceTimer of the
                     // last tap and on the same slot id. Both are compared as strings because
@@ -266,7 +266,7 @@ public partial class EquipPlane : GUIBase
                         {
                             ((Renderer)m_MRBT_Jie).material.mainTexture = (Texture)ResourceLoader.Load(EquipPlane.IMAGEPATH, typeof(Texture));
 
-                            OnListOperate(false, 0);
+                            OnListOperate(false, 0, false);
                         }
                     }
                     else
@@ -329,7 +329,7 @@ public partial class EquipPlane : GUIBase
                     EquipPlane.EquipItemInfo item = null;
                     if (((Renderer)m_MRBT_Fu).material.mainTexture != (Texture)ResourceLoader.Load(EquipPlane.IMAGEPATH, typeof(Texture)) && m_mapItemInfo_Shiwu.TryGetValue(m_UIID_Fu, out item))
                     {
-                        SetItemInfo(item, false);
+                        SetItemInfo(item, false, false);
                     }
                     if (OnListShow(m_UIID_Fu))
                     {
@@ -337,7 +337,7 @@ public partial class EquipPlane : GUIBase
                         if (_repeat)
                         {
                             ((Renderer)m_MRBT_Fu).material.mainTexture = (Texture)ResourceLoader.Load(EquipPlane.IMAGEPATH, typeof(Texture));
-                            OnListOperate(false, 0);
+                            OnListOperate(false, 0, false);
                         }
                     }
                     else

@@ -1,6 +1,7 @@
 /*
  * The game's data and managers in one place (GameData.Instance, made on first use): the script
- * runner, the item table, the scene/teleport cache, the role tables, walk paths, NPC dialogue
+ * runner, the item table and the items, the shops, the sound and attack tables, the level's
+ * trigger areas, the scene/teleport cache, the role tables, walk paths, NPC dialogue
  * tables, radio messages, chest and herb tables, the string table and a small saved int table
  * (HashChange/GetHash: e.g. which monsters' close-ups were shown).
  */
@@ -23,6 +24,11 @@ public class GameData
 
 	public ScriptManager ScrMan = new ScriptManager();
 	public CItemStaticManager ItemStaticMan = new CItemStaticManager();
+	public CItemManager ItemMan = new CItemManager();
+	public ShopManager ShopMan = new ShopManager();
+	public SoundTable soundTable = new SoundTable();
+	public AttackTable attackTable = new AttackTable();
+	public AreaManagement AreaMan = new AreaManagement();
 	public CacheData cacheData = new CacheData();
 	public RoleDataManager RoleData = new RoleDataManager();
 	public WalkPathInfo walkPathInfo = new WalkPathInfo();

@@ -56,6 +56,7 @@ public class GameObjSpawn : MonoBehaviour
     void Awake()
     {
         Refresh();
+        SceneManager.RoleMan.RegisterSpawn(this);
     }
 
     /// <summary>

@@ -25,7 +25,7 @@ public class HarmMonoData
 
     public void ReadData(string[] strs, ref int i)
     {
-        lifeTime = float.Parse(strs[i++], CultureInfo.InvariantCulture);
+        lifeTime = float.Parse(strs[i++], System.Globalization.CultureInfo.InvariantCulture);
         maxHitCount = int.Parse(strs[i++]);
         harmEffectID = int.Parse(strs[i++]);
         dieEffectID = int.Parse(strs[i++]);

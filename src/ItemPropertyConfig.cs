@@ -1,7 +1,7 @@
 /*
  * The properties of one item kind from the item table: its static id, name, type and child type
  * (with the child type's display name), description and intro texts, icon paths, model prefab,
- * its base attributes (ATTRIBUTE_TYPE -> value), its added attributes (ITEM_ADD_ATTRIBUTE ->
+ * the word its count is said with, its base attributes (ATTRIBUTE_TYPE -> value), its added attributes (ITEM_ADD_ATTRIBUTE ->
  * value, a ratio for the percentage kinds) and its item attributes (ITEM_ATTRIBUTE_TYPE -> value:
  * level, buy and sell price, ...). An item instance keeps its own copy (CItemBase.DynamicData)
  * beside the table's (OriginalData); Clone makes that copy.
@@ -20,6 +20,10 @@ public class ItemPropertyConfig
     public string ITEM_ICOPATH_SMALL = string.Empty;
     public string ITEM_ICOPATH_BIG = string.Empty;
     public string ITEM_RES_PREB = string.Empty;
+    /// <summary>
+    /// The word a count of this item is said with ("piece", "pill"), empty for none.
+    /// </summary>
+    public string ITEM_UNITNAME = string.Empty;
 
     public Dictionary<ATTRIBUTE_TYPE, float> ITEM_ATTRIBUTES_MAP = new Dictionary<ATTRIBUTE_TYPE, float>();
     public Dictionary<ITEM_ADD_ATTRIBUTE, float> ITEM_ADDATTRIBUTES_MAP = new Dictionary<ITEM_ADD_ATTRIBUTE, float>();

@@ -1,6 +1,7 @@
 /*
  * The fight module of a role: takes the hits of others and starts the role's own attacks. Hurt
- * works out the harm of a FightInfo (the raw _damage, the attacker's calculated attack lowered by
+ * first runs the role's before-hurt handlers (Player.EventHandlerManager), then works out the harm
+ * of a FightInfo (the raw _damage, the attacker's calculated attack lowered by
  * the target's defence, a share of the target's max HP), lowers the target's HP by it, lets the
  * hit's handler see it, shows the hit effect and sends the role into its hurt state; at 0 HP the
  * role dies. A role that is invincible (rolling, Role.Invincible) takes no harm; a strong role
@@ -78,6 +79,12 @@ public class ModFight : Module
 		if (att == null)
 			return;
 
+		Player player = m_cRole as Player;
+		if (player != null && player.EventHandlerManager != null)
+			player.EventHandlerManager.OnBeforeHurt(info);
+		if (!m_cRole.isAlive())
+			return;
+
 		HurtedArgs args = new HurtedArgs(info);
 		if (info.hurtedHandle != null)
 			info.hurtedHandle(this, args);
@@ -87,6 +94,11 @@ public class ModFight : Module
 		float change = CalculateHpChange(info, att);
 		LastHurtInfo = info;
 		att.UpdateAttributeNum(ATTRIBUTE_TYPE.ATT_HP, change, false);
+
+		// The attacker's talisman gauge charges with the player's weapon hits.
+		Player attacker = info._role as Player;
+		if (attacker != null && attacker != m_cRole && info._figureEnergy > 0f && attacker.SystemFigure != null)
+			attacker.SystemFigure.AddFigureEnergy(info._figureEnergy);
 
 		CreatHurtEffect(info);
 

@@ -127,6 +127,7 @@ public class MoviePlayerAnimateBlendData : MovieDataBase
     int                          m_sRoleType               = 0;                           // 指定播放动画的主角类型：GameDefine_Globe.h/ROLE_TYPE
     int                          m_sTypeId                 = 0;                           // 指定播放动画的主角id
     float                        m_fCreateTime             = 0;
+    bool                         cw                        = false;                       // the clip has been started
 
     public MoviePlayerAnimateBlendData(int role_type, int type_id, MoviePlayerAnimateBlendData data)
     {
@@ -165,6 +166,7 @@ public class MoviePlayerAnimateBlendData : MovieDataBase
     public override void Clear()
     {
         base.Clear();
+        cw = false;
     }
 
     /// <summary>

@@ -1,8 +1,9 @@
 /*
  * The player's role: made once by RoleManager.CreatePlayer (Player.Instance), with the player's
  * modules (animation, MFS controller, attributes, fight, buffs, skills, side, attack colliders,
- * camera, QTE, voice, missions, multiverse space) and the player's own systems (items, help,
- * handbook, talents, bottle, growth records, weapon). A dead player stays in the scene until
+ * camera, QTE, voice, missions, interactive objects, multiverse space) and the player's own
+ * systems (items, help, handbook, talents, bottle, growth records, weapon, talisman energy and
+ * skills (SystemFigure), level and rage (SystemAmbit), before-hurt events). A dead player stays in the scene until
  * Revive. Operable objects in reach register with the player (AddEnableOperable); roles that
  * carry the player register through AddBindRole.
  */
@@ -23,6 +24,7 @@ public class Player : Role
 	public ModCamera m_cModCamera;
 	public ModAttribute m_cModAttribute;
 	public ModMission ModMis;
+	public ModPlayerMutual ModMutual;
 
 	public WeaponManager weaponManager = new WeaponManager();
 	public ItemFolderContainer ItemFolder;
@@ -32,12 +34,39 @@ public class Player : Role
 	public AdeptTalent m_cAdeptSystem;
 	public BottleSystem m_BottleSystem;
 	public MixtureSmelt m_cMixtureSmelt;
+	public FigureSystem SystemFigure;
+	public AmbitSystem SystemAmbit;
+	public RoleEventHandlerManager EventHandlerManager;
 
 	/// <summary>
 	/// The legacy prototype enemy the player clicked or fights.
 	/// </summary>
 	public GameObject CurrentMob;
-	public MobCharacter m_cCharacter;
+
+	/// <summary>
+	/// The player's own character as the legacy prototype enemies see it: its HP is the player's.
+	/// </summary>
+	public class Character
+	{
+		private Player m_cPlayer;
+
+		public Character(Player player)
+		{
+			m_cPlayer = player;
+		}
+
+		public float HP
+		{
+			get { return m_cPlayer.GetCurHp(); }
+		}
+	}
+
+	public Character m_cCharacter;
+
+	/// <summary>
+	/// The legacy prototype enemy last clicked (CurrentMob's MobCharacter), null when none.
+	/// </summary>
+	public MobCharacter CurrentMobCharacter;
 
 	private List<OperableItemBase> m_lstOperable = new List<OperableItemBase>();
 	private List<BindRoleInfo> m_lstBindRole = new List<BindRoleInfo>();
@@ -47,6 +76,14 @@ public class Player : Role
 		_roleType = ROLE_TYPE.RT_PLAYER;
 		MFSType = MFS_TALBE_TYPE.PLAYER;
 		ID = currentPlayerId;
+		m_cCharacter = new Character(this);
+		ItemFolder = new ItemFolderContainer(this);
+		m_cAdeptSystem = new AdeptTalent(this);
+		m_BottleSystem = new BottleSystem(this);
+		m_cMixtureSmelt = new MixtureSmelt();
+		SystemFigure = new FigureSystem(this);
+		SystemAmbit = new AmbitSystem(this);
+		EventHandlerManager = new RoleEventHandlerManager(this);
 	}
 
 	/// <summary>
@@ -89,6 +126,8 @@ public class Player : Role
 		AddModule(new ModVoice(this));
 		ModMis = new ModMission(this);
 		AddModule(ModMis);
+		ModMutual = new ModPlayerMutual(this);
+		AddModule(ModMutual);
 		AddModule(new ModMultiverseSpace(this));
 		InitRole();
 	}
@@ -108,6 +147,13 @@ public class Player : Role
 		m_cModAttribute.SetAttributeNum(ATTRIBUTE_TYPE.ATT_MOVESPEED_ORIGN, 6, true);
 		m_cModAttribute.SetAttributeNum(ATTRIBUTE_TYPE.ATT_MOVESPEED, 6, true);
 		m_cModAttribute.SetAttributeNum(ATTRIBUTE_TYPE.ATT_VIEW_RANGE, 20, true);
+	}
+
+	public override void RoleProcess()
+	{
+		base.RoleProcess();
+		if (SystemAmbit != null)
+			SystemAmbit.Update();
 	}
 
 	public override IdentityType Identity()
@@ -198,8 +244,7 @@ public class Player : Role
 	/// </summary>
 	public void OnMouseClick(int button)
 	{
-		if (CurrentMob != null)
-			m_cCharacter = CurrentMob.GetComponent<MobCharacter>();
+		CurrentMobCharacter = CurrentMob != null ? CurrentMob.GetComponent<MobCharacter>() : null;
 	}
 	#endregion
 }

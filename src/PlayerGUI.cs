@@ -73,7 +73,7 @@ public class PlayerGUI : GUIBase
         m_fTime = GameTime.time;
         m_bTime = true;
 
-         // Soul value text starts hidden; Show toggles it from bHunZhi on every call.
+         // Soul value text starts hidden; Show toggles it from bHunzhi on every call.
          _cPlayerPanel.transform.FindChild("Player/Back/QH_Value").gameObject.active = false;
 
          _cFLProtagonist.active = false;
@@ -98,7 +98,7 @@ public class PlayerGUI : GUIBase
         if (Player.Instance == null)
             return;
 
-        if (Player.Instance.m_RoleGrowDatas.bFuZhi)
+        if (Player.Instance.m_RoleGrowDatas.bFuzhi)
         {
             _cFLProtagonist.SetActiveRecursively(true);
 
@@ -109,7 +109,7 @@ public class PlayerGUI : GUIBase
             _cFLProtagonist.SetActiveRecursively(false);
         }
 
-        if (Player.Instance.m_RoleGrowDatas.bHunZhi)
+        if (Player.Instance.m_RoleGrowDatas.bHunzhi)
         {
             _cPlayerPanel.transform.FindChild("Player/Back/QH_Value").gameObject.SetActiveRecursively(true);
         }

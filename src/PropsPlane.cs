@@ -23,7 +23,7 @@ public class PropsPlane : GUIBase
 	public UIButton m_UIBT_Ta;
 	public UIButton m_UIBT_JoyKeyA;
 	public UIButton m_UIBT_JoyKeyB;
-	public long m_KeyAItemID;
+	public ulong m_KeyAItemID;
 	public Dictionary<ulong, GreenBottle.GreenBottleInfo> m_mapItemInfo_DiuQi = new Dictionary<ulong, GreenBottle.GreenBottleInfo>();
 
 	private void Awake()
@@ -72,7 +72,7 @@ public class PropsPlane : GUIBase
 	/// <summary>
 	/// Puts an item in quick slot A: its icon on the slot and the count the player holds.
 	/// </summary>
-	public void SetKeyA(long itemId, string iconPath, object count)
+	public void SetKeyA(ulong itemId, string iconPath, object count)
 	{
 		m_KeyAItemID = itemId;
 		if (m_MecJoyKeyA != null && !string.IsNullOrEmpty(iconPath))

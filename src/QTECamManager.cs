@@ -36,7 +36,7 @@ public class QTECamManager : Singleton<QTECamManager>
 
     static float F(string s)
     {
-        return Convert.ToSingle(s, CultureInfo.InvariantCulture);
+        return Convert.ToSingle(s, System.Globalization.CultureInfo.InvariantCulture);
     }
 
     /// <summary>

@@ -76,15 +76,16 @@ namespace NS_RoleBaseFun
 		}
 
 		/// <summary>
-		/// A point on the circle of radius around center, at an angle between minAngle and
-		/// maxAngle degrees measured from role's facing (0 straight ahead, 180 behind).
+		/// A point on the circle of radius around center, at an angle between roleAngle and side
+		/// degrees measured from role's facing (0 straight ahead, 90 to its right, 180 behind);
+		/// equal bounds give that exact angle.
 		/// </summary>
-		public static Vector3 GetRandomPosOnAngleRadius(Vector3 center, float radius, Role role, float minAngle, float maxAngle)
+		public static Vector3 GetRandomPosOnAngleRadius(Vector3 center, float radius, Role role, float roleAngle, float side)
 		{
 			float baseAngle = 0f;
 			if (role != null && role.GetTrans() != null)
 				baseAngle = role.GetTrans().rotation.eulerAngles.y;
-			float angle = minAngle == maxAngle ? minAngle : Random.Range(Mathf.Min(minAngle, maxAngle), Mathf.Max(minAngle, maxAngle));
+			float angle = roleAngle == side ? roleAngle : Random.Range(Mathf.Min(roleAngle, side), Mathf.Max(roleAngle, side));
 			return GetPosOnAngleRadius(center, radius, baseAngle + angle);
 		}
 

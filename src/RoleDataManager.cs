@@ -6,6 +6,13 @@
  *   (-1 none), born behaviour, die rule, soul amount, then skill ids separated by '|';
  * conf/NpcInfo - one NPC a line, tab separated: ID, name, model id, walk speed, view range,
  *   prepare distance, behaviour tree (-1 none), head picture path.
+ * conf/EnemySkill - one skill of the simple enemies a line, tab separated: index, animation name,
+ *   mana needed, min distance, max distance, effect type (0 blow, 1 fire ball);
+ * conf/DropItemRule - one drop rule a line, tab separated: ID, condition type (0 normal,
+ *   1 mission, 2 buff), condition value, rule type (0 each item by its chance, 1 one of them,
+ *   2 all), then one cell an item as "itemId:chance:minCount:maxCount" (chance out of
+ *   DropItemRuleInfo.CHANCE_RANGE), then optionally a cell starting with # as the explanation;
+ * conf/ChapterInfo - one story chapter a line, tab separated: number, name, description, picture.
  * Empty lines and lines starting with # or // are skipped. Missions are added by the mission
  * loader (AddMissionInfo).
  */
@@ -16,6 +23,9 @@ public class RoleDataManager
 	private Dictionary<int, MonsterInfo> m_dicMonster;
 	private Dictionary<int, NpcInfo> m_dicNpc;
 	private Dictionary<int, MissionInfo> m_dicMission = new Dictionary<int, MissionInfo>();
+	private Dictionary<int, EnemySkill> m_dicEnemySkill;
+	private Dictionary<int, DropItemRuleInfo> m_dicDropRule;
+	private Dictionary<int, ChapterInfo> m_dicChapter;
 
 	private static float F(string[] c, int i, float def)
 	{
@@ -112,5 +122,92 @@ public class RoleDataManager
 	{
 		MissionInfo m;
 		return m_dicMission.TryGetValue(id, out m) ? m : null;
+	}
+
+	public EnemySkill GetEnemySkillByIndex(int index)
+	{
+		if (m_dicEnemySkill == null)
+		{
+			m_dicEnemySkill = new Dictionary<int, EnemySkill>();
+			foreach (string line in NS_RoleBaseFun.RoleBaseFun.LoadConfInAssets("EnemySkill"))
+			{
+				string[] c = line.Split('\t');
+				if (c.Length < 2)
+					continue;
+				EnemySkill s = new EnemySkill();
+				s.aniName = c[1].Trim();
+				s.MpNeed = F(c, 2, 0f);
+				s.MinDistance = F(c, 3, 0f);
+				s.MaxDistance = F(c, 4, 0f);
+				s.atkEffectType = (EnemySkill.ATK_EFFECT_TYPE)I(c, 5, 0);
+				m_dicEnemySkill[I(c, 0, 0)] = s;
+			}
+		}
+		EnemySkill skill;
+		return m_dicEnemySkill.TryGetValue(index, out skill) ? skill : null;
+	}
+
+	public DropItemRuleInfo GetDropItemRuleInfoById(int id)
+	{
+		if (m_dicDropRule == null)
+		{
+			m_dicDropRule = new Dictionary<int, DropItemRuleInfo>();
+			foreach (string line in NS_RoleBaseFun.RoleBaseFun.LoadConfInAssets("DropItemRule"))
+			{
+				string[] c = line.Split('\t');
+				if (c.Length < 4)
+					continue;
+				DropItemRuleInfo r = new DropItemRuleInfo();
+				r.ID = I(c, 0, 0);
+				r.ConType = (DropItemRuleInfo.ConditionType)I(c, 1, 0);
+				r.ConDate = I(c, 2, 0);
+				r.type = (DropItemRuleInfo.RuleType)I(c, 3, 0);
+				r.DropItemInfoList = new List<DropItemRuleInfo.DropItemInfo>();
+				r.explain = string.Empty;
+				for (int i = 4; i < c.Length; i++)
+				{
+					string cell = c[i].Trim();
+					if (cell.StartsWith("#"))
+					{
+						r.explain = cell.Substring(1).Trim();
+						continue;
+					}
+					string[] p = cell.Split(':');
+					if (p.Length < 2)
+						continue;
+					DropItemRuleInfo.DropItemInfo item = new DropItemRuleInfo.DropItemInfo();
+					item.ItemID = I(p, 0, 0);
+					item.Chance = I(p, 1, 0);
+					item.MinCount = I(p, 2, 1);
+					item.MaxCount = I(p, 3, item.MinCount);
+					r.DropItemInfoList.Add(item);
+				}
+				m_dicDropRule[r.ID] = r;
+			}
+		}
+		DropItemRuleInfo rule;
+		return m_dicDropRule.TryGetValue(id, out rule) ? rule : null;
+	}
+
+	public ChapterInfo GetChapterByType(int chapterType)
+	{
+		if (m_dicChapter == null)
+		{
+			m_dicChapter = new Dictionary<int, ChapterInfo>();
+			foreach (string line in NS_RoleBaseFun.RoleBaseFun.LoadConfInAssets("ChapterInfo"))
+			{
+				string[] c = line.Split('\t');
+				if (c.Length < 2)
+					continue;
+				ChapterInfo ch = new ChapterInfo();
+				ch.chapterType = I(c, 0, 0);
+				ch.chapterName = c[1].Trim();
+				ch.missionDescribe = c.Length > 2 ? c[2].Trim() : string.Empty;
+				ch.missionPicPath = c.Length > 3 ? c[3].Trim() : string.Empty;
+				m_dicChapter[ch.chapterType] = ch;
+			}
+		}
+		ChapterInfo chap;
+		return m_dicChapter.TryGetValue(chapterType, out chap) ? chap : null;
 	}
 }

@@ -32,11 +32,6 @@ public class RoleGrowDataSaveData
 
     //炼制操作标识
     public bool bHunzhi; //魂值
-    /// <summary>
-    /// These four flags are read from the player under differently cased names (bFuZhi and bHunZhi
-    /// for the first two), so a rename on either side must keep the pairing in
-    /// GetRoleGrowDataSaveSD.
-    /// </summary>
     public bool bFuzhi; //副职
     public bool bNQ;
     public bool bSkill;
@@ -149,8 +144,8 @@ public class RoleGrowDataSaveData
         // Clearing or editing them through the snapshot therefore changes the player's data, and
         // the other way round.
         tRoleGrowDataSaveSD._dicNPC = player.m_RoleGrowDatas._dicNPC;
-        tRoleGrowDataSaveSD.bFuzhi = player.m_RoleGrowDatas.bFuZhi;
-        tRoleGrowDataSaveSD.bHunzhi = player.m_RoleGrowDatas.bHunZhi;
+        tRoleGrowDataSaveSD.bFuzhi = player.m_RoleGrowDatas.bFuzhi;
+        tRoleGrowDataSaveSD.bHunzhi = player.m_RoleGrowDatas.bHunzhi;
         tRoleGrowDataSaveSD.bSkill = player.m_RoleGrowDatas.bSkill;
         tRoleGrowDataSaveSD.bNQ = player.m_RoleGrowDatas.bNQ;
         tRoleGrowDataSaveSD.m_EquipItmeInfo_NEW = player.m_RoleGrowDatas.m_EquipItmeInfo_NEW;

@@ -9,4 +9,7 @@ public class RoleHurtBevType
     public const int FLY = 3;
     public const int FALLBACK = 4;
     public const int STAND = 5;
+    public const int ShaRuHuanBev1 = 6;
+    public const int ShaRuHuanBev2 = 7;
+    public const int ShaRuHuan1 = 8;
 }

@@ -45,6 +45,6 @@ public class ScriptManager
 		string name;
 		if (m_dicName.TryGetValue(id, out name))
 			return name;
-		return id.ToString();
+		return string.Empty;
 	}
 }

@@ -94,18 +94,18 @@ public class SkillUpdateEYZJ : CSkillBase
         {
             lstRes.AddRange(base.GetRes());
         }
-        KeyValuePair<string, Type>[] arrPair1 = UnityUtility.UtilityRoleResource.GetEffectResPath(m_iReadyEffectId);
+        KeyValuePair<string, Type>[] arrPair1 = UtilityRoleResource.GetEffectResPath(m_iReadyEffectId);
         if (arrPair1 != null)
         {
             lstRes.AddRange(arrPair1);
         }
-        KeyValuePair<string, Type>[] arrPair2 = UnityUtility.UtilityRoleResource.GetEffectResPath(m_iEffectId);
+        KeyValuePair<string, Type>[] arrPair2 = UtilityRoleResource.GetEffectResPath(m_iEffectId);
         if (arrPair2 != null)
         {
             lstRes.AddRange(arrPair2);
         }
         // Effect 554 is preloaded because the second part spawns it directly.
-        KeyValuePair<string, Type>[] arrPair3 = UnityUtility.UtilityRoleResource.GetEffectResPath(554);
+        KeyValuePair<string, Type>[] arrPair3 = UtilityRoleResource.GetEffectResPath(554);
         if (arrPair3 != null)
         {
             lstRes.AddRange(arrPair3);

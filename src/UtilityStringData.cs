@@ -150,4 +150,18 @@ public static partial class UtilityStringData
 
 		return Vector3.zero;
 	}
+
+	// Reads "x,y,z"; false when there are not three numbers.
+	public static bool TryGetVector3(string str, out Vector3 value)
+	{
+		value = Vector3.zero;
+		string[] parts = str.Split(CONNECT_WORD);
+		if (parts.Length != 3)
+			return false;
+		float x, y, z;
+		if (!float.TryParse(parts[0], out x) || !float.TryParse(parts[1], out y) || !float.TryParse(parts[2], out z))
+			return false;
+		value = new Vector3(x, y, z);
+		return true;
+	}
 }

@@ -42,9 +42,9 @@ namespace ActionScript
                     case VALUE_TYPE.EFFECT:
                     case VALUE_TYPE.ITEM:
                     case VALUE_TYPE.MESSSAGE_POS:
-                        return int.Parse(text, CultureInfo.InvariantCulture);
+                        return int.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
                     case VALUE_TYPE.FLOAT:
-                        return float.Parse(text, CultureInfo.InvariantCulture);
+                        return float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
                     case VALUE_TYPE.STRING:
                         return text;
                     case VALUE_TYPE.BOOL:
@@ -61,9 +61,9 @@ namespace ActionScript
                             return new Vector2(ParseFloat(v[0]), ParseFloat(v[1]));
                         }
                     case VALUE_TYPE.ATT:
-                        return (ATTRIBUTE_TYPE)int.Parse(text, CultureInfo.InvariantCulture);
+                        return (ATTRIBUTE_TYPE)int.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
                     case VALUE_TYPE.COMPARE:
-                        return (COMPARE_TYPE)int.Parse(text, CultureInfo.InvariantCulture);
+                        return (COMPARE_TYPE)int.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
                     case VALUE_TYPE.ROLE:
                         return GetRole(text);
                 }
@@ -79,7 +79,7 @@ namespace ActionScript
 
         static float ParseFloat(string s)
         {
-            return float.Parse(s.Trim(), CultureInfo.InvariantCulture);
+            return float.Parse(s.Trim(), System.Globalization.CultureInfo.InvariantCulture);
         }
 
         static Role GetRole(string text)
@@ -89,8 +89,8 @@ namespace ActionScript
                 return Player.Instance;
             }
             string[] v = text.Split(',');
-            int roleType = int.Parse(v[0], CultureInfo.InvariantCulture);
-            int typeId = v.Length > 1 ? int.Parse(v[1], CultureInfo.InvariantCulture) : 0;
+            int roleType = int.Parse(v[0], System.Globalization.CultureInfo.InvariantCulture);
+            int typeId = v.Length > 1 ? int.Parse(v[1], System.Globalization.CultureInfo.InvariantCulture) : 0;
             if ((ROLETYPE)roleType == ROLETYPE.MAINPLAYER)
             {
                 return Player.Instance;
