@@ -9,14 +9,38 @@ public class Main : MonoBehaviour
 {
     public static Main Instance;
 
+    // The scene the game starts in (conf/SceneInfo).
+    public const int FIRST_SCENE = 1;
+
     void Awake()
     {
         Instance = this;
         DontDestroyOnLoad(gameObject);
     }
 
+    // Creates what the rest of the code reaches statically, in the order in which it is used; the
+    // tables load through their loaders on first use.
     void Start()
     {
+        // Clocks, timers and input.
+        gameObject.AddComponent<KeyManager>();
+        // The game's data: tables, script runner, item and shop managers.
+        GameData data = GameData.Instance;
+        Singleton<ScriptDataManager>.GetInstance().RegisterModules();
+        // The interface: every screen registers and loads its prefab; the HUD binds the hotkeys.
+        HelpManager.Create();
+        Singleton<EZGUIManager>.GetInstance().CreateGUI();
+        // The scene with its roles, and the managers of effects, sound, skills, widgets and movies.
+        gameObject.AddComponent<SceneManager>();
+        SingletonMono<EffectManager>.GetInstance();
+        SingletonMono<AudioManager>.GetInstance();
+        CSkillManager skills = CSkillManager.Instance;
+        FantasyAssist fantasy = FantasyAssist.Instance;
+        MovieManager movies = MovieManager.MovieMag;
+        // The player, then the first level.
+        SceneManager.RoleMan.CreatePlayer();
+        SceneManager.scenenInfo = data.cacheData.getSceneInfo(FIRST_SCENE);
+        SceneManager.LoadLevel(SceneManager.scenenInfo.name, true, false, false);
         Debug.Log("Main started");
     }
 
