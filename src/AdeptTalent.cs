@@ -125,6 +125,17 @@ public class AdeptTalent
 		{
 			m_mapConfig.Add(kv.Key, kv.Value.Clone());
 		}
+		// A node that costs no soul points is open from the start (the first node of a kind).
+		foreach (EquipCfgType type in new EquipCfgType[] { EquipCfgType.EQCHILD_CT_WEAPON, EquipCfgType.EQCHILD_CT_MAGICWEAPON, EquipCfgType.EQCHILD_CT_DWEAPON })
+		{
+			foreach (AdeptData data in GetKindNodes(type))
+			{
+				if (data.Count <= 0)
+				{
+					Unlock(data);
+				}
+			}
+		}
 	}
 
 	private static Dictionary<int, AdeptData> LoadConfig()

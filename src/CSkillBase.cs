@@ -591,8 +591,8 @@ public class CSkillBase
 	/// <summary>
 	/// Applies value group index from source. With a scope of 0 each entry goes to target (a
 	/// helpful entry with no target goes to the source); with a scope each entry goes to every
-	/// living role within the scope of pos, the helpful ones to the source's side and the others
-	/// to its enemies.
+	/// living role whose body is within the scope of pos, the helpful ones to the source's side
+	/// and the others to its enemies.
 	/// </summary>
 	public void CalculationValue(int index, Role source, Role target, Vector3 pos)
 	{
@@ -606,21 +606,16 @@ public class CSkillBase
 		List<Role> inScope = null;
 		if (scope > 0f && SceneManager.RoleMan != null)
 		{
+			// The roles whose bodies the sphere of the scope around pos touches.
 			inScope = new List<Role>();
-			List<Role> roles = SceneManager.RoleMan.GetRoleList();
-			if (roles != null)
+			foreach (Collider collider in Physics.OverlapSphere(pos, scope))
 			{
-				foreach (Role role in roles)
+				Role role = NS_RoleBaseFun.RoleBaseFun.GetRoleScriptFromGo(collider.gameObject);
+				if (role == null || role.IsDead() || inScope.Contains(role))
 				{
-					if (role == null || role.IsDead() || role.GetTrans() == null)
-					{
-						continue;
-					}
-					if (Vector3.Distance(role.GetPos(), pos) <= scope)
-					{
-						inScope.Add(role);
-					}
+					continue;
 				}
+				inScope.Add(role);
 			}
 		}
 

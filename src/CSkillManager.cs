@@ -2,10 +2,10 @@
  * Runs the skills being cast. CreateSkill clones the table prototype of a skill id
  * (CSkillStaticManager), initialises it with the caster, the target and the target point and
  * keeps it in m_lstSkill; every frame each kept skill is updated, and one whose Update returns
- * false is taken out and destroyed. DestorySkill ends a skill at once (the skill state does this
- * when its role is hurt, dies or is stopped before the skill reached its change point). A skill
- * may take itself out of m_lstSkill during its own Update. A player's skill that has released the
- * player is ended when the player casts the next one.
+ * false, or whose caster is dead, is taken out and destroyed. DestorySkill ends a skill at once
+ * (the skill state does this when its role is hurt or stopped before the skill reached its change
+ * point). A skill may take itself out of m_lstSkill during its own Update. A player's skill that
+ * has released the player is ended when the player casts the next one.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -18,6 +18,11 @@ public class CSkillManager : MonoBehaviour
 	/// 正在运行的技能
 	/// </summary>
 	public List<CSkillBase> m_lstSkill = new List<CSkillBase>();
+
+	/// <summary>
+	/// The keys of the player's skill slots 0..3.
+	/// </summary>
+	public static readonly KeyCode[] SKILL_KEYS = { KeyCode.Alpha1, KeyCode.Alpha2, KeyCode.Alpha3, KeyCode.Alpha4 };
 
 	/// <summary>
 	/// The manager, made on first use on its own GameObject under Main.
@@ -49,6 +54,34 @@ public class CSkillManager : MonoBehaviour
 		{
 			s_cInstance = this;
 		}
+	}
+
+	void Start()
+	{
+		for (int i = 0; i < SKILL_KEYS.Length; i++)
+		{
+			int slot = i;
+			KeyManager.addNormalKey(SKILL_KEYS[i], delegate { CastPlayerSlot(slot); });
+		}
+	}
+
+	/// <summary>
+	/// Casts the skill in the player's slot; false when the slot is empty or the skill module
+	/// refuses (cooling down, the player cannot enter the skill state).
+	/// </summary>
+	public bool CastPlayerSlot(int slot)
+	{
+		Player player = Player.Instance;
+		if (player == null || player.GetTrans() == null)
+		{
+			return false;
+		}
+		ModSkillProperty skills = player.GetModule(MODULE_TYPE.MT_SKILL) as ModSkillProperty;
+		if (skills == null || slot < 0 || slot >= skills.M_cSkills.Length || skills.M_cSkills[slot] == null)
+		{
+			return false;
+		}
+		return skills.UseSkillById(skills.M_cSkills[slot].ID, null, Vector3.zero);
 	}
 
 	void OnDestroy()
@@ -128,6 +161,12 @@ public class CSkillManager : MonoBehaviour
 				continue;
 			}
 			bool running = skill.Update();
+			// A skill outlives its caster's death only as long as its own Update keeps it (the
+			// skills that clean up after their caster check IsDead themselves).
+			if (running && skill.m_cSourceRole != null && skill.m_cSourceRole.IsDead())
+			{
+				running = false;
+			}
 			if (!running)
 			{
 				DestorySkill(skill);

@@ -38,12 +38,12 @@ public class EZGUIManager : Singleton<EZGUIManager>
 	public static readonly string[] SCREEN_TYPES = new string[]
 	{
 		"HelpPlane", "Cultureplane", "TeachPlane", "Tipplane", "UITips", "AchTipPlane", "QuickEventButton",
-		"PanelManager", "PlayerGUI", "MonsterGUI", "BuffGUI", "PlaySkillGUI", "SkillUIManager", "MinMap",
+		"PanelManager", "PlayerGUI", "MonsterGUI", "BuffGUI", "SkillUIManager", "PlaySkillGUI", "MinMap",
 		"MinMapEz", "BigMap", "MapName", "StageUI", "DieGUI", "MessageBox", "MouseImage", "LoadingMain",
 		"TextDialogPlane", "TaskTrackPlane", "LandPlane",
-		"SystemPlane", "PlayerAttribute", "EquipPlane", "PropsPlane", "AdeptTalentPlane", "GUIPlayerSkill",
+		"SystemPlane", "PlayerAttribute", "AttachMagicPlane", "EquipPlane", "PropsPlane", "AdeptTalentPlane", "GUIPlayerSkill",
 		"MixtureSmeltPlane", "SynopsisPlane", "AchievementPanel", "CultureDisplayPlane", "GuidDisplayPlane",
-		"MissionPlane", "GreenBottle", "AttachMagicPlane", "ComposePlane", "UpgradePlane", "PickPlane",
+		"MissionPlane", "GreenBottle", "ComposePlane", "UpgradePlane", "PickPlane",
 		"ShopPlane", "ShopBuyPlane", "ShopSellPlane", "AmbitRagePlane", "MultiverseSpacePlane",
 		"MultiverseSpaceInfo",
 		"PlayerUIManager",
@@ -55,6 +55,14 @@ public class EZGUIManager : Singleton<EZGUIManager>
 	public static readonly string[] HUD_TYPES = new string[]
 	{
 		"PlayerGUI", "MonsterGUI", "BuffGUI", "PlaySkillGUI", "SkillUIManager", "MinMap", "MinMapEz", "StageUI",
+	};
+
+	/// <summary>
+	/// The play screens shown again after each level load.
+	/// </summary>
+	public static readonly string[] LEVEL_SHOW_TYPES = new string[]
+	{
+		"PlayerGUI", "MinMapEz", "MapName",
 	};
 
 	private class MenuInfo
@@ -107,6 +115,8 @@ public class EZGUIManager : Singleton<EZGUIManager>
 	private List<GameObject> m_MovieHidden = new List<GameObject>();
 	private GameObject m_UIObject;
 	private bool m_bInitAll;
+	// Screens whose Init failed while no scene was set yet: tried once more after a level load.
+	private List<GUIBase> m_WaitScene = new List<GUIBase>();
 
 	public static EZGUIManager Instance
 	{
@@ -134,6 +144,14 @@ public class EZGUIManager : Singleton<EZGUIManager>
 	{
 		if (m_UIObject == null)
 		{
+			// A new start: the screens of an earlier UI object went with it.
+			m_GUIs.Clear();
+			m_GUIOrder.Clear();
+			m_ActiveGUI.Clear();
+			m_Menus.Clear();
+			m_MovieHidden.Clear();
+			m_WaitScene.Clear();
+			m_bInitAll = false;
 			m_UIObject = new GameObject("UICam");
 			m_UIObject.tag = UI_CAMERA_TAG;
 			m_UIObject.transform.position = UIOrigin;
@@ -228,16 +246,57 @@ public class EZGUIManager : Singleton<EZGUIManager>
 		{
 			return false;
 		}
+		// PlaySkillGUI mirrors health and mana on the skill bar: its panel is the bar that
+		// SkillUIManager built (it is initialised first).
+		if (gui is PlaySkillGUI && PlaySkillGUI._skillPanel == null)
+		{
+			PlaySkillGUI._skillPanel = SkillUIManager.uiObject;
+		}
 		try
 		{
 			gui.IsInited = gui.Init();
 		}
 		catch (Exception e)
 		{
-			Debug.LogError("EZGUIManager: " + gui.GUIName + ".Init failed: " + e.Message);
+			Debug.LogError("EZGUIManager: " + gui.GUIName + ".Init failed: " + e);
 			gui.IsInited = false;
+			if (SceneManager.scenenInfo == null && Array.IndexOf(HUD_TYPES, gui.GUIName) >= 0 && !m_WaitScene.Contains(gui))
+			{
+				m_WaitScene.Add(gui);
+			}
 		}
 		return gui.IsInited;
+	}
+
+	/// <summary>
+	/// After a level load (GUIControl.OnLevelWasLoaded): a play screen whose Init failed while no
+	/// scene was set (it reads the current scene) is initialised once more; then the play screens that show the
+	/// scene (LEVEL_SHOW_TYPES: the portrait, the minimap header's map name, the area banner)
+	/// are shown for the new level, unless a movie holds the screen.
+	/// </summary>
+	public void OnLevelLoaded()
+	{
+		if (SceneManager.scenenInfo != null && m_WaitScene.Count > 0)
+		{
+			List<GUIBase> waiting = new List<GUIBase>(m_WaitScene);
+			m_WaitScene.Clear();
+			foreach (GUIBase gui in waiting)
+			{
+				InitGUI(gui);
+			}
+		}
+		if (IsShowMovie || SceneManager.scenenInfo == null)
+		{
+			return;
+		}
+		foreach (string name in LEVEL_SHOW_TYPES)
+		{
+			GUIBase gui = GetGUI(name);
+			if (gui != null && gui.IsInited)
+			{
+				gui.Show();
+			}
+		}
 	}
 
 	public GUIBase GetGUI(string name)

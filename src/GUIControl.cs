@@ -58,6 +58,11 @@ public class GUIControl : MonoBehaviour
 		return go;
 	}
 
+	private void OnLevelWasLoaded(int level)
+	{
+		Singleton<EZGUIManager>.GetInstance().OnLevelLoaded();
+	}
+
 	private void OnDestroy()
 	{
 		if (instance == this)

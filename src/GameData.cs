@@ -40,6 +40,13 @@ public class GameData
 	public ReadOperableChestInfo chest = new ReadOperableChestInfo();
 	public ReadOperableHerbalInfo herbal = new ReadOperableHerbalInfo();
 
+	// The chest and herb tables are read when the game's data is made.
+	private GameData()
+	{
+		chest.ReadInfo();
+		herbal.ReadInfo();
+	}
+
 	private Dictionary<int, string> m_dicStr;
 	private Dictionary<int, int> m_dicHash = new Dictionary<int, int>();
 

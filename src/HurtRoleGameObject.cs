@@ -1,7 +1,8 @@
 /*
  * Base of a role's hit parts (角色受击体): the collider(s) that attacks test against when they hit a
  * role. SetRole binds the part to its role; a hit on the part goes to the role's fight module, and
- * every part of one role reports the same owner id so a harm counts a role once.
+ * every part of one role reports the same owner id so a harm counts a role once. A part placed on a
+ * role's model finds its role by the body's BindRole when nothing bound it.
  */
 using UnityEngine;
 
@@ -12,6 +13,10 @@ public class HurtRoleGameObject : HurtGameObject
     protected override void Start()
     {
         base.Start();
+        if (role == null)
+        {
+            role = NS_RoleBaseFun.RoleBaseFun.GetRoleScriptFromGo(gameObject);
+        }
     }
 
     public virtual void SetRole(Role theRole)

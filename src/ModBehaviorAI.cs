@@ -27,6 +27,13 @@ public class ModBehaviorAI : Module
 		ModType = MODULE_TYPE.MT_AI_BEHAVIOR;
 	}
 
+	public override bool Init()
+	{
+		if (Think == null)
+			Think = BevAI.BevTreeRunner.Create(m_cRole);
+		return true;
+	}
+
 	public override void Process()
 	{
 		if (!Enable || bPause || m_cRole == null || !m_cRole.isAlive())

@@ -3,9 +3,10 @@
  * modules (animation, MFS controller, attributes, fight, buffs, skills, side, attack colliders,
  * camera, QTE, voice, missions, interactive objects, multiverse space) and the player's own
  * systems (items, help, handbook, talents, bottle, growth records, weapon, talisman energy and
- * skills (SystemFigure), level and rage (SystemAmbit), before-hurt events). A dead player stays in the scene until
- * Revive. Operable objects in reach register with the player (AddEnableOperable); roles that
- * carry the player register through AddBindRole.
+ * skills (SystemFigure), level and rage (SystemAmbit), before-hurt events). Its body is kept
+ * across level loads; a dead player stays in the scene until Revive. Operable objects in reach
+ * register with the player (AddEnableOperable); roles that carry the player register through
+ * AddBindRole.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -96,6 +97,7 @@ public class Player : Role
 		roleGameObject.RoleBind.SetRole(this);
 		roleGameObject.RoleBody.name = "Player";
 		roleGameObject.RoleBody.tag = "Player";
+		OnBodyCreated(roleGameObject.RoleBody);
 		RoleName = "Player";
 		Instance = this;
 		SetChildrenGameObj(roleGameObject.RoleBody);
@@ -147,6 +149,15 @@ public class Player : Role
 		m_cModAttribute.SetAttributeNum(ATTRIBUTE_TYPE.ATT_MOVESPEED_ORIGN, 6, true);
 		m_cModAttribute.SetAttributeNum(ATTRIBUTE_TYPE.ATT_MOVESPEED, 6, true);
 		m_cModAttribute.SetAttributeNum(ATTRIBUTE_TYPE.ATT_VIEW_RANGE, 20, true);
+	}
+
+	/// <summary>
+	/// The player's body survives level loads (SceneManager.LoadLevel places it in the new level).
+	/// </summary>
+	protected override void OnBodyCreated(GameObject body)
+	{
+		if (body != null && body.transform.parent == null)
+			Object.DontDestroyOnLoad(body);
 	}
 
 	public override void RoleProcess()

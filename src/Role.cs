@@ -614,8 +614,16 @@ public class Role
 		_roleGameObj = newObj;
 		_roleGameObj.RoleTransform.parent = parent;
 		_roleGameObj.RoleBind.SetRole(this);
+		OnBodyCreated(_roleGameObj.RoleBody);
 		SetChildrenGameObj(_roleGameObj.RoleBody);
 		return true;
+	}
+
+	/// <summary>
+	/// Called when the role's body has been built (the player keeps its body across level loads).
+	/// </summary>
+	protected virtual void OnBodyCreated(GameObject body)
+	{
 	}
 
 	public virtual bool ChangeMeshColor(Color col)

@@ -37,13 +37,16 @@ public class RoleManager
 
 	#region 创建与删除
 	/// <summary>
-	/// Creates the player (once) and adds it to the scene.
+	/// Creates the player (once) and adds it to the scene; a player whose body is gone (the
+	/// engine was reset) is replaced.
 	/// </summary>
 	public Player CreatePlayer()
 	{
 		Player player = GetPlayer();
-		if (player != null)
+		if (player != null && player.GetTrans() != null)
 			return player;
+		if (player != null)
+			DelRole(player);
 		player = new Player();
 		player.Create();
 		AddRole(player);

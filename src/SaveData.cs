@@ -1,9 +1,11 @@
 /*
  * Everything one save holds: its header (SaveInfo), the scene the player was in with the player's
- * position and facing, the saved states of the level components of every scene visited (per scene
- * id, so a scene comes back as it was left), and the journal notes (known roles and cultures,
- * achievement progress). Write and Read give the binary form of a save file through CSerializer,
- * in this order: version, header, scene id, position, facing, scenes, notes.
+ * position and facing, the hero's items (instance id and item kind), the game's saved int table
+ * (GameData.HashTable), the saved states of every scene visited (per scene id, so a scene comes
+ * back as it was left: its level components' states and its operables' records), and the journal
+ * notes (known roles and cultures, achievement progress). Write and Read give the binary form of a
+ * save file through CSerializer, in this order: version, header, scene id, position, facing,
+ * items, int table, scenes, notes.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -11,7 +13,12 @@ using UnityUtility;
 
 public class SaveData
 {
-    public const int VERSION = 1;
+    public const int VERSION = 2;
+
+    // Kinds of operable records in a file: the base fields only, or a chest's or a herb's.
+    const int OPERABLE_BASE = 0;
+    const int OPERABLE_CHEST = 1;
+    const int OPERABLE_HERBAL = 2;
 
     public class SDStageState
     {
@@ -23,6 +30,7 @@ public class SaveData
     {
         public int SceneID;
         public List<SDStageState> StageStateList = new List<SDStageState>();
+        public List<OperableSaveDataBase> OperableList = new List<OperableSaveDataBase>();
     }
 
     public class NoteInfo
@@ -39,10 +47,18 @@ public class SaveData
         public List<NoteInfo> achievement = new List<NoteInfo>();
     }
 
+    public class SDItem
+    {
+        public ulong ID;
+        public ulong StaticID;
+    }
+
     public SaveInfo Info = new SaveInfo();
     public int SceneID;
     public Vector3 PlayerPos;
     public float PlayerRotY;
+    public List<SDItem> Items = new List<SDItem>();
+    public Dictionary<int, int> Hash = new Dictionary<int, int>();
     public Dictionary<int, SDSceneDate> Scenes = new Dictionary<int, SDSceneDate>();
     public SDNote Note = new SDNote();
 
@@ -72,6 +88,20 @@ public class SaveData
         cs.Write(PlayerPos);
         cs.Write(PlayerRotY);
 
+        cs.Write(Items.Count);
+        foreach (SDItem item in Items)
+        {
+            cs.Write((int)item.ID);
+            cs.Write((int)item.StaticID);
+        }
+
+        cs.Write(Hash.Count);
+        foreach (KeyValuePair<int, int> pair in Hash)
+        {
+            cs.Write(pair.Key);
+            cs.Write(pair.Value);
+        }
+
         cs.Write(Scenes.Count);
         foreach (SDSceneDate scene in Scenes.Values)
         {
@@ -82,6 +112,9 @@ public class SaveData
                 cs.Write(state.ID);
                 cs.Write(state.State);
             }
+            cs.Write(scene.OperableList.Count);
+            foreach (OperableSaveDataBase op in scene.OperableList)
+                WriteOperable(cs, op);
         }
 
         WriteNotes(cs, Note.roleKonwn);
@@ -108,13 +141,31 @@ public class SaveData
         PlayerPos = cs.ReadVector3();
         PlayerRotY = cs.ReadFloat();
 
+        Items.Clear();
+        int itemCount = ReadCount(cs);
+        for (int i = 0; i < itemCount; i++)
+        {
+            SDItem item = new SDItem();
+            item.ID = (ulong)cs.ReadInt32();
+            item.StaticID = (ulong)cs.ReadInt32();
+            Items.Add(item);
+        }
+
+        Hash.Clear();
+        int hashCount = ReadCount(cs);
+        for (int i = 0; i < hashCount; i++)
+        {
+            int key = cs.ReadInt32();
+            Hash[key] = cs.ReadInt32();
+        }
+
         Scenes.Clear();
-        int sceneCount = cs.ReadInt32();
+        int sceneCount = ReadCount(cs);
         for (int i = 0; i < sceneCount; i++)
         {
             SDSceneDate scene = new SDSceneDate();
             scene.SceneID = cs.ReadInt32();
-            int stateCount = cs.ReadInt32();
+            int stateCount = ReadCount(cs);
             for (int j = 0; j < stateCount; j++)
             {
                 SDStageState state = new SDStageState();
@@ -122,6 +173,9 @@ public class SaveData
                 state.State = cs.ReadInt32();
                 scene.StageStateList.Add(state);
             }
+            int opCount = ReadCount(cs);
+            for (int j = 0; j < opCount; j++)
+                scene.OperableList.Add(ReadOperable(cs));
             Scenes[scene.SceneID] = scene;
         }
 
@@ -129,6 +183,91 @@ public class SaveData
         ReadNotes(cs, Note.roleKonwn);
         ReadNotes(cs, Note.cultureKnown);
         ReadNotes(cs, Note.achievement);
+    }
+
+    /// <summary>
+    /// A count read from the file; a negative one is a broken file.
+    /// </summary>
+    static int ReadCount(CSerializer cs)
+    {
+        int count = cs.ReadInt32();
+        if (count < 0)
+            throw new System.IO.InvalidDataException("negative count " + count);
+        return count;
+    }
+
+    static void WriteOperable(CSerializer cs, OperableSaveDataBase op)
+    {
+        OperableChestSaveData chest = op as OperableChestSaveData;
+        OperableHerbalSaveData herbal = op as OperableHerbalSaveData;
+        cs.Write(chest != null ? OPERABLE_CHEST : herbal != null ? OPERABLE_HERBAL : OPERABLE_BASE);
+
+        cs.Write(op.id);
+        cs.Write((int)op.type);
+        cs.Write(op.bState);
+        cs.Write(op.index);
+        cs.Write(op.useAble);
+
+        if (chest != null)
+            WriteOperableExtra(cs, chest._bState, chest.SpawnInfoId, chest._bAni, chest.DropItemIDList);
+        else if (herbal != null)
+            WriteOperableExtra(cs, herbal._bState, herbal.SpawnInfoId, herbal._bAni, herbal.DropItemIDList);
+    }
+
+    static void WriteOperableExtra(CSerializer cs, bool state, int spawnId, bool ani, List<int> drops)
+    {
+        cs.Write(state);
+        cs.Write(spawnId);
+        cs.Write(ani);
+        cs.Write(drops.Count);
+        foreach (int v in drops)
+            cs.Write(v);
+    }
+
+    static OperableSaveDataBase ReadOperable(CSerializer cs)
+    {
+        int kind = cs.ReadInt32();
+        OperableSaveDataBase op;
+        if (kind == OPERABLE_CHEST)
+            op = new OperableChestSaveData();
+        else if (kind == OPERABLE_HERBAL)
+            op = new OperableHerbalSaveData();
+        else if (kind == OPERABLE_BASE)
+            op = new OperableSaveDataBase();
+        else
+            throw new System.IO.InvalidDataException("operable kind " + kind);
+
+        op.id = cs.ReadInt32();
+        op.type = (OperableItemBase.OperableItemType)cs.ReadInt32();
+        op.bState = cs.ReadBool();
+        op.index = cs.ReadInt32();
+        op.useAble = cs.ReadBool();
+
+        OperableChestSaveData chest = op as OperableChestSaveData;
+        OperableHerbalSaveData herbal = op as OperableHerbalSaveData;
+        if (chest != null)
+        {
+            chest._bState = cs.ReadBool();
+            chest.SpawnInfoId = cs.ReadInt32();
+            chest._bAni = cs.ReadBool();
+            ReadInts(cs, chest.DropItemIDList);
+        }
+        else if (herbal != null)
+        {
+            herbal._bState = cs.ReadBool();
+            herbal.SpawnInfoId = cs.ReadInt32();
+            herbal._bAni = cs.ReadBool();
+            ReadInts(cs, herbal.DropItemIDList);
+        }
+        return op;
+    }
+
+    static void ReadInts(CSerializer cs, List<int> list)
+    {
+        list.Clear();
+        int count = ReadCount(cs);
+        for (int i = 0; i < count; i++)
+            list.Add(cs.ReadInt32());
     }
 
     static void WriteNotes(CSerializer cs, List<NoteInfo> list)
@@ -145,7 +284,7 @@ public class SaveData
     static void ReadNotes(CSerializer cs, List<NoteInfo> list)
     {
         list.Clear();
-        int count = cs.ReadInt32();
+        int count = ReadCount(cs);
         for (int i = 0; i < count; i++)
         {
             NoteInfo info = new NoteInfo();

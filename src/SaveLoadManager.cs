@@ -1,11 +1,13 @@
 /*
  * Saves the running game into one of five slots (auto and four manual ones) and loads it back.
- * Save gathers the player's scene, position and facing, the states of the current level's
- * components (kept per scene in SDManager.SDSave, so scenes visited before keep theirs) and the
- * journal notes, and writes them to <persistentDataPath>/Save/save_<slot>.sav. Load reads a slot:
- * a missing or broken file leaves the game as it is and returns false; otherwise the save becomes
- * SDManager.SDSave, the journal is restored and the saved scene is loaded, where the level
- * components read their states back and the player is put where he was.
+ * Save gathers the player's scene, position and facing, the hero's items, the saved int table,
+ * the states of the current level's components and the records of its operables (kept per scene
+ * in SDManager.SDSave, so scenes visited before keep theirs) and the journal notes, and writes
+ * them to <persistentDataPath>/Save/save_<slot>.sav. Load reads a slot: a missing or broken file
+ * leaves the game as it is and returns false; otherwise the save becomes SDManager.SDSave, the
+ * items, int table and journal are restored and the saved scene is loaded, where the level
+ * components read their states back, the operables take their records and the player is put
+ * where he was.
  * Manual saving is allowed only in scenes whose table row says so (IsCanMudalSave).
  */
 using System;
@@ -94,8 +96,21 @@ public class SaveLoadManager
         if (scene != null)
         {
             data.SceneID = scene.id;
-            data.GetScene(scene.id).StageStateList = SingletonMono<StageManager>.GetInstance().GetSaveData();
+            SaveData.SDSceneDate sceneData = data.GetScene(scene.id);
+            sceneData.StageStateList = SingletonMono<StageManager>.GetInstance().GetSaveData();
+            sceneData.OperableList = SDManager.GetOperableSaveData();
         }
+        data.Items.Clear();
+        foreach (KeyValuePair<ulong, CItemBase> pair in GameData.Instance.ItemMan.GetItemsByOwner(ItemOwner.ITO_HEROFOLDER))
+        {
+            SaveData.SDItem item = new SaveData.SDItem();
+            item.ID = pair.Key;
+            item.StaticID = pair.Value.ITEM_STATIC_ID;
+            data.Items.Add(item);
+        }
+        data.Hash = new Dictionary<int, int>(GameData.Instance.HashTable);
+        if (Player.Instance != null)
+            data.Note = MakeNote(Player.Instance.SystemHandbook);
         if (Player.Instance != null && Player.Instance.GetTrans() != null)
         {
             data.PlayerPos = Player.Instance.GetPos();
@@ -141,6 +156,12 @@ public class SaveLoadManager
             return false;
 
         SDManager.SDSave = data;
+        GameData.Instance.ItemMan.Clear();
+        foreach (SaveData.SDItem item in data.Items)
+            GameData.Instance.ItemMan.RestoreItem(item.ID, item.StaticID, ItemOwner.ITO_HEROFOLDER);
+        GameData.Instance.HashTable.Clear();
+        foreach (KeyValuePair<int, int> pair in data.Hash)
+            GameData.Instance.HashChange(pair.Key, pair.Value);
         if (Player.Instance != null)
             Player.Instance.SystemHandbook.GetSDNote(data.Note);
 
@@ -158,8 +179,45 @@ public class SaveLoadManager
             Player.Instance.GetTrans().position = data.PlayerPos;
             Player.Instance.GetTrans().rotation = Quaternion.Euler(0f, data.PlayerRotY, 0f);
         }
+        SDManager.RestoreOperables();
         Debug.Log("Loaded slot " + slot + " (" + data.Info.MapName + ", " + data.Info.SaveTime + ")");
         return true;
+    }
+
+    /// <summary>
+    /// The journal as saved: each known role with its shown flag and page, each known culture
+    /// with its flag, and every achievement begun or shown with its progress (in Index).
+    /// </summary>
+    static SaveData.SDNote MakeNote(Handbook book)
+    {
+        SaveData.SDNote note = new SaveData.SDNote();
+        foreach (int id in book.RoleKnown)
+        {
+            RoleDisplayData.Data role = Singleton<RoleDisplayData>.GetInstance().GetRoleDisplayData(id);
+            if (role != null)
+                note.roleKonwn.Add(NewNote(id, role.Active, role.Index));
+        }
+        foreach (int id in book.CultureKnown)
+        {
+            CultureData.Data culture = Singleton<CultureData>.GetInstance().GetData(id);
+            if (culture != null)
+                note.cultureKnown.Add(NewNote(id, culture.Active, 0));
+        }
+        foreach (KeyValuePair<int, AchievementData.AchData> pair in Singleton<AchievementData>.GetInstance().Achievement)
+        {
+            if (pair.Value.Progress > 0 || pair.Value.Active)
+                note.achievement.Add(NewNote(pair.Key, pair.Value.Active, pair.Value.Progress));
+        }
+        return note;
+    }
+
+    static SaveData.NoteInfo NewNote(int id, bool active, int index)
+    {
+        SaveData.NoteInfo info = new SaveData.NoteInfo();
+        info.ID = id;
+        info.Active = active;
+        info.Index = index;
+        return info;
     }
 
     /// <summary>

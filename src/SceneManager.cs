@@ -2,9 +2,9 @@
  * The scene: its role manager (RoleMan), the current scene's info (scenenInfo) and the teleport
  * that led into it (currentTeleport), and level changes. SceneManager is a component that Main
  * adds once (it survives level loads); its Update runs the roles. LoadLevel moves the player
- * inside the scene or loads another level (the roles of the old level are removed, the player is
- * placed at the teleport's target point or the scene's start point, and the new scene's teleports
- * are placed); LoadLanding goes back to the landing scene.
+ * inside the scene or loads another level (the roles and trigger areas of the old level are
+ * removed, the player is placed at the teleport's target point or the scene's start point, and the
+ * new scene's teleports are placed); LoadLanding goes back to the landing scene.
  */
 using UnityEngine;
 
@@ -77,6 +77,7 @@ public class SceneManager : MonoBehaviour
 		}
 		if (RoleMan != null)
 			RoleMan.ClearRoles(true);
+		GameData.Instance.AreaMan.Clear();
 		s_bPlaceAfterLoad = true;
 		s_bUseTeleport = bUseTeleport;
 		Application.LoadLevel(name);

@@ -1,0 +1,228 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+namespace Program.Tests
+{
+    public class ControlTests
+    {
+        // Starts the game and lays a floor under the player, so the roles stand instead of falling.
+        static Player StartOnGround()
+        {
+            Game.Start();
+            GameObject ground = new GameObject("Ground");
+            BoxCollider box = ground.AddComponent<BoxCollider>();
+            box.size = new Vector3(200, 1, 200);
+            ground.transform.position = new Vector3(0, -0.5f, 0);
+            Player p = Player.Instance;
+            p.SetPos(new Vector3(0, 0.2f, 0));
+            Game.Frames(10);
+            return p;
+        }
+
+        static Role SpawnMonster(Vector3 pos, int tree)
+        {
+            GameObjSpawn.SpawnInfo info = new GameObjSpawn.SpawnInfo();
+            info.SType = GameObjSpawn.SpawnType.MONSTER;
+            info.ObjectType = 101;
+            info.orgType = ORG_TYPE.OT_MONSTER;
+            info.position = pos;
+            info.rotation = Quaternion.identity;
+            info.bevTreeID = tree;
+            return SceneManager.RoleMan.CreateRoleGO(info, false);
+        }
+
+        [Fact]
+        public void MonsterTreeIdlesFarAndFleesWhenThePlayerComesInView()
+        {
+            Player p = StartOnGround();
+            Role wolf = SpawnMonster(new Vector3(0, 0.1f, 40), 1);
+            Game.Frames(5);
+            Assert.Equal(CONTROL_STATE.IDLE, wolf.modMFS.GetCurrentStateId());
+
+            wolf.SetPos(new Vector3(0, 0.1f, 5));
+            Game.Frames(5);
+            Assert.Equal(CONTROL_STATE.FLEE, wolf.modMFS.GetCurrentStateId());
+
+            // A dead target leaves the tree nothing to see: the timid one goes back to idle.
+            wolf.SetPos(new Vector3(0, 0.1f, 40));
+            Game.Frames(60);
+            Assert.Equal(CONTROL_STATE.IDLE, wolf.modMFS.GetCurrentStateId());
+        }
+
+        [Fact]
+        public void StageComponentTakesCommandsAndItsStateIsSavedAndLoaded()
+        {
+            StartOnGround();
+            GameObject lamp = new GameObject("Lamp");
+            GameObject holder = new GameObject("LampSwitch");
+            StageActiveGO stage = holder.AddComponent<StageActiveGO>();
+            stage.id = 4711;
+            stage.m_Targets = new GameObject[] { lamp };
+            Game.Frames(1);
+
+            Assert.True(SingletonMono<StageManager>.GetInstance().SendCmd(4711, 1));
+            Assert.Equal(1, stage.State);
+            Assert.False(lamp.activeSelf);
+            Assert.False(SingletonMono<StageManager>.GetInstance().SendCmd(4712, 1));
+
+            Assert.NotNull(SaveLoadManager.Save(SaveLoadManager.tagSL.Save_Four));
+            Assert.True(SaveLoadManager.Load(SaveLoadManager.tagSL.Save_Four));
+            Game.Frames(2);
+
+            // The reloaded level builds its component again; it takes its saved state back.
+            GameObject lamp2 = new GameObject("Lamp");
+            StageActiveGO again = new GameObject("LampSwitch").AddComponent<StageActiveGO>();
+            again.id = 4711;
+            again.m_Targets = new GameObject[] { lamp2 };
+            Game.Frames(1);
+            Assert.Equal(1, again.State);
+            Assert.False(lamp2.activeSelf);
+        }
+
+        [Fact]
+        public void SpawnPointsCreateMonstersFromTheTableAtTheirPlaces()
+        {
+            StartOnGround();
+            GameObject pointGo = new GameObject("SpawnPoint");
+            pointGo.transform.position = new Vector3(6, 0.1f, 6);
+            GameObjSpawn point = pointGo.AddComponent<GameObjSpawn>();
+            point.ID = 31;
+            point.ObjectType = 101;
+            point.Spawn();
+            Role wolf = SceneManager.RoleMan.GetAllMonsters(ROLE_TYPE.RT_MONSTER).Find(r => r.SpawnInfo.ID == 31);
+            Assert.NotNull(wolf);
+            Assert.Equal("Wolf", wolf.RoleName);
+            Assert.Equal(300f, ((ModAttribute)wolf.GetModule(MODULE_TYPE.MT_ATTRIBUTE)).GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP));
+            Assert.True(Vector3.Distance(new Vector3(6, 0.1f, 6), wolf.GetPos()) < 0.5f);
+            Assert.Same(point, SceneManager.RoleMan.GetSpawnInfoByID(31));
+
+            // A wave spawner makes its wave at its named child points when commanded.
+            GameObject waveGo = new GameObject("Wave");
+            GameObject child = new GameObject("P1");
+            child.transform.parent = waveGo.transform;
+            child.transform.localPosition = new Vector3(-8, 0.1f, 0);
+            StageSpawnWave wave = waveGo.AddComponent<StageSpawnWave>();
+            StageSpawnWave.StageSpawnItem item = new StageSpawnWave.StageSpawnItem();
+            StageSpawnPoint sp = new StageSpawnPoint();
+            sp.m_Count = 2; sp.m_TranName = "P1"; sp.ObjectType = 101;
+            item.m_Value = new List<StageSpawnPoint> { sp };
+            wave.m_Items.Add(item);
+            int before = SceneManager.RoleMan.GetAllMonsters(ROLE_TYPE.RT_MONSTER).Count;
+            Game.Frames(1);
+            wave.SendCmd(0);
+            Game.Frames(2);
+            Assert.Equal(before + 2, SceneManager.RoleMan.GetAllMonsters(ROLE_TYPE.RT_MONSTER).Count);
+        }
+
+        [Fact]
+        public void HarmObjectHurtsAnEnemyRoleOnceThroughTheFightCode()
+        {
+            Player p = StartOnGround();
+            Role wolf = SpawnMonster(new Vector3(0, 0.1f, 10), -1);
+            Game.Frames(2);
+            ModAttribute att = (ModAttribute)wolf.GetModule(MODULE_TYPE.MT_ATTRIBUTE);
+            float hp = att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP);
+
+            HarmMonoBase harm = SingletonMono<HarmObjectManager>.GetInstance().CreadHarmObject(3);
+            Assert.NotNull(harm);
+            FightInfo info = new FightInfo();
+            info._role = p;
+            info._calculatedDamage = 40;
+            harm.SetHarmInfo(info);
+            harm.transform.position = wolf.GetPos() + new Vector3(0, 0.6f, 0);
+            Game.Frames(3);
+            float after = att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP);
+            Assert.True(after < hp, "hp " + hp + " -> " + after);
+            Game.Frames(3);
+            Assert.Equal(after, att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP));
+
+            Assert.Null(SingletonMono<HarmObjectManager>.GetInstance().CreadHarmObject(999));
+        }
+
+        [Fact]
+        public void PlayerFallsWithoutGroundLandsToIdleAndSwimsOnCommand()
+        {
+            Player p = StartOnGround();
+            Assert.Equal(CONTROL_STATE.IDLE, p.modMFS.GetCurrentStateId());
+            p.SetPos(new Vector3(50, 6f, 0));
+            Game.Frames(3);
+            Assert.Equal(CONTROL_STATE.FALLING, p.modMFS.GetCurrentStateId());
+            p.SetPos(new Vector3(0, 3f, 0));
+            Game.Frames(60);
+            Assert.Equal(CONTROL_STATE.IDLE, p.modMFS.GetCurrentStateId());
+            Assert.True(p.GetPos().y < 0.3f && p.GetPos().y > -0.3f, "landed at " + p.GetPos());
+
+            Assert.True(p.modMFS.ChangeState(new ControlEventSwim(false, new Vector3(0, 0, 8), ACTION_INDEX.AN_WALK, 3f, true, 0f)));
+            Assert.Equal(CONTROL_STATE.SWIM, p.modMFS.GetCurrentStateId());
+            Game.Frames(10);
+            Assert.Equal(CONTROL_STATE.SWIM, p.modMFS.GetCurrentStateId());
+
+            // The game has no jump state: the command is refused and the role keeps swimming.
+            Assert.False(p.modMFS.ChangeState(new ControlEventJump(true, 305f, "Tcol1")));
+            Assert.Equal(CONTROL_STATE.SWIM, p.modMFS.GetCurrentStateId());
+        }
+
+        [Fact]
+        public void KeyChallengeTakesTheKeyInTimeOrTimesOut()
+        {
+            StartOnGround();
+            GameObject door = new GameObject("Door");
+            StageActiveGO doorStage = new GameObject("DoorStage").AddComponent<StageActiveGO>();
+            doorStage.m_Targets = new GameObject[] { door };
+            Game.Frames(1);
+            doorStage.SendCmd(1);
+            Assert.False(door.activeSelf);
+
+            StageButtonClickTimeout button = new GameObject("Button").AddComponent<StageButtonClickTimeout>();
+            button.m_AfterTime = 1f;
+            button.m_KeyCode = KeyCode.F;
+            StageGateTriggerArgsCombine open = new StageGateTriggerArgsCombine();
+            open.Obj = doorStage.gameObject;
+            open.Param = new StageGateTriggerArgs(null, 0);
+            button.OnDown = new StageGateTriggerArgsCombine[] { open };
+            button.Reset();
+            Game.Frames(1);
+            button.SendCmd(0);
+            Game.Frames(5);
+            Assert.False(door.activeSelf);
+            Input.PressKey(KeyCode.F);
+            Game.Frames(2);
+            Assert.True(door.activeSelf);
+
+            // Not pressed in time: the challenge ends in its timeout state.
+            button.SendCmd(1);
+            button.SendCmd(0);
+            Game.Frames(40);
+            Assert.Equal(StageButtonClickTimeout.StateTimeout, button.State);
+        }
+
+        [Fact]
+        public void ScriptTriggerRunsItsScriptWhenThePlayerEntersIt()
+        {
+            Player p = StartOnGround();
+            GameObject door = new GameObject("Door");
+            StageActiveGO doorStage = new GameObject("DoorStage").AddComponent<StageActiveGO>();
+            doorStage.id = 4801;
+            doorStage.m_Targets = new GameObject[] { door };
+            Game.Frames(1);
+            doorStage.SendCmd(1);
+
+            GameObject zone = new GameObject("ScriptZone");
+            zone.transform.position = new Vector3(20, 1, 0);
+            BoxCollider box = zone.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = new Vector3(4, 2, 4);
+            MyScriptTrigger trigger = zone.AddComponent<MyScriptTrigger>();
+            trigger.ScriptMoudle = 51;   // the level-component module: (component id, command)
+            trigger.ScriptData = 4801;
+            Game.Frames(2);
+            Assert.False(door.activeSelf);
+
+            p.SetPos(new Vector3(20, 0.1f, 0));
+            Game.Frames(2);
+            Assert.True(door.activeSelf);
+            Assert.Equal(0, doorStage.State);
+        }
+    }
+}

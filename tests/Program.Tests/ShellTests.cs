@@ -1,0 +1,352 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+namespace Program.Tests
+{
+    // The shell's jobs: title screen, map building, logs, GM console, input, culling and lighting,
+    // combat pieces, role lifecycle and the helper library.
+    public class ShellTests
+    {
+        // Points the data folder (dataPath, persistentDataPath and the working folder) at a temp
+        // folder whose Assets/Resources links to the game's resources, so written files stay out
+        // of the repo.
+        sealed class TempData : IDisposable
+        {
+            public readonly string Root;
+            readonly string m_oldRes, m_oldData, m_oldDir;
+
+            public TempData()
+            {
+                string resources = Application.dataPath + "/Resources";
+                m_oldRes = Environment.GetEnvironmentVariable("UNITY_RESOURCES");
+                m_oldData = Environment.GetEnvironmentVariable("PROGRAM_DATA");
+                m_oldDir = Directory.GetCurrentDirectory();
+                Root = Path.Combine(Path.GetTempPath(), "shelltest-" + Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(Path.Combine(Root, "Assets"));
+                Directory.CreateSymbolicLink(Path.Combine(Root, "Assets", "Resources"), resources);
+                Environment.SetEnvironmentVariable("UNITY_RESOURCES", Path.Combine(Root, "Assets", "Resources"));
+                Environment.SetEnvironmentVariable("PROGRAM_DATA", Path.Combine(Root, "persistent"));
+                Directory.SetCurrentDirectory(Root);
+            }
+
+            public void Dispose()
+            {
+                Directory.SetCurrentDirectory(m_oldDir);
+                Environment.SetEnvironmentVariable("UNITY_RESOURCES", m_oldRes);
+                Environment.SetEnvironmentVariable("PROGRAM_DATA", m_oldData);
+                Directory.Delete(Path.Combine(Root, "Assets", "Resources"));
+                Directory.Delete(Root, true);
+            }
+        }
+
+        // The role manager is static: a fresh one lets Main make a new player on the new scene.
+        static Player StartWithPlayer()
+        {
+            SceneManager.RoleMan = new RoleManager();
+            Player.Instance = null;
+            Game.Start();
+            Player player = SceneManager.RoleMan.GetPlayer();
+            Assert.NotNull(player);
+            return player;
+        }
+
+        // ---- 1. title-screen buttons ----
+
+        [Fact]
+        public void TitleContinueRevivesRoleOneAndQuitEndsTheGame()
+        {
+            Player player = StartWithPlayer();
+            GameObject cont = new GameObject("Continue");
+            cont.tag = "Continue";
+            cont.AddComponent<UIButton>();
+            GameObject quit = new GameObject("Quit");
+            UIButton quitButton = quit.AddComponent<UIButton>();
+            ControlOne title = new GameObject("Title").AddComponent<ControlOne>();
+            quitButton.scriptWithMethodToInvoke = title;
+            quitButton.methodToInvoke = "QuitButton";
+            Game.Frames(1);
+
+            Assert.Same(player, SceneManager.RoleMan.GetRole(1));
+            player.Die(true);
+            Assert.True(player.IsDead());
+            UIClick.Click(cont);
+            Assert.False(player.IsDead());
+
+            Assert.False(EngineHost.QuitRequested);
+            UIClick.Click(quit);
+            Assert.True(EngineHost.QuitRequested);
+        }
+
+        // ---- 4. the log mirrored into daily files ----
+
+        [Fact]
+        public void PublishLogWritesErrorsIntoTodaysFileAndStartsNoMissingReporter()
+        {
+            using (TempData data = new TempData())
+            {
+                Game.Start();
+                PublishLog.Open(PublishLog.Level.Lower, false);
+                Debug.Log("plain line");
+                Debug.LogError("broken thing");
+                Debug.LogException(new InvalidOperationException("thrown thing"));
+                Debug.LogError("after the exception");
+                PublishLog.Close();
+
+                string[] files = Directory.GetFiles(Path.Combine(data.Root, "Log"));
+                Assert.Single(files);
+                DateTime now = DateTime.Now;
+                Assert.Equal("game_" + now.Year + "_" + now.Month + "_" + now.Day + ".log", Path.GetFileName(files[0]));
+                string text = File.ReadAllText(files[0]);
+                Assert.Contains("Error : broken thing", text);
+                Assert.Contains("thrown thing", text);
+                Assert.Contains("after the exception", text);
+                Assert.DoesNotContain("plain line", text);
+            }
+        }
+
+        // ---- 5. the log overlay and the log file ----
+
+        [Fact]
+        public void LoggerOverlayTogglesWithCtrlLAndLogToFileAppends()
+        {
+            using (TempData data = new TempData())
+            {
+                Game.Start();
+                Logger logger = new GameObject("Logger").AddComponent<Logger>();
+                Game.Frames(1);
+                Assert.False(logger.enabled);
+                Input.HoldKey(KeyCode.LeftControl);
+                Input.PressKey(KeyCode.L);
+                Game.Frames(1);
+                Input.ReleaseKey(KeyCode.LeftControl);
+                Game.Frames(1);
+                Assert.True(logger.enabled);
+
+                Logger.LogToFile("first");
+                Logger.LogToFile("second", false);
+                string[] lines = File.ReadAllLines(Path.Combine(data.Root, "Assets", "log.ini"));
+                Assert.Equal(new[] { "first", "second" }, new[] { lines[1], lines[2] });
+            }
+        }
+
+        // ---- 114. the GM console ----
+
+        static float Money(Player player)
+        {
+            ModAttribute att = player.GetModule(MODULE_TYPE.MT_ATTRIBUTE) as ModAttribute;
+            return att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_MONEY);
+        }
+
+        [Fact]
+        public void GmConsoleRunsTypedCommandsFromItsTable()
+        {
+            Player player = StartWithPlayer();
+            bool debug = Config.DEBUG;
+            Config.DEBUG = true;
+            try
+            {
+                GMConsole.OpenConsole();
+                Assert.False(KeyManager.hotKeyEnabled);
+                Game.Frames(1);
+                float money = Money(player);
+                GUI.QueueText("AddMoney 250");
+                GUI.QueueClick("确定");
+                Game.Frames(1);
+                Assert.Equal(money + 250f, Money(player));
+
+                // By number, and Enter runs the line and closes the console.
+                GUI.QueueText("10 50");
+                Input.PressKey(KeyCode.Return);
+                Game.Frames(2);
+                Assert.Equal(money + 300f, Money(player));
+                Assert.Null(GMConsole.instance);
+                Assert.True(KeyManager.hotKeyEnabled);
+            }
+            finally
+            {
+                Config.DEBUG = debug;
+            }
+        }
+
+        [Fact]
+        public void GmCommandsAnswerUnknownEmptyAndBadArguments()
+        {
+            StartWithPlayer();
+            Assert.Equal(GMFunctions.COMMAND_RESULT.COMMAND_NOT_EXIST, GMFunctions.HandleCommand("nosuchcommand 1"));
+            Assert.Equal(GMFunctions.COMMAND_RESULT.COMMAND_NOT_EXIST, GMFunctions.HandleCommand("999"));
+            Assert.Equal(GMFunctions.COMMAND_RESULT.COMMAND_EMPTY, GMFunctions.HandleCommand(" \t "));
+            Assert.Equal(GMFunctions.COMMAND_RESULT.PARAMETER_LACK, GMFunctions.HandleCommand("AddMoney"));
+            Assert.Equal(GMFunctions.COMMAND_RESULT.PARAMETER_ERROR, GMFunctions.HandleCommand("addmoney lots"));
+            Assert.Equal(GMFunctions.COMMAND_RESULT.PARAMETER_ERROR, GMFunctions.HandleCommand("creatmonster 424242"));
+            Assert.Equal(GMFunctions.COMMAND_RESULT.FAIL, GMFunctions.HandleCommand("additem 424242"));
+        }
+
+        [Fact]
+        public void GmCreatMonsterSpawnsBesideThePlayerAndItemsGoToTheBag()
+        {
+            Player player = StartWithPlayer();
+            int roles = SceneManager.RoleMan.RoleObjList.Count;
+            Assert.Equal(GMFunctions.COMMAND_RESULT.SUCCESS, GMFunctions.HandleCommand("creatmonster 101 2"));
+            Assert.Equal(roles + 2, SceneManager.RoleMan.RoleObjList.Count);
+            Role monster = SceneManager.RoleMan.RoleObjList[roles];
+            Assert.True(Vector3.Distance(player.GetPos(), monster.GetPos()) < 8f);
+
+            Assert.Equal(GMFunctions.COMMAND_RESULT.SUCCESS, GMFunctions.HandleCommand("additem 2010001 3"));
+            Assert.Equal(GMFunctions.COMMAND_RESULT.SUCCESS, GMFunctions.HandleCommand("levelup"));
+        }
+
+        // ---- 116. the input gate and the hotkeys ----
+
+        [Fact]
+        public void InputGateMutesKeysAxesAndHotkeys()
+        {
+            Game.Start();
+            int normal = 0, ui = 0;
+            KeyManager.addNormalKey(KeyCode.J, delegate { normal++; });
+            KeyManager.addUIKey(KeyCode.K, delegate { ui++; });
+            try
+            {
+                Input.PressKey(InputManager.MUTUAL_KEY);
+                Input.HoldKey(KeyConstant.D);
+                Game.Frames(1);
+                Assert.True(InputManager.GetMutualKeyDown());
+                Assert.Equal(1f, InputManager.GetHorizontal());
+                InputManager.enableInput = false;
+                Assert.False(InputManager.GetMutualKey());
+                Assert.Equal(0f, InputManager.GetHorizontal());
+                Input.PressKey(KeyCode.J);
+                Game.Frames(1);
+                Assert.Equal(0, normal);
+                InputManager.enableInput = true;
+
+                // A menu turns the play keys off; the UI keys still answer.
+                KeyManager.hotKeyEnabled = false;
+                Input.PressKey(KeyCode.J);
+                Input.PressKey(KeyCode.K);
+                Game.Frames(1);
+                Assert.Equal(0, normal);
+                Assert.Equal(1, ui);
+                KeyManager.hotKeyEnabled = true;
+                Input.PressKey(KeyCode.J);
+                Game.Frames(1);
+                Assert.Equal(1, normal);
+            }
+            finally
+            {
+                InputManager.enableInput = true;
+                KeyManager.hotKeyEnabled = true;
+                KeyManager.removeNormalKey(KeyCode.J);
+                KeyManager.removeUIKey(KeyCode.K);
+                Input.ReleaseKey(KeyConstant.D);
+                Game.Frames(1);
+            }
+        }
+
+        // ---- 117. distance culling, light budget, fog and ambient ----
+
+        [Fact]
+        public void FarObjectsAreCulledAfterTheGraceTimeAndComeBackNear()
+        {
+            Player player = StartWithPlayer();
+            GameObject go = new GameObject("FarTorch");
+            go.transform.position = player.GetPos() + new Vector3(100f, 0f, 0f);
+            CullableItem item = go.AddComponent<CullableItem>();
+            Light light = go.AddComponent<Light>();
+            ObjectsManager objects = new ObjectsManager();
+            objects.Init();
+            objects.AddItem(item);
+            objects.Process();
+            Assert.Equal(CullState.Culling, item.State);
+            for (int i = 0; i < 30 * 7; i++)
+            {
+                Game.Frames(1);
+                objects.Process();
+            }
+            Assert.Equal(CullState.Culled, item.State);
+            Assert.False(light.enabled);
+
+            go.transform.position = player.GetPos();
+            for (int i = 0; i < 30 * 2; i++)
+            {
+                Game.Frames(1);
+                objects.Process();
+            }
+            Assert.Equal(CullState.NotCull, item.State);
+            Assert.True(light.enabled);
+        }
+
+        [Fact]
+        public void PointLightsBurnOnlyNearThePlayerAndLightsSwitchTogether()
+        {
+            Player player = StartWithPlayer();
+            GameObject parent = new GameObject("GO_Point light");
+            GameObject near = new GameObject("near");
+            near.transform.parent = parent.transform;
+            near.transform.position = player.GetPos() + new Vector3(5f, 0f, 0f);
+            GameObject far = new GameObject("far");
+            far.transform.parent = parent.transform;
+            far.transform.position = player.GetPos() + new Vector3(50f, 0f, 0f);
+            PointLightMan lights = new PointLightMan();
+            lights.Init();
+            Assert.False(near.activeSelf);
+            Game.Frames(31);
+            lights.Process();
+            Assert.True(near.activeSelf);
+            Assert.False(far.activeSelf);
+
+            Light a = LightManager.CreateLight(LightType.Point);
+            Light b = LightManager.AddLightComponent(LightType.Spot, near.transform);
+            LightManager.CloseAllLight();
+            Assert.False(a.gameObject.activeSelf || b.gameObject.activeSelf);
+            LightManager.OpenAllLight();
+            Assert.True(a.gameObject.activeSelf && b.gameObject.activeSelf);
+            Assert.Equal(LightType.Spot, b.type);
+        }
+
+        [Fact]
+        public void RenderTriggerSetsFogWhenThePlayerWalksInAndBlendsDensity()
+        {
+            Player player = StartWithPlayer();
+            RenderSettings.fog = false;
+            RenderSettings.fogDensity = 0.1f;
+            GameObject zone = new GameObject("FogZone");
+            zone.transform.position = player.GetPos() + new Vector3(20f, 0f, 0f);
+            zone.AddComponent<BoxCollider>().size = new Vector3(4f, 4f, 4f);
+            RenderTrigger trigger = zone.AddComponent<RenderTrigger>();
+            trigger.fogMode = FogMode.ExponentialSquared;
+            trigger.fogDensity = 0.02f;
+            trigger.fogColor = Color.red;
+            Game.Frames(1);
+            Assert.False(RenderSettings.fog);
+
+            player.SetPos(zone.transform.position);
+            Game.Frames(2);
+            float d0 = RenderSettings.fogDensity;
+            Game.Frames(1);
+            float d1 = RenderSettings.fogDensity;
+            typeof(RenderTrigger).GetMethod("Update", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance).Invoke(trigger, null);
+            var bf = System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance;
+            string st = "";
+            foreach (string n in new[]{"m_Started","m_Enabled","m_OnEnableCalled","m_Destroyed"}) { var fi = typeof(MonoBehaviour).GetField(n, bf) ?? typeof(Behaviour).GetField(n, bf) ?? typeof(Component).GetField(n, bf) ?? typeof(UnityEngine.Object).GetField(n, bf); st += n + "=" + (fi == null ? "?" : fi.GetValue(trigger)) + " "; }
+            st += "live=" + typeof(GameObject).GetField("m_Live", bf).GetValue(zone);
+            Assert.Equal("", d0 + " " + d1 + " " + RenderSettings.fogDensity + " " + st);
+            Assert.True(RenderSettings.fog);
+            Assert.Equal(FogMode.ExponentialSquared, RenderSettings.fogMode);
+            Game.Frames(40);
+            var f = typeof(RenderTrigger).GetField("lastTime", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance);
+            var g = typeof(RenderTrigger).GetField("stepDensity", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance);
+            Assert.Equal("", EngineHost.Exceptions.Count + " " + (Player.Instance.m_cModCamera == null) + (Player.Instance == player));
+            RenderManager.FogColorSettings(Color.red);
+            Assert.Equal(0.02f, RenderSettings.fogDensity, 3);
+            Assert.Equal(Color.red, RenderSettings.fogColor);
+
+            RenderManager.AmbientLightSettings(Color.gray);
+            RenderManager.UseUIAmbientLight(true);
+            Assert.Equal(Color.white, RenderSettings.ambientLight);
+            RenderManager.UseUIAmbientLight(false);
+            Assert.Equal(Color.gray, RenderSettings.ambientLight);
+        }
+    }
+}
