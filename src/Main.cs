@@ -27,7 +27,9 @@ public class Main : MonoBehaviour
         // The game's data: tables, script runner, item and shop managers.
         GameData data = GameData.Instance;
         Singleton<ScriptDataManager>.GetInstance().RegisterModules();
-        // The interface: every screen registers and loads its prefab; the HUD binds the hotkeys.
+        // The interface: every screen registers and loads its prefab (the maps read the scene); the
+        // HUD binds the hotkeys.
+        SceneManager.scenenInfo = data.cacheData.getSceneInfo(FIRST_SCENE);
         HelpManager.Create();
         Singleton<EZGUIManager>.GetInstance().CreateGUI();
         // The scene with its roles, and the managers of effects, sound, skills, widgets and movies.
@@ -39,7 +41,6 @@ public class Main : MonoBehaviour
         MovieManager movies = MovieManager.MovieMag;
         // The player, then the first level.
         SceneManager.RoleMan.CreatePlayer();
-        SceneManager.scenenInfo = data.cacheData.getSceneInfo(FIRST_SCENE);
         SceneManager.LoadLevel(SceneManager.scenenInfo.name, true, false, false);
         Debug.Log("Main started");
     }

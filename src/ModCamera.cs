@@ -42,6 +42,8 @@ public class ModCamera : Module
 		if (cameraControl == null)
 		{
 			cameraControl = new GameObject("CameraControl");
+			// The rig, with the main camera under it, goes along with the player into each level.
+			Object.DontDestroyOnLoad(cameraControl);
 			cameraFather = new GameObject("CameraFather");
 			cameraFather.transform.parent = cameraControl.transform;
 			cameraFather.transform.localPosition = new Vector3(0f, height, -distance);

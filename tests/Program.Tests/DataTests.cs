@@ -90,6 +90,7 @@ namespace Program.Tests
             Assert.Equal("2", GameData.Instance.ItemMan.GetItemCount(2010001));
             Assert.Equal(2, global::Player.Instance.ItemFolder.GetItemCount(2010001));
             Assert.Equal(1, global::Player.Instance.ItemFolder.GetItemCount(3010001));
+            GameData.Instance.ItemMan.Clear();
         }
 
         [Fact]
@@ -115,6 +116,8 @@ namespace Program.Tests
             Assert.Equal(3, GameData.Instance.GetHash(7));
             Assert.Equal(new Vector3(4, 0, 6), global::Player.Instance.GetTrans().position);
             Assert.Equal(1, SceneManager.scenenInfo.id);
+            GameData.Instance.ItemMan.Clear();
+            GameData.Instance.HashTable.Clear();
         }
 
         [Fact]

@@ -41,7 +41,7 @@ namespace Program.Tests
             }
         }
 
-        // The role manager is static: a fresh one lets Main make a new player on the new scene.
+        // The role manager is static: a fresh one lets Main make a new player in the new scene.
         static Player StartWithPlayer()
         {
             SceneManager.RoleMan = new RoleManager();
@@ -49,6 +49,10 @@ namespace Program.Tests
             Game.Start();
             Player player = SceneManager.RoleMan.GetPlayer();
             Assert.NotNull(player);
+            // The first level has no ground of its own: a floor keeps the player from falling.
+            GameObject floor = new GameObject("Floor");
+            floor.transform.position = new Vector3(player.GetPos().x, player.GetPos().y - 0.5f, player.GetPos().z);
+            floor.AddComponent<BoxCollider>().size = new Vector3(500f, 1f, 500f);
             return player;
         }
 
@@ -152,12 +156,14 @@ namespace Program.Tests
                 Game.Frames(1);
                 float money = Money(player);
                 GUI.QueueText("AddMoney 250");
+                Game.Frames(1);
                 GUI.QueueClick("确定");
                 Game.Frames(1);
                 Assert.Equal(money + 250f, Money(player));
 
                 // By number, and Enter runs the line and closes the console.
                 GUI.QueueText("10 50");
+                Game.Frames(1);
                 Input.PressKey(KeyCode.Return);
                 Game.Frames(2);
                 Assert.Equal(money + 300f, Money(player));
@@ -312,7 +318,7 @@ namespace Program.Tests
             RenderSettings.fog = false;
             RenderSettings.fogDensity = 0.1f;
             GameObject zone = new GameObject("FogZone");
-            zone.transform.position = player.GetPos() + new Vector3(20f, 0f, 0f);
+            zone.transform.position = player.GetPos() + new Vector3(0f, 0f, -30f);
             zone.AddComponent<BoxCollider>().size = new Vector3(4f, 4f, 4f);
             RenderTrigger trigger = zone.AddComponent<RenderTrigger>();
             trigger.fogMode = FogMode.ExponentialSquared;
@@ -320,27 +326,15 @@ namespace Program.Tests
             trigger.fogColor = Color.red;
             Game.Frames(1);
             Assert.False(RenderSettings.fog);
+            Assert.Equal(0.1f, RenderSettings.fogDensity);
 
             player.SetPos(zone.transform.position);
             Game.Frames(2);
-            float d0 = RenderSettings.fogDensity;
-            Game.Frames(1);
-            float d1 = RenderSettings.fogDensity;
-            typeof(RenderTrigger).GetMethod("Update", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance).Invoke(trigger, null);
-            var bf = System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance;
-            string st = "";
-            foreach (string n in new[]{"m_Started","m_Enabled","m_OnEnableCalled","m_Destroyed"}) { var fi = typeof(MonoBehaviour).GetField(n, bf) ?? typeof(Behaviour).GetField(n, bf) ?? typeof(Component).GetField(n, bf) ?? typeof(UnityEngine.Object).GetField(n, bf); st += n + "=" + (fi == null ? "?" : fi.GetValue(trigger)) + " "; }
-            st += "live=" + typeof(GameObject).GetField("m_Live", bf).GetValue(zone);
-            Assert.Equal("", d0 + " " + d1 + " " + RenderSettings.fogDensity + " " + st);
             Assert.True(RenderSettings.fog);
             Assert.Equal(FogMode.ExponentialSquared, RenderSettings.fogMode);
             Game.Frames(40);
-            var f = typeof(RenderTrigger).GetField("lastTime", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance);
-            var g = typeof(RenderTrigger).GetField("stepDensity", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance);
-            Assert.Equal("", EngineHost.Exceptions.Count + " " + (Player.Instance.m_cModCamera == null) + (Player.Instance == player));
-            RenderManager.FogColorSettings(Color.red);
             Assert.Equal(0.02f, RenderSettings.fogDensity, 3);
-            Assert.Equal(Color.red, RenderSettings.fogColor);
+            Assert.True(RenderSettings.fogColor.r > 0.95f && RenderSettings.fogColor.g < 0.05f);
 
             RenderManager.AmbientLightSettings(Color.gray);
             RenderManager.UseUIAmbientLight(true);
