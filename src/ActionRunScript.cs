@@ -1,6 +1,7 @@
 /*
- * Action that runs one numbered scene script through GameData.Instance.ScrMan. Its data is the
- * script id (TextRead / Read / SetValue), followed by nothing else.
+ * Action that runs one numbered scene script (ScriptDataManager.RunScript: the rows of conf/ScriptTable
+ * with that id, each through GameData.Instance.ScrMan). Its data is the script id (TextRead / Read /
+ * SetValue), followed by nothing else.
  */
 using System.Collections.Generic;
 
@@ -19,7 +20,7 @@ public class ActionRunScript : Action
         {
             return;
         }
-        GameData.Instance.ScrMan.Exec(m_iScriptId);
+        Singleton<ScriptDataManager>.GetInstance().RunScript(m_iScriptId);
     }
 
     public override void Do(ActionEventStageGate stageArgs)

@@ -3,7 +3,7 @@
  * the type set on SGMonoAction and StageDoAction). Unknown types give null.
  *   0  ActorAction      acts on a scene object (no behaviour of its own)
  *   1  GUIAction        acts on a UI entity (no behaviour of its own)
- *   2  ActionRunScript  runs a numbered scene script (GameData.ScrMan)
+ *   2  ActionRunScript  runs a numbered scene script (ScriptDataManager.RunScript)
  */
 public class CActionFactory
 {

@@ -120,6 +120,8 @@ public class EventActionManager : Singleton<EventActionManager>
         int count = cs.ReadInt32();
         for(int i = 0; i < count; ++i)
         {
+            // Save writes each entry's key before its info.
+            cs.ReadInt32();
             CEventInfo ei = new CEventInfo();
             ei.Read(cs);
             // A repeated id is logged, and Dictionary.Add then throws ArgumentException for it.

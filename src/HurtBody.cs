@@ -29,7 +29,7 @@ public class HurtBody : HurtGameObject
 
     public override int GetOwnerID()
     {
-        return GetInstanceID();
+        return gameObject.GetInstanceID();
     }
 
     public override void Hurt(FightInfo info)

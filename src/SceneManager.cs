@@ -3,8 +3,10 @@
  * that led into it (currentTeleport), and level changes. SceneManager is a component that Main
  * adds once (it survives level loads); its Update runs the roles. LoadLevel moves the player
  * inside the scene or loads another level (the roles and trigger areas of the old level are
- * removed, the player is placed at the teleport's target point or the scene's start point, and the
- * new scene's teleports are placed); LoadLanding goes back to the landing scene.
+ * removed; once it is loaded its objects (Resources "Levels/<name>", what the level file holds:
+ * ground, spawn points, areas) are placed, the player is put at the current teleport's target
+ * point or the scene's start point, and the scene's teleports are placed); LoadLanding goes back
+ * to the landing scene.
  */
 using UnityEngine;
 
@@ -36,7 +38,6 @@ public class SceneManager : MonoBehaviour
 	/// The level being loaded, placed once the load is done (OnLevelWasLoaded).
 	/// </summary>
 	private static bool s_bPlaceAfterLoad = false;
-	private static bool s_bUseTeleport = false;
 
 	void Awake()
 	{
@@ -59,31 +60,30 @@ public class SceneManager : MonoBehaviour
 
 	/// <summary>
 	/// Loads level name. bNewScene false: only moves the player to the teleport's target point in
-	/// this scene. bUseTeleport: the player is placed at currentTeleport's target point, else at
-	/// the scene's start point. bAsync is accepted for the loading screen and loads at once here.
+	/// this scene. A known scene name becomes scenenInfo. The player is placed at currentTeleport's
+	/// target point when it leads into this scene (a teleport, the way back out of a multiverse
+	/// space), else at the scene's start point. bUseTeleport tells that the level is entered by a
+	/// teleport; bAsync is accepted for the loading screen and loads at once here.
 	/// </summary>
 	public static void LoadLevel(string name, bool bNewScene, bool bUseTeleport, bool bAsync)
 	{
 		if (!bNewScene)
 		{
-			PlacePlayer(bUseTeleport);
+			PlacePlayer();
 			return;
 		}
-		if (bUseTeleport && currentTeleport != null && GameData.Instance != null && GameData.Instance.cacheData != null)
+		if (GameData.Instance != null && GameData.Instance.cacheData != null)
 		{
-			SceneInfo target = GameData.Instance.cacheData.getSceneInfo(currentTeleport.targetSceneId);
-			if (target != null)
-				scenenInfo = target;
+			SceneInfo named = GameData.Instance.cacheData.getSceneInfo(name);
+			if (named != null)
+				scenenInfo = named;
 		}
 		if (RoleMan != null)
 			RoleMan.ClearRoles(true);
 		GameData.Instance.AreaMan.Clear();
 		s_bPlaceAfterLoad = true;
-		s_bUseTeleport = bUseTeleport;
+		s_strLoading = name;
 		Application.LoadLevel(name);
-		// The stand-in engine loads at once; a real load calls OnLevelWasLoaded later.
-		if (s_bPlaceAfterLoad && Application.loadedLevelName == name)
-			AfterLoad();
 	}
 
 	void OnLevelWasLoaded(int level)
@@ -92,23 +92,29 @@ public class SceneManager : MonoBehaviour
 			AfterLoad();
 	}
 
+	private static string s_strLoading;
+
 	private static void AfterLoad()
 	{
 		s_bPlaceAfterLoad = false;
-		PlacePlayer(s_bUseTeleport);
-		if (scenenInfo != null)
-			TeleportManager.InitTeleport(scenenInfo.id);
+		GameObject content = ResourceLoader.Load("Levels/" + s_strLoading, typeof(GameObject)) as GameObject;
+		if (content != null)
+			Object.Instantiate(content);
+		if (scenenInfo == null || scenenInfo.name != s_strLoading)
+			return;
+		PlacePlayer();
+		TeleportManager.InitTeleport(scenenInfo.id);
 	}
 
 	/// <summary>
 	/// Puts the player at the teleport's target point or at the scene's start point.
 	/// </summary>
-	private static void PlacePlayer(bool bUseTeleport)
+	private static void PlacePlayer()
 	{
 		Player player = RoleMan != null ? RoleMan.GetPlayer() : null;
 		if (player == null)
 			return;
-		if (bUseTeleport && currentTeleport != null)
+		if (currentTeleport != null && (scenenInfo == null || currentTeleport.targetSceneId == scenenInfo.id))
 		{
 			player.SetPos(new Vector3(currentTeleport.playerX, currentTeleport.playerY, currentTeleport.playerZ));
 			player.SetRat(Quaternion.Euler(0f, currentTeleport.rotY, 0f));

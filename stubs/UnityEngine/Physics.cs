@@ -478,7 +478,8 @@ namespace UnityEngine
 
 		/// <summary>Casts a ray (radius 0), a sphere (radius) or a box-capped capsule (radius plus halfExtents
 		/// around the center line) along direction against one collider. A ray that starts inside a collider
-		/// does not hit it; a sweep that starts overlapping hits it at distance 0.</summary>
+		/// does not hit it, nor does a sweep that starts overlapping it (as the Unity 4/5 docs say of
+		/// SphereCast and CapsuleCast).</summary>
 		internal static bool CastAgainst(Collider c, Vector3 origin, Vector3 direction, float radius, Vector3 halfExtents, float distance, out RaycastHit hit)
 		{
 			hit = new RaycastHit();
@@ -499,11 +500,7 @@ namespace UnityEngine
 				float b = Vector3.Dot(m, dir);
 				float cc = Vector3.Dot(m, m) - r * r;
 				if (cc <= 0f)
-				{
-					if (!sweep)
-						return false;
-					t = 0f;
-				}
+					return false;
 				else
 				{
 					if (b > 0f)
@@ -524,12 +521,7 @@ namespace UnityEngine
 				Bounds box = c.bounds;
 				box.extents = box.extents + halfExtents + Vector3.one * radius;
 				if (Inside(box, origin))
-				{
-					if (!sweep)
-						return false;
-					t = 0f;
-					normal = -dir;
-				}
+					return false;
 				else if (!Slab(box, origin, dir, out t, out normal) || t > distance)
 					return false;
 				Vector3 at = origin + dir * t;

@@ -224,5 +224,94 @@ namespace Program.Tests
             Assert.True(door.activeSelf);
             Assert.Equal(0, doorStage.State);
         }
+
+        [Fact]
+        public void QteZoneStartsItsTableQteAndTheKeyInTimeSparesThePlayer()
+        {
+            Player p = StartOnGround();
+            ModAttribute att = (ModAttribute)p.GetModule(MODULE_TYPE.MT_ATTRIBUTE);
+            GameObject beam = new GameObject("Beam");
+            beam.transform.position = new Vector3(30, 1, 0);
+            BoxCollider box = beam.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = new Vector3(4, 2, 4);
+            SGMonoQTEOneKey zone = beam.AddComponent<SGMonoQTEOneKey>();
+            zone.key = "e";
+            zone.m_iQteID = 1;   // QTETable row 1: press F within 2 s, or the beam drops on the player at 1.8 s
+            Game.Frames(1);
+            p.SetPos(new Vector3(30, 0.1f, 0));
+            Game.Frames(2);
+            float hp = att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP);
+
+            Input.PressKey(KeyCode.E);
+            Game.Frames(2);
+            Assert.NotNull(Object.FindObjectOfType<QTEIcon>());
+            Input.PressKey(KeyCode.Space);   // the wrong key does nothing
+            Game.Frames(2);
+            Assert.NotNull(Object.FindObjectOfType<QTEIcon>());
+            Input.PressKey(KeyCode.F);
+            Game.Frames(2);
+            Assert.Null(Object.FindObjectOfType<QTEIcon>());
+            Game.Frames(90);
+            Assert.Equal(hp, att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP));
+
+            // Second press of the zone key ends the (finished) run; the third starts it again. No F this time.
+            Input.PressKey(KeyCode.E);
+            Game.Frames(1);
+            Input.PressKey(KeyCode.E);
+            Game.Frames(2);
+            Assert.NotNull(Object.FindObjectOfType<QTEIcon>());
+            Game.Frames(45);
+            Assert.Equal(hp, att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP));
+            Game.Frames(30);
+            Assert.Null(Object.FindObjectOfType<QTEIcon>());
+            Assert.Equal(hp - 40, att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP));
+        }
+
+        [Fact]
+        public void TriggerZoneRunsItsEventActionsAndTheScriptTreeActsWhenItsConditionsHold()
+        {
+            Player p = StartOnGround();
+            GameObject gate = new GameObject("Gate");
+            StageActiveGO gateStage = new GameObject("GateStage").AddComponent<StageActiveGO>();
+            gateStage.id = 4901;
+            gateStage.m_Targets = new GameObject[] { gate };
+            GameObject zone = new GameObject("EventZone");
+            zone.transform.position = new Vector3(-20, 1, 0);
+            BoxCollider box = zone.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = new Vector3(4, 2, 4);
+            SGMonoTriggerCollision trigger = zone.AddComponent<SGMonoTriggerCollision>();
+            // runs once, enabled, no loop, 0.5 s delay, EventActionTable event 1 (open_gate: action 1, scene script 5104001)
+            trigger.Setting(new List<string> { "1", "true", "false", "0.5", "1" });
+            Game.Frames(2);
+            Assert.True(gate.activeSelf);
+
+            p.SetPos(new Vector3(-20, 0.1f, 0));
+            Game.Frames(3);
+            Assert.True(gate.activeSelf);
+            Game.Frames(15);
+            Assert.False(gate.activeSelf);
+            Assert.Equal(1, gateStage.State);
+
+            // The condition/action tree (no first-commit caller builds one): while the player's HP is
+            // under half and he lives, the handle's script module 51 shows the gate again.
+            string text = "7\tguard_gate\t1\n1\n4\t2\n3\t2\t3\t3\t0\t9\t3\t1\t0.5\n3\t4\t2\t3\t0\t12\tfalse\n1\n51\t2\t0\t4901\t0\t0\n";
+            ActionScript.ScriptTrigger tree = new ActionScript.ScriptTrigger();
+            tree.ReadData(new System.IO.StringReader(text));
+            Assert.Equal(7, tree.ID);
+            Assert.False(((ScriptHandle)tree.Child[0]).Evaluate());
+            Assert.False(gate.activeSelf);
+
+            ModAttribute att = (ModAttribute)p.GetModule(MODULE_TYPE.MT_ATTRIBUTE);
+            att.SetAttributeNum(ATTRIBUTE_TYPE.ATT_HP, att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_MAXHP) * 0.3f, false);
+            System.IO.StringWriter written = new System.IO.StringWriter();
+            tree.WritData(written);
+            ActionScript.ScriptTrigger again = new ActionScript.ScriptTrigger();
+            again.ReadData(new System.IO.StringReader(written.ToString()));
+            again.Evaluate();
+            Assert.True(gate.activeSelf);
+            Assert.Equal(0, gateStage.State);
+        }
     }
 }

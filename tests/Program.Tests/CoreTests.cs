@@ -96,5 +96,209 @@ namespace Program.Tests
             foreach (ulong iid in items.Keys) { Assert.True(GameData.Instance.ItemMan.RemoveItemByID(iid)); break; }
             Assert.Equal(1, Player.Instance.ItemFolder.GetItemCount(id));
         }
+
+        static GameObjSpawn.SpawnInfo At(GameObjSpawn.SpawnType type, int id, Vector3 pos, ORG_TYPE org)
+        {
+            GameObjSpawn.SpawnInfo si = new GameObjSpawn.SpawnInfo();
+            si.SType = type; si.ObjectType = id; si.position = pos; si.rotation = Quaternion.identity; si.orgType = org;
+            return si;
+        }
+
+        static ModFight Fight(Role r) { return r.GetModule(MODULE_TYPE.MT_FIGHT) as ModFight; }
+
+        // The start: the scene manager and its role manager, the player on the ground of the
+        // first level at its start point, the level's teleport placed.
+        [Fact]
+        public void StartPlacesPlayerInFirstLevel()
+        {
+            Game.Start(10);
+            Assert.NotNull(SceneManager.Instance);
+            Assert.Same(Player.Instance, SceneManager.RoleMan.GetPlayer());
+            Assert.Same(Player.Instance, SceneManager.RoleMan.GetRole(1));
+            Assert.Equal("map0001", Application.loadedLevelName);
+            Assert.Equal(1, SceneManager.scenenInfo.id);
+            Assert.Equal(0f, Player.Instance.GetPos().y, 1);
+            Assert.Equal(CONTROL_STATE.IDLE, Player.Instance.modMFS.GetCurrentStateId());
+            Assert.Single(Object.FindObjectsOfType<TeleportManager>());
+        }
+
+        // Roles: monsters and NPCs from their tables, found by id, type, side and distance, removed.
+        [Fact]
+        public void RolesCreatedFoundAndRemoved()
+        {
+            Game.Start(5);
+            Player p = Player.Instance;
+            RoleManager rm = SceneManager.RoleMan;
+            Role near = rm.CreateRoleGO(At(GameObjSpawn.SpawnType.MONSTER, 101, new Vector3(2, 0, 0), ORG_TYPE.OT_MONSTER), false);
+            Role far = rm.CreateRoleGO(At(GameObjSpawn.SpawnType.MONSTER, 102, new Vector3(8, 0, 0), ORG_TYPE.OT_MONSTER), false);
+            Role npc = rm.CreateRoleGO(At(GameObjSpawn.SpawnType.NPC, 1, new Vector3(-3, 0, 0), ORG_TYPE.OT_NPC), false);
+            Assert.Null(rm.CreateRoleGO(At(GameObjSpawn.SpawnType.MONSTER, 9999, Vector3.zero, ORG_TYPE.OT_MONSTER), false));
+            Assert.IsType<Npc>(npc);
+            Assert.Same(near, rm.GetRole(near.ID));
+            Assert.Same(far, rm.GetRoleByType(ROLE_TYPE.RT_MONSTER, 102));
+            Assert.Same(npc, rm.GetRoleByType(ROLE_TYPE.RT_NPC, 1));
+            Assert.Same(npc, NS_RoleBaseFun.RoleBaseFun.GetRoleScriptFromGo(npc.gameObject));
+            Assert.Equal(new List<Role> { near, far }, rm.GetNearestEnmitys(p));
+            Assert.Equal(new List<Role> { near }, rm.GetNearestEnmitys(p, p.GetPos(), 5f));
+            Assert.Contains(far, rm.GetAllyRole(near));
+            Assert.DoesNotContain(p, rm.GetAllyRole(near));
+            Assert.Equal(new List<Role> { far, near }, rm.GetNearestParty(near, new Vector3(9, 0, 0), 20f));
+            GameObject body = near.gameObject;
+            rm.DelRole(near);
+            Game.Frames(1);
+            Assert.Null(rm.GetRole(near.ID));
+            Assert.True(body == null);
+            Assert.Equal(new List<Role> { far }, rm.GetNearestEnmitys(p));
+        }
+
+        // Fight: a calculated attack is lowered by the defence of its kind, a share of max HP
+        // counts, an invincible role takes nothing; at 0 HP the die clip plays, the body stays,
+        // then the monster leaves the scene.
+        [Fact]
+        public void FightRulesAndDeath()
+        {
+            Game.Start(5);
+            Player p = Player.Instance;
+            Role m = SceneManager.RoleMan.CreateRoleGO(At(GameObjSpawn.SpawnType.MONSTER, 101, new Vector3(2, 0, 0), ORG_TYPE.OT_MONSTER), false);
+            FightInfo fi = new FightInfo(); fi._role = p; fi._calculatedDamage = 50; fi._fightType = FightInfo.FightType.FT_PHY;
+            Fight(m).Hurt(fi);
+            Assert.Equal(300f - (50f - 5f), m.GetCurHp());
+            fi = new FightInfo(); fi._role = p; fi._calculatedDamage = 3; fi._fightType = FightInfo.FightType.FT_MAG;
+            Fight(m).Hurt(fi);
+            Assert.Equal(255f - 1f, m.GetCurHp());
+            fi = new FightInfo(); fi._role = p; fi._percentDamage = 0.5f;
+            Fight(m).Hurt(fi);
+            Assert.Equal(254f - 150f, m.GetCurHp());
+            Fight(m).IsInvincible = true;
+            Fight(m).Hurt(fi);
+            Assert.Equal(104f, m.GetCurHp());
+            Fight(m).IsInvincible = false;
+            fi = new FightInfo(); fi._role = p; fi._damage = -500;
+            Fight(m).Hurt(fi);
+            Assert.Equal(0f, m.GetCurHp());
+            Assert.True(m.IsDieing());
+            Game.Frames(2);
+            Assert.True((m.GetModule(MODULE_TYPE.MT_MOTION) as ModAnimation).IsPlaying(ACTION_INDEX.AN_DIE));
+            Game.Frames(30);
+            Assert.Contains(m, SceneManager.RoleMan.RoleObjList);
+            Game.Frames(30 * 4);
+            Assert.True(m.IsDead());
+            Assert.DoesNotContain(m, SceneManager.RoleMan.RoleObjList);
+        }
+
+        // Buffs: a timed attribute buff raises the attribute and gives it back when its time is
+        // over (adding it again restarts the time); the level's area gives its buff on entry and
+        // takes it on exit.
+        [Fact]
+        public void BuffTimedAndArea()
+        {
+            Game.Start(5);
+            Player p = Player.Instance;
+            ModBuffProperty buffs = p.GetModule(MODULE_TYPE.MT_BUFF) as ModBuffProperty;
+            float atk = p.GetAttribute(ATTRIBUTE_TYPE.ATT_PHY_ATK);
+            Assert.False(buffs.AddBuff(424242));
+            Assert.True(buffs.AddBuff(1004));
+            Assert.Equal(atk + 10f, p.GetAttribute(ATTRIBUTE_TYPE.ATT_PHY_ATK));
+            Game.Frames(60);
+            Assert.True(buffs.AddBuff(1004));
+            Assert.Equal(atk + 10f, p.GetAttribute(ATTRIBUTE_TYPE.ATT_PHY_ATK));
+            Game.Frames(60);
+            Assert.True(p.HaveBuff(1004));
+            Game.Frames(40);
+            Assert.False(p.HaveBuff(1004));
+            Assert.Equal(atk, p.GetAttribute(ATTRIBUTE_TYPE.ATT_PHY_ATK));
+
+            float def = p.GetAttribute(ATTRIBUTE_TYPE.ATT_PHY_DEF);
+            p.SetPos(new Vector3(0, 0, -10)); Game.Frames(2);
+            Assert.True(p.HaveBuff(1003));
+            Assert.Equal(def + 15f, p.GetAttribute(ATTRIBUTE_TYPE.ATT_PHY_DEF));
+            p.SetPos(new Vector3(0, 0, -20)); Game.Frames(2);
+            Assert.False(p.HaveBuff(1003));
+            Assert.Equal(def, p.GetAttribute(ATTRIBUTE_TYPE.ATT_PHY_DEF));
+        }
+
+        // Organisations and hatred: sides decide enemies (NPCs are nobody's), a monster put on
+        // the player's side fights the monsters, and the hatred table overrides the side rule.
+        [Fact]
+        public void OrganisationsAndHatred()
+        {
+            Game.Start(5);
+            Player p = Player.Instance;
+            RoleManager rm = SceneManager.RoleMan;
+            Role wolf = rm.CreateRoleGO(At(GameObjSpawn.SpawnType.MONSTER, 101, new Vector3(2, 0, 0), ORG_TYPE.OT_MONSTER), false);
+            Role calm = rm.CreateRoleGO(At(GameObjSpawn.SpawnType.MONSTER, 101, new Vector3(4, 0, 0), ORG_TYPE.OT_NPC), false);
+            Role npc = rm.CreateRoleGO(At(GameObjSpawn.SpawnType.NPC, 1, new Vector3(-3, 0, 0), ORG_TYPE.OT_NPC), false);
+            Assert.Equal(new List<Role> { wolf }, rm.GetNearestEnmitys(p));
+            Assert.Empty(rm.GetNearestEnmitys(npc));
+            Role friend = rm.CreateRoleGO(At(GameObjSpawn.SpawnType.MONSTER, 101, new Vector3(6, 0, 0), ORG_TYPE.OT_MONSTER), false);
+            (friend.GetModule(MODULE_TYPE.MT_ORGANIZATION) as ModOrganization).OrgType = ORG_TYPE.OT_PLAYER;
+            Assert.Contains(friend, rm.GetAllyRole(p));
+            Assert.Equal(new List<Role> { wolf }, rm.GetNearestEnmitys(friend));
+            // Role type 3 (a pet) has a hatred row: it hates only the monsters' side, so a wolf
+            // of type pet is no enemy of the player's side, though their sides differ.
+            Assert.Equal(1f, Singleton<HatedOrgInfo>.GetInstance().GetRoleOrgHateValue(3, ORG_TYPE.OT_MONSTER));
+            Assert.Equal(-1f, Singleton<HatedOrgInfo>.GetInstance().GetRoleOrgHateValue(4, ORG_TYPE.OT_MONSTER));
+            wolf._roleType = ROLE_TYPE.RT_PET;
+            ModOrganization org = wolf.GetModule(MODULE_TYPE.MT_ORGANIZATION) as ModOrganization;
+            Assert.False(org.IsEnmity(p));
+            Assert.False(org.IsEnmity(friend));
+        }
+
+        // Game time: follows the frames, stands still while stopped or paused, runs again after.
+        [Fact]
+        public void GameTimeStopsAndRuns()
+        {
+            Game.Start(2);
+            float t0 = GameTime.time;
+            Game.Frames(3);
+            Assert.Equal(Game.FrameTime, GameTime.deltaTime, 4);
+            Assert.Equal(t0 + 3 * Game.FrameTime, GameTime.time, 3);
+            GameTime.Stop(); Game.Frames(3);
+            Assert.True(GameTime.IsPause);
+            Assert.Equal(0f, GameTime.deltaTime);
+            float t1 = GameTime.time;
+            GameTime.PauseGame(); GameTime.Start(); Game.Frames(3);
+            Assert.Equal(t1, GameTime.time);
+            Assert.Equal(0f, Time.timeScale);
+            GameTime.ReturnGame(); Game.Frames(3);
+            Assert.False(GameTime.IsPause);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Equal(t1 + 3 * Game.FrameTime, GameTime.time, 3);
+        }
+
+        // Levels: the player walks into a teleport and arrives in the target scene at its target
+        // point among that scene's teleports; a multiverse space is entered and left again to the
+        // point saved on entry; LoadLanding leaves for the landing scene.
+        [Fact]
+        public void TeleportMultiverseAndLanding()
+        {
+            Game.Start(5);
+            Player p = Player.Instance;
+            p.SetPos(new Vector3(20, 0, 0)); Game.Frames(3);
+            Assert.Equal("map0002", Application.loadedLevelName);
+            Assert.Equal(2, SceneManager.scenenInfo.id);
+            Assert.Equal(new Vector3(10, 0, 5), p.GetPos());
+            Assert.Equal(2, Object.FindObjectsOfType<TeleportManager>().Length);
+
+            ModMultiverseSpace space = p.GetModule(MODULE_TYPE.MT_MULTIVERSESPACE) as ModMultiverseSpace;
+            Assert.True(space.IsMultiverseSpace(10));
+            space._lastEnter.SetData(SceneManager.scenenInfo.name, 12, 0, 6, 0);
+            SceneManager.currentTeleport = null;
+            SceneManager.scenenInfo = GameData.Instance.cacheData.getSceneInfo(10);
+            SceneManager.LoadLevel(SceneManager.scenenInfo.name, true, true, false);
+            Game.Frames(3);
+            Assert.Equal("map0010", Application.loadedLevelName);
+            Assert.Equal(Vector3.zero, p.GetPos());
+            POINTER_INFO ptr = new POINTER_INFO(); ptr.evt = POINTER_INFO.INPUT_EVENT.RELEASE;
+            Object.FindObjectOfType<MultiverseSpaceInfo>().ExitMultiverseSpace(ref ptr);
+            Game.Frames(3);
+            Assert.Equal("map0002", Application.loadedLevelName);
+            Assert.Equal(new Vector3(12, 0, 6), p.GetPos());
+            Assert.True(space._lastEnter.IsNull());
+
+            SceneManager.LoadLanding(); Game.Frames(2);
+            Assert.Equal(Scene.CHARACTER_LOGIN, Application.loadedLevelName);
+            Assert.Empty(Object.FindObjectsOfType<TeleportManager>());
+        }
     }
 }

@@ -97,5 +97,53 @@ namespace Program.Tests
             Assert.Equal(bonus + 5f, talents.AddCount.GetValue(ADEPT_ATTRIBUTE.AAT_PHY_DEF));
             Assert.True(talents.GetAdeptData(121).IsLock);
         }
+    
+        static ulong Give(ulong staticId)
+        {
+            ulong before = 0;
+            System.Collections.Generic.Dictionary<ulong, CItemBase> had;
+            if (GameData.Instance.ItemMan.TryGetItemsByID(staticId, out had))
+                foreach (ulong id in had.Keys) before = System.Math.Max(before, id);
+            Assert.True(GameData.Instance.ItemMan.CreateItem(staticId, 1, ItemOwner.ITO_HEROFOLDER));
+            System.Collections.Generic.Dictionary<ulong, CItemBase> now;
+            Assert.True(GameData.Instance.ItemMan.TryGetItemsByID(staticId, out now));
+            ulong made = 0;
+            foreach (ulong id in now.Keys) made = System.Math.Max(made, id);
+            Assert.True(made > before);
+            return made;
+        }
+
+        [Fact]
+        public void EquipmentListsOwnedWeaponWearsAndTakesItOffChangingAttack()
+        {
+            Start();
+            Player player = Player.Instance;
+            ulong sword = Give(1010001);
+            float atk = player.m_cModAttribute.GetAttributeValue(ATTRIBUTE_TYPE.ATT_PHY_ATK);
+
+            Key(KeyCode.C);
+            Assert.Same(UI.GetGUI("EquipPlane"), UI.GetActiveGUI(1));
+            // The weapon group's header opens the group's rows.
+            GameObject header = GameObject.Find("UICam/EquipPlane(Clone)/RightLayer/1_" + sword);
+            Assert.NotNull(header);
+            Click(header.transform.FindChild("ItemBtn").gameObject);
+            GameObject row = GameObject.Find("Child_1_" + sword);
+            Assert.NotNull(row);
+            Assert.True(row.activeInHierarchy);
+
+            // A double click on the row wears it; a double click on the weapon slot takes it off.
+            GameObject rowButton = row.transform.FindChild("ItemBtn").gameObject;
+            Click(rowButton);
+            Click(rowButton);
+            Assert.Equal(sword, player.ItemFolder.WearOperate[RoleWearEquipPos.WEAR_WEAPON].ID);
+            Assert.Equal(atk + 12f, player.m_cModAttribute.GetAttributeValue(ATTRIBUTE_TYPE.ATT_PHY_ATK));
+            Assert.True(row.transform.FindChild("ItemICO/ItemInstall").gameObject.activeSelf);
+
+            GameObject slot = GameObject.Find("UICam/EquipPlane(Clone)/MiddleLayer/First_WU/First");
+            Click(slot);
+            Click(slot);
+            Assert.Null(player.ItemFolder.WearOperate[RoleWearEquipPos.WEAR_WEAPON]);
+            Assert.Equal(atk, player.m_cModAttribute.GetAttributeValue(ATTRIBUTE_TYPE.ATT_PHY_ATK));
+        }
     }
 }

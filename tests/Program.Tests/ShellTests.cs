@@ -83,6 +83,59 @@ namespace Program.Tests
             Assert.True(EngineHost.QuitRequested);
         }
 
+        // ---- 2. building a scene's map ----
+
+        [Fact]
+        public void MapControlBuildsItsMapFromTheObjectList()
+        {
+            using (new TempData())
+            {
+                StartWithPlayer();
+                MapControl control = new GameObject("MapControl").AddComponent<MapControl>();
+                Game.Frames(1);
+                GameObject root = GameObject.Find("Map_" + control.MapID);
+                Assert.NotNull(root);
+                GameObject tree = GameObject.Find("Map_1007/Ground/Tree_01");
+                Assert.NotNull(tree);
+                Assert.Equal(new Vector3(6f, 0f, -4f), tree.transform.position);
+                Assert.Equal(90f, tree.transform.eulerAngles.y, 3);
+                Assert.Equal(1.5f, tree.transform.localScale.y, 3);
+                Assert.NotNull(tree.transform.Find("Crown"));
+                Assert.NotNull(GameObject.Find("Map_1007/Ground").GetComponent<BoxCollider>());
+                Assert.Null(control.MapManEx.CreateMap(4242));
+            }
+        }
+
+        // ---- 13. table text exported to binary .dt files and read back ----
+
+        [Fact]
+        public void EventAndActionTablesExportToDtFilesAndReadBack()
+        {
+            using (new TempData())
+            {
+                StartWithPlayer();
+                Directory.CreateDirectory(Application.dataPath + "/Data");
+                EventActionManager events = new EventActionManager();
+                Assert.True(events.IsExistEvent(2));
+                Assert.False(events.IsExistEvent(99));
+                events.Save();
+
+                EventActionManager loaded = new EventActionManager();
+                loaded.Load();
+                Assert.True(loaded.IsExistEvent(1));
+                Assert.True(loaded.IsExistEvent(2));
+                Assert.True(loaded.ExcuteEvent(2, new EventActionFactor()));
+
+                CActionManager actions = new CActionManager();
+                Assert.IsType<ActionRunScript>(actions.GetAction(1));
+                actions.Save();
+                UnityUtility.CSerializer cs = new UnityUtility.CSerializer();
+                cs.BeginRead(File.ReadAllBytes(Application.dataPath + "/Data/ActionScript.dt"));
+                Assert.Equal(3, cs.ReadInt32());
+                cs.EndRead();
+            }
+        }
+
         // ---- 4. the log mirrored into daily files ----
 
         [Fact]
@@ -133,6 +186,129 @@ namespace Program.Tests
                 string[] lines = File.ReadAllLines(Path.Combine(data.Root, "Assets", "log.ini"));
                 Assert.Equal(new[] { "first", "second" }, new[] { lines[1], lines[2] });
             }
+        }
+
+        // ---- 24. hit sensors ----
+
+        [Fact]
+        public void SphereSensorReportsEnterStayAndExitOnlyWhileOpen()
+        {
+            StartWithPlayer();
+            ColliderCheckSphereArea sensor = new GameObject("Sensor").AddComponent<ColliderCheckSphereArea>();
+            sensor.transform.position = new Vector3(0f, 0f, 40f);
+            sensor.Radius = 2f;
+            GameObject target = new GameObject("Target");
+            target.AddComponent<BoxCollider>();
+            target.transform.position = new Vector3(1f, 0f, 40f);
+            int enter = 0, stay = 0, exit = 0;
+            sensor.OnHitEnter = delegate (object o, HitEventArgs e) { if (e.collider.gameObject == target) enter++; };
+            sensor.OnHitStay = delegate (object o, HitEventArgs e) { if (e.collider.gameObject == target) stay++; };
+            sensor.OnHitExit = delegate (object o, HitEventArgs e) { if (e.collider.gameObject == target) exit++; };
+            Game.Frames(2);
+            Assert.Equal(0, stay);
+
+            sensor.OpenCheck();
+            Game.Frames(3);
+            Assert.Equal(1, enter);
+            Assert.Equal(3, stay);
+            target.transform.position = new Vector3(10f, 0f, 40f);
+            Game.Frames(1);
+            Assert.Equal(1, exit);
+            target.transform.position = new Vector3(1f, 0f, 40f);
+            Game.Frames(1);
+            Assert.Equal(2, enter);
+            sensor.CloseCheck();
+            Assert.Equal(2, exit);
+            Game.Frames(2);
+            Assert.Equal(4, stay);
+        }
+
+        // ---- 26. hittable targets and breakable props ----
+
+        [Fact]
+        public void BreakablePropTakesOneHitPerSwingThroughItsPartsAndBreaks()
+        {
+            StartWithPlayer();
+            GameObject crate = new GameObject("Crate");
+            HurtBody body = crate.AddComponent<HurtBody>();
+            body.Life = 10f;
+            GameObject lid = new GameObject("Lid");
+            lid.transform.parent = crate.transform;
+            HurtPart part = lid.AddComponent<HurtPart>();
+            Game.Frames(1);
+            Assert.Same(body, part.body);
+
+            FightInfo hit = new FightInfo();
+            hit._damage = 4f;
+            for (int swing = 0; swing < 2; swing++)
+            {
+                HarmOnce harm = new HarmOnce();
+                harm.SetHarmInfo(hit);
+                harm.SetTarget(new HurtGameObject[] { body, part });
+            }
+            Assert.Equal(2f, body.Life);
+            Game.Frames(1);
+            Assert.NotNull(GameObject.Find("Crate"));
+            part.Hurt(hit);
+            Game.Frames(1);
+            Assert.Null(GameObject.Find("Crate"));
+        }
+
+        // ---- 29. floating damage numbers ----
+
+        [Fact]
+        public void DamageNumbersFloatOverTheRoleAndGoAway()
+        {
+            Player player = StartWithPlayer();
+            FloatShowContainer numbers = Singleton<FloatShowContainer>.GetInstance();
+            numbers.ShowNum(-45, player, false);
+            GameObject holder = GameObject.Find("FloatOBJ/" + player.RoleName + "_ftx__0");
+            Assert.NotNull(holder);
+            Assert.Equal(3, holder.transform.childCount);
+            for (int i = 0; i < 120; i++)
+            {
+                Game.Frames(1);
+                numbers.Update();
+            }
+            Assert.Null(GameObject.Find("FloatOBJ/" + player.RoleName + "_ftx__0"));
+        }
+
+        // ---- 30. area zones ----
+
+        [Fact]
+        public void BuffZoneGivesItsBuffWhileThePlayerStaysAndDeadAreaTakesMonsters()
+        {
+            Player player = StartWithPlayer();
+            GameObject zone = new GameObject("GuardZone");
+            zone.transform.position = new Vector3(0f, 1f, -40f);
+            BoxCollider box = zone.AddComponent<BoxCollider>();
+            box.size = new Vector3(4f, 3f, 4f);
+            box.isTrigger = true;
+            zone.AddComponent<AreaTriggerBuff>().BuffID = 1003;
+            ModBuffProperty buffs = player.GetModule(MODULE_TYPE.MT_BUFF) as ModBuffProperty;
+            Game.Frames(1);
+            Assert.False(buffs.ContainBuff(1003));
+            player.SetPos(new Vector3(0f, 0f, -40f));
+            Game.Frames(2);
+            Assert.True(buffs.ContainBuff(1003));
+            player.SetPos(new Vector3(0f, 0f, -60f));
+            Game.Frames(2);
+            Assert.False(buffs.ContainBuff(1003));
+
+            GameObject pit = new GameObject("Pit");
+            pit.transform.position = new Vector3(30f, 0f, -30f);
+            BoxCollider pitBox = pit.AddComponent<BoxCollider>();
+            pitBox.size = new Vector3(4f, 4f, 4f);
+            pitBox.isTrigger = true;
+            pit.AddComponent<DeadArea>();
+            Assert.Equal(GMFunctions.COMMAND_RESULT.SUCCESS, GMFunctions.HandleCommand("creatmonster 101"));
+            Role wolf = SceneManager.RoleMan.RoleObjList[SceneManager.RoleMan.RoleObjList.Count - 1];
+            Assert.IsAssignableFrom<Monster>(wolf);
+            player.SetPos(new Vector3(30f, 0f, -30f));
+            wolf.SetPos(new Vector3(30f, 0f, -30f));
+            Game.Frames(2);
+            Assert.DoesNotContain(wolf, SceneManager.RoleMan.RoleObjList);
+            Assert.Contains(player, SceneManager.RoleMan.RoleObjList);
         }
 
         // ---- 114. the GM console ----

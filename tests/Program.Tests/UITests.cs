@@ -196,5 +196,122 @@ namespace Program.Tests
             Assert.Equal(KeyManager.eKeyGroupMask.All, KeyManager.KeyGroupMask);
             Assert.Null(GameObject.Find("MsgCenter/MsgBoxs_77"));
         }
+
+        // Job: the tutorial panel. Show stops game time, takes the hotkeys and shows the cursor;
+        // its Sure button closes it after the hide transition and gives time and keys back.
+        [Fact]
+        public void TeachPlaneHoldsTheGameUntilSureIsClicked()
+        {
+            Game.Start();
+            TeachPlane teach = UI.GetGUI<TeachPlane>();
+            Assert.False(teach._TeachPlane.activeSelf);
+            teach.Show();
+            Assert.True(teach._TeachPlane.activeSelf);
+            Assert.True(GameTime.IsPause);
+            Assert.False(KeyManager.hotKeyEnabled);
+            Assert.True(UIClick.Click(teach._TeachPlane.transform.FindChild("Back/info/Sure").gameObject));
+            Game.Frames(3);
+            Assert.True(teach._TeachPlane.activeSelf);
+            Game.Frames(10);
+            Assert.False(teach._TeachPlane.activeSelf);
+            Assert.False(GameTime.IsPause);
+            Assert.True(KeyManager.hotKeyEnabled);
+        }
+
+        // Job: the hint panel. The autosave hint goes away by itself after 3.5 s; the "cannot skip"
+        // hint is not shown over a hint that is up.
+        [Fact]
+        public void TipplaneShowsTimedHintsOneAtATime()
+        {
+            Game.Start();
+            Tipplane tip = UI.GetGUI<Tipplane>();
+            tip.SaveTip();
+            Assert.True(tip._JuQPlane.activeSelf);
+            Assert.Equal("自动存档中…", tip._text.Text);
+            tip.JQTipExit();
+            Assert.Equal(string.Empty, tip._textT.Text);
+            Game.Frames(110);
+            Assert.False(tip._JuQPlane.activeSelf);
+            tip.JQTipExit();
+            Assert.True(tip._JuQPlane.activeSelf);
+            Assert.Equal("此动画不能跳过", tip._textT.Text);
+            Game.Frames(160);
+            Assert.False(tip._JuQPlane.activeSelf);
+        }
+
+        // Job: the setting tips. The tip shows the setting's explanation from the string table with
+        // the current and recommended values, and Close parks it away.
+        [Fact]
+        public void UITipsShowTheSettingExplanation()
+        {
+            Game.Start();
+            UITips tips = UI.GetGUI<UITips>();
+            tips.ShowText(EZGUIManager.UIOrigin + new Vector3(2, 0, 5), -0.3f, 23, "优良", "高");
+            GameObject tip = GameObject.Find("UICam/Tips(Clone)");
+            Assert.True(tip.activeSelf);
+            Assert.Equal(GameData.Instance.GetStr(23), tip.transform.FindChild("Back/Text/Text_shuoming").GetComponent<SpriteText>().Text);
+            Assert.NotEqual(string.Empty, GameData.Instance.GetStr(23));
+            Assert.Equal("当前使用 :  高", tip.transform.FindChild("Back/Text/Text_Now").GetComponent<SpriteText>().Text);
+            Assert.Equal("推荐 :  优良", tip.transform.FindChild("Back/Text/Text_tuijian").GetComponent<SpriteText>().Text);
+            tips.Close();
+            Assert.Equal(-10000000f, tip.transform.position.z);
+        }
+
+        // Job: achievement toasts. Completing an achievement queues a toast with its name, which
+        // expires after its life time.
+        [Fact]
+        public void FinishedAchievementShowsAToastThatExpires()
+        {
+            Game.Start();
+            Handbook book = Player.Instance.SystemHandbook;
+            AchievementData.AchData ach = Singleton<AchievementData>.GetInstance().GetAchData(3);
+            book.AddAchievementProgresss(3, ach.FinishNum - 1 - ach.Progress);
+            Game.Frames(1);
+            Assert.Null(GameObject.Find("UICam/AchMsgPlane(Clone)"));
+            book.AddAchievementProgresss(3, 1);
+            Game.Frames(1);
+            GameObject toast = GameObject.Find("UICam/AchMsgPlane(Clone)");
+            Assert.Equal("获得成就：" + ach.Name, toast.transform.Find("Text").GetComponent<SpriteText>().Text);
+            Game.Frames(150);
+            Assert.Null(GameObject.Find("UICam/AchMsgPlane(Clone)"));
+        }
+
+        // Job: the countdown prompt. A level's countdown component shows the countdown button, which
+        // steps through its states and goes away at the end.
+        [Fact]
+        public void StageCountdownStepsAndEnds()
+        {
+            Game.Start();
+            StageUIShowAfterAWhile level = new GameObject("Countdown").AddComponent<StageUIShowAfterAWhile>();
+            level.m_Time = 2f;
+            Game.Frames(1);
+            level.SendCmd(StageUIShowAfterAWhile.StateActive);
+            GameObject cd = GameObject.Find("UICam/StageUI(Clone)/cd");
+            UIStateToggleBtn btn = cd.GetComponent<UIStateToggleBtn>();
+            Assert.Equal(0, btn.StateNum);
+            float step = 2f / (btn.States.Length - 1);
+            Game.Frames((int)(step / Game.FrameTime) + 2);
+            Assert.Equal(1, btn.StateNum);
+            Game.Frames(70);
+            Assert.Null(GameObject.Find("UICam/StageUI(Clone)"));
+        }
+
+        // Job: the interact prompt. Walking into a key trigger shows it, pressing the interact key
+        // hides it.
+        [Fact]
+        public void KeyTriggerShowsAndHidesTheInteractPrompt()
+        {
+            Game.Start();
+            GameObject gate = new GameObject("Gate");
+            gate.transform.position = Player.Instance.GetPos();
+            BoxCollider box = gate.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = new Vector3(4, 4, 4);
+            gate.AddComponent<StageGateTriggerKeyOnce>();
+            Game.Frames(2);
+            Assert.True(GUIControl.OpeText.activeSelf);
+            Key(InputManager.MUTUAL_KEY);
+            Assert.False(GUIControl.OpeText.activeSelf);
+        }
     }
 }
