@@ -40,11 +40,15 @@ public class GameData
 	public ReadOperableChestInfo chest = new ReadOperableChestInfo();
 	public ReadOperableHerbalInfo herbal = new ReadOperableHerbalInfo();
 
-	// The chest and herb tables are read when the game's data is made.
+	// The chest and herb tables and the NPC talk tables are read when the game's data is made.
 	private GameData()
 	{
 		chest.ReadInfo();
 		herbal.ReadInfo();
+		NpcTalk1Data.ReadData();
+		NpcTalk2Data.ReadTextInf();
+		NpcTalk3Data.ReadTextInf();
+		NpcTalkMultiAniMan.ReadTextInf();
 	}
 
 	private Dictionary<int, string> m_dicStr;

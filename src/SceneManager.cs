@@ -3,10 +3,9 @@
  * that led into it (currentTeleport), and level changes. SceneManager is a component that Main
  * adds once (it survives level loads); its Update runs the roles. LoadLevel moves the player
  * inside the scene or loads another level (the roles and trigger areas of the old level are
- * removed; once it is loaded its objects (Resources "Levels/<name>", what the level file holds:
- * ground, spawn points, areas) are placed, the player is put at the current teleport's target
- * point or the scene's start point, and the scene's teleports are placed); LoadLanding goes back
- * to the landing scene.
+ * removed; once it is loaded the player is put at the current teleport's target point or the
+ * scene's start point, and the scene's teleports are placed); LoadLanding goes back to the
+ * landing scene.
  */
 using UnityEngine;
 
@@ -97,9 +96,6 @@ public class SceneManager : MonoBehaviour
 	private static void AfterLoad()
 	{
 		s_bPlaceAfterLoad = false;
-		GameObject content = ResourceLoader.Load("Levels/" + s_strLoading, typeof(GameObject)) as GameObject;
-		if (content != null)
-			Object.Instantiate(content);
 		if (scenenInfo == null || scenenInfo.name != s_strLoading)
 			return;
 		PlacePlayer();
@@ -107,7 +103,8 @@ public class SceneManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Puts the player at the teleport's target point or at the scene's start point.
+	/// Puts the player at the teleport's target point or at the scene's start point. The teleport
+	/// is used up on arrival, so a later load without one starts at the start point.
 	/// </summary>
 	private static void PlacePlayer()
 	{
@@ -118,6 +115,7 @@ public class SceneManager : MonoBehaviour
 		{
 			player.SetPos(new Vector3(currentTeleport.playerX, currentTeleport.playerY, currentTeleport.playerZ));
 			player.SetRat(Quaternion.Euler(0f, currentTeleport.rotY, 0f));
+			currentTeleport = null;
 		}
 		else if (scenenInfo != null)
 		{

@@ -6,7 +6,8 @@
  * (SD_MODULE_TYPE.SDMT_SPAWN_MONSTER) spawns a monster through the role manager (from a spawn
  * record, or from the id of a Spawn_Monster_Data record or of a spawn point), 39 (ScrModType.SMT_GPS)
  * keeps a position marker, 44 (CMD_FUNCTION_128.CF_HelpEvent) starts a help step and 51
- * (ENUM_EVENT_TYPE.ENUM_EVENT_SPECIAL_ID_PLAY_ID) sends a state to a level component.
+ * (ENUM_EVENT_TYPE.ENUM_EVENT_SPECIAL_ID_PLAY_ID) sends a state to a level component; 1, 2 and 29
+ * open the NPC talk panels (NpcTalk_2, NpcTalk_1, NpcTalk_3: talk id, 0 during a movie / 1 not).
  * RunScript(id) runs a numbered scene script: the rows of Resources conf/ScriptTable with that id
  * (id, tab, module, then the module's int parameters), in order, each through the runner.
  */
@@ -17,6 +18,12 @@ using UnityEngine;
 public class ScriptDataManager
 {
 	public const int SM_SHOW_TEXT = 10;
+	// The NPC talk modules: a two-head line (PanelManager.CloseText runs module 1 for the next line
+	// and keeps the talk panel up for it), a choice list, and stepwise text (CloseTextThree runs
+	// module 29 with the same id for the next part).
+	public const int SM_NPC_TALK_2 = 1;
+	public const int SM_NPC_TALK_1 = 2;
+	public const int SM_NPC_TALK_3 = 29;
 
 	public class ScriptStep
 	{
@@ -53,6 +60,9 @@ public class ScriptDataManager
 		sm.Register((int)ScrModType.SMT_GPS, "GPS", ExecGps);
 		sm.Register((int)CMD_FUNCTION_128.CF_HelpEvent, "HelpEvent", ExecHelp);
 		sm.Register((int)ENUM_EVENT_TYPE.ENUM_EVENT_SPECIAL_ID_PLAY_ID, "StageEvent", ExecStageEvent);
+		sm.Register(SM_NPC_TALK_1, "NpcTalk_1", delegate(object[] args) { new NpcTalk_1().Exec(IntArg(args, 0, 0), IntArg(args, 1, 0)); });
+		sm.Register(SM_NPC_TALK_2, "NpcTalk_2", delegate(object[] args) { new NpcTalk_2().Exec(IntArg(args, 0, 0), IntArg(args, 1, 0)); });
+		sm.Register(SM_NPC_TALK_3, "NpcTalk_3", delegate(object[] args) { new NpcTalk_3().Exec(IntArg(args, 0, 0), IntArg(args, 1, 0)); });
 	}
 
 	/// <summary>

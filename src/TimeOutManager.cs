@@ -1,7 +1,8 @@
 /*
  * Calls a callback once after a delay. SetTimeOut adds a TimeOutManager to the given transform's
  * object (Main when none is given), so a timeout ends with the object it belongs to; after the
- * delay, in engine time, it calls the callback with the stored arguments and removes itself.
+ * delay, in real time (it keeps running while the game is paused: the loot plane pauses the game
+ * and closes itself through a timeout), it calls the callback with the stored arguments and removes itself.
  * ClearTimeOut cancels it before it fires.
  */
 using UnityEngine;
@@ -43,7 +44,7 @@ public class TimeOutManager : MonoBehaviour
             host = new GameObject("TimeOut");
 
         TimeOutManager timeOut = host.AddComponent<TimeOutManager>();
-        timeOut.m_fEndTime = Time.time + time;
+        timeOut.m_fEndTime = Time.realtimeSinceStartup + time;
         timeOut.m_actCall = call;
         return timeOut;
     }
@@ -60,7 +61,7 @@ public class TimeOutManager : MonoBehaviour
 
     void Update()
     {
-        if (m_bDone || Time.time < m_fEndTime)
+        if (m_bDone || Time.realtimeSinceStartup < m_fEndTime)
             return;
 
         m_bDone = true;

@@ -55,6 +55,10 @@ namespace Host
                     string[] xy = arg.Split(' ');
                     Input.SetMousePosition(float.Parse(xy[0]), float.Parse(xy[1]));
                     break;
+                case "type":
+                    GUI.QueueText(arg);
+                    Frames(1);
+                    break;
                 case "click":
                     Click(arg);
                     Frames(1);

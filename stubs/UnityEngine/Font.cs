@@ -3,7 +3,7 @@ namespace UnityEngine
 {
 	public sealed class Font : Object
 	{
-		public Material material;
+		public Material material = new Material();
 		public int fontSize = 16;
 		public int lineHeight = 16;
 

@@ -313,5 +313,193 @@ namespace Program.Tests
             Assert.True(gate.activeSelf);
             Assert.Equal(0, gateStage.State);
         }
+
+        static GameObjSpawn.SpawnInfo At(Vector3 pos)
+        {
+            GameObjSpawn.SpawnInfo info = new GameObjSpawn.SpawnInfo();
+            info.position = pos;
+            info.rotation = Quaternion.identity;
+            return info;
+        }
+
+        // The use key that calls Call() on the operables in reach is missing from the first commit:
+        // the test calls it on what the player has in reach (Player.EnableOperables).
+        static void UseInReach(Player p, OperableItemBase op)
+        {
+            Assert.Contains(op, p.EnableOperables);
+            Assert.True(op.ActiveItem());
+            op.Call();
+        }
+
+        // The loot plane opens 1.5 s after use and stops the game clock; taking everything closes it.
+        static void TakeAllFromThePickPlane()
+        {
+            Game.Frames(50);
+            Assert.True(PickPlane.m_Inst.m_PlaneObject.activeSelf);
+            Assert.True(GameTime.IsPause);
+            PickPlane.m_Inst.PlaneCloseAndPickAll();
+            Game.Frames(30);
+            Assert.False(PickPlane.m_Inst.m_PlaneObject.activeSelf);
+            Assert.False(GameTime.IsPause);
+        }
+
+        [Fact]
+        public void OperablesOpenOrActWhenThePlayerUsesThem()
+        {
+            Player p = StartOnGround();
+
+            // A chest of the table (row 2, usable) stands in the level; the player walks into its box.
+            GameObject chestGo = new GameObject("Chest");
+            chestGo.AddComponent<Animation>();
+            new GameObject("Effect").transform.parent = chestGo.transform;
+            new GameObject("EffectLoop").transform.parent = chestGo.transform;
+            chestGo.transform.position = new Vector3(-30, 0, 10);
+            BoxCollider cb = chestGo.AddComponent<BoxCollider>();
+            cb.isTrigger = true;
+            cb.size = new Vector3(3, 2, 3);
+            OperableChest chest = chestGo.AddComponent<OperableChest>();
+            Assert.True(chest.Create(At(chestGo.transform.position), GameData.Instance.chest.GetChestInfo(2)));
+            p.SetPos(new Vector3(-30, 0.1f, 10));
+            Game.Frames(2);
+            UseInReach(p, chest);
+            Assert.True(chest.State);
+            Assert.False(chest.ActiveItem());
+            Assert.Same(chest, PickPlane.m_Inst.linkOperable);
+            Assert.Equal(1, PickPlane.m_Inst.m_mapItemInfo[3010001]);   // drop rule 2 always gives one fang
+            TakeAllFromThePickPlane();
+            p.SetPos(new Vector3(0, 0.1f, 0));
+            Game.Frames(2);
+            Assert.DoesNotContain(chest, p.EnableOperables);
+
+            // The stone switch (organ row 1) opens the door gate StageDoor1 1.5 s after use.
+            ReadOperableOrganInfo organs = new ReadOperableOrganInfo();
+            organs.ReadInfo();
+            GameObject door = new GameObject("StageDoor1");
+            SGMonoDisAppearAtOnce doorGate = door.AddComponent<SGMonoDisAppearAtOnce>();
+            doorGate.Setting(new List<string> { "0", "true", "false", "true" });
+            Singleton<StageGateManager>.GetInstance().AddSGObj("StageDoor1", door);
+            OperableOrgan organ = OperableOrgan.Create(new GameObject("Organs"), At(new Vector3(-40, 0, 10)), organs.GetOrganInfo(1));
+            Game.Frames(1);
+            p.SetPos(new Vector3(-40, 0.1f, 10));
+            Game.Frames(2);
+            UseInReach(p, organ);
+            Game.Frames(30);
+            Assert.True(door.activeSelf);
+            Game.Frames(30);
+            Assert.False(door.activeSelf);
+            Assert.True(organ.effectGo == null);
+
+            // A herb (row 1, usable) is gathered once: its drop goes to the pick plane, it leaves
+            // reach, and when the plane closes its model goes.
+            p.SetPos(new Vector3(0, 0.1f, 0));
+            Game.Frames(2);
+            OperableHerbal herb = new GameObject("Herb").AddComponent<OperableHerbal>();
+            Assert.True(herb.Create(At(new Vector3(-50, 0, 10)), GameData.Instance.herbal.GetHerbalInfo(1)));
+            p.SetPos(new Vector3(-50, 0.1f, 10));
+            Game.Frames(2);
+            UseInReach(p, herb);
+            Assert.False(herb.useAble);
+            Assert.DoesNotContain(herb, p.EnableOperables);
+            Assert.Equal(1, PickPlane.m_Inst.m_mapItemInfo.Count);
+            TakeAllFromThePickPlane();
+            Assert.False(herb.transform.FindChild("Phy").gameObject.activeSelf);
+
+            // A corpse puts its items on the plane; emptied, it goes away.
+            OperableCorpse corpse = OperableCorpse.Create(new GameObject("Corpses"), At(new Vector3(5, 0, 5)), new List<int> { 2010001, 1 });
+            UseInReach(p, corpse);
+            Assert.Equal(1, PickPlane.m_Inst.m_mapItemInfo[2010001]);
+            TakeAllFromThePickPlane();
+            Assert.True(corpse == null);
+            Assert.DoesNotContain(corpse, p.EnableOperables);
+        }
+
+        [Fact]
+        public void PlayerPushesABoxWithFAndTheMoveKeys()
+        {
+            Player p = StartOnGround();
+            GameObject boxGo = new GameObject("Box");
+            boxGo.transform.position = new Vector3(10, 0, 20);
+            CharacterController cc = boxGo.AddComponent<CharacterController>();
+            cc.height = 1;
+            cc.radius = 0.5f;
+            cc.center = new Vector3(0, 0.5f, 0);
+            GameObject side = new GameObject("PushSide");
+            side.transform.parent = boxGo.transform;
+            side.transform.localPosition = new Vector3(0, 0.5f, -1.5f);
+            BoxCollider tb = side.AddComponent<BoxCollider>();
+            tb.isTrigger = true;
+            tb.size = new Vector3(2, 2, 2);
+            side.AddComponent<StageGateTriggerEnter>();
+            PushBox push = boxGo.AddComponent<PushBox>();
+            push.VerticalSpeed = 2;
+            push.HorizontalSpeed = 1;
+            Game.Frames(2);
+
+            p.SetPos(new Vector3(10, 0.1f, 18.2f));
+            Game.Frames(2);
+            Input.PressKey(KeyCode.F);
+            Game.Frames(10);
+            Assert.Equal(CONTROL_STATE.QTE, p.modMFS.GetCurrentStateId());
+            Vector3 start = boxGo.transform.position;
+            Input.HoldKey(KeyCode.W);
+            Game.Frames(30);
+            Input.ReleaseKey(KeyCode.W);
+            Game.Frames(1);
+            Assert.True(boxGo.transform.position.z > start.z + 1f, "box at " + boxGo.transform.position);
+            Assert.True(p.GetPos().z > 18.2f + 1f, "player at " + p.GetPos());
+
+            Input.PressKey(KeyCode.F);
+            Game.Frames(2);
+            Assert.Equal(CONTROL_STATE.IDLE, p.modMFS.GetCurrentStateId());
+        }
+
+        [Fact]
+        public void CarriedMonsterFollowsTheCarriersHoldPointUntilReleased()
+        {
+            Player p = StartOnGround();
+            Role wolf = SpawnMonster(new Vector3(0, 0.1f, 40), 1);
+            Game.Frames(2);
+            GameObject hold = new GameObject("Hold");
+            hold.transform.parent = p.GetTrans();
+            hold.transform.localPosition = new Vector3(0, 1.5f, 1f);
+            // Nothing in the first commit sends this event (the carrying skill is missing): sent here.
+            Assert.True(wolf.modMFS.ChangeState(new ControlEventBeControlled(true, new BindRoleInfo(p, hold.transform, BindRoleType_L.Carry))));
+            ModBehaviorAI ai = (ModBehaviorAI)wolf.GetModule(MODULE_TYPE.MT_AI_BEHAVIOR);
+            CharacterController cc = wolf.GetTrans().GetComponent<CharacterController>();
+            Assert.True(ai.bPause);
+            Assert.False(cc.enabled);
+
+            p.SetPos(new Vector3(6, 0.1f, 3));
+            Game.Frames(3);
+            Assert.Equal(CONTROL_STATE.BE_CONTROLL, wolf.modMFS.GetCurrentStateId());
+            Assert.True(Vector3.Distance(hold.transform.position, wolf.GetPos()) < 0.01f, "wolf at " + wolf.GetPos());
+
+            Assert.True(wolf.modMFS.ChangeStateToIdle());
+            Assert.False(ai.bPause);
+            Assert.True(cc.enabled);
+            Assert.Same(p, KeyManager.controlRole);
+            p.SetPos(new Vector3(-6, 0.1f, 3));
+            Game.Frames(3);
+            Assert.True(Vector3.Distance(hold.transform.position, wolf.GetPos()) > 5f);
+        }
+
+        [Fact]
+        public void FighterTreeStrikesThePlayerWithItsSkillAndHasNoComboState()
+        {
+            Player p = StartOnGround();
+            ModAttribute att = (ModAttribute)p.GetModule(MODULE_TYPE.MT_ATTRIBUTE);
+            float hp = att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP);
+            Role wolf = SpawnMonster(new Vector3(0, 0.1f, -3), 2);   // facing the player
+            Game.Frames(5);
+            Assert.Equal(CONTROL_STATE.SKILL, wolf.modMFS.GetCurrentStateId());
+            Game.Frames(60);
+            Assert.True(att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP) < hp, "player hp stays " + hp);
+
+            // The melee combo (BevNodeAttact -> ModFight.Attack -> ControlEventAttack) needs the
+            // ATTACK state, which the first commit does not have: it is refused.
+            ModFight fight = (ModFight)wolf.GetModule(MODULE_TYPE.MT_FIGHT);
+            fight.TargetRole = p;
+            Assert.False(fight.Attack(1, 0));
+        }
     }
 }

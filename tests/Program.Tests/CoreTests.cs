@@ -88,6 +88,7 @@ namespace Program.Tests
             { ulong.TryParse(line.Split('\t')[0], out id); if (id > 0) break; }
             o.WriteLine("item kind " + id);
             Assert.True(id > 0);
+            GameData.Instance.ItemMan.Clear();   // items of earlier tests
             Assert.True(GameData.Instance.ItemMan.CreateItem(id, 2, ItemOwner.ITO_HEROFOLDER));
             Assert.Equal("2", GameData.Instance.ItemMan.GetItemCount(id));
             Assert.Equal(2, Player.Instance.ItemFolder.GetItemCount(id));
@@ -103,6 +104,9 @@ namespace Program.Tests
             si.SType = type; si.ObjectType = id; si.position = pos; si.rotation = Quaternion.identity; si.orgType = org;
             return si;
         }
+
+        // Where the role stands, seen from above (the levels have no floor, so it falls).
+        static Vector3 Flat(Vector3 v) { return new Vector3(v.x, 0f, v.z); }
 
         static ModFight Fight(Role r) { return r.GetModule(MODULE_TYPE.MT_FIGHT) as ModFight; }
 
@@ -153,7 +157,7 @@ namespace Program.Tests
 
         // Fight: a calculated attack is lowered by the defence of its kind, a share of max HP
         // counts, an invincible role takes nothing; at 0 HP the die clip plays, the body stays,
-        // then the monster leaves the scene.
+        // then the monster leaves the scene; a dead player gets the death screen instead.
         [Fact]
         public void FightRulesAndDeath()
         {
@@ -184,11 +188,22 @@ namespace Program.Tests
             Game.Frames(30 * 4);
             Assert.True(m.IsDead());
             Assert.DoesNotContain(m, SceneManager.RoleMan.RoleObjList);
+
+            // The player's die behaviour ends on the death screen; Revive brings it back.
+            Assert.Null(GameObject.Find("Die(Clone)"));
+            fi = new FightInfo(); fi._role = m; fi._damage = -100000;
+            Fight(p).Hurt(fi);
+            Game.Frames(120);
+            Assert.NotNull(GameObject.Find("Die(Clone)"));
+            Assert.Contains(p, SceneManager.RoleMan.RoleObjList);
+            p.Revive();
+            Assert.True(p.isAlive());
+            Assert.Equal(p.GetMaxHp(), p.GetCurHp());
         }
 
         // Buffs: a timed attribute buff raises the attribute and gives it back when its time is
-        // over (adding it again restarts the time); the level's area gives its buff on entry and
-        // takes it on exit.
+        // over (adding it again restarts the time); an area gives its buff on entry and takes
+        // it on exit.
         [Fact]
         public void BuffTimedAndArea()
         {
@@ -208,6 +223,12 @@ namespace Program.Tests
             Assert.False(p.HaveBuff(1004));
             Assert.Equal(atk, p.GetAttribute(ATTRIBUTE_TYPE.ATT_PHY_ATK));
 
+            GameObject area = new GameObject("GuardArea");
+            area.transform.position = new Vector3(0, 1, -10);
+            BoxCollider box = area.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = new Vector3(4, 3, 4);
+            area.AddComponent<AreaTriggerBuff>().BuffID = 1003;
             float def = p.GetAttribute(ATTRIBUTE_TYPE.ATT_PHY_DEF);
             p.SetPos(new Vector3(0, 0, -10)); Game.Frames(2);
             Assert.True(p.HaveBuff(1003));
@@ -277,7 +298,7 @@ namespace Program.Tests
             p.SetPos(new Vector3(20, 0, 0)); Game.Frames(3);
             Assert.Equal("map0002", Application.loadedLevelName);
             Assert.Equal(2, SceneManager.scenenInfo.id);
-            Assert.Equal(new Vector3(10, 0, 5), p.GetPos());
+            Assert.Equal(new Vector3(10, 0, 5), Flat(p.GetPos()));
             Assert.Equal(2, Object.FindObjectsOfType<TeleportManager>().Length);
 
             ModMultiverseSpace space = p.GetModule(MODULE_TYPE.MT_MULTIVERSESPACE) as ModMultiverseSpace;
@@ -288,12 +309,12 @@ namespace Program.Tests
             SceneManager.LoadLevel(SceneManager.scenenInfo.name, true, true, false);
             Game.Frames(3);
             Assert.Equal("map0010", Application.loadedLevelName);
-            Assert.Equal(Vector3.zero, p.GetPos());
+            Assert.Equal(Vector3.zero, Flat(p.GetPos()));
             POINTER_INFO ptr = new POINTER_INFO(); ptr.evt = POINTER_INFO.INPUT_EVENT.RELEASE;
             Object.FindObjectOfType<MultiverseSpaceInfo>().ExitMultiverseSpace(ref ptr);
             Game.Frames(3);
             Assert.Equal("map0002", Application.loadedLevelName);
-            Assert.Equal(new Vector3(12, 0, 6), p.GetPos());
+            Assert.Equal(new Vector3(12, 0, 6), Flat(p.GetPos()));
             Assert.True(space._lastEnter.IsNull());
 
             SceneManager.LoadLanding(); Game.Frames(2);

@@ -13,8 +13,17 @@ namespace Program.Tests
         public static global::Main Start(int frames = 1)
         {
             EngineHost.Reset();
+            // The role manager is static: a new game starts with none of the last game's roles.
+            SceneManager.RoleMan = new RoleManager();
+            global::Player.Instance = null;
+            GameTime.Reset();
             global::Main main = new GameObject("Main").AddComponent<global::Main>();
-            Frames(frames);
+            Frames(1);
+            // The first level is loaded now; the tests stand it on a floor (levels hold no objects here).
+            GameObject ground = new GameObject("Ground");
+            ground.transform.position = new Vector3(0f, -0.5f, 0f);
+            ground.AddComponent<BoxCollider>().size = new Vector3(400f, 1f, 400f);
+            Frames(frames - 1);
             return main;
         }
 

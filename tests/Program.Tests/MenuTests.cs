@@ -125,7 +125,7 @@ namespace Program.Tests
             Assert.Same(UI.GetGUI("EquipPlane"), UI.GetActiveGUI(1));
             // The weapon group's header opens the group's rows.
             GameObject header = GameObject.Find("UICam/EquipPlane(Clone)/RightLayer/1_" + sword);
-            Assert.NotNull(header);
+            Assert.True(header != null, string.Join("\n", EngineHost.Exceptions));
             Click(header.transform.FindChild("ItemBtn").gameObject);
             GameObject row = GameObject.Find("Child_1_" + sword);
             Assert.NotNull(row);
@@ -144,6 +144,126 @@ namespace Program.Tests
             Click(slot);
             Assert.Null(player.ItemFolder.WearOperate[RoleWearEquipPos.WEAR_WEAPON]);
             Assert.Equal(atk, player.m_cModAttribute.GetAttributeValue(ATTRIBUTE_TYPE.ATT_PHY_ATK));
+        }
+    
+        static float Money
+        {
+            get { return Player.Instance.m_cModAttribute.GetAttributeValue(ATTRIBUTE_TYPE.ATT_MONEY); }
+            set { Player.Instance.m_cModAttribute.UpdateAttributeNum(ATTRIBUTE_TYPE.ATT_MONEY, value - Money, true); }
+        }
+
+        // Opens shop 1 and one of its windows (ShopBuyBtn / ShopSellBtn), then opens the group of the
+        // item kind (child type) so that the row of the item shows; returns the row.
+        static GameObject OpenShopRow(string window, string plane, int childType, ulong item)
+        {
+            ShopProp shop = GameData.Instance.ShopMan.GetShop(1);
+            shop.OpenShopService();
+            UI.GetGUI<ShopPlane>().ShowPlane(shop);
+            Game.Frames(1);
+            Click(GameObject.Find("UICam/ShopPlane(Clone)/" + window));
+            Assert.NotNull(GameObject.Find("UICam/" + plane + "(Clone)"));
+            GameObject header = FindRow(childType.ToString());
+            Assert.True(header != null, string.Join("\n", EngineHost.Exceptions));
+            Click(header.transform.FindChild("ItemBtn").gameObject);
+            return FindRow(item.ToString());
+        }
+
+        static GameObject FindRow(string name)
+        {
+            foreach (UIListItemContainer c in Object.FindObjectsOfType<UIListItemContainer>())
+                if (c.name == name && c.gameObject.activeInHierarchy)
+                    return c.gameObject;
+            return null;
+        }
+
+        static string Count(ulong staticId)
+        {
+            return GameData.Instance.ItemMan.GetItemCount(staticId);
+        }
+
+        [Fact]
+        public void ShopBuysForMoneyRefusesWithTooLittleAndSellsBack()
+        {
+            Start();
+            Game.Frames(15);    // the count buttons step once per 0.4 s of game time
+            Money = 500f;
+            int owned = int.Parse(Count(1010001));
+
+            GameObject row = OpenShopRow("ShopBuyBtn", "ShopBuyPlane", 1, 1010001);
+            Assert.NotNull(row);
+            Click(row.transform.FindChild("IncNumIcon").gameObject);
+            Assert.Equal("1", row.transform.FindChild("BuyCount").GetComponent<SpriteText>().Text);
+            Click(GameObject.Find("UICam/ShopBuyPlane(Clone)/ShopMain/YesToBuyBtn"));
+            Assert.Equal(400f, Money);
+            Assert.Equal((owned + 1).ToString(), Count(1010001));
+
+            // Too little money: the purchase is refused, nothing is paid or added.
+            Money = 50f;
+            Game.Frames(15);
+            // The purchase rebuilt the list with its groups closed.
+            Click(FindRow("1").transform.FindChild("ItemBtn").gameObject);
+            row = FindRow("1010001");
+            Click(row.transform.FindChild("IncNumIcon").gameObject);
+            Assert.Equal("1", row.transform.FindChild("BuyCount").GetComponent<SpriteText>().Text);
+            Click(GameObject.Find("UICam/ShopBuyPlane(Clone)/ShopMain/YesToBuyBtn"));
+            Assert.Equal(50f, Money);
+            Assert.Equal((owned + 1).ToString(), Count(1010001));
+
+            Click(GameObject.Find("UICam/ShopBuyPlane(Clone)/ShopMain/LeaveShopBtn"));
+            Game.Frames(15);
+            Assert.Null(GameObject.Find("UICam/ShopBuyPlane(Clone)"));
+
+            // Selling it back pays the sell price.
+            row = OpenShopRow("ShopSellBtn", "ShopSellPlane", 1, 1010001);
+            Assert.NotNull(row);
+            Click(row.transform.FindChild("IncNumIcon").gameObject);
+            Click(GameObject.Find("UICam/ShopSellPlane(Clone)/ShopMain/YesToSellBtn"));
+            Assert.Equal(90f, Money);
+            Assert.Equal(owned.ToString(), Count(1010001));
+        }
+    
+        static string Text(string path)
+        {
+            GameObject go = GameObject.Find(path);
+            Assert.True(go != null, path);
+            return go.GetComponent<SpriteText>().Text;
+        }
+
+        [Fact]
+        public void AchievementsCompleteUpTheirChainCulturesRecordOnceAndTheNotesShowThem()
+        {
+            Start();
+            Handbook book = Player.Instance.SystemHandbook;
+            AchievementData achievements = Singleton<AchievementData>.GetInstance();
+            AchievementData.AchData parent = achievements.GetAchData(1);
+
+            // A finished child gives its parent one step; a finished achievement takes no more.
+            Assert.True(book.AddAchievementProgresss(2, 1));
+            Assert.True(achievements.GetAchData(2).Finished);
+            Assert.Equal(1, parent.Progress);
+            Assert.False(parent.Finished);
+            Assert.False(book.AddAchievementProgresss(2, 1));
+            Assert.Equal(1, parent.Progress);
+            Assert.True(book.AddAchievementProgresss(3, 9));
+            Assert.Equal(5, achievements.GetAchData(3).Progress);
+            Assert.True(parent.Finished);
+            Game.Frames(1);
+            Assert.Contains("First blood", Text("UICam/AchMsgPlane(Clone)/Text"));
+            Assert.True(book.RecordCulture(2));
+            Assert.False(book.RecordCulture(2));
+
+            // The notes (J, once unlocked) show the achievement page.
+            PlayerUIManager menu = UI.GetGUI<PlayerUIManager>();
+            if (!menu._buttonState.Contains(menu._buttonNotes))
+                menu._buttonState.Add(menu._buttonNotes);
+            Key(KeyCode.J);
+            Assert.Same(UI.GetGUI("SynopsisPlane"), UI.GetActiveGUI(1));
+            Click(GameObject.Find("UICam/SynopsisPlane/Tab/Achievement"));
+            // Turning to another kind and back shows the story list's first entry anew.
+            Click(GameObject.Find("UICam/AchievementPanel(Clone)/Left/Option/Selection2"));
+            Click(GameObject.Find("UICam/AchievementPanel(Clone)/Left/Option/Selection1"));
+            Assert.Equal("Complete the first trials.", Text("UICam/AchievementPanel(Clone)/Middle/Content/Description/Des"));
+            Assert.NotEqual("\u672a\u5b8c\u6210", Text("UICam/AchievementPanel(Clone)/Middle/Content/FinshedText"));
         }
     }
 }

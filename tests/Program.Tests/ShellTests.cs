@@ -188,6 +188,53 @@ namespace Program.Tests
             }
         }
 
+        // ---- 23. weapon combo attacks ----
+
+        [Fact]
+        public void WeaponComboPlaysItsStepsInTurnWithTheInvincibleWindow()
+        {
+            Player player = StartWithPlayer();
+            ModFight fight = player.GetModule(MODULE_TYPE.MT_FIGHT) as ModFight;
+            AttackAnimationInfo.ComboInfoSwordWeapon first = new AttackAnimationInfo.ComboInfoSwordWeapon();
+            first.id = 601;
+            first.MinWuDi = 0.1f;
+            first.MaxWuDi = 0.4f;
+            first.ColliderPart1 = -1;
+            AttackAnimationInfo.ComboInfoSwordWeapon second = new AttackAnimationInfo.ComboInfoSwordWeapon();
+            second.id = 602;
+            second.ColliderPart1 = -1;
+            AttackNormalWeaponCombo combo = new AttackNormalWeaponCombo(player);
+            combo.Init(new AttackAnimationInfo.ComboInfo[] { first, second }, null, Vector3.forward, 0);
+
+            Animation animation = player.roleGameObject.RoleAnimation;
+            bool strongSeen = false, secondSeen = false;
+            int frames = 0;
+            while (combo.Update() && frames < 30 * 10)
+            {
+                Game.Frames(1);
+                frames++;
+                strongSeen |= fight.IsStrong;
+                secondSeen |= animation.IsPlaying("Attack02");
+            }
+            Assert.True(strongSeen);
+            Assert.True(secondSeen);
+            Assert.False(fight.IsStrong);
+            Assert.True(frames < 30 * 10);
+            Assert.Null(AttackUpdateBase.CreatAttackBev(7));
+        }
+
+        // ---- 118. the helper library ----
+
+        [Fact]
+        public void HelpersParseTheirListForms()
+        {
+            Assert.Equal("1&2|3", UnityUtility.UtilityFunction.AnalyticalIntValue(UnityUtility.UtilityFunction.AnalyticalStringValue("1&2|3")));
+            Assert.Throws<FormatException>(() => UnityUtility.UtilityFunction.AnalyticalStringValue("1||2"));
+            Assert.Equal(new[] { 5, 7 }, UtilityStringData.GetIntFromCombineStr("5||x|7"));
+            Assert.Null(UtilityStringData.GetIntFromCombineStr("x"));
+            Assert.Equal(new[] { new Vector3(1f, 2f, 3f) }, UtilityStringData.GetVector3FromCombineStr("1,2,3|4,5"));
+        }
+
         // ---- 24. hit sensors ----
 
         [Fact]
@@ -309,6 +356,57 @@ namespace Program.Tests
             Game.Frames(2);
             Assert.DoesNotContain(wolf, SceneManager.RoleMan.RoleObjList);
             Assert.Contains(player, SceneManager.RoleMan.RoleObjList);
+        }
+
+        // ---- 33. soul orbs and item drops ----
+
+        [Fact]
+        public void SoulOrbsFlyToThePlayerAndCreditTheirValue()
+        {
+            Player player = StartWithPlayer();
+            float souls = player.m_cModAttribute.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HunVal);
+            SoulEffect.Create(SoulEffect.GET_VALUE_TYPE.SOULE, player.GetPos() + new Vector3(3f, 1f, 3f), 3);
+            Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<SoulEffect>().Length);
+            Game.Frames(30 * 5);
+            Assert.Empty(UnityEngine.Object.FindObjectsOfType<SoulEffect>());
+            Assert.Equal(souls + 3 * SoulEffect.DEFAULT_SOULE_VALUE, player.m_cModAttribute.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HunVal), 3);
+        }
+
+        [Fact]
+        public void DropRulesGiveItemAndCountPairs()
+        {
+            StartWithPlayer();
+            // Rule 2 gives every item of its list: two pills and one fang.
+            Assert.Equal(new[] { 2010001, 2, 3010001, 1 }, DropItemManager.GetItemIdList(new System.Collections.Generic.List<int> { 0, 2, 4242 }).ToArray());
+            // Rule 3 gives one item of its list.
+            System.Collections.Generic.List<int> one = DropItemManager.GetItemIdList(new System.Collections.Generic.List<int> { 3 });
+            Assert.Equal(2, one.Count);
+            Assert.Contains(one[0], new[] { 2010001, 3010001 });
+        }
+
+        // ---- 34. the NPC role ----
+
+        [Fact]
+        public void NpcIsMadeFromItsTableRowAtTheSpawnPoint()
+        {
+            StartWithPlayer();
+            GameObjSpawn.SpawnInfo spawn = new GameObjSpawn.SpawnInfo();
+            spawn.SType = GameObjSpawn.SpawnType.NPC;
+            spawn.ObjectType = 1;
+            spawn.position = new Vector3(4f, 0f, 4f);
+            spawn.rotation = Quaternion.identity;
+            Npc npc = SceneManager.RoleMan.CreateRoleGO(spawn, false) as Npc;
+            Assert.NotNull(npc);
+            Assert.Equal(ROLE_TYPE.RT_NPC, npc._roleType);
+            Assert.Equal("Villager", npc.RoleName);
+            Assert.True(npc.ID >= BaseRole.NPC_ID);
+            Assert.NotNull(npc.gameObject.GetComponent<NPCClick>());
+            // A plain NPC (behaviour tree -1) has no AI or fight modules.
+            Assert.Null(npc.GetModule(MODULE_TYPE.MT_AI_BEHAVIOR));
+            Assert.NotNull(npc.GetModule(MODULE_TYPE.MT_ATTRIBUTE));
+            Assert.Equal(4f, npc.GetPos().x, 3);
+            Assert.Null(SceneManager.RoleMan.CreateRoleGO(new GameObjSpawn.SpawnInfo { SType = GameObjSpawn.SpawnType.NPC, ObjectType = 4242 }, false));
+            Game.Frames(2);
         }
 
         // ---- 114. the GM console ----

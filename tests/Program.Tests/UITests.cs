@@ -291,6 +291,7 @@ namespace Program.Tests
             Assert.Equal(0, btn.StateNum);
             float step = 2f / (btn.States.Length - 1);
             Game.Frames((int)(step / Game.FrameTime) + 2);
+            o.WriteLine("dbg " + GameTime.deltaTime + " " + Time.timeScale + " " + Time.deltaTime + " " + GameTime.IsPause + " en " + StageUI.Instance.enabled + " " + (StageUI.Instance == UI.GetGUI<StageUI>()));
             Assert.Equal(1, btn.StateNum);
             Game.Frames(70);
             Assert.Null(GameObject.Find("UICam/StageUI(Clone)"));
@@ -312,6 +313,180 @@ namespace Program.Tests
             Assert.True(GUIControl.OpeText.activeSelf);
             Key(InputManager.MUTUAL_KEY);
             Assert.False(GUIControl.OpeText.activeSelf);
+        }
+
+        // Job: movie subtitles. Each line of the dialog shows at its start time and goes at its end;
+        // a line still up when the movie ends goes with it.
+        [Fact]
+        public void DialogShowsTimedLinesDuringAMovie()
+        {
+            Game.Start();
+            Assert.True(MovieManager.MovieMag.PlayMovie(1));
+            DialogController dialog = SingletonMono<DialogController>.GetInstance();
+            dialog.PlayDialog(1);
+            TextDialogPlane plane = UI.GetGUI<TextDialogPlane>();
+            Game.Frames(1);
+            Assert.True(plane.m_DialogObject.activeSelf);
+            Assert.Equal("The valley has been quiet for too long.", plane.m_Text.Text);
+            Game.Frames(16);
+            Assert.False(plane.m_DialogObject.activeSelf);
+            Game.Frames(3);
+            Assert.Equal("Something is moving in the trees.", plane.m_Text.Text);
+            while (MovieManager.MovieMag.IsPlaying())
+                Game.Frames(1);
+            Game.Frames(1);
+            Assert.False(plane.m_DialogObject.activeSelf);
+            Assert.False(dialog.enabled);
+        }
+
+        static Texture2D ShownBar(MonoBehaviour bar)
+        {
+            return (Texture2D)bar.GetType().GetField("showTex", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(bar);
+        }
+
+        // Job: the floating health and mana bars. A bar on a GameObject draws each frame; its shown
+        // texture keeps the bottom share of the rows, and a value out of range leaves it as it was.
+        [Fact]
+        public void HealthAndManaBarsEmptyFromTheTop()
+        {
+            Game.Start();
+            foreach (string path in new string[] { "GUI/Hbar", "GUI/Mbar" })
+            {
+                Texture2D src = (Texture2D)ResourceLoader.Load(path, typeof(Texture2D));
+                Color32[] px = new Color32[src.width * src.height];
+                for (int i = 0; i < px.Length; i++)
+                    px[i] = new Color32(200, 0, 0, 255);
+                src.SetPixels32(px);
+            }
+            GameObject go = new GameObject("Bars");
+            MonoBehaviour[] bars = { go.AddComponent<Hbar>(), go.AddComponent<Mbar>() };
+            ((Hbar)bars[0]).SetProgress(16, 64);
+            ((Mbar)bars[1]).SetProgress(16, 64);
+            ((Mbar)bars[1]).SetProgress(80, 64);
+            Game.Frames(2);
+            foreach (MonoBehaviour bar in bars)
+            {
+                Texture2D shown = ShownBar(bar);
+                int h = shown.height * 16 / 64;
+                Assert.Equal(255, shown.GetPixel(5, h - 2).a * 255f, 0);
+                Assert.Equal(0f, shown.GetPixel(5, h + 1).a);
+                Assert.Equal(0f, shown.GetPixel(5, shown.height - 2).a);
+            }
+            Assert.DoesNotContain(EngineHost.Exceptions, e => e.StackTrace != null && (e.StackTrace.Contains(" Hbar.") || e.StackTrace.Contains(" Mbar.")));
+        }
+
+        // Job: speech bubbles. A bubble holds its text over a nine-grid back, faces the main camera
+        // each frame, and takes its parts with it when destroyed.
+        [Fact]
+        public void TalkPopShowsTextAndFollowsTheCamera()
+        {
+            Game.Start();
+            TalkPop pop = TalkPop.Create("Halt! Who goes there?", 10, new Vector3(3, 2, 1), 5f);
+            Game.Frames(1);
+            GameObject manager = GameObject.Find("PopManager");
+            Assert.Same(manager.transform, pop.transform.parent);
+            Transform back = pop.transform.FindChild("BK_TXT");
+            Assert.Equal(Vector3.one, back.localScale);
+            // Wrapped at 10 columns, punctuation taking two.
+            Assert.Equal("Halt! Who\n goes ther\ne?", back.GetComponentInChildren<TextMesh>().text);
+            Camera.main.transform.position = new Vector3(10, 5, -10);
+            Game.Frames(1);
+            Assert.Equal(Camera.main.transform.position, GameObject.Find("PopManager/CameraGo").transform.position);
+            Assert.True(Vector3.Distance(Camera.main.transform.forward, pop.transform.forward) < 0.001f);
+            pop.DestoryPop();
+            Game.Frames(1);
+            Assert.Null(GameObject.Find("PopManager/Pop"));
+        }
+
+        // Job: NPC talk. A choice list (module 2) shows the speaker, the line and the choices; a
+        // choice opens a two-head line (module 1) whose click runs the next line in the same panel,
+        // and the last line closes the talk and gives the keys back.
+        [Fact]
+        public void NpcTalkListLeadsToTwoHeadLinesAndEnds()
+        {
+            Game.Start();
+            ScriptManager scr = GameData.Instance.ScrMan;
+            Assert.True(scr.Exec(ScriptDataManager.SM_NPC_TALK_1, 2100001, 1));
+            Assert.True(PanelManager.itemTextGo.activeSelf);
+            Assert.Equal("Elder:", PanelManager.npcTalkOne.transform.parent.FindChild("NAME").GetComponent<SpriteText>().Text);
+            Assert.Equal("         What brings you to the valley, traveller?", PanelManager.npcTalkOne.Text);
+            Assert.True(PanelManager.m_talkHeadRight.activeSelf);
+            Assert.False(PanelManager.m_talkHeadLeft.activeSelf);
+            Assert.Equal(2, PanelManager.listScroll.Count);
+            Assert.False(KeyManager.hotKeyEnabled);
+
+            Assert.True(UIClick.Click(((UIListItem)PanelManager.listScroll.GetItem(0)).gameObject));
+            Assert.False(PanelManager.itemTextGo.activeSelf);
+            Assert.True(PanelManager.movieText.activeSelf);
+            Transform talk = PanelManager.damageText.transform;
+            Assert.Equal("Elder：", talk.FindChild("Text").GetComponent<SpriteText>().Text);
+            Assert.Equal("        The wolves came down ", talk.FindChild("Text1").GetComponent<SpriteText>().Text);
+            Assert.Equal("from the north ridge th", talk.FindChild("Text2").GetComponent<SpriteText>().Text);
+            Assert.Equal("ree nights ago.", talk.FindChild("Text3").GetComponent<SpriteText>().Text);
+
+            Assert.True(UIClick.Click(PanelManager.damageText));
+            Assert.True(PanelManager.movieText.activeSelf);
+            Assert.Equal("Hero：", talk.FindChild("Text").GetComponent<SpriteText>().Text);
+            Assert.True(PanelManager.m_talkHeadLeft.activeSelf);
+
+            Assert.True(UIClick.Click(PanelManager.damageText));
+            Assert.False(PanelManager.movieText.activeSelf);
+            Assert.False(PanelManager.m_talkHeadLeft.activeSelf);
+            Assert.True(KeyManager.hotKeyEnabled);
+        }
+
+        // Stepwise talk (module 29): each click adds the next part of the text; after the last part
+        // the click ends the talk.
+        [Fact]
+        public void StepwiseTalkAddsOnePartAClick()
+        {
+            Game.Start();
+            Assert.True(GameData.Instance.ScrMan.Exec(ScriptDataManager.SM_NPC_TALK_3, 2900001, 1));
+            SpriteText text = PanelManager.damageText.transform.FindChild("Text").GetComponent<SpriteText>();
+            Assert.Equal("The road east is washed out.", text.Text);
+            Assert.True(UIClick.Click(PanelManager.damageText));
+            Assert.Equal("The road east is washed out. Take the ridge path instead.", text.Text);
+            Assert.True(UIClick.Click(PanelManager.damageText));
+            Assert.Equal("The road east is washed out. Take the ridge path instead. And keep your blade drawn.", text.Text);
+            Assert.True(PanelManager.movieText.activeSelf);
+            Assert.True(UIClick.Click(PanelManager.damageText));
+            Assert.False(PanelManager.movieText.activeSelf);
+            Assert.True(KeyManager.hotKeyEnabled);
+        }
+
+        // A line spoken by a monster turns it to face the player, and it turns back when the talk
+        // ends.
+        [Fact]
+        public void MonsterLineTurnsTheSpeakerToThePlayer()
+        {
+            Game.Start();
+            ScriptManager scr = GameData.Instance.ScrMan;
+            Vector3 at = Player.Instance.GetPos() + new Vector3(10, 0, 0);
+            Role wolf = SpawnMonster(at);
+            wolf.GetTrans().rotation = Quaternion.identity;
+            scr.Exec(ScriptDataManager.SM_NPC_TALK_2, 1100003, 1);
+            Assert.True(PanelManager.movieText.activeSelf);
+            Vector3 toPlayer = Player.Instance.GetPos() - wolf.GetPos();
+            toPlayer.y = 0;
+            Assert.True(Vector3.Angle(wolf.GetTrans().forward, toPlayer) < 1f);
+            Assert.True(UIClick.Click(PanelManager.damageText));
+            Assert.False(PanelManager.movieText.activeSelf);
+            Assert.True(Quaternion.Angle(Quaternion.identity, wolf.GetTrans().rotation) < 1f);
+        }
+
+        // A level's fight-camera area is found by its id once the level starts, and is gone after
+        // the next level load.
+        [Fact]
+        public void FightCameraAreasLiveWithTheirLevel()
+        {
+            Game.Start();
+            FightCameraArea area = new GameObject("Area").AddComponent<FightCameraArea>();
+            area.AreaId = 7;
+            Assert.Null(BroadcastManager.Instance.GetArea(7));
+            Game.Frames(1);
+            Assert.Same(area, BroadcastManager.Instance.GetArea(7));
+            GoTo(10);
+            Assert.Null(BroadcastManager.Instance.GetArea(7));
         }
     }
 }
