@@ -204,9 +204,9 @@ namespace Program.Tests
         public void DecalsArePlacedOnAHitAndTimersCallBack()
         {
             Game.Start();
-            // A patch of ground away from the player.
+            // A patch of ground away from the player, above the floor.
             GameObject ground = new GameObject("ground");
-            ground.transform.position = new Vector3(20f, 0f, 20f);
+            ground.transform.position = new Vector3(20f, 1f, 20f);
             Mesh quad = new Mesh();
             quad.vertices = new Vector3[] { new Vector3(-5, 0, -5), new Vector3(-5, 0, 5), new Vector3(5, 0, 5), new Vector3(5, 0, -5) };
             quad.triangles = new int[] { 0, 1, 2, 0, 2, 3 };

@@ -262,6 +262,8 @@ namespace Program.Tests
         [Fact]
         public void FinishedAchievementShowsAToastThatExpires()
         {
+            // The achievement table is shared: start from a fresh one.
+            Singleton<AchievementData>.RemoveInstance();
             Game.Start();
             Handbook book = Player.Instance.SystemHandbook;
             AchievementData.AchData ach = Singleton<AchievementData>.GetInstance().GetAchData(3);
@@ -291,7 +293,6 @@ namespace Program.Tests
             Assert.Equal(0, btn.StateNum);
             float step = 2f / (btn.States.Length - 1);
             Game.Frames((int)(step / Game.FrameTime) + 2);
-            o.WriteLine("dbg " + GameTime.deltaTime + " " + Time.timeScale + " " + Time.deltaTime + " " + GameTime.IsPause + " en " + StageUI.Instance.enabled + " " + (StageUI.Instance == UI.GetGUI<StageUI>()));
             Assert.Equal(1, btn.StateNum);
             Game.Frames(70);
             Assert.Null(GameObject.Find("UICam/StageUI(Clone)"));
