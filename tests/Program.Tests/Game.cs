@@ -16,6 +16,8 @@ namespace Program.Tests
             // The role manager is static: a new game starts with none of the last game's roles.
             SceneManager.RoleMan = new RoleManager();
             global::Player.Instance = null;
+            // Nor with the last game's achievement progress.
+            Singleton<AchievementData>.RemoveInstance();
             GameTime.Reset();
             global::Main main = new GameObject("Main").AddComponent<global::Main>();
             Frames(1);

@@ -265,5 +265,45 @@ namespace Program.Tests
             Assert.Equal("Complete the first trials.", Text("UICam/AchievementPanel(Clone)/Middle/Content/Description/Des"));
             Assert.NotEqual("\u672a\u5b8c\u6210", Text("UICam/AchievementPanel(Clone)/Middle/Content/FinshedText"));
         }
+            // The UI root (the object tagged "UICam"), and a path under it.
+        static Transform UIRoot
+        {
+            get { return GameObject.FindWithTag("UICam").transform; }
+        }
+
+        static GameObject UIFind(string path)
+        {
+            Transform t = UIRoot.Find(path);
+            return t != null ? t.gameObject : null;
+        }
+
+        [Fact]
+        public void EnchantingAttachesACrystalToTheWeaponAndDetachesIt()
+        {
+            Start();
+            ulong sword = Give(1010001);
+            ulong crystal = Give(4010001);
+            ItemWeapon weapon = Player.Instance.ItemFolder.GetFolderItem<ItemWeapon>(sword);
+            System.Collections.Generic.Dictionary<ITEM_ADD_ATTRIBUTE, float> adds = weapon.DynamicData.ITEM_ADDATTRIBUTES_MAP;
+            Assert.Equal(5f, adds[ITEM_ADD_ATTRIBUTE.IAAT_PHYATK_PERCENT]);
+
+            AttachMagicPlane plane = UI.GetGUI<AttachMagicPlane>();
+            plane.Show();
+            plane.SetListItem(sword);
+            GameObject row = UIFind("AttachMagicPlane(Clone)/List/ScrollList/MagicItem(Clone)");
+            Assert.NotNull(row);
+            // A double tap on the crystal's row attaches it: the weapon holds it, its values rise.
+            Click(row.transform.Find("Mask").gameObject);
+            Click(row.transform.Find("Mask").gameObject);
+            Assert.Equal(crystal, weapon.MagicFigureId);
+            Assert.Equal(15f, weapon.DynamicData.ITEM_ADDATTRIBUTES_MAP[ITEM_ADD_ATTRIBUTE.IAAT_PHYATK_PERCENT]);
+            Assert.Equal("已装备 ", row.transform.Find("AttachInfo").GetComponent<SpriteText>().Text);
+
+            // The detach button takes it off and the weapon's values go back.
+            Click(UIFind("AttachMagicPlane(Clone)/Image/Button"));
+            Assert.False(weapon.HasMagicFigure);
+            Assert.Equal(5f, weapon.DynamicData.ITEM_ADDATTRIBUTES_MAP[ITEM_ADD_ATTRIBUTE.IAAT_PHYATK_PERCENT]);
+            Assert.False(Player.Instance.ItemFolder.GetFolderItem<ItemMagicFigure>(crystal).IS_USED);
+        }
     }
 }

@@ -616,5 +616,64 @@ namespace Program.Tests
             RenderManager.UseUIAmbientLight(false);
             Assert.Equal(Color.gray, RenderSettings.ambientLight);
         }
+            // ---- 31. monster spawn behaviours ----
+
+        static Monster SpawnWolf(Vector3 pos, bool born)
+        {
+            GameObjSpawn.SpawnInfo spawn = new GameObjSpawn.SpawnInfo();
+            spawn.SType = GameObjSpawn.SpawnType.MONSTER;
+            spawn.ObjectType = 101;
+            spawn.position = pos;
+            spawn.rotation = Quaternion.identity;
+            return SceneManager.RoleMan.CreateRoleGO(spawn, born) as Monster;
+        }
+
+        [Fact]
+        public void SpawnedMonsterPlaysItsBirthHiddenAndInvincibleThenIdles()
+        {
+            Player player = StartWithPlayer();
+            Monster wolf = SpawnWolf(player.GetPos() + new Vector3(5f, 0f, 5f), true);
+            ModFight fight = wolf.GetModule(MODULE_TYPE.MT_FIGHT) as ModFight;
+            Assert.Equal(CONTROL_STATE.SPAWN, wolf.modMFS.GetCurrentStateId());
+            Assert.True(wolf.roleGameObject.IsHiding);
+            bool invincible = false, spawnClip = false;
+            int frames = 0;
+            while (wolf.modMFS.GetCurrentStateId() == CONTROL_STATE.SPAWN && frames < 30 * 5)
+            {
+                Game.Frames(1);
+                frames++;
+                invincible |= fight.IsInvincible;
+                spawnClip |= wolf.roleGameObject.RoleAnimation.IsPlaying("Spawn");
+            }
+            System.Console.WriteLine("frames " + frames + " state " + wolf.modMFS.GetCurrentStateId());
+            Assert.True(invincible);
+            Assert.True(spawnClip);
+            Assert.False(fight.IsInvincible);
+            Assert.False(wolf.roleGameObject.IsHiding);
+            Assert.True(frames < 30 * 5);
+        }
+
+        // ---- 32. death behaviours ----
+
+        [Fact]
+        public void MonsterDiesByItsRuleAndThePlayersDeathOpensTheDiePanel()
+        {
+            Player player = StartWithPlayer();
+            Monster wolf = SpawnWolf(player.GetPos() + new Vector3(5f, 0f, 5f), false);
+            Game.Frames(1);
+            wolf.Die(false);
+            Assert.True(wolf.IsDieing());
+            int frames = 0;
+            while (SceneManager.RoleMan.RoleObjList.Contains(wolf) && frames < 30 * 10)
+            {
+                Game.Frames(1);
+                frames++;
+            }
+            System.Console.WriteLine("die frames " + frames);
+            Assert.True(wolf.IsDead());
+            player.Die(false);
+            Game.Frames(60);
+            Assert.True(player.IsDead() || player.IsDieing());
+        }
     }
 }

@@ -262,7 +262,7 @@ namespace Program.Tests
         [Fact]
         public void FinishedAchievementShowsAToastThatExpires()
         {
-            // The achievement table is shared: start from a fresh one.
+            // The achievement table is shared: start from a fresh one and leave a fresh one.
             Singleton<AchievementData>.RemoveInstance();
             Game.Start();
             Handbook book = Player.Instance.SystemHandbook;
@@ -276,6 +276,7 @@ namespace Program.Tests
             Assert.Equal("获得成就：" + ach.Name, toast.transform.Find("Text").GetComponent<SpriteText>().Text);
             Game.Frames(150);
             Assert.Null(GameObject.Find("UICam/AchMsgPlane(Clone)"));
+            Singleton<AchievementData>.RemoveInstance();
         }
 
         // Job: the countdown prompt. A level's countdown component shows the countdown button, which
