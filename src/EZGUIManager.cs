@@ -152,11 +152,14 @@ public class EZGUIManager : Singleton<EZGUIManager>
 			m_MovieHidden.Clear();
 			m_WaitScene.Clear();
 			m_bInitAll = false;
+			// The menus look the camera up as "UICamera/UICam".
+			GameObject root = new GameObject("UICamera");
+			UnityEngine.Object.DontDestroyOnLoad(root);
 			m_UIObject = new GameObject("UICam");
+			m_UIObject.transform.parent = root.transform;
 			m_UIObject.tag = UI_CAMERA_TAG;
 			m_UIObject.transform.position = UIOrigin;
 			UiCamera = m_UIObject.AddComponent<Camera>();
-			UnityEngine.Object.DontDestroyOnLoad(m_UIObject);
 			m_UIObject.AddComponent<GUIControl>();
 		}
 		InitSounds();

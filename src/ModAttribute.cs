@@ -123,13 +123,13 @@ public class ModAttribute : Module
 
 	/// <summary>
 	/// Changes an attribute by a share (0.1 = 10%) of its maximum for HP and MP, of its current
-	/// value for the others.
+	/// value for the others. A share of the maximum never lifts the maximum (1 refills HP or MP).
 	/// </summary>
 	public float UpdateAttributePercent(ATTRIBUTE_TYPE type, float percent, bool bInit)
 	{
 		ATTRIBUTE_TYPE maxType = GetMaxType(type);
 		float baseValue = maxType != ATTRIBUTE_TYPE.ATT_NONE ? GetAttributeValue(maxType) : GetAttributeValue(type);
-		return UpdateAttributeNum(type, baseValue * percent, bInit);
+		return UpdateAttributeNum(type, baseValue * percent, bInit && maxType == ATTRIBUTE_TYPE.ATT_NONE);
 	}
 
 	private static ATTRIBUTE_TYPE GetMaxType(ATTRIBUTE_TYPE type)

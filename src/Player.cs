@@ -242,12 +242,12 @@ public class Player : Role
 
 	#region 旧原型
 	/// <summary>
-	/// The legacy prototype enemy hit the player for damage HP.
+	/// The legacy prototype enemy hit the player: hpChange is the change of HP (negative harms).
 	/// </summary>
-	public void OnAttacked(int damage)
+	public void OnAttacked(int hpChange)
 	{
 		if (m_cModAttribute != null)
-			m_cModAttribute.UpdateAttributeNum(ATTRIBUTE_TYPE.ATT_HP, -damage);
+			m_cModAttribute.UpdateAttributeNum(ATTRIBUTE_TYPE.ATT_HP, hpChange);
 	}
 
 	/// <summary>

@@ -6,9 +6,9 @@ public enum ScrModType
 {
     SMT_None = 0,
     /// <summary>
-    /// Turns a help entry on: data is the help id.
+    /// Turns a help entry on: data is the help id (the help module, CMD_FUNCTION_128.CF_HelpEvent).
     /// </summary>
-    SMT_HelpEnable = 1,
+    SMT_HelpEnable = 44,
     /// <summary>
     /// Shows a position marker: data is the marker id, then the x, y, z of the role.
     /// </summary>

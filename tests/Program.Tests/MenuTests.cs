@@ -13,7 +13,7 @@ namespace Program.Tests
 
         static GameObject Tab(string name)
         {
-            return GameObject.Find("UICam/EscMain(Clone)/Top/Button/" + name);
+            return UIFind("EscMain(Clone)/Top/Button/" + name);
         }
 
         static void Key(KeyCode key)
@@ -29,6 +29,8 @@ namespace Program.Tests
             PlayerUIManager.pauseIsHide = false;
             PlayerUIManager._bDis = false;
             PlayerUIManager._sCurName = string.Empty;
+            // The settings page wires its controls once a process (a static flag); each test's game has a new page.
+            typeof(SystemPlane).GetField("m_bAddInput", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, true);
         }
 
         static void Click(GameObject go)
@@ -48,23 +50,23 @@ namespace Program.Tests
             Key(KeyCode.Escape);
             Assert.True(menu.pausePanelInstant.activeSelf);
             Assert.True(GameTime.IsPause);
-            Assert.True(UI.GetGUI<SystemPlane>().IsShow || GameObject.Find("UICam/SystemPanel(Clone)") != null);
+            Assert.True(UI.GetGUI<SystemPlane>().IsShow || Shown("SystemPanel(Clone)"));
             float stopped = GameTime.time;
             Game.Frames(3);
             Assert.Equal(stopped, GameTime.time);
 
             Click(Tab("Item"));
             Assert.Same(UI.GetGUI("EquipPlane"), UI.GetActiveGUI(1));
-            Assert.NotNull(GameObject.Find("UICam/EquipPlane(Clone)"));
+            Assert.True(Shown("EquipPlane(Clone)"));
             Click(Tab("GreenBottle"));
             Assert.Same(UI.GetGUI("GreenBottle"), UI.GetActiveGUI(1));
-            Assert.Null(GameObject.Find("UICam/EquipPlane(Clone)"));
-            Assert.NotNull(GameObject.Find("UICam/GreenBottle(Clone)"));
+            Assert.False(Shown("EquipPlane(Clone)"));
+            Assert.True(Shown("GreenBottle(Clone)"));
 
             Key(KeyCode.Escape);
             Assert.False(menu.pausePanelInstant.activeSelf);
             Assert.False(GameTime.IsPause);
-            Assert.Null(GameObject.Find("UICam/GreenBottle(Clone)"));
+            Assert.False(Shown("GreenBottle(Clone)"));
             Game.Frames(2);
             Assert.True(GameTime.time > stopped);
         }
@@ -83,7 +85,7 @@ namespace Program.Tests
 
             Key(KeyCode.K);
             Assert.Same(UI.GetGUI("AdeptTalentPlane"), UI.GetActiveGUI(1));
-            GameObject fill = GameObject.Find("UICam/AdeptTalentPlanePlus(Clone)/Middle/Qh/ChongNeng");
+            GameObject fill = UIFind("AdeptTalentPlanePlus(Clone)/Middle/Qh/ChongNeng");
             Assert.NotNull(fill);
             // The fill button pours while it is held: a press, then frames.
             POINTER_INFO press = new POINTER_INFO();
@@ -124,7 +126,7 @@ namespace Program.Tests
             Key(KeyCode.C);
             Assert.Same(UI.GetGUI("EquipPlane"), UI.GetActiveGUI(1));
             // The weapon group's header opens the group's rows.
-            GameObject header = GameObject.Find("UICam/EquipPlane(Clone)/RightLayer/1_" + sword);
+            GameObject header = UIFind("EquipPlane(Clone)/RightLayer/1_" + sword);
             Assert.True(header != null, string.Join("\n", EngineHost.Exceptions));
             Click(header.transform.FindChild("ItemBtn").gameObject);
             GameObject row = GameObject.Find("Child_1_" + sword);
@@ -139,7 +141,7 @@ namespace Program.Tests
             Assert.Equal(atk + 12f, player.m_cModAttribute.GetAttributeValue(ATTRIBUTE_TYPE.ATT_PHY_ATK));
             Assert.True(row.transform.FindChild("ItemICO/ItemInstall").gameObject.activeSelf);
 
-            GameObject slot = GameObject.Find("UICam/EquipPlane(Clone)/MiddleLayer/First_WU/First");
+            GameObject slot = UIFind("EquipPlane(Clone)/MiddleLayer/First_WU/First");
             Click(slot);
             Click(slot);
             Assert.Null(player.ItemFolder.WearOperate[RoleWearEquipPos.WEAR_WEAPON]);
@@ -160,8 +162,8 @@ namespace Program.Tests
             shop.OpenShopService();
             UI.GetGUI<ShopPlane>().ShowPlane(shop);
             Game.Frames(1);
-            Click(GameObject.Find("UICam/ShopPlane(Clone)/" + window));
-            Assert.NotNull(GameObject.Find("UICam/" + plane + "(Clone)"));
+            Click(UIFind("ShopPlane(Clone)/" + window));
+            Assert.True(Shown(plane + "(Clone)"));
             GameObject header = FindRow(childType.ToString());
             Assert.True(header != null, string.Join("\n", EngineHost.Exceptions));
             Click(header.transform.FindChild("ItemBtn").gameObject);
@@ -193,7 +195,7 @@ namespace Program.Tests
             Assert.NotNull(row);
             Click(row.transform.FindChild("IncNumIcon").gameObject);
             Assert.Equal("1", row.transform.FindChild("BuyCount").GetComponent<SpriteText>().Text);
-            Click(GameObject.Find("UICam/ShopBuyPlane(Clone)/ShopMain/YesToBuyBtn"));
+            Click(UIFind("ShopBuyPlane(Clone)/ShopMain/YesToBuyBtn"));
             Assert.Equal(400f, Money);
             Assert.Equal((owned + 1).ToString(), Count(1010001));
 
@@ -205,30 +207,23 @@ namespace Program.Tests
             row = FindRow("1010001");
             Click(row.transform.FindChild("IncNumIcon").gameObject);
             Assert.Equal("1", row.transform.FindChild("BuyCount").GetComponent<SpriteText>().Text);
-            Click(GameObject.Find("UICam/ShopBuyPlane(Clone)/ShopMain/YesToBuyBtn"));
+            Click(UIFind("ShopBuyPlane(Clone)/ShopMain/YesToBuyBtn"));
             Assert.Equal(50f, Money);
             Assert.Equal((owned + 1).ToString(), Count(1010001));
 
-            Click(GameObject.Find("UICam/ShopBuyPlane(Clone)/ShopMain/LeaveShopBtn"));
+            Click(UIFind("ShopBuyPlane(Clone)/ShopMain/LeaveShopBtn"));
             Game.Frames(15);
-            Assert.Null(GameObject.Find("UICam/ShopBuyPlane(Clone)"));
+            Assert.False(Shown("ShopBuyPlane(Clone)"));
 
             // Selling it back pays the sell price.
             row = OpenShopRow("ShopSellBtn", "ShopSellPlane", 1, 1010001);
             Assert.NotNull(row);
             Click(row.transform.FindChild("IncNumIcon").gameObject);
-            Click(GameObject.Find("UICam/ShopSellPlane(Clone)/ShopMain/YesToSellBtn"));
+            Click(UIFind("ShopSellPlane(Clone)/ShopMain/YesToSellBtn"));
             Assert.Equal(90f, Money);
             Assert.Equal(owned.ToString(), Count(1010001));
         }
     
-        static string Text(string path)
-        {
-            GameObject go = GameObject.Find(path);
-            Assert.True(go != null, path);
-            return go.GetComponent<SpriteText>().Text;
-        }
-
         [Fact]
         public void AchievementsCompleteUpTheirChainCulturesRecordOnceAndTheNotesShowThem()
         {
@@ -248,7 +243,7 @@ namespace Program.Tests
             Assert.Equal(5, achievements.GetAchData(3).Progress);
             Assert.True(parent.Finished);
             Game.Frames(1);
-            Assert.Contains("First blood", Text("UICam/AchMsgPlane(Clone)/Text"));
+            Assert.Contains("First blood", Text(UIRoot, "AchMsgPlane(Clone)/Text"));
             Assert.True(book.RecordCulture(2));
             Assert.False(book.RecordCulture(2));
 
@@ -258,17 +253,31 @@ namespace Program.Tests
                 menu._buttonState.Add(menu._buttonNotes);
             Key(KeyCode.J);
             Assert.Same(UI.GetGUI("SynopsisPlane"), UI.GetActiveGUI(1));
-            Click(GameObject.Find("UICam/SynopsisPlane/Tab/Achievement"));
+            Click(UIFind("SynopsisPlane/Tab/Achievement"));
             // Turning to another kind and back shows the story list's first entry anew.
-            Click(GameObject.Find("UICam/AchievementPanel(Clone)/Left/Option/Selection2"));
-            Click(GameObject.Find("UICam/AchievementPanel(Clone)/Left/Option/Selection1"));
-            Assert.Equal("Complete the first trials.", Text("UICam/AchievementPanel(Clone)/Middle/Content/Description/Des"));
-            Assert.NotEqual("\u672a\u5b8c\u6210", Text("UICam/AchievementPanel(Clone)/Middle/Content/FinshedText"));
+            Click(UIFind("AchievementPanel(Clone)/Left/Option/Selection2"));
+            Click(UIFind("AchievementPanel(Clone)/Left/Option/Selection1"));
+            Assert.Equal("Complete the first trials.", Text(UIRoot, "AchievementPanel(Clone)/Middle/Content/Description/Des"));
+            Assert.NotEqual("\u672a\u5b8c\u6210", Text(UIRoot, "AchievementPanel(Clone)/Middle/Content/FinshedText"));
         }
             // The UI root (the object tagged "UICam"), and a path under it.
         static Transform UIRoot
         {
             get { return GameObject.FindWithTag("UICam").transform; }
+        }
+
+        static string Text(Transform root, string path)
+        {
+            Transform t = root.Find(path);
+            Assert.True(t != null, path);
+            return t.GetComponent<SpriteText>().Text;
+        }
+
+        // Whether the object at that path under the UI root is there and active (GameObject.Find's sense).
+        static bool Shown(string path)
+        {
+            GameObject go = UIFind(path);
+            return go != null && go.activeInHierarchy;
         }
 
         static GameObject UIFind(string path)
@@ -304,6 +313,193 @@ namespace Program.Tests
             Assert.False(weapon.HasMagicFigure);
             Assert.Equal(5f, weapon.DynamicData.ITEM_ADDATTRIBUTES_MAP[ITEM_ADD_ATTRIBUTE.IAAT_PHYATK_PERCENT]);
             Assert.False(Player.Instance.ItemFolder.GetFolderItem<ItemMagicFigure>(crystal).IS_USED);
+        }
+            [Fact]
+        public void BrewingTurnsTwoFangsAndEssenceIntoAPill()
+        {
+            Start();
+            Give(3010001);
+            Give(3010001);
+            BottleSystem bottle = Player.Instance.m_BottleSystem;
+            bottle.LingyeNum = 3;
+            int pills = int.Parse(Count(2010001));
+            int fangs = int.Parse(Count(3010001));
+
+            Key(KeyCode.O);
+            Assert.Same(UI.GetGUI("GreenBottle"), UI.GetActiveGUI(1));
+            // The herb page's "beast parts" header opens its rows; a double tap picks the fang.
+            Click(UIFind("GreenBottle(Clone)/RightLayer/3_3010001/ItemBtn"));
+            GameObject row = UIFind("GreenBottle(Clone)/RightLayer/GB_List/Child_3_3010001");
+            Assert.True(row != null && row.activeInHierarchy, string.Join("\n", EngineHost.Exceptions));
+            Click(row);
+            Click(row);
+            Assert.Equal("2", Text(UIRoot, "GreenBottle(Clone)/MiddleLayer/CaiLiao/Value"));
+
+            Click(UIFind("GreenBottle(Clone)/MiddleLayer/QueDingbutton"));
+            Game.Frames(60);
+            Assert.Equal((pills + 1).ToString(), Count(2010001));
+            Assert.Equal((fangs - 2).ToString(), Count(3010001));
+            Assert.Equal(2, bottle.LingyeNum);
+        }
+            [Fact]
+        public void SettingsKeepAChosenTextureLevelAndASlotDoubleTapSaves()
+        {
+            string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "program-menu-tests-" + System.Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(dir);
+            System.Environment.SetEnvironmentVariable("PROGRAM_DATA", dir);
+            Start();
+            const string res = "SystemPanel(Clone)/Right/system_ResolviOption/";
+            Key(KeyCode.Escape);
+            Click(UIFind("SystemPanel(Clone)/Left/Resolving"));
+            Click(UIFind(res + "Mater"));
+            UIScrollList levels = UIFind(res + "MaterialManager/MaterPanel/MaterScrollist").GetComponent<UIScrollList>();
+            Assert.Equal(5, levels.Count);
+            int level = (SystemSetting.masterTexture + 1) % 5;
+            Click(levels.GetItem(level).gameObject);
+            Click(UIFind(res + "Save"));
+            Assert.Equal(level, SystemSetting.masterTexture);
+            Assert.Equal(System.Math.Min(3, 4 - level), Texture.masterTextureLimit);
+            Assert.Contains("masterTexture=" + level, System.IO.File.ReadAllLines(System.IO.Path.Combine(dir, SystemSetting.FILE_NAME)));
+
+            // Closed and opened again, the page shows the kept level.
+            Key(KeyCode.Escape);
+            Key(KeyCode.Escape);
+            Click(UIFind("SystemPanel(Clone)/Left/Resolving"));
+            string shown = UIFind(res + "MaterialManager/showMater").GetComponent<UIButton>().Text;
+            Click(UIFind(res + "Mater"));
+            Assert.Equal(levels.GetItem(level).Text, shown);
+
+            // A double tap on an empty save slot writes the game there and shows the map's name.
+            Click(UIFind("SystemPanel(Clone)/Left/Save"));
+            GameObject slot = UIFind("SystemPanel(Clone)/Right/system_SavePlane/ItemChild_Save_1/Item");
+            Click(slot);
+            Click(slot);
+            SaveInfo saved = SDManager.GetSaveInfo(SaveLoadManager.tagSL.Save_One);
+            Assert.True(saved != null, string.Join("\n", EngineHost.Exceptions));
+            Assert.Equal(saved.MapName, Text(UIRoot, "SystemPanel(Clone)/Right/system_SavePlane/ItemChild_Save_1/MapName"));
+            Assert.Equal(saved.MapName, Text(UIRoot, "SystemPanel(Clone)/Right/system_LoadPlane/ItemChild_Save_1/MapName"));
+        }
+            [Fact]
+        public void ComposePanelOpensWithItsPartsPlacedAndCloses()
+        {
+            Start();
+            ComposePlane compose = UI.GetGUI<ComposePlane>();
+            Assert.False(UIFind("ComposePlane(Clone)").activeSelf);
+            compose.Show();
+            GameObject plane = UIFind("ComposePlane(Clone)");
+            Assert.True(plane.activeSelf);
+            Assert.Same(plane.transform.Find("Left/Text"), compose.m_UIObjects[ComposePlane.UILeftText]);
+            float left = plane.transform.Find("Left").position.x;
+            float middle = plane.transform.Find("Middle").position.x;
+            Assert.True(left < middle && middle < plane.transform.Find("Right").position.x);
+            // Only a finished click on the source icon reaches the screen.
+            Assert.True(UIClick.Click(UIFind("ComposePlane(Clone)/Middle/bk/up/1/IconMsg")));
+            compose.Hide();
+            Assert.False(plane.activeSelf);
+        }
+
+        [Fact]
+        public void ThirdUpgradeItemRaisesMaxLife()
+        {
+            Start();
+            ModAttribute attributes = Player.Instance.m_cModAttribute;
+            float maxHp = attributes.GetAttributeValue(ATTRIBUTE_TYPE.ATT_MAXHP);
+            UpgradePlane upgrade = UI.GetGUI<UpgradePlane>();
+            // An upgrade chest shows the plane in its mode, and hides it again a few seconds later.
+            for (int i = 1; i <= 3; i++)
+            {
+                upgrade.SetMode(UpgradePlane.UpgradeMode.URM_TI);
+                upgrade.Show();
+                Assert.True(upgrade.PlaneObject.activeSelf);
+                Assert.True(GameTime.IsPause);
+                Assert.True(upgrade.PlaneObject.transform.Find("UPBtnT" + i).gameObject.activeSelf);
+                Game.Frames(40);
+                Assert.Contains("已收集 " + i + "/3", upgrade.PlaneObject.transform.Find("Text").GetComponent<SpriteText>().Text);
+                if (i < 3)
+                    upgrade.Hide();
+            }
+            Assert.Equal("ti", upgrade.UP_mode);
+            Assert.Equal(1, Player.Instance.m_RoleGrowDatas.JINGJIE_Ti);
+            Game.Frames(120);
+            upgrade.Hide();
+            Assert.False(GameTime.IsPause);
+            Assert.Equal(maxHp + 250f, attributes.GetAttributeValue(ATTRIBUTE_TYPE.ATT_MAXHP));
+            Assert.Equal(attributes.GetAttributeValue(ATTRIBUTE_TYPE.ATT_MAXHP), attributes.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP));
+        }
+            [Fact]
+        public void LootPanelListsTheDropsAndSpaceTakesThemAll()
+        {
+            Start();
+            int pills = int.Parse(Count(2010001));
+            int fangs = int.Parse(Count(3010001));
+            PickPlane pick = PickPlane.m_Inst;
+            pick.Clear();
+            Assert.True(pick.AddData(2010001, 1));
+            Assert.True(pick.AddData(2010001, 1));
+            Assert.True(pick.AddData(3010001, 1));
+            Assert.False(pick.AddData(9999999, 1));
+            Assert.True(pick.ShowPlane(true));
+            Game.Frames(50);
+            Assert.True(pick.m_PlaneObject.activeSelf);
+            Assert.True(GameTime.IsPause);
+            Assert.Equal("x 2", Text(UIRoot, "PickPlane(Clone)/PICK_LIST/2010001_Healing pill/ItemCount"));
+            Assert.True(Shown("PickPlane(Clone)/PICK_LIST/3010001_Wolf fang"));
+
+            Key(KeyCode.Space);
+            Game.Frames(30);
+            Assert.False(pick.m_PlaneObject.activeSelf);
+            Assert.False(GameTime.IsPause);
+            Assert.Equal((pills + 2).ToString(), Count(2010001));
+            Assert.Equal((fangs + 1).ToString(), Count(3010001));
+            Assert.Empty(pick.m_mapItemInfo);
+        }
+            [Fact]
+        public void MultiverseSpaceChargesThePriceAndTravelsToTheChosenSpace()
+        {
+            Start();
+            ModMultiverseSpace spaces = Player.Instance.GetModule(MODULE_TYPE.MT_MULTIVERSESPACE) as ModMultiverseSpace;
+            MultiverseSpacePlane plane = UI.GetGUI<MultiverseSpacePlane>();
+            // The portal opens only once it is unlocked (a save brings the flag back).
+            spaces.DockIsUnlock = false;
+            plane.Show();
+            Assert.False(UIFind("MultiverseSpace(Clone)").activeSelf);
+            spaces.DockIsUnlock = true;
+            plane.Show();
+            Assert.True(UIFind("MultiverseSpace(Clone)").activeSelf);
+            Assert.Equal("A quiet valley for practice.", Text(UIRoot, "MultiverseSpace(Clone)/Desc"));
+            Assert.Equal("Iron sword", Text(UIRoot, "MultiverseSpace(Clone)/Products/1/Name"));
+            Money = 250f;
+
+            Click(UIFind("MultiverseSpace(Clone)/Space/1"));
+            Click(UIFind("MultiverseSpace(Clone)/Start"));
+            Transform box = Singleton<MsgBoxs>.GetInstance().MsgCenter.transform.Find("MsgBoxs_1000/MsgBoxPlane(Clone)");
+            Assert.NotNull(box);
+            Click(box.Find("MsgBoxOK").gameObject);
+            Game.Frames(5);
+            Assert.Equal(10, SceneManager.scenenInfo.id);
+            Assert.Equal(150f, Money);
+            Assert.Equal("map0001", spaces._lastEnter.mapID);
+            Assert.False(UIFind("MultiverseSpace(Clone)").activeSelf);
+        }
+            [Fact]
+        public void BrewingWithNothingPickedShowsTheHelpPageAndAClickClosesIt()
+        {
+            Start();
+            HelpPlane help = UI.GetGUI<HelpPlane>();
+            Key(KeyCode.O);
+            Click(UIFind("GreenBottle(Clone)/MiddleLayer/QueDingbutton"));
+            Assert.True(help._helpPlane.activeSelf);
+            Assert.Equal("Put an ingredient in the bottle first.", help._helStrF.Text);
+            Assert.True(HelpManager._instance.IsRunning);
+
+            // The step waits out its delay before the left button closes it.
+            Key(KeyCode.Mouse0);
+            Assert.True(HelpManager._instance.IsRunning);
+            Game.Frames(20);
+            Key(KeyCode.Mouse0);
+            Assert.False(HelpManager._instance.IsRunning);
+            Assert.True(Player.Instance._helpBase.m_HelpGroup[(int)GameDefine_Globe.HELP_INFO_ID.HELP_BOTTLE_MIX_NULL].finished);
+            Assert.False(help._helpPlane.transform.Find("Back").gameObject.activeSelf);
         }
     }
 }

@@ -616,7 +616,100 @@ namespace Program.Tests
             RenderManager.UseUIAmbientLight(false);
             Assert.Equal(Color.gray, RenderSettings.ambientLight);
         }
-            // ---- 31. monster spawn behaviours ----
+
+        // ---- 27. hit reactions ----
+
+        // The reaction that a hit rule gives for an attack type: its HurtBevData row, made by the factory.
+        static RoleHurtBev Reaction(HurtRuleData.Data rule, int attackType, Role role)
+        {
+            HurtBevData.Data row = Singleton<HurtBevData>.GetInstance().GetData(rule.HurtChangeRule[attackType]);
+            RoleHurtBev bev = Singleton<RoleHurtBevFactory>.GetInstance().GetHurtBev(row.Type);
+            int index = 0;
+            bev.ReadData(row.StrData, ref index);
+            bev.SetActor(role);
+            bev.Reset();
+            return bev;
+        }
+
+        // Ticks a reaction the way the hurt state would, once a frame, until it ends.
+        static int RunReaction(RoleHurtBev bev, System.Action each)
+        {
+            int frames = 0;
+            while (bev.Update() && frames < 30 * 6)
+            {
+                each();
+                Game.Frames(1);
+                frames++;
+            }
+            Assert.True(frames < 30 * 6);
+            return frames;
+        }
+
+        [Fact]
+        public void HitRuleReactionsFlinchThenRecoverAndPushTheRoleBack()
+        {
+            Player player = StartWithPlayer();
+            Monster wolf = SpawnWolf(player.GetPos() + new Vector3(0f, 0f, 5f), false);
+            Game.Frames(2);
+            HurtRuleData.Data rule = Singleton<HurtRuleData>.GetInstance().GetData(1, 0);
+            Animation clips = wolf.roleGameObject.RoleAnimation;
+
+            RoleHurtBev flinch = Reaction(rule, 0, wolf);
+            Assert.IsType<RoleHurtNormal>(flinch);
+            bool hurtClip = false;
+            RunReaction(flinch, delegate { hurtClip |= clips.IsPlaying("Hurt"); });
+            Assert.True(hurtClip);
+            Assert.True(flinch.IsRecover);
+
+            FightInfo hit = new FightInfo();
+            hit.attackPoint = player.GetPos();
+            RoleHurtBev back = Reaction(rule, 1, wolf);
+            Assert.IsType<RoleHurtRecede>(back);
+            back.GetData(Singleton<AttackEffectData>.GetInstance().GetData(1, 1, (int)HURT_STATE.NORMAL), hit);
+            float before = Vector3.Distance(player.GetPos(), wolf.GetPos());
+            bool backClip = false;
+            RunReaction(back, delegate { backClip |= clips.IsPlaying("HitBack"); });
+            Assert.True(backClip);
+            Assert.True(Vector3.Distance(player.GetPos(), wolf.GetPos()) > before + 2f);
+        }
+
+        [Fact]
+        public void PhysicalHitsChooseFlyOrStandByTheirForce()
+        {
+            Player player = StartWithPlayer();
+            Monster wolf = SpawnWolf(player.GetPos() + new Vector3(0f, 0f, 5f), false);
+            Game.Frames(2);
+            Animation clips = wolf.roleGameObject.RoleAnimation;
+            float ground = wolf.GetPos().y, top = ground;
+            FightInfo hit = new FightInfo();
+            hit.attackPoint = player.GetPos();
+            hit.attackForce = new Vector3(0f, 8f, 3f);
+            RoleHurtPhysics fly = new RoleHurtPhysics();
+            fly.SetActor(wolf);
+            fly.SetBev(hit);
+            bool standUp = false;
+            RunReaction(fly, delegate
+            {
+                top = Mathf.Max(top, wolf.GetPos().y);
+                standUp |= clips.IsPlaying("StandUp");
+            });
+            Assert.True(top > ground + 0.5f);
+            Assert.Equal(ground, wolf.GetPos().y, 2);
+            Assert.True(standUp);
+
+            // No force: a flinch where it stands.
+            RoleHurtPhysics stand = new RoleHurtPhysics();
+            stand.SetActor(wolf);
+            stand.SetBev(new FightInfo());
+            Vector3 at = wolf.GetPos();
+            bool hurtClip = false;
+            RunReaction(stand, delegate { hurtClip |= clips.IsPlaying("Hurt"); });
+            Assert.True(hurtClip);
+            Assert.Equal(at, wolf.GetPos());
+            Assert.Null(Singleton<RoleHurtBevFactory>.GetInstance().GetHurtBev(RoleHurtBevType.ShaRuHuan1));
+        }
+
+        // ---- 31. monster spawn behaviours ----
 
         static Monster SpawnWolf(Vector3 pos, bool born)
         {
@@ -645,35 +738,239 @@ namespace Program.Tests
                 invincible |= fight.IsInvincible;
                 spawnClip |= wolf.roleGameObject.RoleAnimation.IsPlaying("Spawn");
             }
-            System.Console.WriteLine("frames " + frames + " state " + wolf.modMFS.GetCurrentStateId());
+            Assert.True(frames < 30 * 5);
+            Assert.Equal(CONTROL_STATE.IDLE, wolf.modMFS.GetCurrentStateId());
             Assert.True(invincible);
             Assert.True(spawnClip);
             Assert.False(fight.IsInvincible);
             Assert.False(wolf.roleGameObject.IsHiding);
+        }
+
+        [Fact]
+        public void JumpBirthLeapsAndStatueBirthBreaksWhenThePlayerComesNear()
+        {
+            Player player = StartWithPlayer();
+            Monster wolf = SpawnWolf(player.GetPos() + new Vector3(5f, 0f, 5f), false);
+            Game.Frames(1);
+            float ground = wolf.GetPos().y, top = ground;
+            RoleBornBev jump = Singleton<BornData>.GetInstance().GetData(101);
+            Assert.IsType<RoleJumpBorn>(jump);
+            jump.SetActor(wolf);
+            int frames = 0;
+            while (jump.Update() && frames < 30 * 5)
+            {
+                Game.Frames(1);
+                frames++;
+                top = Mathf.Max(top, wolf.GetPos().y);
+            }
             Assert.True(frames < 30 * 5);
+            Assert.True(top > ground + 0.5f);
+            Assert.Equal(ground, wolf.GetPos().y, 2);
+
+            // The statue stands frozen while the player is far and breaks when it comes within 3.
+            Monster statue = SpawnWolf(player.GetPos() + new Vector3(20f, 0f, 0f), false);
+            Game.Frames(1);
+            RoleBornBev born = Singleton<BornData>.GetInstance().GetData(102);
+            born.SetActor(statue);
+            for (int i = 0; i < 30; i++)
+            {
+                Assert.True(born.Update());
+                Game.Frames(1);
+            }
+            GameObject body = GameObject.Find("WolfStatue(Clone)");
+            Assert.NotNull(body);
+            Rigidbody piece = body.transform.Find("Head").GetComponent<Rigidbody>();
+            Assert.True(piece.isKinematic);
+            player.SetPos(statue.GetPos() + new Vector3(2f, 0f, 0f));
+            frames = 0;
+            while (born.Update() && frames < 30 * 5)
+            {
+                Game.Frames(1);
+                frames++;
+            }
+            Assert.True(frames < 30 * 5);
+            Assert.False(piece.isKinematic);
+            Assert.True(piece.useGravity);
+            Game.Frames(30 * 2);
+            Assert.Null(GameObject.Find("WolfStatue(Clone)"));
+            Assert.Null(Singleton<BornData>.GetInstance().GetData(4242));
         }
 
         // ---- 32. death behaviours ----
 
         [Fact]
-        public void MonsterDiesByItsRuleAndThePlayersDeathOpensTheDiePanel()
+        public void MonsterBodyStaysByItsDieRuleAndThePlayersDeathOpensTheDiePanel()
         {
             Player player = StartWithPlayer();
             Monster wolf = SpawnWolf(player.GetPos() + new Vector3(5f, 0f, 5f), false);
             Game.Frames(1);
             wolf.Die(false);
             Assert.True(wolf.IsDieing());
+            Assert.Equal(0f, (wolf.GetModule(MODULE_TYPE.MT_ATTRIBUTE) as ModAttribute).GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP));
+            Game.Frames(2);
+            Assert.True(wolf.roleGameObject.RoleAnimation.IsPlaying("Dead"));
+            // Rule 0: the 1 s clip, then the body stays 3 s.
+            Game.Frames(30 * 3);
+            Assert.Contains(wolf, SceneManager.RoleMan.RoleObjList);
+            Game.Frames(30 * 2);
+            Assert.DoesNotContain(wolf, SceneManager.RoleMan.RoleObjList);
+            Assert.True(wolf.IsDead());
+
+            Assert.False(DiePanelShown());
+            player.Die(false);
+            Game.Frames(30 * 2);
+            Assert.True(DiePanelShown());
+            Assert.Contains(player, SceneManager.RoleMan.RoleObjList);
+        }
+
+        static bool DiePanelShown()
+        {
+            foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+                if (t.name == "Die(Clone)" && t.gameObject.activeInHierarchy)
+                    return true;
+            return false;
+        }
+
+        [Fact]
+        public void RagdollDeathSinksTheBodyAndEffectDeathEndsAtOnce()
+        {
+            Player player = StartWithPlayer();
+            Monster wolf = SpawnWolf(player.GetPos() + new Vector3(5f, 0f, 5f), false);
+            Game.Frames(1);
+            Vector3 at = wolf.GetPos();
+            // Going ragdoll takes a body off its controller; this wolf has no ragdoll to switch to.
+            wolf.roleGameObject.RoleController.enabled = false;
+            RoleRagdolDie ragdoll = new RoleRagdolDie();
+            ragdoll.SetActor(wolf);
+            ragdoll.bodyStayTime = 1f;
+            ragdoll.destroyType = (int)RoleDieBev.DESTROY_TYPE.MOVE_DOWN;
+            ragdoll.Reset();
             int frames = 0;
-            while (SceneManager.RoleMan.RoleObjList.Contains(wolf) && frames < 30 * 10)
+            while (ragdoll.Update() && ragdoll.Enable && frames < 30 * 12)
             {
                 Game.Frames(1);
                 frames++;
             }
-            System.Console.WriteLine("die frames " + frames);
-            Assert.True(wolf.IsDead());
-            player.Die(false);
-            Game.Frames(60);
-            Assert.True(player.IsDead() || player.IsDieing());
+            Assert.True(frames < 30 * 12);
+            Assert.Equal(at.y - 3f, wolf.GetPos().y, 1);
+
+            RoleEffectDie effect = new RoleEffectDie();
+            effect.SetActor(wolf);
+            effect.Reset();
+            Assert.False(effect.Update());
+            Assert.False(effect.Enable);
+        }
+
+        // ---- 35. the puppet hero in the UI ----
+
+        [Fact]
+        public void PuppetCopiesThePlayerUnderItsOwnCamera()
+        {
+            Player player = StartWithPlayer();
+            PuppetRole puppet = PuppetRole.Instance;
+            Assert.False(puppet.roleGameObject.RoleBody.activeSelf);
+            puppet.SetRender(true);
+            puppet.Flush(new Vector3(0f, 100f, 0f), 2f, new Vector3(0.1f, 0f, 0f), true);
+            Game.Frames(1);
+            int layer = LayerMask.NameToLayer("Puppet");
+            Assert.True(puppet.roleGameObject.RoleBody.activeSelf);
+            Assert.Equal(layer, puppet.roleGameObject.RoleBody.layer);
+            Assert.Same(puppet.CameraObject.transform, puppet.GetTrans().parent);
+            Assert.Equal(1 << layer, puppet.CameraObject.GetComponent<Camera>().cullingMask);
+            Assert.Equal(new Vector3(0.1f, -1f, 4.9f), puppet.GetTrans().localPosition);
+
+            // The player changes body: the next Flush gives the puppet the same model.
+            Assert.True(player.ChangeModel(101, true));
+            puppet.Flush(new Vector3(0f, 100f, 0f), 2f, Vector3.zero, true);
+            Game.Frames(1);
+            Assert.Equal(101, puppet.roleGameObject.ModelID);
+            Assert.Equal(layer, puppet.roleGameObject.RoleBody.layer);
+            PuppetRole.DestroySelf();
+            Game.Frames(1);
+            Assert.Null(GameObject.Find("PuppetCamera"));
+        }
+
+        // ---- 36. the legacy prototype enemy ----
+
+        [Fact]
+        public void PrototypeMobStrikesThePlayerInRangeAndFallsAsARagdoll()
+        {
+            Player player = StartWithPlayer();
+            ModAttribute att = player.GetModule(MODULE_TYPE.MT_ATTRIBUTE) as ModAttribute;
+            GameObject go = new GameObject("Wolfling");
+            MobCharacter mob = go.AddComponent<MobCharacter>();
+            mob.realMeshName = EnemyConfig.REAL_MESH_NAME;
+            GameObject phy = LoadMachine.InstantiateObject(ResourceLoader.Load(EnemyConfig.ENEMY_MESH_PATH + "Wolfling", typeof(GameObject)),
+                player.GetPos() + new Vector3(0f, 0f, 3f), Quaternion.identity) as GameObject;
+            phy.transform.parent = go.transform;
+            mob.SetChildrenGameObj(phy, false);
+            MobAnimation clips = phy.GetComponentInChildren<MobAnimation>();
+            clips.SetAniName(ACTION_INDEX.AN_IDLE, "Idle");
+            clips.SetAniName((ACTION_INDEX)350, "Attack01");
+            clips.SetAniName(ACTION_INDEX.AN_BEATTACK_0, "Hurt");
+            clips.Init();
+            mob.Init(0, go.name);
+            mob.attackInterval = 1f;
+            mob.BeginAttack();
+
+            // A swing after the interval; its hit lands a second later.
+            float hp = att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP);
+            bool swing = false;
+            for (int i = 0; i < 45; i++)
+            {
+                Game.Frames(1);
+                swing |= clips.IsPlayingAtk();
+            }
+            Assert.True(swing);
+            Game.Frames(30);
+            Assert.Equal(hp - 100f, att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP));
+
+            AttackInfo blow = new AttackInfo();
+            blow._damage = 600f;
+            mob.BeAttacked(blow);
+            Assert.Equal(0f, mob.curHealth);
+            mob.Die();
+            Assert.True(mob.bRagdoll);
+            Assert.False(phy.activeSelf);
+            Assert.NotNull(go.transform.Find("Wolfling"));
+            Game.Frames(30 * 39);
+            Assert.NotNull(GameObject.Find("Wolfling"));
+            // The strike still pending when it died never lands.
+            Assert.Equal(hp - 100f, att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP));
+            Game.Frames(30 * 2);
+            Assert.Null(GameObject.Find("Wolfling"));
+        }
+
+        // ---- 115. the test hotkeys and harnesses ----
+
+        [Fact]
+        public void TestTriggerRunsItsScriptAndTheMagicHarnessFillsTheBag()
+        {
+            Player player = StartWithPlayer();
+            int roles = SceneManager.RoleMan.RoleObjList.Count;
+            GameObject zone = new GameObject("ScriptZone");
+            zone.transform.position = player.GetPos() + new Vector3(0f, 1f, -20f);
+            BoxCollider box = zone.AddComponent<BoxCollider>();
+            box.size = new Vector3(4f, 3f, 4f);
+            box.isTrigger = true;
+            zone.AddComponent<TestTrigger>().scriptId = 5103001;
+            Game.Frames(1);
+            Assert.Equal(roles, SceneManager.RoleMan.RoleObjList.Count);
+            // Script 5103001 shows a text and spawns a monster.
+            player.SetPos(zone.transform.position - new Vector3(0f, 1f, 0f));
+            Game.Frames(2);
+            Assert.Equal(roles + 1, SceneManager.RoleMan.RoleObjList.Count);
+
+            new GameObject("MagicHarness").AddComponent<AttachMagicTest>();
+            Game.Frames(1);
+            GUI.QueueClick("add magic item to player");
+            Game.Frames(1);
+            Assert.Equal(3, player.ItemFolder.GetItemCount(4010001));
+            Assert.Equal(2, player.ItemFolder.GetItemCount(4030001));
+            Assert.Null(GameObject.Find("UICam/AttachMagicPlane(Clone)"));
+            GUI.QueueClick("OPen magic plane");
+            Game.Frames(1);
+            Assert.NotNull(GameObject.Find("UICam/AttachMagicPlane(Clone)"));
         }
     }
 }

@@ -66,7 +66,7 @@ namespace Program.Tests
             Assert.Same(UI.GetGUI("BigMap"), UI.GetGUI<BigMap>());
 
             GoTo(10);
-            GameObject map = GameObject.Find("UICam/BigMap(Clone)");
+            GameObject map = GameObject.Find("UICamera/UICam/BigMap(Clone)");
             Assert.Equal(-1000f, map.transform.position.y);
             Key(KeyCode.M);
             Assert.NotEqual(-1000f, map.transform.position.y);
@@ -78,11 +78,11 @@ namespace Program.Tests
             die.Show();
             Game.Frames(20);
             Assert.True(die.IsShow());
-            Assert.True(UIClick.Click(GameObject.Find("UICam/Die(Clone)/Save")));
-            GameObject load = GameObject.Find("UICam/Die(Clone)/LoadPlane");
+            Assert.True(UIClick.Click(GameObject.Find("UICamera/UICam/Die(Clone)/Save")));
+            GameObject load = GameObject.Find("UICamera/UICam/Die(Clone)/LoadPlane");
             Assert.True(load.activeSelf);
             // The Return button sends its child message "1" through EventEZMsg and EZGUIManager.
-            Assert.True(UIClick.Click(GameObject.Find("UICam/Die(Clone)/LoadPlane/Return")));
+            Assert.True(UIClick.Click(GameObject.Find("UICamera/UICam/Die(Clone)/LoadPlane/Return")));
             Game.Frames(10);
             Assert.False(load.activeSelf);
             Assert.Empty(OwnFaults());
@@ -100,7 +100,7 @@ namespace Program.Tests
             PlayerGUI hud = UI.GetGUI<PlayerGUI>();
             Assert.Equal(0.25f, hud._pBar.Value, 3);
             Assert.Equal(att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_MP) / att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_MAXMP), hud._pMP.Value, 3);
-            Assert.Equal(0.25f, GameObject.Find("UICam/BottomUI(Clone)/Top/BloodP").GetComponent<UIProgress>().Value, 3);
+            Assert.Equal(0.25f, GameObject.Find("UICamera/UICam/BottomUI(Clone)/Top/BloodP").GetComponent<UIProgress>().Value, 3);
 
             MonsterGUI enemyBar = UI.GetGUI<MonsterGUI>();
             Assert.False(enemyBar._cMonsterPanel.activeSelf);
@@ -120,10 +120,10 @@ namespace Program.Tests
 
             player.SetPos(new Vector3(12, 0, 34));
             Game.Frames(1);
-            Transform cam = GameObject.Find("UICam/MinMap(Clone)/camera").transform;
+            Transform cam = GameObject.Find("UICamera/UICam/MinMap(Clone)/camera").transform;
             Assert.Equal(12f, cam.position.x, 3);
             Assert.Equal(34f, cam.position.z, 3);
-            Assert.True(UIClick.Click(GameObject.Find("UICam/MapTopRoot(Clone)/MapTop/MapButton")));
+            Assert.True(UIClick.Click(GameObject.Find("UICamera/UICam/MapTopRoot(Clone)/MapTop/MapButton")));
             Assert.False(UI.GetGUI<MinMap>().map.activeSelf);
             Assert.Equal(SceneManager.scenenInfo.mapName, UI.GetGUI<MinMapEz>()._mapName.Text);
             Assert.Empty(OwnFaults());
@@ -135,7 +135,7 @@ namespace Program.Tests
         {
             Game.Start();
             GoTo(1);
-            GameObject map = GameObject.Find("UICam/BigMap(Clone)");
+            GameObject map = GameObject.Find("UICamera/UICam/BigMap(Clone)");
             Key(KeyCode.M);
             Assert.Equal(-1000f, map.transform.position.y);
         }
@@ -247,7 +247,7 @@ namespace Program.Tests
             Game.Start();
             UITips tips = UI.GetGUI<UITips>();
             tips.ShowText(EZGUIManager.UIOrigin + new Vector3(2, 0, 5), -0.3f, 23, "优良", "高");
-            GameObject tip = GameObject.Find("UICam/Tips(Clone)");
+            GameObject tip = GameObject.Find("UICamera/UICam/Tips(Clone)");
             Assert.True(tip.activeSelf);
             Assert.Equal(GameData.Instance.GetStr(23), tip.transform.FindChild("Back/Text/Text_shuoming").GetComponent<SpriteText>().Text);
             Assert.NotEqual(string.Empty, GameData.Instance.GetStr(23));
@@ -269,13 +269,13 @@ namespace Program.Tests
             AchievementData.AchData ach = Singleton<AchievementData>.GetInstance().GetAchData(3);
             book.AddAchievementProgresss(3, ach.FinishNum - 1 - ach.Progress);
             Game.Frames(1);
-            Assert.Null(GameObject.Find("UICam/AchMsgPlane(Clone)"));
+            Assert.Null(GameObject.Find("UICamera/UICam/AchMsgPlane(Clone)"));
             book.AddAchievementProgresss(3, 1);
             Game.Frames(1);
-            GameObject toast = GameObject.Find("UICam/AchMsgPlane(Clone)");
+            GameObject toast = GameObject.Find("UICamera/UICam/AchMsgPlane(Clone)");
             Assert.Equal("获得成就：" + ach.Name, toast.transform.Find("Text").GetComponent<SpriteText>().Text);
             Game.Frames(150);
-            Assert.Null(GameObject.Find("UICam/AchMsgPlane(Clone)"));
+            Assert.Null(GameObject.Find("UICamera/UICam/AchMsgPlane(Clone)"));
             Singleton<AchievementData>.RemoveInstance();
         }
 
@@ -289,14 +289,14 @@ namespace Program.Tests
             level.m_Time = 2f;
             Game.Frames(1);
             level.SendCmd(StageUIShowAfterAWhile.StateActive);
-            GameObject cd = GameObject.Find("UICam/StageUI(Clone)/cd");
+            GameObject cd = GameObject.Find("UICamera/UICam/StageUI(Clone)/cd");
             UIStateToggleBtn btn = cd.GetComponent<UIStateToggleBtn>();
             Assert.Equal(0, btn.StateNum);
             float step = 2f / (btn.States.Length - 1);
             Game.Frames((int)(step / Game.FrameTime) + 2);
             Assert.Equal(1, btn.StateNum);
             Game.Frames(70);
-            Assert.Null(GameObject.Find("UICam/StageUI(Clone)"));
+            Assert.Null(GameObject.Find("UICamera/UICam/StageUI(Clone)"));
         }
 
         // Job: the interact prompt. Walking into a key trigger shows it, pressing the interact key
