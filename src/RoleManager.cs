@@ -83,7 +83,7 @@ public class RoleManager
 		}
 		AddRole(role);
 		if (bShowBorn && role.modMFS != null && role is Monster)
-			role.modMFS.ChangeState(new ControlEventSpawn(false));
+			role.modMFS.ChangeState(new ControlEventSpawn(false, ((Monster)role).MonInfo.BornBev));
 		return role;
 	}
 
