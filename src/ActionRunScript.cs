@@ -9,11 +9,6 @@ public class ActionRunScript : Action
 {
     private int m_iScriptId = -1;
 
-    public int ScriptId
-    {
-        get { return m_iScriptId; }
-    }
-
     public override void Do()
     {
         if (m_iScriptId < 0 || GameData.Instance == null)

@@ -174,29 +174,6 @@ public class AdeptTalent
 	}
 
 	/// <summary>
-	/// Puts back a saved state (AdeptTalentSaveData).
-	/// </summary>
-	public void Restore(AdeptTalentSaveData sd)
-	{
-		if (sd == null)
-		{
-			return;
-		}
-		foreach (KeyValuePair<int, AdeptData> kv in sd._AdeptTalentConfig)
-		{
-			m_mapConfig[kv.Key] = kv.Value;
-		}
-		m_mapLast.Clear();
-		foreach (KeyValuePair<EquipCfgType, AdeptData> kv in sd._lastAdeptData)
-		{
-			AdeptData data;
-			m_mapLast[kv.Key] = (kv.Value != null && m_mapConfig.TryGetValue(kv.Value.ID, out data)) ? data : kv.Value;
-		}
-		m_cAddCount = sd._AddCount ?? new AddValue();
-		LeftSoulHelpID = sd._LeftSoulHelpID;
-	}
-
-	/// <summary>
 	/// A node by id; null for an unknown id.
 	/// </summary>
 	public AdeptData GetAdeptData(int id)

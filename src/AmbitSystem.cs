@@ -96,11 +96,6 @@ public class AmbitSystem
 		return m_fRage >= MAX_RAGE;
 	}
 
-	public bool IsInRageTime
-	{
-		get { return m_bRageTime; }
-	}
-
 	public bool IsChanged
 	{
 		get { return m_bChanged; }

@@ -25,20 +25,6 @@ public class AreaManagement
 		return m_dicArea.TryGetValue(id, out area) ? area : null;
 	}
 
-	/// <summary>
-	/// The first area whose box (centred on its position) holds pos, null when none.
-	/// </summary>
-	public TriggerMoudle.AreaContent GetAreaByPos(Vector3 pos)
-	{
-		foreach (TriggerMoudle.AreaContent a in m_dicArea.Values)
-		{
-			Vector3 d = pos - a.vPos;
-			if (Mathf.Abs(d.x) <= a.vSize.x * 0.5f && Mathf.Abs(d.y) <= a.vSize.y * 0.5f && Mathf.Abs(d.z) <= a.vSize.z * 0.5f)
-				return a;
-		}
-		return null;
-	}
-
 	public void Clear()
 	{
 		m_dicArea.Clear();

@@ -8,9 +8,4 @@ using UnityEngine;
 public class BodyColliderBehaviour : MonoBehaviour
 {
     public Role owner;
-
-    public Collider[] GetColliders()
-    {
-        return GetComponents<Collider>();
-    }
 }

@@ -154,25 +154,6 @@ public class CItemManager
 	}
 
 	/// <summary>
-	/// Moves an item to another owner (in or out of the hero's bag).
-	/// </summary>
-	public void SetOwner(ulong id, ItemOwner owner)
-	{
-		CItemBase item;
-		if (!m_dicItem.TryGetValue(id, out item))
-			return;
-		ItemOwner old = GetOwner(id);
-		m_dicOwner[id] = owner;
-		ItemFolderContainer bag = HeroBag;
-		if (bag == null || old == owner)
-			return;
-		if (old == ItemOwner.ITO_HEROFOLDER)
-			bag.RemoveItem(id);
-		else if (owner == ItemOwner.ITO_HEROFOLDER)
-			bag.AddItem(item);
-	}
-
-	/// <summary>
 	/// The items of owner by instance id (a new dictionary each call).
 	/// </summary>
 	public Dictionary<ulong, CItemBase> GetItemsByOwner(ItemOwner owner)

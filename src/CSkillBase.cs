@@ -321,11 +321,6 @@ public class CSkillBase
 		get { return m_sTargetType; }
 	}
 
-	public short RangeType
-	{
-		get { return m_sRangeType; }
-	}
-
 	public bool IsEnd
 	{
 		get { return m_bIsEnd; }

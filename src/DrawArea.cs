@@ -17,12 +17,6 @@ public class DrawArea
         this.max = max;
     }
 
-    public void SetCanvas(Vector2 canvasMin, Vector2 canvasMax)
-    {
-        this.canvasMin = canvasMin;
-        this.canvasMax = canvasMax;
-    }
-
     public virtual Vector3 Point(Vector3 p)
     {
         float x = Mathf.Lerp(min.x, max.x, (p.x - canvasMin.x) / (canvasMax.x - canvasMin.x));

@@ -131,11 +131,6 @@ public class EZGUIManager : Singleton<EZGUIManager>
 		get { return m_UIObject != null ? m_UIObject.transform : null; }
 	}
 
-	public GameObject UIObject
-	{
-		get { return m_UIObject; }
-	}
-
 	/// <summary>
 	/// Builds the UI camera object once, loads the interface sounds, adds the screens and runs
 	/// every Init. Main calls it after the tables are loaded.
@@ -220,15 +215,6 @@ public class EZGUIManager : Singleton<EZGUIManager>
 			InitGUI(gui);
 		}
 		return true;
-	}
-
-	public void UnregisterGUI(GUIBase gui)
-	{
-		if (gui != null && m_GUIs.ContainsKey(gui.GUIName) && m_GUIs[gui.GUIName] == gui)
-		{
-			m_GUIs.Remove(gui.GUIName);
-			m_GUIOrder.Remove(gui);
-		}
 	}
 
 	/// <summary>
@@ -332,11 +318,6 @@ public class EZGUIManager : Singleton<EZGUIManager>
 	public T GetGUI<T>(string name) where T : GUIBase
 	{
 		return GetGUI(name) as T;
-	}
-
-	public ICollection<string> GUINames
-	{
-		get { return m_GUIs.Keys; }
 	}
 
 	/// <summary>

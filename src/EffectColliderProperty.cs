@@ -24,11 +24,6 @@ public class EffectColliderProperty : MonoBehaviour
 	bool m_bDependOn;
 	List<Role> m_lstHitRole = new List<Role>();
 
-	public bool IsWorking
-	{
-		get { return m_bWork; }
-	}
-
 	public void SetCallBack(ColliderCallBack callBack)
 	{
 		m_cCallBack = callBack;

@@ -279,16 +279,6 @@ public class EffectManager : SingletonMono<EffectManager>
         pool.Push(go);
     }
 
-    /// <summary>
-    /// Ends every live effect.
-    /// </summary>
-    public void DeleteAll()
-    {
-        List<int> ids = new List<int>(m_mapEffects.Keys);
-        foreach (int id in ids)
-            Delete(id);
-    }
-
     void Update()
     {
         m_lstEnded.Clear();

@@ -47,11 +47,6 @@ public class FantasyAssist : MonoBehaviour
 			get { return m_fFantasyDelta; }
 		}
 
-		public float FantasyTime
-		{
-			get { return m_fFantasyTime; }
-		}
-
 		public bool IsPause
 		{
 			get { return m_bPause; }
@@ -104,11 +99,6 @@ public class FantasyAssist : MonoBehaviour
 					return true;
 			}
 			return false;
-		}
-
-		public void RemoveEvent(string key)
-		{
-			m_lstEvent.RemoveAll(e => e.Key == key);
 		}
 
 		/// <summary>

@@ -31,16 +31,6 @@ public class FigureSystem
 		get { return m_fEnergy; }
 	}
 
-	public float MaxEnergy
-	{
-		get { return m_fMaxEnergy; }
-		set
-		{
-			m_fMaxEnergy = Mathf.Max(1f, value);
-			SetEnergy(m_fEnergy);
-		}
-	}
-
 	/// <summary>
 	/// The equipped talisman skill (FigureSkillData id), 0 when none.
 	/// </summary>
@@ -93,17 +83,6 @@ public class FigureSystem
 		SetEnergy(m_fEnergy - value);
 	}
 
-	/// <summary>
-	/// Uses value energy at once; false (nothing used) when there is not enough.
-	/// </summary>
-	public bool UseEnergy(float value)
-	{
-		if (m_fEnergy < value)
-			return false;
-		SetEnergy(m_fEnergy - value);
-		return true;
-	}
-
 	public void ClearFigureEnergy()
 	{
 		SetEnergy(0f);
@@ -119,11 +98,6 @@ public class FigureSystem
 		if (!m_lstLearned.Contains(id))
 			m_lstLearned.Add(id);
 		return true;
-	}
-
-	public bool IsLearned(int id)
-	{
-		return m_lstLearned.Contains(id);
 	}
 
 	/// <summary>

@@ -105,11 +105,6 @@ public class GUIBase : MonoBehaviour
 		return new EventEZMsg(type, GUIName, childKey, true);
 	}
 
-	public EventEZMsg RegisterEZMsg(GUI_TYPE type)
-	{
-		return new EventEZMsg(type, GUIName, null, false);
-	}
-
 	/// <summary>
 	/// Hangs a screen object under the UI root, keeping its world position.
 	/// </summary>

@@ -61,11 +61,6 @@ public class HarmMonoBase : MonoBehaviour
         fightInfo = info;
     }
 
-    public FightInfo GetHarmInfo()
-    {
-        return fightInfo;
-    }
-
     void Update()
     {
         if (isDead)

@@ -61,16 +61,6 @@ public class KeyManager : MonoBehaviour
 		s_CtrlKeys[key] = call;
 	}
 
-	public static void removeCtrlKey(KeyCode key)
-	{
-		s_CtrlKeys.Remove(key);
-	}
-
-	public static bool HasUIKey(KeyCode key)
-	{
-		return s_UIKeys.ContainsKey(key);
-	}
-
 	/// <summary>
 	/// Forgets every binding (a new game).
 	/// </summary>

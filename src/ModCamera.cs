@@ -65,11 +65,6 @@ public class ModCamera : Module
 		return true;
 	}
 
-	public CameraState GetCameraState()
-	{
-		return m_eState;
-	}
-
 	public void SetCameraState(CameraState state)
 	{
 		m_eState = state;

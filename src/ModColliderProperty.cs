@@ -52,11 +52,6 @@ public class ModColliderProperty : Module
 		return true;
 	}
 
-	public FightInfo CurFightInfo
-	{
-		get { return m_cFightInfo; }
-	}
-
 	public void Start()
 	{
 		Start(m_cFightInfo, m_nHurtBev);

@@ -42,16 +42,6 @@ public class ModMission : Module
 		return true;
 	}
 
-	public bool CompleteMission(int id)
-	{
-		AccMisInfo a = Find(id);
-		if (a == null || a.Complete)
-			return false;
-		a.Complete = true;
-		m_lstDone.Add(id);
-		return true;
-	}
-
 	public MissionState GetMissionState(int id)
 	{
 		if (m_lstDone.Contains(id))

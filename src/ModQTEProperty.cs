@@ -12,11 +12,6 @@ public class ModQTEProperty : Module
 		ModType = MODULE_TYPE.MT_QTE;
 	}
 
-	public bool IsInQTE
-	{
-		get { return CurQTEID != 0; }
-	}
-
 	public override void Reset()
 	{
 		CurQTEID = 0;

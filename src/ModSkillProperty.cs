@@ -70,12 +70,6 @@ public class ModSkillProperty : Module
 		return cool == null || cool.IsReady(GameTime.time);
 	}
 
-	public float GetLeftCoolTime(int id)
-	{
-		SSkillCoolTime cool = GetCool(id, false);
-		return cool == null ? 0f : cool.LeftTime(GameTime.time);
-	}
-
 	public void ResetCoolDownTime(int id)
 	{
 		SSkillCoolTime cool = GetCool(id, false);

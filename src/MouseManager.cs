@@ -9,11 +9,6 @@ public class MouseManager
 {
 	private static bool s_bShowCursor;
 
-	public static bool IsShowCursor
-	{
-		get { return s_bShowCursor; }
-	}
-
 	public static void ShowCursor(bool bShow)
 	{
 		s_bShowCursor = bShow;

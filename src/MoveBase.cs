@@ -122,9 +122,4 @@ public class MoveBase
     {
         m_fJumpHeight = height;
     }
-
-    public bool IsEnable()
-    {
-        return m_bEnbale;
-    }
 }

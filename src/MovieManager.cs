@@ -87,11 +87,6 @@ public class MovieManager : MonoBehaviour
 		return m_cCurrent != null;
 	}
 
-	public int CurrentMovieId
-	{
-		get { return m_cCurrent != null ? m_cCurrent.Id : 0; }
-	}
-
 	/// <summary>
 	/// Starts cut-scene id; false when it is unknown or disabled, or another one is playing.
 	/// </summary>

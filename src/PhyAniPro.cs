@@ -14,11 +14,6 @@ public class PhyAniPro
     private GameObject m_cGraspObj;
     private RoleChildType m_eGraspBone;
 
-    public bool IsGrasped
-    {
-        get { return m_cGraspObj != null; }
-    }
-
     public void SetPhyAni(AttackInfo atkInfo, MobCharacter mob)
     {
         if (atkInfo == null || atkInfo._phyEffect == null || mob == null)

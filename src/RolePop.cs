@@ -21,9 +21,4 @@ public class RolePop : MonoBehaviour
 		pop.Text = role.RoleName;
 		return pop;
 	}
-
-	public Vector3 GetWorldPos()
-	{
-		return transform.position + Vector3.up * Height;
-	}
 }

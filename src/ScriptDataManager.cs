@@ -40,11 +40,6 @@ public class ScriptDataManager
 	/// </summary>
 	public Dictionary<int, Vector3> GpsMarkers = new Dictionary<int, Vector3>();
 
-	public SDM_Manager SDMan
-	{
-		get { return m_cSDMan; }
-	}
-
 	/// <summary>
 	/// Puts the modules in GameData.Instance.ScrMan; later calls do nothing.
 	/// </summary>

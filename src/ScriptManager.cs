@@ -19,12 +19,6 @@ public class ScriptManager
 		m_dicName[id] = name;
 	}
 
-	public void Unregister(int id)
-	{
-		m_dicHandler.Remove(id);
-		m_dicName.Remove(id);
-	}
-
 	/// <summary>
 	/// Runs script module id with args; false when no module has that number.
 	/// </summary>

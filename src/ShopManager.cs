@@ -67,12 +67,6 @@ public class ShopManager
 		return Shops.TryGetValue(id, out shop) ? shop : null;
 	}
 
-	public void AddShop(ShopProp shop)
-	{
-		if (shop != null)
-			Shops[shop.S_shopID] = shop;
-	}
-
 	/// <summary>
 	/// The good of the kind itemStaticID in the first shop that sells it; false when none does.
 	/// </summary>

@@ -71,11 +71,6 @@ public class StageManager : SingletonMono<StageManager>
         return stage;
     }
 
-    public List<StageState> GetStages()
-    {
-        return m_lstStage;
-    }
-
     /// <summary>
     /// Sends a command to the component with the given id; false when there is none.
     /// </summary>

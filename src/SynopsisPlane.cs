@@ -42,11 +42,6 @@ public class SynopsisPlane : GUIBase
 		return true;
 	}
 
-	public int CurrentPage
-	{
-		get { return m_CurrentPage; }
-	}
-
 	public SynopsisChildBase GetPage(int page)
 	{
 		if (page < 0 || page >= PAGES.Length)

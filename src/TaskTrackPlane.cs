@@ -38,12 +38,4 @@ public class TaskTrackPlane : GUIBase
 		float width = (back != null) ? back.width : 0f;
 		m_TrackObject.transform.position = Position(GUI_LAYER.UILAYER_MAIN, GUI_POS.UIPOS_RIGHT, width, 0f);
 	}
-
-	public void SetTask(string text)
-	{
-		if (m_Text != null)
-		{
-			m_Text.Text = text;
-		}
-	}
 }

@@ -73,24 +73,9 @@ public class AutoSpriteControlBase : SpriteRoot, IUIObject, IEZDragDrop
 		m_inputDelegate = del;
 	}
 
-	public void RemoveInputDelegate(EZInputDelegate del)
-	{
-		m_inputDelegate -= del;
-	}
-
 	public void AddValueChangedDelegate(EZValueChangedDelegate del)
 	{
 		m_changeDelegate += del;
-	}
-
-	public void SetValueChangedDelegate(EZValueChangedDelegate del)
-	{
-		m_changeDelegate = del;
-	}
-
-	public void RemoveValueChangedDelegate(EZValueChangedDelegate del)
-	{
-		m_changeDelegate -= del;
 	}
 
 	/// <summary>

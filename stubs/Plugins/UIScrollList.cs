@@ -245,11 +245,6 @@ public class UIScrollList : MonoBehaviour, IUIObject
 		return m_items[index];
 	}
 
-	public void SetSelectedItem(int index)
-	{
-		m_selected = GetItem(index);
-	}
-
 	/// <summary>Scrolls so that the item at that index comes into view (at once).</summary>
 	public void ScrollToItem(int index, float scrollTime)
 	{

@@ -145,8 +145,6 @@ namespace UnityEngine
 			return s != null && s.m_Enabled;
 		}
 
-		public int GetClipCount() { return States().Count; }
-
 		public AnimationClip GetClip(string name)
 		{
 			AnimationState s = this[name];
@@ -336,16 +334,6 @@ namespace UnityEngine
 			if (s != null)
 				s.m_Time = 0f;
 		}
-
-		/// <summary>Applies the playing states' curves at their current time.</summary>
-		public void Sample()
-		{
-			foreach (AnimationState s in States())
-				if (s.m_Enabled)
-					Apply(s);
-		}
-
-		public void SyncLayer(int layer) { }
 
 		public IEnumerator GetEnumerator()
 		{

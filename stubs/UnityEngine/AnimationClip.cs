@@ -78,17 +78,6 @@ namespace UnityEngine
 			m_Curves.Add(entry);
 		}
 
-		public void ClearCurves() { m_Curves.Clear(); }
-
-		public void EnsureQuaternionContinuity() { }
-
-		/// <summary>Applies the curves at time to root and its children.</summary>
-		public void SampleAnimation(GameObject go, float time)
-		{
-			if (go != null)
-				Apply(go.transform, time);
-		}
-
 		internal void Apply(Transform root, float time)
 		{
 			foreach (Curve c in m_Curves)

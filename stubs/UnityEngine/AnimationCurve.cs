@@ -52,17 +52,6 @@ namespace UnityEngine
 			return i;
 		}
 
-		public int MoveKey(int index, Keyframe key)
-		{
-			m_Keys.RemoveAt(index);
-			int i = AddKey(key);
-			return i;
-		}
-
-		public void RemoveKey(int index) { m_Keys.RemoveAt(index); }
-
-		public void SmoothTangents(int index, float weight) { SmoothTangent(index); }
-
 		void SmoothTangent(int i)
 		{
 			if (i <= 0 || i >= m_Keys.Count - 1)
@@ -126,11 +115,6 @@ namespace UnityEngine
 			float d = timeEnd - timeStart;
 			float slope = d != 0f ? (valueEnd - valueStart) / d : 0f;
 			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
-		}
-
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
 		}
 	}
 }

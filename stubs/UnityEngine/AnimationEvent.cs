@@ -13,7 +13,5 @@ namespace UnityEngine
 		internal AnimationState m_State;
 
 		public AnimationEvent() { }
-
-		public AnimationState animationState { get { return m_State; } }
 	}
 }

@@ -44,29 +44,8 @@ namespace UnityEngine
 
 		public float length { get { return m_Clip != null ? m_Clip.length : 0f; } }
 
-		public float normalizedTime
-		{
-			get
-			{
-				float len = length;
-				return len > 0f ? m_Time / len : 1f;
-			}
-			set { m_Time = value * length; }
-		}
-
-		public float normalizedSpeed
-		{
-			get
-			{
-				float len = length;
-				return len > 0f ? speed / len : 0f;
-			}
-			set { speed = value * length; }
-		}
-
 		public void AddMixingTransform(Transform mix) { }
 		public void AddMixingTransform(Transform mix, bool recursive) { }
-		public void RemoveMixingTransform(Transform mix) { }
 
 		/// <summary>The wrap mode in force: the state's own, else the clip's, else the Animation's, else Once.</summary>
 		internal WrapMode EffectiveWrap

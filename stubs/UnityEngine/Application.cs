@@ -11,29 +11,18 @@ namespace UnityEngine
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
 		static string s_LoadedLevelName = "";
-		static int s_LoadedLevel;
 		static LogCallback s_LogCallback;
 		static LogCallback s_LogCallbackThreaded;
 		[ThreadStatic] static bool s_InLogCallback;
 
 		public static bool isPlaying { get { return true; } }
 		public static bool isEditor { get { return false; } }
-		public static bool isWebPlayer { get { return false; } }
-		public static bool isMobilePlatform { get { return false; } }
-		public static bool isConsolePlatform { get { return false; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
-		public static string unityVersion { get { return "4.6.0f3"; } }
-		public static string productName { get { return "Program"; } }
-		public static string companyName { get { return ""; } }
 		public static string version { get { return "1.0"; } }
 		public static int targetFrameRate { get; set; }
 		public static bool runInBackground { get; set; }
 		public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
-		public static bool isLoadingLevel { get { return EngineHost.IsLoadingLevel; } }
-		public static int levelCount { get { return EngineHost.Levels.Count; } }
 		public static string loadedLevelName { get { return s_LoadedLevelName; } }
-		public static int loadedLevel { get { return s_LoadedLevel; } }
-		public static bool isFocused { get { return true; } }
 
 		// Resources root: UNITY_RESOURCES, else <current dir>/Assets/Resources if present, else the build-time path.
 		internal static string ResourcesRoot
@@ -60,8 +49,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static string streamingAssetsPath { get { return dataPath + "/StreamingAssets"; } }
-
 		public static string persistentDataPath
 		{
 			get
@@ -69,16 +56,6 @@ namespace UnityEngine
 				string path = Environment.GetEnvironmentVariable("PROGRAM_DATA");
 				if (string.IsNullOrEmpty(path))
 					path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Program");
-				Directory.CreateDirectory(path);
-				return path.Replace('\\', '/');
-			}
-		}
-
-		public static string temporaryCachePath
-		{
-			get
-			{
-				string path = Path.Combine(Path.GetTempPath(), "Program");
 				Directory.CreateDirectory(path);
 				return path.Replace('\\', '/');
 			}
@@ -105,20 +82,12 @@ namespace UnityEngine
 			return op;
 		}
 
-		public static AsyncOperation LoadLevelAdditiveAsync(string name)
-		{
-			AsyncOperation op = new AsyncOperation();
-			EngineHost.RequestLevel(name, -1, true, op);
-			return op;
-		}
-
 		public static bool CanStreamedLevelBeLoaded(string levelName) { return true; }
 		public static bool CanStreamedLevelBeLoaded(int levelIndex) { return true; }
 
 		internal static void SetLoadedLevel(string name, int index)
 		{
 			s_LoadedLevelName = name ?? "";
-			s_LoadedLevel = index;
 		}
 
 		public static void RegisterLogCallback(LogCallback handler) { s_LogCallback = handler; }
@@ -149,12 +118,10 @@ namespace UnityEngine
 		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
 		public static void CaptureScreenshot(string filename) { }
 		public static void CaptureScreenshot(string filename, int superSize) { }
-		public static void ExternalCall(string functionName, params object[] args) { }
 
 		internal static void Reset()
 		{
 			s_LoadedLevelName = "";
-			s_LoadedLevel = 0;
 			targetFrameRate = 0;
 			runInBackground = false;
 			backgroundLoadingPriority = ThreadPriority.Normal;

@@ -7,8 +7,6 @@ namespace UnityEngine
 {
 	public sealed class AssetBundle : Object
 	{
-		public Object mainAsset { get { return null; } }
-
 		public static AssetBundle CreateFromFile(string path)
 		{
 			if (string.IsNullOrEmpty(path) || !File.Exists(path)) return null;
@@ -17,25 +15,11 @@ namespace UnityEngine
 			return b;
 		}
 
-		public static AssetBundleCreateRequest CreateFromMemory(byte[] binary)
-		{
-			AssetBundleCreateRequest r = new AssetBundleCreateRequest();
-			r.m_Bundle = new AssetBundle();
-			r.Complete();
-			return r;
-		}
-
 		public bool Contains(string name) { return false; }
 		public Object Load(string name) { return null; }
 		public Object Load(string name, Type type) { return null; }
 		public Object[] LoadAll() { return new Object[0]; }
 		public Object[] LoadAll(Type type) { return new Object[0]; }
 		public void Unload(bool unloadAllLoadedObjects) { m_Destroyed = true; }
-	}
-
-	public sealed class AssetBundleCreateRequest : AsyncOperation
-	{
-		internal AssetBundle m_Bundle;
-		public AssetBundle assetBundle { get { return m_Bundle; } }
 	}
 }

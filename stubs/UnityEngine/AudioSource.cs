@@ -82,12 +82,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int timeSamples
-		{
-			get { return clip != null ? (int)(time * clip.frequency) : 0; }
-			set { if (clip != null) time = (float)value / clip.frequency; }
-		}
-
 		public void Play()
 		{
 			if (clip == null)
@@ -110,8 +104,6 @@ namespace UnityEngine
 			Play();
 			m_Delay = Mathf.Max(0f, delay);
 		}
-
-		public void PlayScheduled(double time) { Play(); }
 
 		public void Stop()
 		{
@@ -158,7 +150,6 @@ namespace UnityEngine
 		}
 
 		public void GetOutputData(float[] samples, int channel) { System.Array.Clear(samples, 0, samples.Length); }
-		public void GetSpectrumData(float[] samples, int channel, FFTWindow window) { System.Array.Clear(samples, 0, samples.Length); }
 
 		void Advance(float dt)
 		{

@@ -17,10 +17,5 @@ namespace UnityEngine
 				else EngineHost.DeactivateComponent(this);
 			}
 		}
-
-		public bool isActiveAndEnabled
-		{
-			get { return m_Enabled && (object)m_GameObject != null && m_GameObject.activeInHierarchy; }
-		}
 	}
 }

@@ -34,11 +34,6 @@ namespace UnityEngine
 		}
 		public void Expand(Vector3 amount) { m_Extents += amount * 0.5f; }
 
-		public bool Intersects(Bounds bounds)
-		{
-			Vector3 aMin = min, aMax = max, bMin = bounds.min, bMax = bounds.max;
-			return aMin.x <= bMax.x && aMax.x >= bMin.x && aMin.y <= bMax.y && aMax.y >= bMin.y && aMin.z <= bMax.z && aMax.z >= bMin.z;
-		}
 		public bool Contains(Vector3 point)
 		{
 			Vector3 a = min, b = max;

@@ -66,9 +66,6 @@ namespace UnityEngine
 
 		public static Camera mainCamera { get { return main; } }
 
-		public static Camera[] allCameras { get { return Live().ToArray(); } }
-		public static int allCamerasCount { get { return Live().Count; } }
-
 		// Unity 3 names.
 		public float near { get { return nearClipPlane; } set { nearClipPlane = value; } }
 		public float far { get { return farClipPlane; } set { farClipPlane = value; } }
@@ -96,8 +93,6 @@ namespace UnityEngine
 			set { m_Aspect = value; }
 		}
 
-		public void ResetAspect() { m_Aspect = -1f; }
-
 		public Vector3 velocity { get { return Vector3.zero; } }
 
 		public Matrix4x4 worldToCameraMatrix
@@ -107,21 +102,6 @@ namespace UnityEngine
 				Transform t = transform;
 				Matrix4x4 flip = Matrix4x4.Scale(new Vector3(1f, 1f, -1f));
 				return flip * Matrix4x4.TRS(t.position, t.rotation, Vector3.one).inverse;
-			}
-		}
-
-		public Matrix4x4 cameraToWorldMatrix { get { return worldToCameraMatrix.inverse; } }
-
-		public Matrix4x4 projectionMatrix
-		{
-			get
-			{
-				if (orthographic)
-				{
-					float a = aspect;
-					return Matrix4x4.Ortho(-orthographicSize * a, orthographicSize * a, -orthographicSize, orthographicSize, nearClipPlane, farClipPlane);
-				}
-				return Matrix4x4.Perspective(fieldOfView, aspect, nearClipPlane, farClipPlane);
 			}
 		}
 
@@ -195,34 +175,7 @@ namespace UnityEngine
 			return new Ray(near, near - transform.position);
 		}
 
-		public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
-
 		public void Render() { }
-		public void RenderWithShader(Shader shader, string replacementTag) { }
-		public void SetReplacementShader(Shader shader, string replacementTag) { }
-		public void ResetReplacementShader() { }
-		public bool RenderToCubemap(Cubemap cubemap) { return true; }
-
-		public void CopyFrom(Camera other)
-		{
-			if (other == null)
-				return;
-			fieldOfView = other.fieldOfView;
-			nearClipPlane = other.nearClipPlane;
-			farClipPlane = other.farClipPlane;
-			orthographic = other.orthographic;
-			orthographicSize = other.orthographicSize;
-			depth = other.depth;
-			cullingMask = other.cullingMask;
-			clearFlags = other.clearFlags;
-			backgroundColor = other.backgroundColor;
-			renderingPath = other.renderingPath;
-			rect = other.rect;
-			m_Aspect = other.m_Aspect;
-			Transform t = transform, o = other.transform;
-			t.position = o.position;
-			t.rotation = o.rotation;
-		}
 	}
 
 	public enum CameraClearFlags

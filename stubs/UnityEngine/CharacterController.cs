@@ -53,8 +53,6 @@ namespace UnityEngine
 			m_Flags = flags;
 			float dt = Time.deltaTime;
 			m_Velocity = dt > 0f ? (transform.position - start) / dt : Vector3.zero;
-			float length = motion.magnitude;
-			Vector3 dir = length > 0f ? motion / length : Vector3.zero;
 			for (int i = 0; i < hits.Count; i++)
 			{
 				ControllerColliderHit hit = new ControllerColliderHit();
@@ -62,8 +60,6 @@ namespace UnityEngine
 				hit.m_Collider = hits[i].collider;
 				hit.m_Point = hits[i].point;
 				hit.m_Normal = hits[i].normal;
-				hit.m_MoveDirection = dir;
-				hit.m_MoveLength = length;
 				if (this == null || gameObject == null)
 					break;
 				gameObject.SendMessage("OnControllerColliderHit", hit, SendMessageOptions.DontRequireReceiver);

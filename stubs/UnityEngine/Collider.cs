@@ -103,11 +103,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Vector3 ClosestPointOnBounds(Vector3 position)
-		{
-			return bounds.ClosestPoint(position);
-		}
-
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
 		{
 			return Physics.CastAgainst(this, ray.origin, ray.direction, 0f, Vector3.zero, distance, out hitInfo);

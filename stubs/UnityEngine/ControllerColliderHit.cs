@@ -7,8 +7,6 @@ namespace UnityEngine
 		internal Collider m_Collider;
 		internal Vector3 m_Point;
 		internal Vector3 m_Normal;
-		internal Vector3 m_MoveDirection;
-		internal float m_MoveLength;
 
 		public CharacterController controller { get { return m_Controller; } }
 		public Collider collider { get { return m_Collider; } }
@@ -17,7 +15,5 @@ namespace UnityEngine
 		public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
 		public Vector3 point { get { return m_Point; } }
 		public Vector3 normal { get { return m_Normal; } }
-		public Vector3 moveDirection { get { return m_MoveDirection; } }
-		public float moveLength { get { return m_MoveLength; } }
 	}
 }

@@ -8,9 +8,6 @@ namespace UnityEngine
 	{
 		static readonly object s_Lock = new object();
 
-		public static bool isDebugBuild { get { return true; } }
-		public static bool developerConsoleVisible { get; set; }
-
 		static void Write(LogType type, string message, string stackTrace)
 		{
 			lock (s_Lock)
@@ -54,6 +51,5 @@ namespace UnityEngine
 
 		// Pauses the editor in Unity; nothing to pause here.
 		public static void Break() { }
-		public static void ClearDeveloperConsole() { }
 	}
 }

@@ -78,12 +78,6 @@ namespace UnityEngine
 			return roots.ToArray();
 		}
 
-		/// <summary>Every scene GameObject (active or not), in creation order.</summary>
-		public static GameObject[] AllObjects()
-		{
-			return SceneObjectsSnapshot();
-		}
-
 		/// <summary>Destroys every object and clears time, input and engine state (between tests).</summary>
 		public static void Reset()
 		{
@@ -370,13 +364,6 @@ namespace UnityEngine
 					CallMessage(mb, "Start", null);
 				}
 			}
-		}
-
-		/// <summary>Calls a message by name on every MonoBehaviour of every active scene object.</summary>
-		public static void BroadcastToAll(string message, object arg)
-		{
-			foreach (GameObject go in s_Scene.ToArray())
-				SendMessageTo(go, message, arg);
 		}
 
 		// ---- exceptions ----
@@ -889,7 +876,6 @@ namespace UnityEngine
 						if (co.m_Owner.m_Destroyed) Finish(co, false);
 				}
 				Application.SetLoadedLevel(p.Name, p.Index);
-				Time.LevelLoaded();
 				Action<string, int> hook = LevelLoading;
 				if (hook != null)
 				{

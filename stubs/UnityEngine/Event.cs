@@ -114,30 +114,8 @@ namespace UnityEngine
 		public bool control { get { return (modifiers & EventModifiers.Control) != 0; } }
 		public bool alt { get { return (modifiers & EventModifiers.Alt) != 0; } }
 		public bool command { get { return (modifiers & EventModifiers.Command) != 0; } }
-		public bool capsLock { get { return (modifiers & EventModifiers.CapsLock) != 0; } }
 		public bool numeric { get { return (modifiers & EventModifiers.Numeric) != 0; } }
-		public bool functionKey { get { return (modifiers & EventModifiers.FunctionKey) != 0; } }
-		public bool isKey { get { return type == EventType.KeyDown || type == EventType.KeyUp; } }
-		public bool isMouse { get { return type == EventType.MouseDown || type == EventType.MouseUp || type == EventType.MouseMove || type == EventType.MouseDrag; } }
-
-		public EventType GetTypeForControl(int controlID) { return type; }
 
 		public void Use() { type = EventType.Used; }
-
-		public static Event KeyboardEvent(string key)
-		{
-			Event e = new Event();
-			e.type = EventType.KeyDown;
-			try
-			{
-				e.keyCode = (KeyCode)Enum.Parse(typeof(KeyCode), key, true);
-			}
-			catch (ArgumentException)
-			{
-				if (key != null && key.Length == 1)
-					e.character = key[0];
-			}
-			return e;
-		}
 	}
 }

@@ -9,8 +9,5 @@ namespace UnityEngine
 
 		public Font() { }
 		public Font(string name) { this.name = name; }
-
-		public bool HasCharacter(char c) { return true; }
-		public void RequestCharactersInTexture(string characters) { }
 	}
 }

@@ -21,8 +21,6 @@ namespace UnityEngine
 		static readonly List<string> s_Shown = new List<string>();
 		static int s_ShownFrame = -1;
 		static GUISkin s_Skin;
-		static string s_NextControlName;
-		static string s_Focused = "";
 
 		public static Color color = Color.white;
 		public static Color backgroundColor = Color.white;
@@ -50,8 +48,6 @@ namespace UnityEngine
 			depth = 0;
 			tooltip = "";
 			matrix = Matrix4x4.identity;
-			s_Focused = "";
-			s_NextControlName = null;
 		}
 
 		public static GUISkin skin
@@ -120,7 +116,6 @@ namespace UnityEngine
 
 		internal static string Typed(string text, int maxLength)
 		{
-			s_NextControlName = null;
 			Expire(s_Typed);
 			if (!enabled || s_Typed.Count == 0)
 				return text ?? "";
@@ -252,14 +247,6 @@ namespace UnityEngine
 		public static string TextArea(Rect position, string text, GUIStyle style) { return Typed(text, -1); }
 		public static string TextArea(Rect position, string text, int maxLength, GUIStyle style) { return Typed(text, maxLength); }
 
-		public static void SetNextControlName(string name) { s_NextControlName = name; }
-		public static string GetNameOfFocusedControl() { return s_Focused; }
-		public static void FocusControl(string name) { s_Focused = name ?? ""; }
-		public static void FocusWindow(int windowID) { }
-		public static void BringWindowToFront(int windowID) { }
-		public static void BringWindowToBack(int windowID) { }
-		public static void UnfocusWindow() { }
-
 		// ---- value controls: they keep the value they are given ----
 
 		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return Clamp(value, leftValue, rightValue); }
@@ -281,14 +268,12 @@ namespace UnityEngine
 		public static void BeginGroup(Rect position, GUIStyle style) { }
 		public static void BeginGroup(Rect position, string text, GUIStyle style) { Shown(text); }
 		public static void BeginGroup(Rect position, GUIContent content, GUIStyle style) { Shown(TextOf(content)); }
-		public static void EndGroup() { }
 
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect) { return scrollPosition; }
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, bool alwaysShowHorizontal, bool alwaysShowVertical) { return scrollPosition; }
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar) { return scrollPosition; }
 		public static void EndScrollView() { }
 		public static void EndScrollView(bool handleScrollWheel) { }
-		public static void ScrollTo(Rect position) { }
 
 		/// <summary>Runs the window's function at once and keeps its rectangle.</summary>
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text)

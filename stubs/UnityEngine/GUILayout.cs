@@ -66,7 +66,6 @@ namespace UnityEngine
 		// ---- layout ----
 
 		public static void Space(float pixels) { }
-		public static void FlexibleSpace() { }
 
 		public static void BeginArea(Rect screenRect) { }
 		public static void BeginArea(Rect screenRect, string text) { GUI.Shown(text); }

@@ -110,13 +110,6 @@ namespace UnityEngine
 			return new Vector2(fixedWidth > 0f ? fixedWidth : w, fixedHeight > 0f ? fixedHeight : h);
 		}
 
-		public float CalcHeight(GUIContent content, float width) { return CalcSize(content).y; }
-
-		public void CalcMinMaxWidth(GUIContent content, out float minWidth, out float maxWidth)
-		{
-			minWidth = maxWidth = CalcSize(content).x;
-		}
-
 		public void Draw(Rect position, GUIContent content, bool isHover, bool isActive, bool on, bool hasKeyboardFocus) { }
 		public void Draw(Rect position, bool isHover, bool isActive, bool on, bool hasKeyboardFocus) { }
 		public void Draw(Rect position, string text, bool isHover, bool isActive, bool on, bool hasKeyboardFocus) { }

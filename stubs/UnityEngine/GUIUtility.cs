@@ -15,18 +15,6 @@ namespace UnityEngine
 		public static int GetControlID(GUIContent contents, FocusType focus) { return ++s_NextId; }
 		public static int GetControlID(FocusType focus, Rect position) { return ++s_NextId; }
 		public static int GetControlID(int hint, FocusType focus, Rect position) { return ++s_NextId; }
-
-		public static object GetStateObject(System.Type t, int controlID) { return System.Activator.CreateInstance(t); }
-		public static object QueryStateObject(System.Type t, int controlID) { return null; }
-
-		public static Vector2 GUIToScreenPoint(Vector2 guiPoint) { return guiPoint; }
-		public static Vector2 ScreenToGUIPoint(Vector2 screenPoint) { return screenPoint; }
-
-		public static void RotateAroundPivot(float angle, Vector2 pivotPoint) { }
-		public static void ScaleAroundPivot(Vector2 scale, Vector2 pivotPoint) { }
-
-		/// <summary>Unity leaves the GUI pass here; the stand-in draws nothing, so it simply returns.</summary>
-		public static void ExitGUI() { }
 	}
 
 	public enum FocusType

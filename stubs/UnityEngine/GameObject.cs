@@ -425,13 +425,5 @@ namespace UnityEngine
 				if (!go.m_Destroyed && go.m_Tag == tag && go.activeInHierarchy) return go;
 			return null;
 		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> result = new List<GameObject>();
-			foreach (GameObject go in EngineHost.SceneObjectsSnapshot())
-				if (!go.m_Destroyed && go.m_Tag == tag && go.activeInHierarchy) result.Add(go);
-			return result.ToArray();
-		}
 	}
 }

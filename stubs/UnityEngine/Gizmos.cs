@@ -12,10 +12,7 @@ namespace UnityEngine
 		public static void DrawSphere(Vector3 center, float radius) { }
 		public static void DrawWireSphere(Vector3 center, float radius) { }
 		public static void DrawCube(Vector3 center, Vector3 size) { }
-		public static void DrawWireCube(Vector3 center, Vector3 size) { }
 		public static void DrawIcon(Vector3 center, string name) { }
 		public static void DrawIcon(Vector3 center, string name, bool allowScaling) { }
-		public static void DrawGUITexture(Rect screenRect, Texture texture) { }
-		public static void DrawFrustum(Vector3 center, float fov, float maxRange, float minRange, float aspect) { }
 	}
 }

@@ -17,7 +17,6 @@ namespace UnityEngine
 		static Vector3 s_MousePosition;
 		static Vector3 s_LastFrameMouse;
 		static Vector3 s_MouseDelta;
-		static string s_InputString = "";
 
 		// ---- host side ----
 
@@ -64,14 +63,11 @@ namespace UnityEngine
 				if (s_Held.Remove(k)) s_Up.Add(k);
 			}
 			s_ReleaseNextFrame.Clear();
-			System.Text.StringBuilder typed = new System.Text.StringBuilder();
 			foreach (KeyCode k in s_PendingDown)
 			{
 				if (s_Held.Add(k))
 				{
 					s_Down.Add(k);
-					char ch = CharOf(k);
-					if (ch != '\0') typed.Append(ch);
 				}
 				if (s_PressedOnce.Contains(k)) s_ReleaseNextFrame.Add(k);
 			}
@@ -82,7 +78,6 @@ namespace UnityEngine
 			s_PressedOnce.Clear();
 			s_PendingDown.Clear();
 			s_PendingUp.Clear();
-			s_InputString = typed.ToString();
 			s_MouseDelta = s_MousePosition - s_LastFrameMouse;
 			s_LastFrameMouse = s_MousePosition;
 		}
@@ -99,20 +94,6 @@ namespace UnityEngine
 			s_MousePosition = Vector3.zero;
 			s_LastFrameMouse = Vector3.zero;
 			s_MouseDelta = Vector3.zero;
-			s_InputString = "";
-		}
-
-		static bool Shift { get { return s_Held.Contains(KeyCode.LeftShift) || s_Held.Contains(KeyCode.RightShift); } }
-
-		static char CharOf(KeyCode k)
-		{
-			if (k >= KeyCode.A && k <= KeyCode.Z) return (char)((Shift ? 'A' : 'a') + (k - KeyCode.A));
-			if (k >= KeyCode.Alpha0 && k <= KeyCode.Alpha9) return (char)('0' + (k - KeyCode.Alpha0));
-			if (k >= KeyCode.Keypad0 && k <= KeyCode.Keypad9) return (char)('0' + (k - KeyCode.Keypad0));
-			if (k == KeyCode.Return || k == KeyCode.KeypadEnter) return '\n';
-			if (k == KeyCode.Backspace) return '\b';
-			if ((int)k >= 32 && (int)k < 127) return (char)(int)k;
-			return '\0';
 		}
 
 		// ---- keys ----
@@ -124,9 +105,7 @@ namespace UnityEngine
 		public static bool GetKeyDown(string name) { return s_Down.Contains(KeyFromName(name)); }
 		public static bool GetKeyUp(string name) { return s_Up.Contains(KeyFromName(name)); }
 
-		public static bool anyKey { get { return s_Held.Count > 0; } }
 		public static bool anyKeyDown { get { return s_Down.Count > 0; } }
-		public static string inputString { get { return s_InputString; } }
 
 		static Dictionary<string, KeyCode> s_Names;
 
@@ -192,18 +171,6 @@ namespace UnityEngine
 			return false;
 		}
 
-		public static bool GetButtonDown(string buttonName)
-		{
-			foreach (KeyCode k in ButtonKeys(buttonName)) if (s_Down.Contains(k)) return true;
-			return false;
-		}
-
-		public static bool GetButtonUp(string buttonName)
-		{
-			foreach (KeyCode k in ButtonKeys(buttonName)) if (s_Up.Contains(k)) return true;
-			return false;
-		}
-
 		public static float GetAxisRaw(string axisName)
 		{
 			switch (axisName)
@@ -224,28 +191,15 @@ namespace UnityEngine
 
 		public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }
 
-		public static void ResetInputAxes()
-		{
-			s_Held.Clear();
-			s_Down.Clear();
-			s_Up.Clear();
-		}
-
 		// ---- mouse ----
 
 		public static Vector3 mousePosition { get { return s_MousePosition; } }
-		public static bool mousePresent { get { return true; } }
 		public static bool GetMouseButton(int button) { return s_Held.Contains(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return s_Down.Contains(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return s_Up.Contains(KeyCode.Mouse0 + button); }
 
 		// ---- touch, sensors (none on this host) ----
 
-		public static int touchCount { get { return 0; } }
-		public static bool multiTouchEnabled { get; set; }
-		public static bool imeIsSelected { get { return false; } }
-		public static string compositionString { get { return ""; } }
-		public static Vector2 compositionCursorPos { get; set; }
 		public static Vector3 acceleration { get { return Vector3.zero; } }
 	}
 }

@@ -35,13 +35,6 @@ namespace UnityEngine
 			return m;
 		}
 
-		public static string LayerToName(int layer)
-		{
-			if (layer < 0 || layer > 31)
-				return "";
-			return s_Names[layer] ?? "";
-		}
-
 		public static int NameToLayer(string layerName)
 		{
 			if (string.IsNullOrEmpty(layerName))
@@ -55,19 +48,6 @@ namespace UnityEngine
 				return -1;
 			s_Names[s_NextFree] = layerName;
 			return s_NextFree--;
-		}
-
-		public static int GetMask(params string[] layerNames)
-		{
-			int mask = 0;
-			if (layerNames != null)
-				foreach (string n in layerNames)
-				{
-					int l = NameToLayer(n);
-					if (l >= 0)
-						mask |= 1 << l;
-				}
-			return mask;
 		}
 
 		public override string ToString() { return m_Mask.ToString(); }

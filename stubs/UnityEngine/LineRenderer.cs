@@ -12,8 +12,6 @@ namespace UnityEngine
 
 		public LineRenderer() { }
 
-		public int positionCount { get { return m_Positions.Length; } }
-
 		public void SetVertexCount(int count)
 		{
 			System.Array.Resize(ref m_Positions, Mathf.Max(0, count));

@@ -9,11 +9,9 @@ namespace UnityEngine
 		Shader m_Shader;
 		Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
 		Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-		Dictionary<string, Vector4> m_Vectors = new Dictionary<string, Vector4>();
 		Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
 		Dictionary<string, Vector2> m_Offsets = new Dictionary<string, Vector2>();
 		Dictionary<string, Vector2> m_Scales = new Dictionary<string, Vector2>();
-		List<string> m_Keywords = new List<string>();
 		int m_RenderQueue = -1;
 
 		/// <summary>A blank placeholder (Resources.Load of missing art): the Diffuse shader, white.</summary>
@@ -34,11 +32,9 @@ namespace UnityEngine
 			m_Shader = source.m_Shader;
 			m_Colors = new Dictionary<string, Color>(source.m_Colors);
 			m_Floats = new Dictionary<string, float>(source.m_Floats);
-			m_Vectors = new Dictionary<string, Vector4>(source.m_Vectors);
 			m_Textures = new Dictionary<string, Texture>(source.m_Textures);
 			m_Offsets = new Dictionary<string, Vector2>(source.m_Offsets);
 			m_Scales = new Dictionary<string, Vector2>(source.m_Scales);
-			m_Keywords = new List<string>(source.m_Keywords);
 			m_RenderQueue = source.m_RenderQueue;
 		}
 
@@ -63,31 +59,11 @@ namespace UnityEngine
 			set { SetTexture("_MainTex", value); }
 		}
 
-		public Vector2 mainTextureOffset
-		{
-			get { return GetTextureOffset("_MainTex"); }
-			set { SetTextureOffset("_MainTex", value); }
-		}
-
-		public Vector2 mainTextureScale
-		{
-			get { return GetTextureScale("_MainTex"); }
-			set { SetTextureScale("_MainTex", value); }
-		}
-
 		public int renderQueue
 		{
 			get { return m_RenderQueue >= 0 ? m_RenderQueue : (m_Shader != null ? m_Shader.renderQueue : 2000); }
 			set { m_RenderQueue = value; }
 		}
-
-		public string[] shaderKeywords
-		{
-			get { return m_Keywords.ToArray(); }
-			set { m_Keywords = new List<string>(value ?? new string[0]); }
-		}
-
-		public int passCount { get { return 1; } }
 
 		/// <summary>True for a property set on this material and for the usual properties of its shader
 		/// (_Color and _MainTex; _TintColor for particle shaders).</summary>
@@ -95,7 +71,7 @@ namespace UnityEngine
 		{
 			if (propertyName == null)
 				return false;
-			if (m_Colors.ContainsKey(propertyName) || m_Floats.ContainsKey(propertyName) || m_Vectors.ContainsKey(propertyName)
+			if (m_Colors.ContainsKey(propertyName) || m_Floats.ContainsKey(propertyName)
 				|| m_Textures.ContainsKey(propertyName))
 				return true;
 			string shaderName = m_Shader != null ? m_Shader.name : "";
@@ -129,16 +105,6 @@ namespace UnityEngine
 		public float GetFloat(int nameID) { return GetFloat(Shader.IdToName(nameID)); }
 		public void SetFloat(string propertyName, float value) { m_Floats[propertyName] = value; }
 		public void SetFloat(int nameID, float value) { SetFloat(Shader.IdToName(nameID), value); }
-		public int GetInt(string propertyName) { return (int)GetFloat(propertyName); }
-		public void SetInt(string propertyName, int value) { SetFloat(propertyName, value); }
-
-		public Vector4 GetVector(string propertyName)
-		{
-			Vector4 v;
-			return m_Vectors.TryGetValue(propertyName, out v) ? v : Vector4.zero;
-		}
-
-		public void SetVector(string propertyName, Vector4 vector) { m_Vectors[propertyName] = vector; }
 
 		public Texture GetTexture(string propertyName)
 		{
@@ -165,22 +131,5 @@ namespace UnityEngine
 		}
 
 		public void SetTextureScale(string propertyName, Vector2 scale) { m_Scales[propertyName] = scale; }
-
-		public void CopyPropertiesFromMaterial(Material mat)
-		{
-			if (mat == null)
-				return;
-			foreach (KeyValuePair<string, Color> kv in mat.m_Colors) m_Colors[kv.Key] = kv.Value;
-			foreach (KeyValuePair<string, float> kv in mat.m_Floats) m_Floats[kv.Key] = kv.Value;
-			foreach (KeyValuePair<string, Vector4> kv in mat.m_Vectors) m_Vectors[kv.Key] = kv.Value;
-			foreach (KeyValuePair<string, Texture> kv in mat.m_Textures) m_Textures[kv.Key] = kv.Value;
-			foreach (KeyValuePair<string, Vector2> kv in mat.m_Offsets) m_Offsets[kv.Key] = kv.Value;
-			foreach (KeyValuePair<string, Vector2> kv in mat.m_Scales) m_Scales[kv.Key] = kv.Value;
-		}
-
-		public void EnableKeyword(string keyword) { if (!m_Keywords.Contains(keyword)) m_Keywords.Add(keyword); }
-		public void DisableKeyword(string keyword) { m_Keywords.Remove(keyword); }
-		public bool IsKeywordEnabled(string keyword) { return m_Keywords.Contains(keyword); }
-		public bool SetPass(int pass) { return true; }
 	}
 }

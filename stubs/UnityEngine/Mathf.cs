@@ -83,27 +83,10 @@ namespace UnityEngine
 			return value;
 		}
 		public static float Lerp(float from, float to, float t) { return from + (to - from) * Clamp01(t); }
-		public static float LerpAngle(float a, float b, float t)
-		{
-			float num = Repeat(b - a, 360f);
-			if (num > 180f) num -= 360f;
-			return a + num * Clamp01(t);
-		}
 		public static float MoveTowards(float current, float target, float maxDelta)
 		{
 			if (Math.Abs(target - current) <= maxDelta) return target;
 			return current + Sign(target - current) * maxDelta;
-		}
-		public static float MoveTowardsAngle(float current, float target, float maxDelta)
-		{
-			target = current + DeltaAngle(current, target);
-			return MoveTowards(current, target, maxDelta);
-		}
-		public static float SmoothStep(float from, float to, float t)
-		{
-			t = Clamp01(t);
-			t = -2f * t * t * t + 3f * t * t;
-			return to * t + from * (1f - t);
 		}
 		public static bool Approximately(float a, float b)
 		{
@@ -154,38 +137,17 @@ namespace UnityEngine
 			t = Repeat(t, length * 2f);
 			return length - Abs(t - length);
 		}
-		public static float InverseLerp(float from, float to, float value)
-		{
-			if (from == to) return 0f;
-			return Clamp01((value - from) / (to - from));
-		}
 		public static float DeltaAngle(float current, float target)
 		{
 			float num = Repeat(target - current, 360f);
 			if (num > 180f) num -= 360f;
 			return num;
 		}
-		public static float Gamma(float value, float absmax, float gamma)
-		{
-			bool neg = value < 0f;
-			float abs = Abs(value);
-			if (abs > absmax) return neg ? -abs : abs;
-			float r = Pow(abs / absmax, gamma) * absmax;
-			return neg ? -r : r;
-		}
-		public static bool IsPowerOfTwo(int value) { return value > 0 && (value & (value - 1)) == 0; }
 		public static int NextPowerOfTwo(int value)
 		{
 			int p = 1;
 			while (p < value) p <<= 1;
 			return p;
-		}
-		public static int ClosestPowerOfTwo(int value)
-		{
-			int next = NextPowerOfTwo(value);
-			int prev = next >> 1;
-			if (prev == 0) return next;
-			return (next - value) < (value - prev) ? next : prev;
 		}
 	}
 }

@@ -60,12 +60,8 @@ namespace UnityEngine
 				return m;
 			}
 		}
-		public bool isIdentity { get { return this == identity; } }
 
 		public Vector4 GetColumn(int i) { return new Vector4(this[0, i], this[1, i], this[2, i], this[3, i]); }
-		public Vector4 GetRow(int i) { return new Vector4(this[i, 0], this[i, 1], this[i, 2], this[i, 3]); }
-		public void SetColumn(int i, Vector4 v) { this[0, i] = v.x; this[1, i] = v.y; this[2, i] = v.z; this[3, i] = v.w; }
-		public void SetRow(int i, Vector4 v) { this[i, 0] = v.x; this[i, 1] = v.y; this[i, 2] = v.z; this[i, 3] = v.w; }
 
 		public Matrix4x4 transpose
 		{
@@ -109,8 +105,6 @@ namespace UnityEngine
 			for (int i = 0; i < 16; i++) r[i] = inv[i] * det;
 			return r;
 		}
-
-		public static Matrix4x4 Transpose(Matrix4x4 m) { return m.transpose; }
 
 		public static Matrix4x4 Scale(Vector3 v)
 		{

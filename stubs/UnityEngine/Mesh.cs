@@ -9,7 +9,6 @@ namespace UnityEngine
 		Vector2[] m_Uv = new Vector2[0];
 		Vector2[] m_Uv2 = new Vector2[0];
 		Color[] m_Colors = new Color[0];
-		Color32[] m_Colors32 = new Color32[0];
 		int[][] m_SubMeshes = new int[][] { new int[0] };
 		Bounds m_Bounds;
 
@@ -55,12 +54,6 @@ namespace UnityEngine
 		{
 			get { return (Color[])m_Colors.Clone(); }
 			set { m_Colors = value != null ? (Color[])value.Clone() : new Color[0]; }
-		}
-
-		public Color32[] colors32
-		{
-			get { return (Color32[])m_Colors32.Clone(); }
-			set { m_Colors32 = value != null ? (Color32[])value.Clone() : new Color32[0]; }
 		}
 
 		public int[] triangles
@@ -110,15 +103,6 @@ namespace UnityEngine
 			return (int[])m_SubMeshes[submesh].Clone();
 		}
 
-		public int[] GetIndices(int submesh) { return GetTriangles(submesh); }
-
-		public void SetTriangles(int[] triangles, int submesh)
-		{
-			if (submesh >= m_SubMeshes.Length)
-				subMeshCount = submesh + 1;
-			m_SubMeshes[submesh] = triangles != null ? (int[])triangles.Clone() : new int[0];
-		}
-
 		public void Clear() { Clear(true); }
 
 		public void Clear(bool keepVertexLayout)
@@ -129,7 +113,6 @@ namespace UnityEngine
 			m_Uv = new Vector2[0];
 			m_Uv2 = new Vector2[0];
 			m_Colors = new Color[0];
-			m_Colors32 = new Color32[0];
 			m_SubMeshes = new int[][] { new int[0] };
 			m_Bounds = new Bounds();
 		}
@@ -166,8 +149,5 @@ namespace UnityEngine
 				n[i] = n[i].normalized;
 			m_Normals = n;
 		}
-
-		public void Optimize() { }
-		public void MarkDynamic() { }
 	}
 }

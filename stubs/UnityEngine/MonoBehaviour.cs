@@ -19,8 +19,6 @@ namespace UnityEngine
 			return EngineHost.StartCoroutine(this, routine, null);
 		}
 
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
-
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 
 		public Coroutine StartCoroutine(string methodName, object value)

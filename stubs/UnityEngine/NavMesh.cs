@@ -32,13 +32,6 @@ namespace UnityEngine
 			hit.hit = true;
 			return true;
 		}
-
-		public static bool FindClosestEdge(Vector3 sourcePosition, out NavMeshHit hit, int passableMask)
-		{
-			hit = new NavMeshHit();
-			hit.position = sourcePosition;
-			return false;
-		}
 	}
 
 	public struct NavMeshHit
@@ -59,12 +52,6 @@ namespace UnityEngine
 
 		public Vector3[] corners { get { return (Vector3[])m_Corners.Clone(); } }
 		public NavMeshPathStatus status { get { return m_Status; } }
-
-		public void ClearCorners()
-		{
-			m_Corners = new Vector3[0];
-			m_Status = NavMeshPathStatus.PathInvalid;
-		}
 	}
 
 	public enum NavMeshPathStatus

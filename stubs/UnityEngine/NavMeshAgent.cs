@@ -49,23 +49,7 @@ namespace UnityEngine
 			return true;
 		}
 
-		public bool hasPath { get { return m_HasPath; } }
-		public bool pathPending { get { return false; } }
 		public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
-		public Vector3 nextPosition { get { return transform.position; } }
-		public Vector3 steeringTarget { get { return m_Destination; } }
-
-		public float remainingDistance
-		{
-			get
-			{
-				if (!m_HasPath)
-					return 0f;
-				Vector3 d = m_Destination - transform.position;
-				d.y = 0f;
-				return d.magnitude;
-			}
-		}
 
 		public NavMeshPath path
 		{
@@ -81,13 +65,6 @@ namespace UnityEngine
 		public void Stop() { Stop(false); }
 		public void Stop(bool stopUpdates) { m_Stopped = true; m_Velocity = Vector3.zero; }
 		public void Resume() { m_Stopped = false; }
-		public void ResetPath() { m_HasPath = false; m_Velocity = Vector3.zero; }
-
-		public bool Warp(Vector3 newPosition)
-		{
-			transform.position = newPosition;
-			return true;
-		}
 
 		public void Move(Vector3 offset) { transform.position = transform.position + offset; }
 

@@ -146,7 +146,5 @@ namespace UnityEngine
 			for (int i = 0; i < all.Length; i++) result[i] = (T)all[i];
 			return result;
 		}
-
-		public static Object[] FindSceneObjectsOfType(Type type) { return FindObjectsOfType(type); }
 	}
 }

@@ -66,8 +66,6 @@ namespace UnityEngine
 			m_HasEmitted = true;
 		}
 
-		public void ClearParticles() { m_Particles.Clear(); }
-
 		public void Simulate(float deltaTime) { Advance(deltaTime); }
 
 		void Advance(float dt)

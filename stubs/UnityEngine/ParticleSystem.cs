@@ -51,7 +51,6 @@ namespace UnityEngine
 
 		public bool isPlaying { get { return m_Playing && !m_Paused; } }
 		public bool isPaused { get { return m_Paused; } }
-		public bool isStopped { get { return !m_Playing && !m_Paused; } }
 		public int particleCount { get { return m_Particles.Count; } }
 
 		public float time

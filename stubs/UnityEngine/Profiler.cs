@@ -9,7 +9,6 @@ namespace UnityEngine
 
 		public static uint GetMonoHeapSize() { return (uint)System.Math.Min(uint.MaxValue, System.GC.GetGCMemoryInfo().HeapSizeBytes); }
 		public static uint GetMonoUsedSize() { return (uint)System.Math.Min(uint.MaxValue, System.GC.GetTotalMemory(false)); }
-		public static uint usedHeapSize { get { return GetMonoUsedSize(); } }
 
 		/// <summary>No native memory is kept per object: an estimate (texture pixels, mesh vertices, else 0).</summary>
 		public static int GetRuntimeMemorySize(Object o)
@@ -28,7 +27,5 @@ namespace UnityEngine
 
 		public static void BeginSample(string name) { }
 		public static void BeginSample(string name, Object targetObject) { }
-		public static void EndSample() { }
-		public static void AddFramesFromFile(string file) { }
 	}
 }

@@ -108,7 +108,6 @@ namespace UnityEngine
 		public static Quaternion EulerRotation(Vector3 euler) { return EulerAngles(euler); }
 		public void SetEulerAngles(float x, float y, float z) { this = EulerAngles(x, y, z); }
 		public void SetEulerAngles(Vector3 euler) { this = EulerAngles(euler); }
-		public Vector3 ToEuler() { return ToEulerDegrees(this) * Mathf.Deg2Rad; }
 		public static Vector3 ToEulerAngles(Quaternion rotation) { return ToEulerDegrees(rotation) * Mathf.Deg2Rad; }
 		public Vector3 ToEulerAngles() { return ToEulerDegrees(this) * Mathf.Deg2Rad; }
 
@@ -119,17 +118,6 @@ namespace UnityEngine
 			float h = angle * Mathf.Deg2Rad * 0.5f;
 			float s = (float)Math.Sin(h);
 			return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(h));
-		}
-		public static Quaternion AxisAngle(Vector3 axis, float angle) { return AngleAxis(angle * Mathf.Rad2Deg, axis); }
-
-		public void ToAngleAxis(out float angle, out Vector3 axis)
-		{
-			Quaternion q = Normalized(this);
-			if (q.w < 0f) q = new Quaternion(-q.x, -q.y, -q.z, -q.w);
-			angle = 2f * (float)Math.Acos(Mathf.Clamp(q.w, -1f, 1f)) * Mathf.Rad2Deg;
-			float s = (float)Math.Sqrt(Math.Max(0f, 1f - q.w * q.w));
-			if (s < 1E-5f) axis = new Vector3(1f, 0f, 0f);
-			else axis = new Vector3(q.x / s, q.y / s, q.z / s);
 		}
 
 		static Quaternion FromBasis(Vector3 xa, Vector3 ya, Vector3 za)
@@ -191,7 +179,6 @@ namespace UnityEngine
 			Vector3 c = Vector3.Cross(a, b);
 			return Normalized(new Quaternion(c.x, c.y, c.z, 1f + d));
 		}
-		public void SetFromToRotation(Vector3 fromDirection, Vector3 toDirection) { this = FromToRotation(fromDirection, toDirection); }
 
 		public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 		public static float Angle(Quaternion a, Quaternion b)

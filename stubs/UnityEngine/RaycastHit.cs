@@ -23,8 +23,5 @@ namespace UnityEngine
 				return m_Collider != null ? m_Collider.transform : null;
 			}
 		}
-		public Vector3 barycentricCoordinate { get { return Vector3.zero; } }
-		public Vector2 textureCoord { get { return Vector2.zero; } }
-		public int triangleIndex { get { return -1; } }
 	}
 }

@@ -11,8 +11,6 @@ namespace UnityEngine
 		public Rect(float left, float top, float width, float height) { m_XMin = left; m_YMin = top; m_Width = width; m_Height = height; }
 		public Rect(Rect source) { m_XMin = source.m_XMin; m_YMin = source.m_YMin; m_Width = source.m_Width; m_Height = source.m_Height; }
 
-		public static Rect MinMaxRect(float left, float top, float right, float bottom) { return new Rect(left, top, right - left, bottom - top); }
-
 		public void Set(float left, float top, float width, float height) { m_XMin = left; m_YMin = top; m_Width = width; m_Height = height; }
 
 		public float x { get { return m_XMin; } set { m_XMin = value; } }
@@ -54,10 +52,6 @@ namespace UnityEngine
 		public bool Contains(Vector3 point)
 		{
 			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-		}
-		public bool Overlaps(Rect other)
-		{
-			return other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
 		}
 
 		public static bool operator ==(Rect lhs, Rect rhs)

@@ -22,10 +22,8 @@ namespace UnityEngine
 		public bool Create() { m_Created = true; return true; }
 		public void Release() { m_Created = false; }
 		public bool IsCreated() { return m_Created; }
-		public void DiscardContents() { }
 
 		public static RenderTexture GetTemporary(int width, int height) { return new RenderTexture(width, height, 0); }
 		public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return new RenderTexture(width, height, depthBuffer); }
-		public static void ReleaseTemporary(RenderTexture temp) { }
 	}
 }

@@ -24,11 +24,6 @@ namespace UnityEngine
 			set { m_Enabled = value; }
 		}
 
-		public bool isVisible
-		{
-			get { return m_Enabled && !m_Destroyed && (object)m_GameObject != null && m_GameObject.m_Live; }
-		}
-
 		public Material sharedMaterial
 		{
 			get { return m_Materials.Length > 0 ? m_Materials[0] : null; }

@@ -199,8 +199,6 @@ namespace UnityEngine
 			return r;
 		}
 
-		public static void UnloadAsset(Object assetToUnload) { Forget(assetToUnload); }
-
 		public static AsyncOperation UnloadUnusedAssets()
 		{
 			AsyncOperation op = new AsyncOperation();

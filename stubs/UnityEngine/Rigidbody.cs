@@ -81,8 +81,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void AddRelativeTorque(Vector3 torque) { AddTorque(transform.TransformDirection(torque), ForceMode.Force); }
-
 		/// <summary>Pushes away from the explosion, the force falling off linearly to 0 at radius.</summary>
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
 		{
@@ -114,9 +112,6 @@ namespace UnityEngine
 		public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForce(force, ForceMode.Force); }
 		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode) { AddForce(force, mode); }
 
-		public void MovePosition(Vector3 position) { transform.position = position; }
-		public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
-
 		public void Sleep()
 		{
 			m_Sleeping = true;
@@ -125,11 +120,6 @@ namespace UnityEngine
 			m_Acceleration = Vector3.zero;
 			m_AngularAcceleration = Vector3.zero;
 		}
-
-		public void WakeUp() { m_Sleeping = false; }
-		public bool IsSleeping() { return m_Sleeping; }
-
-		public Vector3 GetPointVelocity(Vector3 worldPoint) { return velocity + Vector3.Cross(angularVelocity, worldPoint - worldCenterOfMass); }
 
 		internal bool IsLive
 		{

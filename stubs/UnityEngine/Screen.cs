@@ -9,11 +9,9 @@ namespace UnityEngine
 
 		public static int width { get { return s_Width; } }
 		public static int height { get { return s_Height; } }
-		public static float dpi { get { return 96f; } }
 		public static bool fullScreen { get { return s_FullScreen; } set { s_FullScreen = value; } }
 		public static bool showCursor { get; set; } = true;
 		public static bool lockCursor { get; set; }
-		public static int sleepTimeout { get; set; }
 
 		public static Resolution currentResolution
 		{

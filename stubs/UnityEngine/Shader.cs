@@ -14,8 +14,6 @@ namespace UnityEngine
 
 		public Shader() { }
 
-		public bool isSupported { get { return true; } }
-
 		public static Shader Find(string name)
 		{
 			if (name == null)
@@ -32,17 +30,6 @@ namespace UnityEngine
 			return s;
 		}
 
-		public static int PropertyToID(string name)
-		{
-			int id;
-			if (!s_PropertyIds.TryGetValue(name, out id))
-			{
-				id = s_PropertyIds.Count + 1;
-				s_PropertyIds[name] = id;
-			}
-			return id;
-		}
-
 		internal static string IdToName(int id)
 		{
 			foreach (KeyValuePair<string, int> kv in s_PropertyIds)
@@ -50,9 +37,5 @@ namespace UnityEngine
 					return kv.Key;
 			return id.ToString();
 		}
-
-		public static void SetGlobalColor(string propertyName, Color color) { }
-		public static void SetGlobalFloat(string propertyName, float value) { }
-		public static void SetGlobalTexture(string propertyName, Texture tex) { }
 	}
 }

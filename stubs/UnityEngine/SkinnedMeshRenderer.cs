@@ -10,16 +10,5 @@ namespace UnityEngine
 		public Bounds localBounds;
 
 		public SkinnedMeshRenderer() { }
-
-		public void BakeMesh(Mesh mesh)
-		{
-			if (mesh == null || sharedMesh == null)
-				return;
-			mesh.Clear();
-			mesh.vertices = sharedMesh.vertices;
-			mesh.normals = sharedMesh.normals;
-			mesh.uv = sharedMesh.uv;
-			mesh.triangles = sharedMesh.triangles;
-		}
 	}
 }

@@ -7,11 +7,5 @@ namespace UnityEngine
 		{
 			return new System.Diagnostics.StackTrace(1, true).ToString();
 		}
-
-		public static string ExtractStringFromException(object exception)
-		{
-			System.Exception e = exception as System.Exception;
-			return e != null ? e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace : "";
-		}
 	}
 }

@@ -40,23 +40,10 @@ namespace UnityEngine
 			}
 		}
 
-		public static Terrain[] activeTerrains
-		{
-			get
-			{
-				List<Terrain> live = new List<Terrain>();
-				foreach (Terrain t in s_Terrains)
-					if (!t.m_Destroyed && t.m_Enabled && (object)t.m_GameObject != null && t.m_GameObject.m_Live)
-						live.Add(t);
-				return live.ToArray();
-			}
-		}
-
 		/// <summary>Height of the ground above the terrain's position: the terrain is flat, so 0.</summary>
 		public float SampleHeight(Vector3 worldPosition) { return 0f; }
 
 		public void Flush() { }
-		public void SetNeighbors(Terrain left, Terrain top, Terrain right, Terrain bottom) { }
 	}
 
 	public sealed class TerrainData : Object
@@ -65,8 +52,5 @@ namespace UnityEngine
 		public int heightmapResolution = 513;
 
 		public TerrainData() { }
-
-		public float GetHeight(int x, int y) { return 0f; }
-		public float GetInterpolatedHeight(float x, float y) { return 0f; }
 	}
 }

@@ -26,7 +26,5 @@ namespace UnityEngine
 			get { return m_Height; }
 			set { m_Height = value; }
 		}
-
-		public Vector2 texelSize { get { return new Vector2(1f / m_Width, 1f / m_Height); } }
 	}
 }

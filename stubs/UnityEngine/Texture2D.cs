@@ -5,7 +5,6 @@ namespace UnityEngine
 	{
 		Color32[] m_Pixels;
 		TextureFormat m_Format = TextureFormat.ARGB32;
-		bool m_MipMap = true;
 
 		/// <summary>A blank placeholder (Resources.Load of missing art).</summary>
 		public Texture2D() : this(64, 64) { }
@@ -17,13 +16,11 @@ namespace UnityEngine
 			m_Width = Mathf.Max(1, width);
 			m_Height = Mathf.Max(1, height);
 			m_Format = format;
-			m_MipMap = mipmap;
 		}
 
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear) : this(width, height, format, mipmap) { }
 
 		public TextureFormat format { get { return m_Format; } }
-		public int mipmapCount { get { return m_MipMap ? 1 + (int)Mathf.Log(Mathf.Max(m_Width, m_Height), 2f) : 1; } }
 
 		Color32[] Pixels
 		{
@@ -81,18 +78,6 @@ namespace UnityEngine
 			return Pixels[y * m_Width + x];
 		}
 
-		public void SetPixel(int x, int y, Color color)
-		{
-			if (x < 0 || y < 0 || x >= m_Width || y >= m_Height)
-				return;
-			Pixels[y * m_Width + x] = color;
-		}
-
-		public Color GetPixelBilinear(float u, float v)
-		{
-			return GetPixel((int)(u * m_Width), (int)(v * m_Height));
-		}
-
 		public bool Resize(int width, int height)
 		{
 			m_Width = Mathf.Max(1, width);
@@ -104,19 +89,12 @@ namespace UnityEngine
 		public bool Resize(int width, int height, TextureFormat format, bool hasMipMap)
 		{
 			m_Format = format;
-			m_MipMap = hasMipMap;
 			return Resize(width, height);
 		}
 
 		public void Apply() { }
 		public void Apply(bool updateMipmaps) { }
 		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-		public void Compress(bool highQuality) { }
-
-		/// <summary>No image decoder: the texture keeps its size and reports success for non-empty data.</summary>
-		public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
-
-		public byte[] EncodeToPNG() { return new byte[0]; }
 
 		public void ReadPixels(Rect source, int destX, int destY) { }
 		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }

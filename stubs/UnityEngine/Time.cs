@@ -9,21 +9,14 @@ namespace UnityEngine
 		static float s_UnscaledDeltaTime;
 		static float s_TimeScale = 1f;
 		static float s_FixedDeltaTime = 0.02f;
-		static float s_MaximumDeltaTime = 0.3333333f;
-		static float s_LevelLoadTime;
 		static int s_FrameCount;
 
 		public static float time { get { return s_Time; } }
 		public static float deltaTime { get { return s_DeltaTime; } }
-		public static float unscaledTime { get { return s_UnscaledTime; } }
 		public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
-		public static float smoothDeltaTime { get { return s_DeltaTime; } }
 		public static float fixedTime { get { return s_Time; } }
 		public static float realtimeSinceStartup { get { return s_UnscaledTime; } }
-		public static float timeSinceLevelLoad { get { return s_Time - s_LevelLoadTime; } }
 		public static int frameCount { get { return s_FrameCount; } }
-		public static int renderedFrameCount { get { return s_FrameCount; } }
-		public static int captureFramerate { get; set; }
 
 		public static float timeScale
 		{
@@ -37,12 +30,6 @@ namespace UnityEngine
 			set { s_FixedDeltaTime = value < 0.0001f ? 0.0001f : value; }
 		}
 
-		public static float maximumDeltaTime
-		{
-			get { return s_MaximumDeltaTime; }
-			set { s_MaximumDeltaTime = value; }
-		}
-
 		internal static void BeginFrame(float unscaledDelta)
 		{
 			s_FrameCount++;
@@ -52,8 +39,6 @@ namespace UnityEngine
 			s_Time += s_DeltaTime;
 		}
 
-		internal static void LevelLoaded() { s_LevelLoadTime = s_Time; }
-
 		internal static void Reset()
 		{
 			s_Time = 0f;
@@ -62,8 +47,6 @@ namespace UnityEngine
 			s_UnscaledDeltaTime = 0f;
 			s_TimeScale = 1f;
 			s_FixedDeltaTime = 0.02f;
-			s_MaximumDeltaTime = 0.3333333f;
-			s_LevelLoadTime = 0f;
 			s_FrameCount = 0;
 		}
 	}

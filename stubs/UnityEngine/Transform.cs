@@ -181,11 +181,6 @@ namespace UnityEngine
 			return m_Children[index];
 		}
 
-		public int GetSiblingIndex()
-		{
-			return (object)m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this);
-		}
-
 		public void SetSiblingIndex(int index)
 		{
 			if ((object)m_Parent == null) return;
@@ -193,9 +188,6 @@ namespace UnityEngine
 			list.Remove(this);
 			list.Insert(Mathf.Clamp(index, 0, list.Count), this);
 		}
-
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
 		public Transform Find(string name)
 		{
@@ -224,11 +216,6 @@ namespace UnityEngine
 			for (Transform t = this; (object)t != null; t = t.m_Parent)
 				if (ReferenceEquals(t, parent)) return true;
 			return false;
-		}
-
-		public void DetachChildren()
-		{
-			foreach (Transform c in m_Children.ToArray()) c.SetParent(null, true);
 		}
 
 		public IEnumerator GetEnumerator()
@@ -312,7 +299,5 @@ namespace UnityEngine
 		public Vector3 TransformDirection(float x, float y, float z) { return TransformDirection(new Vector3(x, y, z)); }
 		public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
 		public Vector3 InverseTransformDirection(float x, float y, float z) { return InverseTransformDirection(new Vector3(x, y, z)); }
-		public Vector3 TransformVector(Vector3 vector) { return localToWorldMatrix.MultiplyVector(vector); }
-		public Vector3 InverseTransformVector(Vector3 vector) { return worldToLocalMatrix.MultiplyVector(vector); }
 	}
 }

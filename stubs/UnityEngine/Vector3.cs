@@ -141,7 +141,6 @@ namespace UnityEngine
 		{
 			return new Vector3(lhs.y * rhs.z - lhs.z * rhs.y, lhs.z * rhs.x - lhs.x * rhs.z, lhs.x * rhs.y - lhs.y * rhs.x);
 		}
-		public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal) { return -2f * Dot(inNormal, inDirection) * inNormal + inDirection; }
 		public static float Dot(Vector3 lhs, Vector3 rhs) { return lhs.x * rhs.x + lhs.y * rhs.y + lhs.z * rhs.z; }
 		public static Vector3 Project(Vector3 vector, Vector3 onNormal)
 		{
@@ -149,8 +148,6 @@ namespace UnityEngine
 			if (num < float.Epsilon) return zero;
 			return onNormal * Dot(vector, onNormal) / num;
 		}
-		public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal) { return vector - Project(vector, planeNormal); }
-		public static Vector3 Exclude(Vector3 excludeThis, Vector3 fromThat) { return fromThat - Project(fromThat, excludeThis); }
 		public static float Angle(Vector3 from, Vector3 to)
 		{
 			return (float)Math.Acos(Mathf.Clamp(Dot(from.normalized, to.normalized), -1f, 1f)) * Mathf.Rad2Deg;
@@ -161,7 +158,6 @@ namespace UnityEngine
 			if (vector.sqrMagnitude > maxLength * maxLength) return vector.normalized * maxLength;
 			return vector;
 		}
-		public static float Magnitude(Vector3 a) { return a.magnitude; }
 		public static float SqrMagnitude(Vector3 a) { return a.sqrMagnitude; }
 		public static Vector3 Min(Vector3 lhs, Vector3 rhs) { return new Vector3(Mathf.Min(lhs.x, rhs.x), Mathf.Min(lhs.y, rhs.y), Mathf.Min(lhs.z, rhs.z)); }
 		public static Vector3 Max(Vector3 lhs, Vector3 rhs) { return new Vector3(Mathf.Max(lhs.x, rhs.x), Mathf.Max(lhs.y, rhs.y), Mathf.Max(lhs.z, rhs.z)); }
