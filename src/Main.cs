@@ -45,6 +45,12 @@ public class Main : MonoBehaviour
         Debug.Log("Main started");
     }
 
+    // Plays the queued radio announcements, one at a time.
+    void Update()
+    {
+        GameData.Instance.RadioCenter.Update();
+    }
+
     void OnDestroy()
     {
         if (Instance == this)

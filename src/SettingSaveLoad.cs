@@ -72,12 +72,10 @@ public class SettingSaveLoad
             return;
         }
 
-        // Load applies GetPack(obj), which is the object's own current values, not the list that
-        // CheckTwo read from the file.
         List<DataField> list = CheckTwo(obj, id);
         if (list != null)
         {
-            SetPack(obj, GetPack(obj));
+            SetPack(obj, list);
         }
         else
         {

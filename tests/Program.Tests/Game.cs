@@ -18,6 +18,9 @@ namespace Program.Tests
             global::Player.Instance = null;
             // Nor with the last game's achievement progress.
             Singleton<AchievementData>.RemoveInstance();
+            // Nor with its hotkeys or its radio queue.
+            KeyManager.Clear();
+            GameData.Instance.RadioCenter = new RadioMessageManager();
             GameTime.Reset();
             global::Main main = new GameObject("Main").AddComponent<global::Main>();
             Frames(1);

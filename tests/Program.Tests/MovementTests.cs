@@ -1,0 +1,160 @@
+using UnityEngine;
+using Xunit;
+
+namespace Program.Tests
+{
+    // Coverage of the control states (JOBS 3), movement primitives (4), combat (5) and role lifecycle (6).
+    public class MovementTests
+    {
+        static Player StartOnGround()
+        {
+            Game.Start();
+            Player p = Player.Instance;
+            p.SetPos(new Vector3(0, 0.2f, 0));
+            Game.Frames(10);
+            return p;
+        }
+
+        static Role Spawn(int monsterId, Vector3 pos)
+        {
+            GameObjSpawn.SpawnInfo si = new GameObjSpawn.SpawnInfo();
+            si.ObjectType = monsterId;
+            si.orgType = ORG_TYPE.OT_MONSTER;
+            si.position = pos;
+            si.rotation = Quaternion.identity;
+            return SceneManager.RoleMan.CreateRoleGO(si, false);
+        }
+
+        // Job 14: combat-ready idle sheathes the weapon after its stay time, then goes back to idle.
+        [Fact]
+        public void AttackIdleSheathesTheWeaponAfterItsStayTimeThenIdles()
+        {
+            Player p = StartOnGround();
+            p.weaponManager.OpenWeapon();
+            Assert.True(p.modMFS.ChangeState(new ControlEventAttackIdle(false, null, 0, 0f)));
+            Assert.Equal(CONTROL_STATE.ATTACK_IDLE, p.modMFS.GetCurrentStateId());
+            Game.Frames(30);
+            Assert.Equal(CONTROL_STATE.ATTACK_IDLE, p.modMFS.GetCurrentStateId());
+            float stay = Singleton<PlayerFightData>.GetInstance().WeaponStayTime;
+            Game.Frames((int)(stay * 30f));
+            Assert.Equal(CONTROL_STATE.BACK_WEAPON, p.modMFS.GetCurrentStateId());
+            Game.Frames(90);
+            Assert.False(p.weaponManager.weaponeActive);
+            Assert.Equal(CONTROL_STATE.IDLE, p.modMFS.GetCurrentStateId());
+        }
+
+        // Job 15: the dodge roll faces the roll direction, is invincible while the body is hidden, then idles.
+        [Fact]
+        public void RollFacesItsDirectionIsInvincibleAndEndsInIdle()
+        {
+            Player p = StartOnGround();
+            ModFight fight = p.GetModule(MODULE_TYPE.MT_FIGHT) as ModFight;
+            Assert.True(p.modMFS.ChangeState(new ControlEventRoll(false, ACTION_INDEX.AN_DODGE, new Vector3(1, 0, 0))));
+            Assert.Equal(CONTROL_STATE.ROLL, p.modMFS.GetCurrentStateId());
+            Assert.True(fight.IsInvincible);
+            Assert.True(Vector3.Dot(p.GetTrans().forward, Vector3.right) > 0.99f);
+            Game.Frames(10);
+            Assert.False(fight.IsInvincible);
+            Assert.Equal(CONTROL_STATE.ROLL, p.modMFS.GetCurrentStateId());
+            Game.Frames(30);
+            Assert.Equal(CONTROL_STATE.IDLE, p.modMFS.GetCurrentStateId());
+        }
+
+        // Job 21: a monster's feature close-up plays once per MonsterID, holding the hotkeys and the camera meanwhile.
+        [Fact]
+        public void FeatureCloseUpPlaysOncePerMonsterKind()
+        {
+            StartOnGround();
+            Monster wolf = (Monster)Spawn(101, new Vector3(0, 0.1f, 8));
+            Game.Frames(60);
+            int kind = wolf.MonInfo.MonsterID;
+            GameData.Instance.HashChange(kind, 0);
+            Assert.True(wolf.modMFS.ChangeState(new ControlEventFeature(true, wolf.GetTrans(), 6f, 6f, ACTION_INDEX.AN_SPAWN)));
+            Assert.Equal(CONTROL_STATE.FEATURE, wolf.modMFS.GetCurrentStateId());
+            Assert.False(KeyManager.hotKeyEnabled);
+            Game.Frames(45);
+            Assert.NotEqual(CONTROL_STATE.FEATURE, wolf.modMFS.GetCurrentStateId());
+            Assert.True(KeyManager.hotKeyEnabled);
+            Assert.Equal(1, GameData.Instance.GetHash(kind));
+            // Seen once: a second feature shows nothing and keeps the hotkeys.
+            wolf.modMFS.ChangeState(new ControlEventFeature(true, wolf.GetTrans(), 6f, 6f, ACTION_INDEX.AN_SPAWN));
+            Assert.True(KeyManager.hotKeyEnabled);
+        }
+
+        // Job 30: a wind area switched on pushes the roles inside along its forward in gusts, and switches off.
+        [Fact]
+        public void WindAreaBlowsInGustsAlongItsForwardUntilSwitchedOff()
+        {
+            Player p = StartOnGround();
+            GameObject go = new GameObject("Wind");
+            go.AddComponent<BoxCollider>().size = new Vector3(30, 4, 30);
+            go.GetComponent<BoxCollider>().isTrigger = true;
+            go.transform.rotation = Quaternion.Euler(0, 90, 0);
+            WindArea wind = go.AddComponent<WindArea>();
+            wind.layer = int.MaxValue;
+            wind.windSpeed = 3f;
+            wind.windTime = 1f;
+            wind.windFrequency = 1f;
+            Game.Frames(2);
+            float x0 = p.GetPos().x;
+            Game.Frames(30);
+            Assert.Equal(x0, p.GetPos().x, 2);
+            Assert.True(wind.Excute());
+            Game.Frames(30);
+            float x1 = p.GetPos().x;
+            Assert.InRange(x1 - x0, 2.5f, 3.5f);
+            Game.Frames(25);
+            Assert.Equal(x1, p.GetPos().x, 1);
+            Game.Frames(30);
+            Assert.True(p.GetPos().x > x1 + 1f);
+            wind.Excute();
+            float x2 = p.GetPos().x;
+            Game.Frames(60);
+            Assert.Equal(x2, p.GetPos().x, 2);
+        }
+
+        // Job 22: the jump mover rises to the height it was given, carries the role forward and lands.
+        [Fact]
+        public void JumpMoverRisesToItsHeightMovesAheadAndLands()
+        {
+            Player p = StartOnGround();
+            Assert.True(p.modMFS.ChangeState(new ControlEventMovie(true)));
+            Vector3 start = p.GetPos();
+            MoveJump jump = new MoveJump(p, p.roleGameObject.RoleController);
+            jump.Reset(2f, 3f, Vector3.forward);
+            float top = start.y;
+            int frames = 0;
+            while (jump.Update() && frames++ < 150)
+            {
+                Game.Frames(1);
+                top = Mathf.Max(top, p.GetPos().y);
+            }
+            Assert.InRange(frames, 20, 149);
+            Assert.InRange(top - start.y, 1.7f, 2.3f);
+            Assert.InRange(p.GetPos().z - start.z, 2f, 3.5f);
+            Assert.InRange(p.GetPos().y, start.y - 0.3f, start.y + 0.3f);
+        }
+
+        // Job 16: a charged attack needs a talent for the weapon; it fills after the table's hold time and clears on leaving.
+        [Fact]
+        public void ChargedAttackFillsAfterItsHoldTimeAndNeedsAWeaponTalent()
+        {
+            Player p = StartOnGround();
+            ModFight fight = p.GetModule(MODULE_TYPE.MT_FIGHT) as ModFight;
+            p.weaponManager.currentWeaponType = 0;
+            Assert.False(p.modMFS.ChangeState(new ControlEventGatherStrength(false)));
+            p.weaponManager.currentWeaponType = (int)EquipCfgType.EQCHILD_CT_WEAPON;
+            Assert.True(p.modMFS.ChangeState(new ControlEventGatherStrength(false)));
+            Assert.True(p.weaponManager.weaponeActive);
+            Game.Frames(20);
+            Assert.Equal(CONTROL_STATE.GATHER_STRENGTH, p.modMFS.GetCurrentStateId());
+            Assert.True(fight.IsUsingWeapon);
+            Assert.False(fight.IsStrengthFull);
+            Game.Frames(20);
+            Assert.True(fight.IsStrengthFull);
+            Assert.True(p.modMFS.ChangeStateToIdle());
+            Assert.False(fight.IsStrengthFull);
+            Assert.False(fight.IsUsingWeapon);
+        }
+    }
+}

@@ -1,0 +1,167 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+namespace Program.Tests
+{
+	public class ScriptTests
+	{
+		static Player StartOnGround()
+		{
+			Game.Start(1);
+			Player player = Player.Instance;
+			player.SetPos(Vector3.zero);
+			player.SetRat(Quaternion.identity);
+			Game.Frames(2);
+			return player;
+		}
+
+		static Role Spawn(int monsterId, Vector3 pos)
+		{
+			GameObjSpawn.SpawnInfo si = new GameObjSpawn.SpawnInfo();
+			si.ObjectType = monsterId;
+			si.orgType = ORG_TYPE.OT_MONSTER;
+			si.position = pos;
+			si.rotation = Quaternion.identity;
+			return SceneManager.RoleMan.CreateRoleGO(si, false);
+		}
+
+		static GameObject TriggerBox(string name, Vector3 pos)
+		{
+			GameObject go = new GameObject(name);
+			go.transform.position = pos;
+			go.AddComponent<BoxCollider>().size = new Vector3(4f, 2f, 4f);
+			return go;
+		}
+
+		// Job 37: the talisman table (FigureSkill) gives each talisman its levels; the GM command
+		// teaches every talisman of the table, and only known ids are learned.
+		[Fact]
+		public void TalismanTableGivesLevelsAndTheGmCommandTeachesItsTalismans()
+		{
+			Player player = StartOnGround();
+			FigureSkillData.Data guard = Singleton<FigureSkillData>.GetInstance().GetFigureSkillData(4001);
+			Assert.Equal(PLAYER_SKILL_TYPE.CURSE, guard.Type);
+			Assert.Equal(new[] { 4101, 4102 }, guard.SkillID);
+			Assert.Equal(30f, guard.EnergyCost_F);
+			Assert.Equal(SKILL_USE_TYPE.LOOP, Singleton<FigureSkillData>.GetInstance().GetFigureSkillData(4002).UseType);
+			Assert.Null(Singleton<FigureSkillData>.GetInstance().GetFigureSkillData(4999));
+
+			Assert.False(player.SystemFigure.LearnSkill(4999));
+			Assert.Empty(player.SystemFigure.LearnedSkillID);
+			Assert.Equal(GMFunctions.COMMAND_RESULT.SUCCESS, GMFunctions.AddFigureSkill(new string[0]));
+			Assert.Equal(new List<int> { 4001, 4002 }, player.SystemFigure.LearnedSkillID);
+		}
+
+		// Job 40: a talisman skill (SkillFL) buffs its caster with both its buffs after its break time, then ends.
+		[Fact]
+		public void TalismanSkillBuffsTheCasterAfterItsBreakTimeAndEnds()
+		{
+			Player player = StartOnGround();
+			ModBuffProperty buffs = (ModBuffProperty)player.GetModule(MODULE_TYPE.MT_BUFF);
+			CSkillBase skill = CSkillManager.Instance.CreateSkill(4101, player, null, player.GetPos());
+			Assert.IsType<SkillFL>(skill);
+
+			Game.Frames(4);
+			Assert.False(buffs.ContainBuff(1003));
+			Game.Frames(12);
+			Assert.True(buffs.ContainBuff(1003));
+			Assert.True(buffs.ContainBuff(1004));
+			Game.Frames(5);
+			Assert.DoesNotContain(skill, CSkillManager.Instance.m_lstSkill);
+		}
+
+		// Job 42 (boss signature skills, LT: SkillUpdateLTHF): the field rolls out in front of the
+		// boss and strengthens the monsters it meets (not the player, not those behind); it is
+		// cleared after 10 s and the skill ends.
+		[Fact]
+		public void BossFieldSkillBuffsTheMonstersItMeetsAndEndsAfterTenSeconds()
+		{
+			Player player = StartOnGround();
+			Role boss = Spawn(102, new Vector3(0f, 0f, -10f));
+			Role front = Spawn(101, new Vector3(0f, 0f, -8f));
+			Role behind = Spawn(101, new Vector3(0f, 0f, -15f));
+			player.SetPos(new Vector3(0f, 0f, -9f));
+			Game.Frames(1);
+
+			CSkillBase field = CSkillManager.Instance.CreateSkill(45001, boss, player, player.GetPos());
+			Assert.IsType<SkillUpdateLTHF>(field);
+			Game.Frames(150);
+			Assert.True(((ModBuffProperty)front.GetModule(MODULE_TYPE.MT_BUFF)).ContainBuff(1003));
+			Assert.False(((ModBuffProperty)behind.GetModule(MODULE_TYPE.MT_BUFF)).ContainBuff(1003));
+			Assert.False(((ModBuffProperty)player.GetModule(MODULE_TYPE.MT_BUFF)).ContainBuff(1003));
+			Assert.Contains(field, CSkillManager.Instance.m_lstSkill);
+
+			Game.Frames(160);
+			Assert.DoesNotContain(field, CSkillManager.Instance.m_lstSkill);
+		}
+
+		// Job 43: the behaviour trees saved to the binary .dat file load back with the same shape, and
+		// each node reads back exactly what it wrote: saving the loaded trees gives the same bytes.
+		[Fact]
+		public void BehaviourTreesSavedToDatLoadBackTheSame()
+		{
+			StartOnGround();
+			BevAI.BevTreeData.LoadFromTxt();
+			string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "cov3-bev-" + System.Guid.NewGuid().ToString("N"));
+			System.IO.Directory.CreateDirectory(System.IO.Path.Combine(dir, "Resources"));
+			string old = System.Environment.GetEnvironmentVariable("UNITY_RESOURCES");
+			try
+			{
+				System.Environment.SetEnvironmentVariable("UNITY_RESOURCES", System.IO.Path.Combine(dir, "Resources"));
+				string file = Application.dataPath + "\\Resources\\conf\\BehaviorAI.dat";
+				BevAI.BevTreeData.SaveToDat();
+				byte[] first = System.IO.File.ReadAllBytes(file);
+				BevAI.BevTreeData.BevInfoList.Clear();
+				BevAI.BevTreeData.LoadDat();
+				BevAI.BevTreeInfo fighter = BevAI.BevTreeData.GetBevTree(2);
+				Assert.Equal(2, BevAI.BevTreeData.BevInfoList.Count);
+				Assert.Equal(BevAI.BevNodeType.SkillID, fighter.nodeList[3].NodeType);
+				Assert.Equal(2, fighter.nodeList[0].Node.childNodeList.Count);
+				BevAI.BevTreeData.SaveToDat();
+				Assert.Equal(first, System.IO.File.ReadAllBytes(file));
+			}
+			finally
+			{
+				System.Environment.SetEnvironmentVariable("UNITY_RESOURCES", old);
+				System.IO.Directory.Delete(dir, true);
+				BevAI.BevTreeData.BevInfoList.Clear();   // the next role loads the text trees again
+			}
+		}
+
+		// Job 51: the transform trigger fades to white, holds the hotkeys, moves the player to its
+		// place and gives the keys back; it is used up after one entry. The sun-shaft trigger where
+		// he lands moves the sun.
+		[Fact]
+		public void TransformTriggerTeleportsThePlayerOnceAndTheShaftTriggerMovesTheSun()
+		{
+			Player player = StartOnGround();
+			TransformTrigger jump = TriggerBox("Jump", new Vector3(0f, 1f, -25f)).AddComponent<TransformTrigger>();
+			jump.Position = new Vector3(-30f, 0.1f, 10f);
+			jump.Rotation = new Vector3(0f, 90f, 0f);
+			ShaftsCasterTrigger shafts = TriggerBox("Shafts", new Vector3(-30f, 1f, 10f)).AddComponent<ShaftsCasterTrigger>();
+			shafts.Position = new Vector3(5f, 50f, 5f);
+			Game.Frames(1);
+
+			player.SetPos(new Vector3(0f, 0.1f, -25f));
+			Game.Frames(2);
+			Assert.False(KeyManager.hotKeyEnabled);
+			Assert.Equal(0, jump._count);
+			Assert.True(Vector3.Distance(player.GetPos(), new Vector3(0f, 0f, -25f)) < 1f, "at " + player.GetPos());
+
+			Game.Frames(35);
+			Assert.True(Vector3.Distance(player.GetPos(), jump.Position) < 0.5f);
+			Assert.Equal(90f, player.GetTrans().eulerAngles.y, 1);
+			Game.Frames(3);
+			Assert.Equal(new Vector3(5f, 50f, 5f), CameraEffectManager.sunShafts.sunTransform.position);
+			Assert.False(KeyManager.hotKeyEnabled);
+			Game.Frames(65);
+			Assert.True(KeyManager.hotKeyEnabled);
+
+			// Used up: walking in again moves him nowhere.
+			player.SetPos(new Vector3(0f, 0.1f, -25f));
+			Game.Frames(40);
+			Assert.True(Vector3.Distance(player.GetPos(), new Vector3(0f, 0f, -25f)) < 1f);
+		}
+	}
+}

@@ -1,0 +1,191 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+namespace Program.Tests
+{
+    public class StageTests
+    {
+        // A command target: one StageActiveGO that hides or shows a lamp.
+        static StageActiveGO Lamp(string name, out GameObject lamp)
+        {
+            lamp = new GameObject(name);
+            StageActiveGO stage = new GameObject(name + "Switch").AddComponent<StageActiveGO>();
+            stage.m_Targets = new GameObject[] { lamp };
+            return stage;
+        }
+
+        static StageGateTriggerArgsCombine Cmd(StageState target, int state)
+        {
+            StageGateTriggerArgsCombine c = new StageGateTriggerArgsCombine();
+            c.Obj = target.gameObject;
+            c.Param = new StageGateTriggerArgs(null, state);
+            return c;
+        }
+
+        [Fact]
+        public void GateSettingAddsTableGatesThatTheManagerRunsByName()
+        {
+            Game.Start();
+            GameObject door = new GameObject("SettingDoor");
+            door.SetActive(false);
+            StageGateSetting setting = door.AddComponent<StageGateSetting>();
+            setting.m_lstArgs = new List<string> { "1", "99" };   // 99: not in the table, skipped
+            door.SetActive(true);
+            Game.Frames(1);
+            SGMonoDisAppearAtOnce gate = door.GetComponent<SGMonoDisAppearAtOnce>();
+            Assert.NotNull(gate);
+            Assert.Same(door, StageGateManager.GetInstance().GetSGObjById("SettingDoor"));
+            Assert.True(door.activeSelf);
+
+            StageGateManager gates = StageGateManager.GetInstance();
+            gates.SetEnable("SettingDoor", false);
+            Assert.True(gates.Excute("SettingDoor"));
+            Assert.True(door.activeSelf);
+            gates.SetEnable("SettingDoor", true);
+            gates.Excute("SettingDoor");
+            Assert.False(door.activeSelf);
+            gates.Excute("SettingDoor", "SGMonoDisAppearAtOnce");
+            Assert.True(door.activeSelf);
+            // Row 1 allows two runs.
+            gates.Excute("SettingDoor");
+            Assert.True(door.activeSelf);
+            Assert.False(gates.Excute("NoSuchGate"));
+        }
+
+        [Fact]
+        public void MovingPlatformCarriesThePlayerToItsEndAndBackOnTheNextRide()
+        {
+            Game.Start();
+            Player p = Player.Instance;
+            p.SetPos(new Vector3(0, 0.1f, 0));
+            Game.Frames(5);
+            GameObject platform = new GameObject("Platform");
+            platform.SetActive(false);
+            BoxCollider box = platform.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = new Vector3(2, 3, 2);
+            platform.AddComponent<StageGateSetting>().m_lstArgs = new List<string> { "2" };
+            platform.SetActive(true);
+            Game.Frames(3);
+            Game.Frames(45);
+            Assert.Equal(new Vector3(4, 0, 0), platform.transform.position);
+            Assert.InRange(p.GetPos().x, 3.5f, 4.5f);
+            // The next run goes back the other way.
+            StageGateManager.GetInstance().Excute("Platform");
+            Game.Frames(45);
+            Assert.Equal(Vector3.zero, platform.transform.position);
+        }
+
+        // A plain object whose public string fields are saved as XML.
+        public class LiftSettings
+        {
+            public string m_Name = "lift";
+            public string m_Speed = "2";
+        }
+
+        [Fact]
+        public void SettingsSaveAsXmlLoadBackAndARenamedFieldIsRefused()
+        {
+            Game.Start();
+            string keep = SettingSaveLoad.dir;
+            SettingSaveLoad.dir = Path.Combine(Path.GetTempPath(), "stage-xmls-" + System.Guid.NewGuid().ToString("N"));
+            try
+            {
+                LiftSettings s = new LiftSettings();
+                s.m_Speed = "5";
+                SettingSaveLoad.Save(s, 7);
+                Assert.False(SettingSaveLoad.hasError);
+                Assert.True(File.Exists(SettingSaveLoad.dir + "//7"));
+                s.m_Speed = "9";
+                SettingSaveLoad.Load(s, 7);
+                Assert.False(SettingSaveLoad.hasError);
+                Assert.Equal("5", s.m_Speed);
+
+                SettingSaveLoad.Load(s, 8);
+                Assert.True(SettingSaveLoad.hasError);
+                // A file whose fields no longer match the object is neither loaded nor overwritten.
+                File.WriteAllText(SettingSaveLoad.dir + "//7", SettingSaveLoad.SerializeToString(
+                    new List<DataField> { new DataField("System.String", "m_Other", null), new DataField("System.String", "m_Speed", null) }));
+                SettingSaveLoad.Save(s, 7);
+                Assert.True(SettingSaveLoad.hasError);
+                Assert.Contains("m_Other", File.ReadAllText(SettingSaveLoad.dir + "//7"));
+            }
+            finally
+            {
+                Directory.Delete(SettingSaveLoad.dir, true);
+                SettingSaveLoad.dir = keep;
+            }
+        }
+
+        [Fact]
+        public void RoleTriggerFiresOnPlayerEnterAndExitButNotWhileSwitchedOff()
+        {
+            Game.Start();
+            Player p = Player.Instance;
+            GameObject lampIn, lampOut;
+            StageActiveGO inSwitch = Lamp("LampIn", out lampIn);
+            StageActiveGO outSwitch = Lamp("LampOut", out lampOut);
+            GameObject zone = new GameObject("RoleZone");
+            zone.transform.position = new Vector3(-12, 1, 8);
+            zone.AddComponent<BoxCollider>().size = new Vector3(4, 2, 4);
+            StageTriggerColliderRole trigger = zone.AddComponent<StageTriggerColliderRole>();
+            trigger.m_Type = StageTriggerMonsterDie.Type.Player;
+            trigger.OnEnters = new StageGateTriggerArgsCombine[] { Cmd(inSwitch, 1) };
+            trigger.OnExits = new StageGateTriggerArgsCombine[] { Cmd(outSwitch, 1) };
+            trigger.Reset();
+            Game.Frames(2);
+
+            p.SetPos(new Vector3(-12, 0.1f, 8));
+            Game.Frames(3);
+            Assert.False(lampIn.activeSelf);
+            Assert.True(lampOut.activeSelf);
+            p.SetPos(new Vector3(0, 0.1f, 0));
+            Game.Frames(3);
+            Assert.False(lampOut.activeSelf);
+
+            // Switched off, the zone ignores the player.
+            inSwitch.SendCmd(0);
+            trigger.SendCmd(StageTriggerColliderRole.StateDisactive);
+            p.SetPos(new Vector3(-12, 0.1f, 8));
+            Game.Frames(3);
+            Assert.True(lampIn.activeSelf);
+        }
+
+        [Fact]
+        public void HarmZoneTakesItsShareOfAMonstersLifeOnceAndGoes()
+        {
+            Game.Start();
+            GameObject pointGo = new GameObject("HarmSpawn");
+            pointGo.transform.position = new Vector3(-12, 0.1f, -8);
+            GameObjSpawn point = pointGo.AddComponent<GameObjSpawn>();
+            point.ID = 61;
+            point.ObjectType = 101;
+            point.Spawn();
+            Game.Frames(90);   // past the birth, when the monster is invincible
+            Role wolf = SceneManager.RoleMan.GetAllMonsters(ROLE_TYPE.RT_MONSTER).Find(r => r.SpawnInfo.ID == 61);
+            ModAttribute attr = (ModAttribute)wolf.GetModule(MODULE_TYPE.MT_ATTRIBUTE);
+            float full = attr.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP);
+            GameObject lamp;
+            StageActiveGO lampSwitch = Lamp("HarmLamp", out lamp);
+            GameObject zone = new GameObject("HarmZone");
+            zone.transform.position = new Vector3(12, 1, -8);
+            zone.AddComponent<BoxCollider>().size = new Vector3(4, 2, 4);
+            StageHarmTriggerEnter harm = zone.AddComponent<StageHarmTriggerEnter>();
+            harm.m_Type = StageTriggerMonsterDie.Type.NotPlayer;
+            harm.m_HarmPercent = 0.25f;
+            harm.m_DispearType = StageHarmTriggerEnter.DispearType.Once;
+            harm.OnHarm = new StageGateTriggerArgsCombine[] { Cmd(lampSwitch, 1) };
+            harm.Reset();
+            Game.Frames(2);
+            Assert.Equal(full, attr.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP));
+
+            wolf.SetPos(new Vector3(12, 0.1f, -8));
+            Game.Frames(3);
+            Assert.Equal(full - attr.GetAttributeValue(ATTRIBUTE_TYPE.ATT_MAXHP) * 0.25f, attr.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP), 1);
+            Assert.False(lamp.activeSelf);
+            Assert.True(zone == null);
+        }
+    }
+}
