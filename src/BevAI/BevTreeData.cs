@@ -204,8 +204,7 @@ namespace BevAI
 		}
 		
 		/// <summary>
-		/// Reads the layout written by SaveToDat. Node.Dis and Node.type are not set here, unlike
-		/// in LoadFromTxt.
+		/// Reads the layout written by SaveToDat, which keeps no descriptions.
 		/// </summary>
 		public static void LoadDat()
 		{
@@ -234,6 +233,8 @@ namespace BevAI
 					staticInfo.ParentNodeID = br.ReadInt32();
 					staticInfo.NodeType = (BevNodeType)br.ReadInt32();
 					staticInfo.Node = BevNodeFactory.CreateBevNode(staticInfo.NodeType);
+					staticInfo.Node.Dis = string.Empty;
+					staticInfo.Node.type = staticInfo.NodeType;
 
 					// Must consume exactly the bytes this node type's WriteData produced.
 					staticInfo.Node.ReadData(ref br);
