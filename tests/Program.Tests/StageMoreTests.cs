@@ -1,0 +1,254 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+namespace Program.Tests
+{
+    // Stage components of the newer level system (conditions, timers, movers, push boxes, effects,
+    // animation, pages), each driven on a GameObject by the engine's frame step.
+    public class StageMoreTests
+    {
+        static StageActiveGO Lamp(string name, out GameObject lamp)
+        {
+            lamp = new GameObject(name);
+            StageActiveGO stage = new GameObject(name + "Switch").AddComponent<StageActiveGO>();
+            stage.m_Targets = new GameObject[] { lamp };
+            return stage;
+        }
+
+        static StageGateTriggerArgsCombine[] Cmd(StageState target, int state)
+        {
+            StageGateTriggerArgsCombine c = new StageGateTriggerArgsCombine();
+            c.Obj = target.gameObject;
+            c.Param = new StageGateTriggerArgs(null, state);
+            return new StageGateTriggerArgsCombine[] { c };
+        }
+
+        [Fact]
+        public void CountConditionFiresEachItemInTurnThenFinishesAndATimerFiresItsEnd()
+        {
+            Game.Start();
+            GameObject l1, l2, done, end;
+            StageActiveGO s1 = Lamp("C1", out l1), s2 = Lamp("C2", out l2), sDone = Lamp("CDone", out done);
+            StageConditionCount count = new GameObject("Count").AddComponent<StageConditionCount>();
+            StageConditionCount.Item a = new StageConditionCount.Item(), b = new StageConditionCount.Item();
+            a.OnConditionComplete = Cmd(s1, 1);
+            b.OnConditionComplete = Cmd(s2, 1);
+            count.OnItems = new StageConditionCount.Item[] { a, b };
+            count.OnFinished = Cmd(sDone, 1);
+            Game.Frames(1);
+            count.SendCmd(2);
+            Assert.False(l1.activeSelf);
+            Assert.True(l2.activeSelf);
+            Assert.True(done.activeSelf);
+            count.SendCmd(2);
+            Assert.False(l2.activeSelf);
+            Assert.False(done.activeSelf);
+
+            StageActiveGO sEnd = Lamp("TEnd", out end);
+            StageAITimeAfter timer = new GameObject("Timer").AddComponent<StageAITimeAfter>();
+            timer.m_WithUI = false;
+            timer.m_AfterTime = 0.5f;
+            timer.OnEnd = Cmd(sEnd, 1);
+            timer.Reset();
+            Game.Frames(1);
+            timer.SendCmd(0);
+            Game.Frames(5);
+            Assert.True(end.activeSelf);
+            Game.Frames(15);
+            Assert.False(end.activeSelf);
+        }
+
+        [Fact]
+        public void MoverRunsForwardBackAndStopsOnCommand()
+        {
+            Game.Start();
+            GameObject lift = new GameObject("Lift");
+            lift.transform.position = new Vector3(-30f, 0f, 30f);
+            StageMoveBy mover = lift.AddComponent<StageMoveBy>();
+            mover.m_TranType = StageBevTranBy.TranType.Pos;
+            mover.m_PosSpeed = new Vector3(0f, 3f, 0f);
+            mover.Reset();
+            Game.Frames(1);
+            mover.SendCmd(0);
+            Game.Frames(30);
+            float up = lift.transform.position.y;
+            Assert.InRange(up, 2.5f, 3.5f);
+            mover.SendCmd(2);
+            Game.Frames(15);
+            Assert.InRange(lift.transform.position.y, up - 2f, up - 1f);
+            mover.SendCmd(3);
+            float stopped = lift.transform.position.y;
+            Game.Frames(10);
+            Assert.Equal(stopped, lift.transform.position.y);
+        }
+            [Fact]
+        public void PushBoxIsGrabbedWithFPushedWithWAndLetGo()
+        {
+            Game.Start();
+            Player p = Player.Instance;
+            p.SetPos(new Vector3(-20f, 0.2f, -18f));
+            Game.Frames(5);
+            GameObject boxGo = new GameObject("Crate");
+            boxGo.SetActive(false);
+            boxGo.transform.position = new Vector3(-20f, 0.5f, -20f);
+            CharacterController cc = boxGo.AddComponent<CharacterController>();
+            cc.height = 1f;
+            cc.radius = 0.5f;
+            Transform[] points = new Transform[4];
+            for (int i = 0; i < 4; i++)
+            {
+                points[i] = new GameObject("Point" + i).transform;
+                points[i].parent = boxGo.transform;
+                points[i].localPosition = new Vector3(0f, -0.4f, 1.5f);
+            }
+            StagePushBoxByCharacterController push = boxGo.AddComponent<StagePushBoxByCharacterController>();
+            push.m_TranXiangzi = cc;
+            push.m_TranPoints = points;
+            push.m_Speed = 3f;
+            boxGo.SetActive(true);
+            Game.Frames(1);
+
+            Assert.True(push.Excute(new StageGateTriggerArgs(null, 100)));
+            Input.PressKey(KeyCode.F);
+            Game.Frames(2);
+            Assert.Equal(CONTROL_STATE.QTE, p.modMFS.GetCurrentStateId());
+            Assert.Equal(StagePushBoxByCharacterController.StateHook, push.State);
+            Input.HoldKey(KeyCode.W);
+            Game.Frames(30);
+            Input.ReleaseKey(KeyCode.W);
+            Game.Frames(1);
+            // Pushed from its front, the crate goes back (-z) and the player keeps to the grab point.
+            Assert.InRange(boxGo.transform.position.z, -23.5f, -21f);
+            Assert.Equal(points[0].position.z, p.GetPos().z, 2);
+            Assert.Equal(StagePushBoxByCharacterController.StateAUp, push.State);
+
+            Input.PressKey(KeyCode.F);
+            Game.Frames(2);
+            Assert.Equal(StagePushBoxByCharacterController.StateUnhook, push.State);
+            Assert.NotEqual(CONTROL_STATE.QTE, p.modMFS.GetCurrentStateId());
+        }
+    
+        [Fact]
+        public void ShockShakesItsTargetsForItsTimeThenPutsThemBack()
+        {
+            Game.Start();
+            GameObject end;
+            StageActiveGO sEnd = Lamp("ShockEnd", out end);
+            GameObject holder = new GameObject("Quake");
+            holder.SetActive(false);
+            Transform rock = new GameObject("Rock").transform;
+            rock.localPosition = new Vector3(-15f, 1f, 25f);
+            StageEffectShock shock = holder.AddComponent<StageEffectShock>();
+            shock.m_Targets = new Transform[] { rock };
+            shock.m_MaxTime = 0.5f;
+            shock.OnEnd = Cmd(sEnd, 1);
+            holder.SetActive(true);
+            Game.Frames(1);
+            shock.SendCmd(StageEffectShock.StateActive);
+            Game.Frames(3);
+            Assert.NotEqual(new Vector3(-15f, 1f, 25f), rock.localPosition);
+            Assert.True(end.activeSelf);
+            Game.Frames(20);
+            Assert.Equal(new Vector3(-15f, 1f, 25f), rock.localPosition);
+            Assert.False(end.activeSelf);
+        }
+
+        [Fact]
+        public void ObjectAnimationRunsFromAToBInItsTimeAndBackOnRevert()
+        {
+            Game.Start();
+            GameObject atB, atA;
+            StageActiveGO sB = Lamp("AnimB", out atB), sA = Lamp("AnimA", out atA);
+            GameObject door = new GameObject("AnimDoor");
+            Animation anim = door.AddComponent<Animation>();
+            anim.AddClip(new AnimationClip(), "open");
+            StageAnimation stage = door.AddComponent<StageAnimation>();
+            stage.m_TargetName = "open";
+            stage.m_AtoBTime = 1f;
+            stage.m_BtoATime = 0.5f;
+            stage.OnB = Cmd(sB, 1);
+            stage.OnA = Cmd(sA, 1);
+            Game.Frames(1);
+            stage.SendCmd(StageAnimation.StateAtoB);
+            Game.Frames(15);
+            Assert.InRange(anim["open"].time, 0.4f, 0.6f);
+            Assert.True(atB.activeSelf);
+            Game.Frames(20);
+            Assert.Equal(StageAnimation.StateB, stage.State);
+            Assert.False(atB.activeSelf);
+            stage.SendCmd(StageAnimation.StateRevert);
+            Game.Frames(20);
+            Assert.Equal(StageAnimation.StateA, stage.State);
+            Assert.False(atA.activeSelf);
+        }
+
+        [Fact]
+        public void PageTaskFinishesAfterItsCountOfAddsAndATaskFiresItsFinish()
+        {
+            Game.Start();
+            GameObject done, taskDone;
+            StageActiveGO sDone = Lamp("PageDone", out done), sTask = Lamp("TaskDone", out taskDone);
+            StagePageAContentE page = new GameObject("PageE").AddComponent<StagePageAContentE>();
+            page.m_ConditionCount = 3;
+            page.OnFinished = Cmd(sDone, 1);
+            Game.Frames(1);
+            page.SendCmd(0);
+            page.SendCmd(2);
+            page.SendCmd(2);
+            Assert.True(done.activeSelf);
+            page.SendCmd(2);
+            Assert.False(done.activeSelf);
+            Assert.Equal(-1, page.State);
+
+            StageTaskSingle task = new GameObject("Task").AddComponent<StageTaskSingle>();
+            task.OnFinished = Cmd(sTask, 1);
+            Game.Frames(1);
+            task.SendCmd(-1);
+            Assert.False(taskDone.activeSelf);
+        }
+    
+        [Fact]
+        public void MovieRunsItsClosingEventWhenItsFramesAreOver()
+        {
+            Game.Start();
+            GameObject gate = new GameObject("MovieGate");
+            StageActiveGO gateStage = new GameObject("MovieGateStage").AddComponent<StageActiveGO>();
+            gateStage.id = 4901;
+            gateStage.m_Targets = new GameObject[] { gate };
+            Game.Frames(1);
+            // Movie 2 holds one effect frame and closes with EventActionTable event 1 (open_gate).
+            Assert.True(MovieManager.MovieMag.PlayMovie(2));
+            Game.Frames(3);
+            Assert.True(MovieManager.MovieMag.IsPlaying());
+            Assert.True(gate.activeSelf);
+            for (int i = 0; i < 300 && MovieManager.MovieMag.IsPlaying(); i++)
+                Game.Frames(1);
+            Assert.False(MovieManager.MovieMag.IsPlaying());
+            Game.Frames(2);
+            Assert.False(gate.activeSelf);
+            Assert.Equal(1, gateStage.State);
+        }
+    
+        [Fact]
+        public void MovieWalksThePlayerToItsTrackPointAndHandsBackIdle()
+        {
+            Game.Start();
+            Player p = Player.Instance;
+            p.SetPos(new Vector3(0f, 0.1f, 0f));
+            Game.Frames(5);
+            // Movie 3: one actor track, a walk of the player to (-6, 0, -4).
+            Assert.True(MovieManager.MovieMag.PlayMovie(3));
+            Game.Frames(10);
+            Assert.True(MovieManager.MovieMag.IsPlaying());
+            Assert.True(p.GetPos().x < -0.1f, "player at " + p.GetPos());
+            for (int i = 0; i < 300 && MovieManager.MovieMag.IsPlaying(); i++)
+                Game.Frames(1);
+            Assert.False(MovieManager.MovieMag.IsPlaying());
+            Vector3 at = p.GetPos();
+            Assert.True(new Vector2(at.x + 6f, at.z + 4f).magnitude < 0.6f, "player at " + at);
+            Game.Frames(2);
+            Assert.Equal(CONTROL_STATE.IDLE, p.modMFS.GetCurrentStateId());
+        }
+    }
+}
