@@ -10,7 +10,7 @@ using System.Collections.Generic;
 public class CEffectData
 {
     /// <summary>
-    /// The type codes of the Type column; the same values as EffectTableManager.EFFECT_TYPE.
+    /// The type codes of the Type column.
     /// </summary>
     public enum EFFECT_TYPE
     {

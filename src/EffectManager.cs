@@ -190,20 +190,20 @@ public class EffectManager : SingletonMono<EffectManager>
         }
 
         int effectId = 0;
-        switch ((EffectTableManager.EFFECT_TYPE)data.Type)
+        switch ((CEffectData.EFFECT_TYPE)data.Type)
         {
-            case EffectTableManager.EFFECT_TYPE.BIND:
+            case CEffectData.EFFECT_TYPE.EFFECT_TYPE_BIND:
                 if (target != null)
                     effectId = AddEffectBind(id, target);
                 break;
-            case EffectTableManager.EFFECT_TYPE.RAY:
+            case CEffectData.EFFECT_TYPE.EFFECT_TYPE_RAY:
                 effectId = AddEffectRay(id, srcPos, rot, dir);
                 break;
-            case EffectTableManager.EFFECT_TYPE.FLLOW:
+            case CEffectData.EFFECT_TYPE.EFFECT_TYPE_FLLOW:
                 if (target != null)
                     effectId = AddEffectFllow(id, srcPos, rot, target, dir.magnitude);
                 break;
-            case EffectTableManager.EFFECT_TYPE.TWO_POINTS:
+            case CEffectData.EFFECT_TYPE.EFFECT_TYPE_TWO_POINTS:
                 if (target != null)
                     effectId = AddEffectLink(id, srcPos, rot, target);
                 break;

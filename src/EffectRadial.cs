@@ -16,7 +16,7 @@ public class EffectRadial : EffectBase
 
     public void SetParam(int id, Vector3 velocity, float time)
     {
-        m_sEffectType = (int)EffectTableManager.EFFECT_TYPE.RAY;
+        m_sEffectType = (int)CEffectData.EFFECT_TYPE.EFFECT_TYPE_RAY;
         m_iId = id;
         m_vecVelocity = velocity;
         m_fLastTime = time;

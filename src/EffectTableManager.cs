@@ -7,15 +7,11 @@ using UnityUtility;
 
 public class EffectTableManager : Singleton<EffectTableManager>
 {
+    // The short names that some skills use for CEffectData.EFFECT_TYPE.
     public enum EFFECT_TYPE
     {
-        NONE = 0,
-        FIXURE = 1,
-        BIND = 2,
-        RAY = 3,
-        FLLOW = 4,
-        TWO_POINTS = 5,
-        CAMERA = 10,
+        BIND = CEffectData.EFFECT_TYPE.EFFECT_TYPE_BIND,
+        RAY = CEffectData.EFFECT_TYPE.EFFECT_TYPE_RAY,
     }
 
     public const string CONFIG_PATH = "conf/DataFile/EffectTable";
