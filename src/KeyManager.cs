@@ -4,7 +4,11 @@
  * callback of every bound key that went down. KeyGroupMask switches whole groups off (a message
  * box or a QTE sets None); hotKeyEnabled off (a menu, a dialogue, a feature state) stops the play
  * keys while the UI keys still answer, so the key that opened a menu also closes it. controlRole is
- * the role the player's keys drive (the player, or the role it is bound to).
+ * the role the player's keys drive (the player, or the role it is bound to): while input, the play
+ * keys and the Normal group are on, the move axes (W/A/S/D, arrows; relative to the camera) walk
+ * it, letting go ends the walk, the left mouse button starts its weapon combo and Space jumps it
+ * (toward where it walks). The keys only act when the role is free: standing, walking, in the
+ * combat idle or in a state that marked itself free.
  */
 using System;
 using System.Collections.Generic;
@@ -25,6 +29,19 @@ public class KeyManager : MonoBehaviour
 	public static bool hotKeyEnabled = true;
 	public static eKeyGroupMask KeyGroupMask = eKeyGroupMask.All;
 	public static Role controlRole;
+
+	public const KeyCode ATTACK_KEY = KeyCode.Mouse0;
+	public const KeyCode JUMP_KEY = KeyCode.Space;
+
+	/// <summary>
+	/// Seconds of walking ahead of the role that a walk key aims at.
+	/// </summary>
+	private const float WALK_AHEAD_TIME = 0.5f;
+
+	/// <summary>
+	/// The role that the move keys walk now, null when they walk none.
+	/// </summary>
+	private static Role s_cKeyWalkRole;
 
 	private static Dictionary<KeyCode, Callback> s_UIKeys = new Dictionary<KeyCode, Callback>();
 	private static Dictionary<KeyCode, Callback> s_NormalKeys = new Dictionary<KeyCode, Callback>();
@@ -71,11 +88,130 @@ public class KeyManager : MonoBehaviour
 		s_CtrlKeys.Clear();
 		hotKeyEnabled = true;
 		KeyGroupMask = eKeyGroupMask.All;
+		s_cKeyWalkRole = null;
+		controlRole = null;
 	}
 
 	private void Update()
 	{
 		CheckKeys();
+		DriveControlRole();
+	}
+
+	/// <summary>
+	/// Turns the move, attack and jump keys into control events of controlRole (the player when
+	/// none is set).
+	/// </summary>
+	public static void DriveControlRole()
+	{
+		Role role = controlRole != null ? controlRole : Player.Instance;
+		if (s_cKeyWalkRole != null && s_cKeyWalkRole != role)
+		{
+			StopKeyWalk();
+		}
+		if (!InputManager.enableInput || !hotKeyEnabled || (KeyGroupMask & eKeyGroupMask.Normal) == 0
+			|| role == null || role.modMFS == null || !role.isAlive())
+		{
+			StopKeyWalk();
+			return;
+		}
+		ModControlMFS mfs = role.modMFS;
+		Vector3 move = GetMoveDirection();
+
+		if (InputManager.GetKeyDown(ATTACK_KEY) && IsFree(mfs))
+		{
+			s_cKeyWalkRole = null;
+			Vector3 dir = move != Vector3.zero ? move : role.GetTrans().forward;
+			mfs.ChangeState(new ControlEventAttack(false, dir, null, 0, 0));
+			return;
+		}
+		if (InputManager.GetKeyDown(JUMP_KEY) && IsFree(mfs))
+		{
+			s_cKeyWalkRole = null;
+			Vector3 start = role.GetPos();
+			Vector3 end = start + move * role.GetMoveSpeed() * ControlStateJump.DEFAULT_JUMP_TIME;
+			mfs.ChangeState(new ControlEventJump(false, start, end, ControlStateJump.DEFAULT_JUMP_TIME, ControlStateJump.DEFAULT_JUMP_HEIGHT));
+			return;
+		}
+		if (move == Vector3.zero)
+		{
+			StopKeyWalk();
+			return;
+		}
+		if (!IsFree(mfs))
+		{
+			return;
+		}
+		float speed = role.GetMoveSpeed();
+		Vector3 target = role.GetPos() + move * Mathf.Max(speed * WALK_AHEAD_TIME, 1f);
+		if (mfs.ChangeState(new ControlEventMoveForward(false, target, ACTION_INDEX.AN_RUN, speed, true)))
+		{
+			s_cKeyWalkRole = role;
+		}
+	}
+
+	/// <summary>
+	/// The ground direction of the move axes: forward is away from the main camera (the world's
+	/// +z without one); zero when no axis is held.
+	/// </summary>
+	public static Vector3 GetMoveDirection()
+	{
+		float h = InputManager.GetHorizontal();
+		float v = InputManager.GetVertical();
+		if (h == 0f && v == 0f)
+		{
+			return Vector3.zero;
+		}
+		Vector3 forward = Vector3.forward;
+		Vector3 right = Vector3.right;
+		Camera cam = Camera.main;
+		if (cam != null)
+		{
+			Vector3 f = cam.transform.forward;
+			f.y = 0f;
+			if (f.sqrMagnitude > 0.0001f)
+			{
+				forward = f.normalized;
+				right = new Vector3(forward.z, 0f, -forward.x);
+			}
+		}
+		Vector3 dir = forward * v + right * h;
+		return dir.sqrMagnitude > 0.0001f ? dir.normalized : Vector3.zero;
+	}
+
+	/// <summary>
+	/// Whether the keys may give the role a new action now.
+	/// </summary>
+	private static bool IsFree(ModControlMFS mfs)
+	{
+		ControlStateBase cur = mfs.CurrentState;
+		if (cur == null || cur.IsFree)
+		{
+			return true;
+		}
+		switch (cur.StateId)
+		{
+			case CONTROL_STATE.IDLE:
+			case CONTROL_STATE.ATTACK_IDLE:
+			case CONTROL_STATE.BACK_WEAPON:
+			case CONTROL_STATE.CASUAL:
+			case CONTROL_STATE.WALK_FORWARD:
+				return true;
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// Ends the walk that the move keys started, if the role still walks.
+	/// </summary>
+	private static void StopKeyWalk()
+	{
+		Role role = s_cKeyWalkRole;
+		s_cKeyWalkRole = null;
+		if (role != null && role.modMFS != null && role.modMFS.GetCurrentStateId() == CONTROL_STATE.WALK_FORWARD)
+		{
+			role.modMFS.ChangeStateToIdle();
+		}
 	}
 
 	/// <summary>

@@ -24,6 +24,9 @@ public class Main : MonoBehaviour
     {
         // Clocks, timers and input.
         gameObject.AddComponent<KeyManager>();
+        // In the editor the back-quote key opens the GM console.
+        if (Config.DEBUG)
+            KeyManager.addUIKey(KeyConstant.BackQuote, GMConsole.OpenConsole);
         // The game's data: tables, script runner, item and shop managers.
         GameData data = GameData.Instance;
         Singleton<ScriptDataManager>.GetInstance().RegisterModules();

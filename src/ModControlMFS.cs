@@ -120,7 +120,7 @@ public class ModControlMFS : Module
 	{
 		if (ev == null || m_cRole == null)
 			return false;
-		if (m_cRole.IsDead())
+		if (!m_cRole.isAlive())
 			return false;
 		ControlStateBase next = GetState(GetStateByInput(ev.InputId));
 		if (next == null)
@@ -149,7 +149,8 @@ public class ModControlMFS : Module
 
 	public override void Process()
 	{
-		if (m_cCurState == null || m_cRole == null || m_cRole.IsDead())
+		// A dying role's die behaviour has the body: its state stops with it.
+		if (m_cCurState == null || m_cRole == null || !m_cRole.isAlive())
 			return;
 		ControlStateBase cur = m_cCurState;
 		if (cur.Update())

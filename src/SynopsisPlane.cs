@@ -107,12 +107,24 @@ public class SynopsisPlane : GUIBase
 		return child != null && child.ActiveItem(id);
 	}
 
+	/// <summary>
+	/// Opening the journal starts its pages again (each page's Start reads the player's notes), so
+	/// entries recorded since the last opening are listed.
+	/// </summary>
 	public override void Show()
 	{
 		base.Show();
-		if (m_PlaneObject != null)
+		if (m_PlaneObject != null && !m_PlaneObject.activeSelf)
 		{
 			m_PlaneObject.SetActiveRecursively(true);
+			for (int i = 0; i < PAGES.Length; i++)
+			{
+				SynopsisChildBase child = GetPage(i);
+				if (child != null && child.IsInited)
+				{
+					child.Start();
+				}
+			}
 		}
 		OpenPage(m_CurrentPage);
 	}

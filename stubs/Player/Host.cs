@@ -1,6 +1,6 @@
 // The host example: plays Unity's part and no more. It makes the GameObject "Main" with the game's
 // Main component, steps frames, reads typed commands (standard input, or a command file given as the
-// argument) and prints what the game shows.
+// argument) and prints what the game shows. --editor runs it as the editor's play mode (Application.isEditor).
 using System;
 using System.IO;
 using UnityEngine;
@@ -13,7 +13,13 @@ namespace Host
 
         public static int Main(string[] args)
         {
-            TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
+            int first = 0;
+            if (args.Length > 0 && args[0] == "--editor")
+            {
+                Application.isEditor = true;
+                first = 1;
+            }
+            TextReader input = args.Length > first ? new StreamReader(args[first]) : Console.In;
             new GameObject("Main").AddComponent<global::Main>();
             string line;
             while (!EngineHost.QuitRequested && (line = input.ReadLine()) != null)

@@ -16,7 +16,8 @@ namespace UnityEngine
 		[ThreadStatic] static bool s_InLogCallback;
 
 		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
+		// False in a player build; the host sets it for the editor's play mode (before any game type reads it).
+		public static bool isEditor { get; set; }
 		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
 		public static string version { get { return "1.0"; } }
 		public static int targetFrameRate { get; set; }

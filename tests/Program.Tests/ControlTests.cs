@@ -158,9 +158,9 @@ namespace Program.Tests
             Game.Frames(10);
             Assert.Equal(CONTROL_STATE.SWIM, p.modMFS.GetCurrentStateId());
 
-            // The game has no jump state: the command is refused and the role keeps swimming.
-            Assert.False(p.modMFS.ChangeState(new ControlEventJump(true, 305f, "Tcol1")));
-            Assert.Equal(CONTROL_STATE.SWIM, p.modMFS.GetCurrentStateId());
+            // A forced jump leaves the water.
+            Assert.True(p.modMFS.ChangeState(new ControlEventJump(true, 305f, "Tcol1")));
+            Assert.Equal(CONTROL_STATE.JUMP, p.modMFS.GetCurrentStateId());
         }
 
         [Fact]
@@ -484,7 +484,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void FighterTreeStrikesThePlayerWithItsSkillAndHasNoComboState()
+        public void FighterTreeStrikesThePlayerWithItsSkillAndItsComboStep()
         {
             Player p = StartOnGround();
             ModAttribute att = (ModAttribute)p.GetModule(MODULE_TYPE.MT_ATTRIBUTE);
@@ -495,11 +495,153 @@ namespace Program.Tests
             Game.Frames(60);
             Assert.True(att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP) < hp, "player hp stays " + hp);
 
-            // The melee combo (BevNodeAttact -> ModFight.Attack -> ControlEventAttack) needs the
-            // ATTACK state, which the first commit does not have: it is refused.
+            // The melee combo (BevNodeAttact -> ModFight.Attack -> ControlEventAttack): hit 1 of
+            // combo 0 of the wolf's table; a hit past the combo's end is refused.
             ModFight fight = (ModFight)wolf.GetModule(MODULE_TYPE.MT_FIGHT);
             fight.TargetRole = p;
-            Assert.False(fight.Attack(1, 0));
+            Game.Frames(60);
+            Assert.False(fight.Attack(2, 0));
+            Assert.True(fight.Attack(1, 0));
+            Assert.Equal(CONTROL_STATE.ATTACK, wolf.modMFS.GetCurrentStateId());
+        }
+
+        // ---- player control: keys drive KeyManager.controlRole ----
+
+        static void Hold(KeyCode key, int frames)
+        {
+            Input.HoldKey(key);
+            Game.Frames(frames);
+            Input.ReleaseKey(key);
+        }
+
+        [Fact]
+        public void MoveKeysWalkThePlayerOnlyWhilePlayKeysAreOn()
+        {
+            Player p = StartOnGround();
+            Vector3 start = p.GetPos();
+            Input.HoldKey(KeyCode.W);
+            Game.Frames(30);
+            Assert.Equal(CONTROL_STATE.WALK_FORWARD, p.modMFS.GetCurrentStateId());
+            Assert.True(p.GetPos().z > start.z + 3f, "z " + p.GetPos().z);
+            Assert.True(p.roleGameObject.RoleAnimation.IsPlaying("Run"));
+            Input.ReleaseKey(KeyCode.W);
+            Game.Frames(2);
+            Assert.Equal(CONTROL_STATE.IDLE, p.modMFS.GetCurrentStateId());
+
+            // A menu (hotkeys off) stops the walk and the keys.
+            Vector3 at = p.GetPos();
+            Input.HoldKey(KeyCode.RightArrow);
+            Game.Frames(5);
+            Assert.True(p.GetPos().x > at.x + 0.5f);
+            KeyManager.hotKeyEnabled = false;
+            Game.Frames(10);
+            at = p.GetPos();
+            Game.Frames(10);
+            KeyManager.hotKeyEnabled = true;
+            Input.ReleaseKey(KeyCode.RightArrow);
+            Assert.Equal(CONTROL_STATE.IDLE, p.modMFS.GetCurrentStateId());
+            Assert.Equal(at, p.GetPos());
+        }
+
+        [Fact]
+        public void LeftClickComboHitsTheMonsterInFrontThroughTheFightCode()
+        {
+            Player p = StartOnGround();
+            Role wolf = SpawnMonster(new Vector3(0, 0.1f, 1.5f), 0);
+            Game.Frames(3);
+            float hp = wolf.GetCurHp();
+            Input.PressKey(KeyCode.Mouse0);
+            Game.Frames(1);
+            Assert.Equal(CONTROL_STATE.ATTACK, p.modMFS.GetCurrentStateId());
+            Assert.True(p.weaponManager.weaponeActive);
+            bool hurt = false, secondStep = false;
+            for (int i = 0; i < 120 && p.modMFS.GetCurrentStateId() == CONTROL_STATE.ATTACK; i++)
+            {
+                Game.Frames(1);
+                hurt |= wolf.modMFS.GetCurrentStateId() == CONTROL_STATE.HURT;
+                secondStep |= p.roleGameObject.RoleAnimation.IsPlaying("Attack02");
+            }
+            Assert.True(wolf.GetCurHp() < hp, "wolf hp stays " + hp);
+            Assert.True(hurt);
+            Assert.True(secondStep);
+            Assert.Equal(CONTROL_STATE.ATTACK_IDLE, p.modMFS.GetCurrentStateId());
+        }
+
+        [Fact]
+        public void HitRuleChoosesTheHurtReactionAndTheRoleGoesBackToIdle()
+        {
+            Player p = StartOnGround();
+            Role wolf = SpawnMonster(new Vector3(0, 0.1f, 3f), 0);
+            Game.Frames(3);
+            ModFight fight = (ModFight)wolf.GetModule(MODULE_TYPE.MT_FIGHT);
+            ControlStateHurt state = (ControlStateHurt)wolf.modMFS.GetState(CONTROL_STATE.HURT);
+
+            // A knock-back hit (rule 1: BACK -> row 2) slides the wolf away from the attacker.
+            FightInfo back = new FightInfo();
+            back._role = p;
+            back._damage = -10f;
+            back.hurtBev = RoleHurtBevType.BACK;
+            back.attackPoint = p.GetPos();
+            fight.Hurt(back);
+            Assert.Equal(CONTROL_STATE.HURT, wolf.modMFS.GetCurrentStateId());
+            Assert.IsType<RoleHurtRecede>(state.HurtBev);
+            for (int i = 0; i < 150 && wolf.modMFS.GetCurrentStateId() == CONTROL_STATE.HURT; i++)
+                Game.Frames(1);
+            Assert.Equal(CONTROL_STATE.IDLE, wolf.modMFS.GetCurrentStateId());
+            Assert.True(wolf.GetPos().z > 4.5f, "z " + wolf.GetPos().z);
+
+            // A reaction the rule does not list gets the rule's own one: the flinch.
+            FightInfo fly = back.Clone();
+            fly.hurtBev = RoleHurtBevType.FLY;
+            fight.Hurt(fly);
+            Assert.IsType<RoleHurtNormal>(state.HurtBev);
+        }
+
+        [Fact]
+        public void SpaceJumpsThePlayerAheadAndItLandsToIdle()
+        {
+            Player p = StartOnGround();
+            Vector3 start = p.GetPos();
+            Input.HoldKey(KeyCode.W);
+            Input.PressKey(KeyCode.Space);
+            Game.Frames(1);
+            Input.ReleaseKey(KeyCode.W);
+            Assert.Equal(CONTROL_STATE.JUMP, p.modMFS.GetCurrentStateId());
+            float top = start.y;
+            for (int i = 0; i < 90 && p.modMFS.GetCurrentStateId() == CONTROL_STATE.JUMP; i++)
+            {
+                Game.Frames(1);
+                top = Mathf.Max(top, p.GetPos().y);
+            }
+            Assert.Equal(CONTROL_STATE.IDLE, p.modMFS.GetCurrentStateId());
+            Assert.True(top > start.y + 1f, "top " + top);
+            Assert.True(p.GetPos().z > start.z + 3f, "z " + p.GetPos().z);
+            Assert.True(p.GetPos().y < start.y + 0.3f);
+
+            // The zone form (yaw and a scene object name): no such object, a jump along the yaw.
+            start = p.GetPos();
+            Assert.True(p.modMFS.ChangeState(new ControlEventJump(true, 90f, "NoSuchObject")));
+            for (int i = 0; i < 90 && p.modMFS.GetCurrentStateId() == CONTROL_STATE.JUMP; i++)
+                Game.Frames(1);
+            Assert.Equal(CONTROL_STATE.IDLE, p.modMFS.GetCurrentStateId());
+            Assert.True(p.GetPos().x > start.x + 2f, "x " + p.GetPos().x);
+        }
+
+        [Fact]
+        public void MonsterWalksItsWaypointsOneAfterAnotherThenIdles()
+        {
+            StartOnGround();
+            Role wolf = SpawnMonster(new Vector3(10, 0.1f, 0), 0);
+            Game.Frames(3);
+            // As BevNodeMoveByPath sends it: the whole path, walked at the role's speed.
+            Vector3[] path = { new Vector3(12, 0, 0), new Vector3(12, 0, 3) };
+            Assert.True(wolf.modMFS.ChangeState(new ControlEventMoveForward(false, ACTION_INDEX.AN_WALK, 3f, true, path)));
+            Game.Frames(30);
+            Assert.Equal(CONTROL_STATE.WALK_FORWARD, wolf.modMFS.GetCurrentStateId());
+            Assert.True(wolf.GetPos().x > 11.9f && wolf.GetPos().z > 0.3f, "at " + wolf.GetPos());
+            Game.Frames(40);
+            Assert.Equal(CONTROL_STATE.IDLE, wolf.modMFS.GetCurrentStateId());
+            Assert.True(Vector3.Distance(new Vector3(12, wolf.GetPos().y, 3), wolf.GetPos()) < 0.1f, "at " + wolf.GetPos());
         }
     }
 }

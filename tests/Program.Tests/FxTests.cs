@@ -174,6 +174,19 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ThePlayersSkillKeyPlaysItsEffectAndTheEffectsSound()
+        {
+            Game.Start();
+            GMFunctions.AddSkill(new string[] { "0", "1001" });
+            Input.PressKey(KeyCode.Alpha1);
+            Game.Frames(3);
+            Transform strike = Effects.transform.Find("sword_strike");
+            Assert.NotNull(strike);
+            AudioSource swing = strike.Find("Sound_300").GetComponent<AudioSource>();
+            Assert.True(swing.isPlaying);
+        }
+
+        [Fact]
         public void CameraShakesFadesAndSlowsTime()
         {
             Game.Start();

@@ -501,5 +501,18 @@ namespace Program.Tests
             Assert.True(Player.Instance._helpBase.m_HelpGroup[(int)GameDefine_Globe.HELP_INFO_ID.HELP_BOTTLE_MIX_NULL].finished);
             Assert.False(help._helpPlane.transform.Find("Back").gameObject.activeSelf);
         }
+
+        // A culture recorded after the start is listed when the notes are opened.
+        [Fact]
+        public void NotesListACultureRecordedAfterTheStart()
+        {
+            Start();
+            Key(KeyCode.Escape);
+            Key(KeyCode.Escape);
+            Assert.True(Player.Instance.SystemHandbook.RecordCulture(2));
+            Key(KeyCode.J);
+            Click(UIFind("SynopsisPlane/Tab/Culture"));
+            Assert.Equal("The wolf king", Text(UIRoot, "CulturePLane(Clone)/Middle/Content/Title"));
+        }
     }
 }

@@ -972,5 +972,30 @@ namespace Program.Tests
             Game.Frames(1);
             Assert.NotNull(GameObject.Find("UICam/AttachMagicPlane(Clone)"));
         }
+
+        // ---- 114. the console key that Main binds in the editor ----
+
+        [Fact]
+        public void ConsoleKeyOpensTheGmConsoleOnlyInTheEditor()
+        {
+            bool debug = Config.DEBUG;
+            try
+            {
+                foreach (bool editor in new[] { false, true })
+                {
+                    Config.DEBUG = editor;
+                    Game.Start();
+                    Input.PressKey(KeyConstant.BackQuote);
+                    Game.Frames(1);
+                    Assert.Equal(editor, GMConsole.instance != null);
+                    Assert.Equal(!editor, KeyManager.hotKeyEnabled);
+                }
+            }
+            finally
+            {
+                GMConsole.CloseConsole();
+                Config.DEBUG = debug;
+            }
+        }
     }
 }
