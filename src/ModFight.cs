@@ -101,6 +101,10 @@ public class ModFight : Module
 			attacker.SystemFigure.AddFigureEnergy(info._figureEnergy);
 
 		CreatHurtEffect(info);
+		if (info.screenShakeID > 0)
+			SingletonMono<ScreenShockController>.GetInstance().Shock(info.screenShakeID);
+		if (info.timeScaleID > 0)
+			SingletonMono<BulletTimeController>.GetInstance().ChangeTimeScale(info.timeScaleID);
 
 		if (att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP) <= 0f)
 		{

@@ -84,6 +84,8 @@ public class Monster : Role
 		att.SetAttributeNum(ATTRIBUTE_TYPE.ATT_PREPARE_TIME, MonInfo.PrepareTime, true);
 		att.SetAttributeNum(ATTRIBUTE_TYPE.ATT_MOVESPEED_ORIGN, MonInfo.walkSpeed, true);
 		att.SetAttributeNum(ATTRIBUTE_TYPE.ATT_MOVESPEED, MonInfo.walkSpeed, true);
+		// Hits a combo has: one until the attack node's first hit picks a combo and sets its length.
+		att.SetAttributeNum(ATTRIBUTE_TYPE.ATT_ATTACK_TIMES, 1f, true);
 	}
 
 	public override IdentityType Identity()
@@ -109,6 +111,14 @@ public class Monster : Role
 	public override float GetTurnSpeed()
 	{
 		return 360f;
+	}
+
+	/// <summary>
+	/// The monster's souls fly out to the player.
+	/// </summary>
+	protected override void OnDie()
+	{
+		SoulEffect.CreatByMonster(this);
 	}
 
 	/// <summary>

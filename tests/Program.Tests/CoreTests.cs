@@ -13,6 +13,26 @@ namespace Program.Tests
         public CoreTests(ITestOutputHelper o) { this.o = o; }
 
         [Fact]
+        public void HunterWolfBitesThePlayerAndItsSoulsReachHimWhenAHitKillsIt()
+        {
+            Game.Start(10);
+            Player p = Player.Instance;
+            Assert.Equal(GMFunctions.COMMAND_RESULT.SUCCESS, GMFunctions.HandleCommand("creatmonster 103"));
+            Role wolf = SceneManager.RoleMan.GetRoleByType(ROLE_TYPE.RT_MONSTER, 103);
+            float hp = p.GetCurHp();
+            Game.Frames(300);
+            Assert.True(p.GetCurHp() < hp, "its tree waits, turns and bites");
+
+            float souls = p.m_cModAttribute.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HunVal);
+            FightInfo kill = new FightInfo(); kill._role = p; kill._damage = -1000; kill.timeScaleID = 1;
+            (wolf.GetModule(MODULE_TYPE.MT_FIGHT) as ModFight).Hurt(kill);
+            Assert.True(wolf.IsDieing() || wolf.IsDead());
+            Assert.Equal(0.3f, Time.timeScale);
+            Game.Frames(120);
+            Assert.True(p.m_cModAttribute.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HunVal) > souls);
+        }
+
+        [Fact]
         public void PlayerMonsterFightDie()
         {
             Game.Start(5);

@@ -23,12 +23,7 @@ namespace Program.Tests
             GameData.Instance.RadioCenter = new RadioMessageManager();
             GameTime.Reset();
             global::Main main = new GameObject("Main").AddComponent<global::Main>();
-            Frames(1);
-            // The first level is loaded now; the tests stand it on a floor (levels hold no objects here).
-            GameObject ground = new GameObject("Ground");
-            ground.transform.position = new Vector3(0f, -0.5f, 0f);
-            ground.AddComponent<BoxCollider>().size = new Vector3(400f, 1f, 400f);
-            Frames(frames - 1);
+            Frames(frames);
             return main;
         }
 
