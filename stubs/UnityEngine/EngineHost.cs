@@ -874,10 +874,11 @@ namespace UnityEngine
 					s_Destroys.RemoveAll(e => e.Target.m_Destroyed);
 					foreach (Coroutine co in s_Coroutines.ToArray())
 						if (co.m_Owner.m_Destroyed) Finish(co, false);
-					// No scene files: a blank placeholder stands for the level's ground, a flat floor at y = 0.
+					// No scene files: a blank placeholder stands for the level's ground, a flat terrain at y = 0.
 					GameObject ground = new GameObject("Ground");
 					ground.transform.position = new Vector3(0f, -0.5f, 0f);
 					ground.AddComponent<BoxCollider>().size = new Vector3(400f, 1f, 400f);
+					ground.AddComponent<Terrain>();
 				}
 				Application.SetLoadedLevel(p.Name, p.Index);
 				Action<string, int> hook = LevelLoading;

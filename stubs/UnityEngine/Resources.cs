@@ -415,6 +415,7 @@ namespace UnityEngine
 					return Convert.ChangeType(v.GetString(), t, System.Globalization.CultureInfo.InvariantCulture);
 				return Convert.ChangeType(v.GetDouble(), t, System.Globalization.CultureInfo.InvariantCulture);
 			}
+			if (t == typeof(LayerMask)) return (LayerMask)v.GetInt32();
 			if (t == typeof(Vector3)) return new Vector3(F(v, 0), F(v, 1), F(v, 2));
 			if (t == typeof(Vector2)) return new Vector2(F(v, 0), F(v, 1));
 			if (t == typeof(Vector4)) return new Vector4(F(v, 0), F(v, 1), F(v, 2), F(v, 3));
