@@ -69,6 +69,14 @@ namespace Host
                     Click(arg);
                     Frames(1);
                     break;
+                case "press":
+                    UIClick.Send(GameObject.Find(arg), POINTER_INFO.INPUT_EVENT.PRESS);
+                    Frames(1);
+                    break;
+                case "lift":
+                    UIClick.Send(GameObject.Find(arg), POINTER_INFO.INPUT_EVENT.RELEASE);
+                    Frames(1);
+                    break;
                 case "dump":
                     Dump(arg);
                     break;

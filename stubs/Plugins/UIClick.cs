@@ -10,16 +10,19 @@ public static class UIClick
 	/// </summary>
 	public static bool Click(GameObject go)
 	{
+		return Send(go, POINTER_INFO.INPUT_EVENT.PRESS, POINTER_INFO.INPUT_EVENT.TAP, POINTER_INFO.INPUT_EVENT.RELEASE);
+	}
+
+	/// <summary>
+	/// Sends the pointer events to the control on the object (the host's `press` sends PRESS, `lift` RELEASE).
+	/// </summary>
+	public static bool Send(GameObject go, params POINTER_INFO.INPUT_EVENT[] events)
+	{
 		if (go == null || !go.activeInHierarchy)
 			return false;
 		IUIObject control = FindControl(go);
 		if (control == null)
 			return false;
-		POINTER_INFO.INPUT_EVENT[] events = {
-			POINTER_INFO.INPUT_EVENT.PRESS,
-			POINTER_INFO.INPUT_EVENT.TAP,
-			POINTER_INFO.INPUT_EVENT.RELEASE
-		};
 		foreach (POINTER_INFO.INPUT_EVENT evt in events)
 		{
 			if (go == null || !go.activeInHierarchy)
