@@ -7,7 +7,8 @@
  * the role the player's keys drive (the player, or the role it is bound to): while input, the play
  * keys and the Normal group are on, the move axes (W/A/S/D, arrows; relative to the camera) walk
  * it, letting go ends the walk, the left mouse button starts its weapon combo and Space jumps it
- * (toward where it walks). The keys only act when the role is free: standing, walking, in the
+ * (toward where it walks); the use key (InputManager's mutual key, F) uses the first operable in
+ * the player's reach that can be used now. The keys only act when the role is free: standing, walking, in the
  * combat idle or in a state that marked itself free.
  */
 using System;
@@ -117,6 +118,19 @@ public class KeyManager : MonoBehaviour
 		}
 		ModControlMFS mfs = role.modMFS;
 		Vector3 move = GetMoveDirection();
+
+		Player player = role as Player;
+		if (player != null && InputManager.GetMutualKeyDown())
+		{
+			foreach (OperableItemBase op in player.EnableOperables.ToArray())
+			{
+				if (op != null && op.ActiveItem())
+				{
+					op.Call();
+					return;
+				}
+			}
+		}
 
 		if (InputManager.GetKeyDown(ATTACK_KEY) && IsFree(mfs))
 		{

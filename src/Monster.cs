@@ -5,6 +5,7 @@
  * dies by the table's die rule (death clip, body stay time) and is then removed from the scene.
  */
 using UnityEngine;
+using System.Collections.Generic;
 
 public class Monster : Role
 {
@@ -114,11 +115,20 @@ public class Monster : Role
 	}
 
 	/// <summary>
-	/// The monster's souls fly out to the player.
+	/// The monster's souls fly out to the player, and its drops (its drop rule) lie in its corpse.
 	/// </summary>
 	protected override void OnDie()
 	{
 		SoulEffect.CreatByMonster(this);
+		if (MonInfo == null || MonInfo.DropRule <= 0)
+			return;
+		List<int> drops = DropItemManager.GetItemIdList(new List<int> { MonInfo.DropRule });
+		if (drops.Count == 0)
+			return;
+		GameObjSpawn.SpawnInfo at = SpawnInfo;
+		at.position = GetPos();
+		at.rotation = GetTrans().rotation;
+		OperableCorpse.Create(Main.Instance.gameObject, at, drops);
 	}
 
 	/// <summary>

@@ -64,6 +64,7 @@ public class RoleDataManager
 			m.BornBev = I(c, 15, 0);
 			m.DieRule = I(c, 16, 0);
 			m.SoulAmount = I(c, 17, 0);
+			m.DropRule = I(c, 19, 0);
 			if (c.Length > 18)
 			{
 				foreach (string s in c[18].Split('|'))

@@ -33,6 +33,23 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AKilledGreyWolfLeavesACorpseThatTheUseKeyOpensWithItsDrops()
+        {
+            Game.Start(10);
+            Player p = Player.Instance;
+            GMFunctions.HandleCommand("creatmonster 103");
+            Role wolf = SceneManager.RoleMan.GetRoleByType(ROLE_TYPE.RT_MONSTER, 103);
+            FightInfo kill = new FightInfo(); kill._role = p; kill._damage = -1000;
+            (wolf.GetModule(MODULE_TYPE.MT_FIGHT) as ModFight).Hurt(kill);
+            OperableCorpse corpse = Object.FindObjectOfType<OperableCorpse>();
+            Assert.Contains(corpse, p.EnableOperables);
+            Input.PressKey(KeyCode.F);
+            Game.Frames(2);
+            Assert.Same(corpse, PickPlane.m_Inst.linkOperable);
+            Assert.True(PickPlane.m_Inst.m_mapItemInfo[2010001] >= 1);   // the wolf's drop rule
+        }
+
+        [Fact]
         public void PlayerMonsterFightDie()
         {
             Game.Start(5);
