@@ -22,6 +22,9 @@ public class Main : MonoBehaviour
     // tables load through their loaders on first use.
     void Start()
     {
+        // The log: mirrored into the day's file, and its overlay (Ctrl+L in the editor).
+        PublishLog.Open();
+        gameObject.AddComponent<Logger>();
         // Clocks, timers and input.
         gameObject.AddComponent<KeyManager>();
         // In the editor the back-quote key opens the GM console.
@@ -52,6 +55,11 @@ public class Main : MonoBehaviour
     void Update()
     {
         GameData.Instance.RadioCenter.Update();
+    }
+
+    void OnApplicationQuit()
+    {
+        PublishLog.Close();
     }
 
     void OnDestroy()

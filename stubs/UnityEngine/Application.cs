@@ -62,7 +62,14 @@ namespace UnityEngine
 			}
 		}
 
-		public static void Quit() { EngineHost.QuitRequested = true; }
+		public static void Quit()
+		{
+			if (EngineHost.QuitRequested) return;
+			EngineHost.QuitRequested = true;
+			// Every behaviour hears OnApplicationQuit before the host loop ends.
+			foreach (GameObject root in EngineHost.RootObjects())
+				root.BroadcastMessage("OnApplicationQuit", SendMessageOptions.DontRequireReceiver);
+		}
 
 		public static void LoadLevel(string name) { EngineHost.RequestLevel(name, -1, false, null); }
 		public static void LoadLevel(int index) { EngineHost.RequestLevel(null, index, false, null); }

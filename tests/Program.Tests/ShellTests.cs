@@ -163,6 +163,20 @@ namespace Program.Tests
             }
         }
 
+        [Fact]
+        public void TheStartMirrorsTheLogIntoTodaysFileAndQuittingWritesIt()
+        {
+            using (TempData data = new TempData())
+            {
+                Game.Start();
+                Debug.Log("a line after the start");
+                Main.Quit();
+                string text = File.ReadAllText(Directory.GetFiles(Path.Combine(data.Root, "Log"))[0]);
+                Assert.Contains("Log : Main started", text);
+                Assert.Contains("a line after the start", text);
+            }
+        }
+
         // ---- 5. the log overlay and the log file ----
 
         [Fact]
