@@ -6,14 +6,10 @@ namespace Program.Tests
 {
     public class ControlTests
     {
-        // Starts the game and lays a floor under the player, so the roles stand instead of falling.
+        // Starts the game with the player standing on the level's ground.
         static Player StartOnGround()
         {
             Game.Start();
-            GameObject ground = new GameObject("Ground");
-            BoxCollider box = ground.AddComponent<BoxCollider>();
-            box.size = new Vector3(200, 1, 200);
-            ground.transform.position = new Vector3(0, -0.5f, 0);
             Player p = Player.Instance;
             p.SetPos(new Vector3(0, 0.2f, 0));
             Game.Frames(10);
