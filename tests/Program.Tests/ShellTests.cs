@@ -49,10 +49,6 @@ namespace Program.Tests
             Game.Start();
             Player player = SceneManager.RoleMan.GetPlayer();
             Assert.NotNull(player);
-            // The first level has no ground of its own: a floor keeps the player from falling.
-            GameObject floor = new GameObject("Floor");
-            floor.transform.position = new Vector3(player.GetPos().x, player.GetPos().y - 0.5f, player.GetPos().z);
-            floor.AddComponent<BoxCollider>().size = new Vector3(500f, 1f, 500f);
             return player;
         }
 
