@@ -135,15 +135,16 @@ namespace Host
             UIProgress bar = t.GetComponent<UIProgress>();
             if (bar != null)
                 line += " [" + bar.Value.ToString("0.00") + "]";
-            // A body with animations: where it stands and what it plays (nothing is drawn).
+            // A body with animations or a camera: where it stands and what it plays (nothing is drawn).
             Animation anim = t.GetComponent<Animation>();
-            if (anim != null)
+            if (anim != null || t.GetComponent<Camera>() != null)
             {
                 Vector3 p = t.position;
                 line += string.Format(" at ({0:0.0}, {1:0.0}, {2:0.0})", p.x, p.y, p.z);
-                foreach (AnimationState s in anim)
-                    if (anim.IsPlaying(s.name))
-                        line += " playing " + s.name;
+                if (anim != null)
+                    foreach (AnimationState s in anim)
+                        if (anim.IsPlaying(s.name))
+                            line += " playing " + s.name;
             }
             Console.WriteLine(line);
             for (int i = 0; i < t.childCount; i++)
