@@ -165,6 +165,8 @@ public class Player : Role
 		base.RoleProcess();
 		if (SystemAmbit != null)
 			SystemAmbit.Update();
+		// The low-health overlay and its warning sound follow the player's health.
+		Singleton<HpCautionEffect>.GetInstance().Check();
 	}
 
 	public override IdentityType Identity()

@@ -50,6 +50,19 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AtAThirdOfItsHealthThePlayerGetsTheCautionOverlayAndTwoSecondsLaterItsSound()
+        {
+            Game.Start(5);
+            Player p = Player.Instance;
+            p.m_cModAttribute.SetAttributeNum(ATTRIBUTE_TYPE.ATT_HP, p.GetMaxHp() * 0.25f, false);
+            Game.Frames(2);
+            Assert.NotNull(GameObject.Find("Camera_bisitexiao(Clone)"));
+            Assert.Null(GameObject.Find("Sound_200"));
+            Game.Frames(70);
+            Assert.NotNull(GameObject.Find("Sound_200"));
+        }
+
+        [Fact]
         public void PlayerMonsterFightDie()
         {
             Game.Start(5);
