@@ -9,8 +9,6 @@ using UnityEngine;
 
 public class AniInfoStaticManager : Singleton<AniInfoStaticManager>
 {
-	private const string CONFIG_PATH = "conf/AniInfo";
-
 	/// <summary>
 	/// Action index -> its clips.
 	/// </summary>
@@ -31,15 +29,9 @@ public class AniInfoStaticManager : Singleton<AniInfoStaticManager>
 
 	private void ReadData()
 	{
-		TextAsset asset = ResourceLoader.Load(CONFIG_PATH, typeof(TextAsset)) as TextAsset;
-		if (asset == null)
-			return;
-		foreach (string raw in asset.text.Split('\n'))
+		foreach (string line in NS_RoleBaseFun.RoleBaseFun.LoadConfInAssets("AniInfo"))
 		{
-			string line = raw.Trim();
-			if (line.Length == 0 || line.StartsWith("#") || line.StartsWith("//"))
-				continue;
-			string[] cells = line.Split('\t');
+			string[] cells = line.Trim().Split('\t');
 			if (cells.Length < 3)
 				continue;
 			AniInfo.AniInfoNode node = new AniInfo.AniInfoNode();

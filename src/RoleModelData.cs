@@ -9,8 +9,6 @@ using UnityEngine;
 
 public class RoleModelData : Singleton<RoleModelData>
 {
-	private const string CONFIG_PATH = "conf/RoleModel";
-
 	private Dictionary<int, RoleModelInfo> m_dicModel = new Dictionary<int, RoleModelInfo>();
 
 	public RoleModelData()
@@ -28,15 +26,9 @@ public class RoleModelData : Singleton<RoleModelData>
 
 	private void ReadData()
 	{
-		TextAsset asset = ResourceLoader.Load(CONFIG_PATH, typeof(TextAsset)) as TextAsset;
-		if (asset == null)
-			return;
-		foreach (string raw in asset.text.Split('\n'))
+		foreach (string line in NS_RoleBaseFun.RoleBaseFun.LoadConfInAssets("RoleModel"))
 		{
-			string line = raw.Trim();
-			if (line.Length == 0 || line.StartsWith("#") || line.StartsWith("//"))
-				continue;
-			string[] cells = line.Split('\t');
+			string[] cells = line.Trim().Split('\t');
 			if (cells.Length < 3)
 				continue;
 			RoleModelInfo info = new RoleModelInfo();

@@ -6,16 +6,6 @@ namespace Program.Tests
 {
     public class ControlTests
     {
-        // Starts the game with the player standing on the level's ground.
-        static Player StartOnGround()
-        {
-            Game.Start();
-            Player p = Player.Instance;
-            p.SetPos(new Vector3(0, 0.2f, 0));
-            Game.Frames(10);
-            return p;
-        }
-
         static Role SpawnMonster(Vector3 pos, int tree)
         {
             GameObjSpawn.SpawnInfo info = new GameObjSpawn.SpawnInfo();
@@ -31,7 +21,7 @@ namespace Program.Tests
         [Fact]
         public void MonsterTreeIdlesFarAndFleesWhenThePlayerComesInView()
         {
-            Player p = StartOnGround();
+            Player p = Game.StartOnGround();
             Role wolf = SpawnMonster(new Vector3(0, 0.1f, 40), 1);
             Game.Frames(5);
             Assert.Equal(CONTROL_STATE.IDLE, wolf.modMFS.GetCurrentStateId());
@@ -49,7 +39,7 @@ namespace Program.Tests
         [Fact]
         public void StageComponentTakesCommandsAndItsStateIsSavedAndLoaded()
         {
-            StartOnGround();
+            Game.StartOnGround();
             GameObject lamp = new GameObject("Lamp");
             GameObject holder = new GameObject("LampSwitch");
             StageActiveGO stage = holder.AddComponent<StageActiveGO>();
@@ -79,7 +69,7 @@ namespace Program.Tests
         [Fact]
         public void SpawnPointsCreateMonstersFromTheTableAtTheirPlaces()
         {
-            StartOnGround();
+            Game.StartOnGround();
             GameObject pointGo = new GameObject("SpawnPoint");
             pointGo.transform.position = new Vector3(6, 0.1f, 6);
             GameObjSpawn point = pointGo.AddComponent<GameObjSpawn>();
@@ -114,7 +104,7 @@ namespace Program.Tests
         [Fact]
         public void HarmObjectHurtsAnEnemyRoleOnceThroughTheFightCode()
         {
-            Player p = StartOnGround();
+            Player p = Game.StartOnGround();
             Role wolf = SpawnMonster(new Vector3(0, 0.1f, 10), -1);
             Game.Frames(2);
             ModAttribute att = (ModAttribute)wolf.GetModule(MODULE_TYPE.MT_ATTRIBUTE);
@@ -139,7 +129,7 @@ namespace Program.Tests
         [Fact]
         public void PlayerFallsWithoutGroundLandsToIdleAndSwimsOnCommand()
         {
-            Player p = StartOnGround();
+            Player p = Game.StartOnGround();
             Assert.Equal(CONTROL_STATE.IDLE, p.modMFS.GetCurrentStateId());
             p.SetPos(new Vector3(50, 6f, 0));
             Game.Frames(3);
@@ -162,7 +152,7 @@ namespace Program.Tests
         [Fact]
         public void KeyChallengeTakesTheKeyInTimeOrTimesOut()
         {
-            StartOnGround();
+            Game.StartOnGround();
             GameObject door = new GameObject("Door");
             StageActiveGO doorStage = new GameObject("DoorStage").AddComponent<StageActiveGO>();
             doorStage.m_Targets = new GameObject[] { door };
@@ -196,7 +186,7 @@ namespace Program.Tests
         [Fact]
         public void ScriptTriggerRunsItsScriptWhenThePlayerEntersIt()
         {
-            Player p = StartOnGround();
+            Player p = Game.StartOnGround();
             GameObject door = new GameObject("Door");
             StageActiveGO doorStage = new GameObject("DoorStage").AddComponent<StageActiveGO>();
             doorStage.id = 4801;
@@ -224,7 +214,7 @@ namespace Program.Tests
         [Fact]
         public void QteZoneStartsItsTableQteAndTheKeyInTimeSparesThePlayer()
         {
-            Player p = StartOnGround();
+            Player p = Game.StartOnGround();
             ModAttribute att = (ModAttribute)p.GetModule(MODULE_TYPE.MT_ATTRIBUTE);
             GameObject beam = new GameObject("Beam");
             beam.transform.position = new Vector3(30, 1, 0);
@@ -267,7 +257,7 @@ namespace Program.Tests
         [Fact]
         public void TriggerZoneRunsItsEventActionsAndTheScriptTreeActsWhenItsConditionsHold()
         {
-            Player p = StartOnGround();
+            Player p = Game.StartOnGround();
             GameObject gate = new GameObject("Gate");
             StageActiveGO gateStage = new GameObject("GateStage").AddComponent<StageActiveGO>();
             gateStage.id = 4901;
@@ -342,7 +332,7 @@ namespace Program.Tests
         [Fact]
         public void OperablesOpenOrActWhenThePlayerUsesThem()
         {
-            Player p = StartOnGround();
+            Player p = Game.StartOnGround();
 
             // A chest of the table (row 2, usable) stands in the level; the player walks into its box.
             GameObject chestGo = new GameObject("Chest");
@@ -412,7 +402,7 @@ namespace Program.Tests
         [Fact]
         public void PlayerPushesABoxWithFAndTheMoveKeys()
         {
-            Player p = StartOnGround();
+            Player p = Game.StartOnGround();
             GameObject boxGo = new GameObject("Box");
             boxGo.transform.position = new Vector3(10, 0, 20);
             CharacterController cc = boxGo.AddComponent<CharacterController>();
@@ -452,7 +442,7 @@ namespace Program.Tests
         [Fact]
         public void CarriedMonsterFollowsTheCarriersHoldPointUntilReleased()
         {
-            Player p = StartOnGround();
+            Player p = Game.StartOnGround();
             Role wolf = SpawnMonster(new Vector3(0, 0.1f, 40), 1);
             Game.Frames(2);
             GameObject hold = new GameObject("Hold");
@@ -482,7 +472,7 @@ namespace Program.Tests
         [Fact]
         public void FighterTreeStrikesThePlayerWithItsSkillAndItsComboStep()
         {
-            Player p = StartOnGround();
+            Player p = Game.StartOnGround();
             ModAttribute att = (ModAttribute)p.GetModule(MODULE_TYPE.MT_ATTRIBUTE);
             float hp = att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP);
             Role wolf = SpawnMonster(new Vector3(0, 0.1f, -3), 2);   // facing the player
@@ -513,7 +503,7 @@ namespace Program.Tests
         [Fact]
         public void MoveKeysWalkThePlayerOnlyWhilePlayKeysAreOn()
         {
-            Player p = StartOnGround();
+            Player p = Game.StartOnGround();
             Vector3 start = p.GetPos();
             Input.HoldKey(KeyCode.W);
             Game.Frames(30);
@@ -542,7 +532,7 @@ namespace Program.Tests
         [Fact]
         public void LeftClickComboHitsTheMonsterInFrontThroughTheFightCode()
         {
-            Player p = StartOnGround();
+            Player p = Game.StartOnGround();
             Role wolf = SpawnMonster(new Vector3(0, 0.1f, 1.5f), 0);
             Game.Frames(3);
             float hp = wolf.GetCurHp();
@@ -566,7 +556,7 @@ namespace Program.Tests
         [Fact]
         public void HitRuleChoosesTheHurtReactionAndTheRoleGoesBackToIdle()
         {
-            Player p = StartOnGround();
+            Player p = Game.StartOnGround();
             Role wolf = SpawnMonster(new Vector3(0, 0.1f, 3f), 0);
             Game.Frames(3);
             ModFight fight = (ModFight)wolf.GetModule(MODULE_TYPE.MT_FIGHT);
@@ -596,7 +586,7 @@ namespace Program.Tests
         [Fact]
         public void SpaceJumpsThePlayerAheadAndItLandsToIdle()
         {
-            Player p = StartOnGround();
+            Player p = Game.StartOnGround();
             Vector3 start = p.GetPos();
             Input.HoldKey(KeyCode.W);
             Input.PressKey(KeyCode.Space);
@@ -626,7 +616,7 @@ namespace Program.Tests
         [Fact]
         public void MonsterWalksItsWaypointsOneAfterAnotherThenIdles()
         {
-            StartOnGround();
+            Game.StartOnGround();
             Role wolf = SpawnMonster(new Vector3(10, 0.1f, 0), 0);
             Game.Frames(3);
             // As BevNodeMoveByPath sends it: the whole path, walked at the role's speed.

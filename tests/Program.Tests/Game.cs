@@ -27,6 +27,38 @@ namespace Program.Tests
             return main;
         }
 
+        // The start, then the player stands on the level's ground at its start point.
+        public static global::Player StartOnGround()
+        {
+            Start();
+            global::Player p = global::Player.Instance;
+            p.SetPos(new Vector3(0, 0.2f, 0));
+            Frames(10);
+            return p;
+        }
+
+        // The start, with the player back at the first level's start point, facing +z.
+        public static global::Player StartAtOrigin()
+        {
+            Start(1);
+            global::Player player = global::Player.Instance;
+            player.SetPos(Vector3.zero);
+            player.SetRat(Quaternion.identity);
+            Frames(2);
+            return player;
+        }
+
+        // A monster of the table at pos, turned yaw degrees, without its birth.
+        public static Role Spawn(int monsterId, Vector3 pos, float yaw = 0f)
+        {
+            GameObjSpawn.SpawnInfo si = new GameObjSpawn.SpawnInfo();
+            si.ObjectType = monsterId;
+            si.orgType = ORG_TYPE.OT_MONSTER;
+            si.position = pos;
+            si.rotation = Quaternion.Euler(0f, yaw, 0f);
+            return SceneManager.RoleMan.CreateRoleGO(si, false);
+        }
+
         public static void Frames(int count)
         {
             for (int i = 0; i < count; i++)

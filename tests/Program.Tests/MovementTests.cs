@@ -6,30 +6,11 @@ namespace Program.Tests
     // Coverage of the control states (JOBS 3), movement primitives (4), combat (5) and role lifecycle (6).
     public class MovementTests
     {
-        static Player StartOnGround()
-        {
-            Game.Start();
-            Player p = Player.Instance;
-            p.SetPos(new Vector3(0, 0.2f, 0));
-            Game.Frames(10);
-            return p;
-        }
-
-        static Role Spawn(int monsterId, Vector3 pos)
-        {
-            GameObjSpawn.SpawnInfo si = new GameObjSpawn.SpawnInfo();
-            si.ObjectType = monsterId;
-            si.orgType = ORG_TYPE.OT_MONSTER;
-            si.position = pos;
-            si.rotation = Quaternion.identity;
-            return SceneManager.RoleMan.CreateRoleGO(si, false);
-        }
-
         // Job 14: combat-ready idle sheathes the weapon after its stay time, then goes back to idle.
         [Fact]
         public void AttackIdleSheathesTheWeaponAfterItsStayTimeThenIdles()
         {
-            Player p = StartOnGround();
+            Player p = Game.StartOnGround();
             p.weaponManager.OpenWeapon();
             Assert.True(p.modMFS.ChangeState(new ControlEventAttackIdle(false, null, 0, 0f)));
             Assert.Equal(CONTROL_STATE.ATTACK_IDLE, p.modMFS.GetCurrentStateId());
@@ -47,7 +28,7 @@ namespace Program.Tests
         [Fact]
         public void RollFacesItsDirectionIsInvincibleAndEndsInIdle()
         {
-            Player p = StartOnGround();
+            Player p = Game.StartOnGround();
             ModFight fight = p.GetModule(MODULE_TYPE.MT_FIGHT) as ModFight;
             Assert.True(p.modMFS.ChangeState(new ControlEventRoll(false, ACTION_INDEX.AN_DODGE, new Vector3(1, 0, 0))));
             Assert.Equal(CONTROL_STATE.ROLL, p.modMFS.GetCurrentStateId());
@@ -64,8 +45,8 @@ namespace Program.Tests
         [Fact]
         public void FeatureCloseUpPlaysOncePerMonsterKind()
         {
-            StartOnGround();
-            Monster wolf = (Monster)Spawn(101, new Vector3(0, 0.1f, 8));
+            Game.StartOnGround();
+            Monster wolf = (Monster)Game.Spawn(101, new Vector3(0, 0.1f, 8));
             Game.Frames(60);
             int kind = wolf.MonInfo.MonsterID;
             GameData.Instance.HashChange(kind, 0);
@@ -85,7 +66,7 @@ namespace Program.Tests
         [Fact]
         public void WindAreaBlowsInGustsAlongItsForwardUntilSwitchedOff()
         {
-            Player p = StartOnGround();
+            Player p = Game.StartOnGround();
             GameObject go = new GameObject("Wind");
             go.AddComponent<BoxCollider>().size = new Vector3(30, 4, 30);
             go.GetComponent<BoxCollider>().isTrigger = true;
@@ -117,7 +98,7 @@ namespace Program.Tests
         [Fact]
         public void JumpMoverRisesToItsHeightMovesAheadAndLands()
         {
-            Player p = StartOnGround();
+            Player p = Game.StartOnGround();
             Assert.True(p.modMFS.ChangeState(new ControlEventMovie(true)));
             Vector3 start = p.GetPos();
             MoveJump jump = new MoveJump(p, p.roleGameObject.RoleController);
@@ -139,7 +120,7 @@ namespace Program.Tests
         [Fact]
         public void ChargedAttackFillsAfterItsHoldTimeAndNeedsAWeaponTalent()
         {
-            Player p = StartOnGround();
+            Player p = Game.StartOnGround();
             ModFight fight = p.GetModule(MODULE_TYPE.MT_FIGHT) as ModFight;
             p.weaponManager.currentWeaponType = 0;
             Assert.False(p.modMFS.ChangeState(new ControlEventGatherStrength(false)));

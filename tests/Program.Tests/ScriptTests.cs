@@ -6,26 +6,6 @@ namespace Program.Tests
 {
 	public class ScriptTests
 	{
-		static Player StartOnGround()
-		{
-			Game.Start(1);
-			Player player = Player.Instance;
-			player.SetPos(Vector3.zero);
-			player.SetRat(Quaternion.identity);
-			Game.Frames(2);
-			return player;
-		}
-
-		static Role Spawn(int monsterId, Vector3 pos)
-		{
-			GameObjSpawn.SpawnInfo si = new GameObjSpawn.SpawnInfo();
-			si.ObjectType = monsterId;
-			si.orgType = ORG_TYPE.OT_MONSTER;
-			si.position = pos;
-			si.rotation = Quaternion.identity;
-			return SceneManager.RoleMan.CreateRoleGO(si, false);
-		}
-
 		static GameObject TriggerBox(string name, Vector3 pos)
 		{
 			GameObject go = new GameObject(name);
@@ -39,7 +19,7 @@ namespace Program.Tests
 		[Fact]
 		public void TalismanTableGivesLevelsAndTheGmCommandTeachesItsTalismans()
 		{
-			Player player = StartOnGround();
+			Player player = Game.StartAtOrigin();
 			FigureSkillData.Data guard = Singleton<FigureSkillData>.GetInstance().GetFigureSkillData(4001);
 			Assert.Equal(PLAYER_SKILL_TYPE.CURSE, guard.Type);
 			Assert.Equal(new[] { 4101, 4102 }, guard.SkillID);
@@ -57,7 +37,7 @@ namespace Program.Tests
 		[Fact]
 		public void TalismanSkillBuffsTheCasterAfterItsBreakTimeAndEnds()
 		{
-			Player player = StartOnGround();
+			Player player = Game.StartAtOrigin();
 			ModBuffProperty buffs = (ModBuffProperty)player.GetModule(MODULE_TYPE.MT_BUFF);
 			CSkillBase skill = CSkillManager.Instance.CreateSkill(4101, player, null, player.GetPos());
 			Assert.IsType<SkillFL>(skill);
@@ -77,10 +57,10 @@ namespace Program.Tests
 		[Fact]
 		public void BossFieldSkillBuffsTheMonstersItMeetsAndEndsAfterTenSeconds()
 		{
-			Player player = StartOnGround();
-			Role boss = Spawn(102, new Vector3(0f, 0f, -10f));
-			Role front = Spawn(101, new Vector3(0f, 0f, -8f));
-			Role behind = Spawn(101, new Vector3(0f, 0f, -15f));
+			Player player = Game.StartAtOrigin();
+			Role boss = Game.Spawn(102, new Vector3(0f, 0f, -10f));
+			Role front = Game.Spawn(101, new Vector3(0f, 0f, -8f));
+			Role behind = Game.Spawn(101, new Vector3(0f, 0f, -15f));
 			player.SetPos(new Vector3(0f, 0f, -9f));
 			Game.Frames(1);
 
@@ -101,7 +81,7 @@ namespace Program.Tests
 		[Fact]
 		public void BehaviourTreesSavedToDatLoadBackTheSame()
 		{
-			StartOnGround();
+			Game.StartAtOrigin();
 			BevAI.BevTreeData.LoadFromTxt();
 			string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "cov3-bev-" + System.Guid.NewGuid().ToString("N"));
 			System.IO.Directory.CreateDirectory(System.IO.Path.Combine(dir, "Resources"));
@@ -135,7 +115,7 @@ namespace Program.Tests
 		[Fact]
 		public void TransformTriggerTeleportsThePlayerOnceAndTheShaftTriggerMovesTheSun()
 		{
-			Player player = StartOnGround();
+			Player player = Game.StartAtOrigin();
 			TransformTrigger jump = TriggerBox("Jump", new Vector3(0f, 1f, -25f)).AddComponent<TransformTrigger>();
 			jump.Position = new Vector3(-30f, 0.1f, 10f);
 			jump.Rotation = new Vector3(0f, 90f, 0f);
