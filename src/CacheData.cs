@@ -7,7 +7,6 @@
  */
 using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 
 public class CacheData
@@ -72,21 +71,8 @@ public class CacheData
     static List<string[]> ReadRows(string path)
     {
         List<string[]> rows = new List<string[]>();
-        TextAsset asset = ResourceLoader.Load(path, typeof(TextAsset)) as TextAsset;
-        if (asset == null)
-            return rows;
-
-        using (StringReader reader = new StringReader(asset.text))
-        {
-            string line;
-            while ((line = reader.ReadLine()) != null)
-            {
-                string trimmed = line.Trim();
-                if (trimmed.Length == 0 || trimmed.StartsWith("#"))
-                    continue;
-                rows.Add(trimmed.Split(separator));
-            }
-        }
+        foreach (string line in NS_RoleBaseFun.RoleBaseFun.LoadConfInAssets(path.Substring("conf/".Length)))
+            rows.Add(line.Trim().Split(separator));
         return rows;
     }
 
