@@ -85,6 +85,14 @@ public class PropsPlane : GUIBase
 		}
 	}
 
+	/// <summary>
+	/// The select hook that GreenBottle's list names on this screen; a row's own buttons do the
+	/// picking, so selecting a row needs nothing more here.
+	/// </summary>
+	public void OnEZCallBack()
+	{
+	}
+
 	public override void Show()
 	{
 		base.Show();

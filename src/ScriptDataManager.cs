@@ -7,7 +7,10 @@
  * record, or from the id of a Spawn_Monster_Data record or of a spawn point), 39 (ScrModType.SMT_GPS)
  * keeps a position marker, 44 (CMD_FUNCTION_128.CF_HelpEvent) starts a help step and 51
  * (ENUM_EVENT_TYPE.ENUM_EVENT_SPECIAL_ID_PLAY_ID) sends a state to a level component; 1, 2 and 29
- * open the NPC talk panels (NpcTalk_2, NpcTalk_1, NpcTalk_3: talk id, 0 during a movie / 1 not).
+ * open the NPC talk panels (NpcTalk_2, NpcTalk_1, NpcTalk_3: talk id, 0 during a movie / 1 not);
+ * 4 opens a shop (shop id), 5 the compose panel and 25 the multiverse-space panel at its dock (which
+ * unlocks the dock), the modules that PanelManager.SelectList ends the talk for; 60 plays a widget
+ * of this level (widget id), which BevNodeFantasyIsPlaying asks after.
  * RunScript(id) runs a numbered scene script: the rows of Resources conf/ScriptTable with that id
  * (id, tab, module, then the module's int parameters), in order, each through the runner.
  */
@@ -24,6 +27,10 @@ public class ScriptDataManager
 	public const int SM_NPC_TALK_2 = 1;
 	public const int SM_NPC_TALK_1 = 2;
 	public const int SM_NPC_TALK_3 = 29;
+	public const int SM_SHOP = 4;
+	public const int SM_COMPOSE = 5;
+	public const int SM_MULTIVERSE_SPACE = 25;
+	public const int SM_FANTASY = 60;
 
 	public class ScriptStep
 	{
@@ -58,6 +65,10 @@ public class ScriptDataManager
 		sm.Register(SM_NPC_TALK_1, "NpcTalk_1", delegate(object[] args) { new NpcTalk_1().Exec(IntArg(args, 0, 0), IntArg(args, 1, 0)); });
 		sm.Register(SM_NPC_TALK_2, "NpcTalk_2", delegate(object[] args) { new NpcTalk_2().Exec(IntArg(args, 0, 0), IntArg(args, 1, 0)); });
 		sm.Register(SM_NPC_TALK_3, "NpcTalk_3", delegate(object[] args) { new NpcTalk_3().Exec(IntArg(args, 0, 0), IntArg(args, 1, 0)); });
+		sm.Register(SM_SHOP, "Shop", ExecShop);
+		sm.Register(SM_COMPOSE, "Compose", delegate(object[] args) { Singleton<EZGUIManager>.GetInstance().GetGUI<ComposePlane>().Show(); });
+		sm.Register(SM_MULTIVERSE_SPACE, "MultiverseSpace", ExecMultiverseSpace);
+		sm.Register(SM_FANTASY, "Fantasy", delegate(object[] args) { FantasyAssist.Instance.God.Actor.ExecuteHandleAtNowScene(IntArg(args, 0, 0)); });
 	}
 
 	/// <summary>
@@ -189,6 +200,23 @@ public class ScriptDataManager
 			return;
 		}
 		GpsMarkers[id] = new Vector3(Convert.ToSingle(args[1]), Convert.ToSingle(args[2]), Convert.ToSingle(args[3]));
+	}
+
+	/// <summary>
+	/// (shop id): the shop takes stock of the player's items, then its window opens.
+	/// </summary>
+	void ExecShop(object[] args)
+	{
+		ShopProp shop = GameData.Instance.ShopMan.GetShop(IntArg(args, 0, 0));
+		shop.OpenShopService();
+		Singleton<EZGUIManager>.GetInstance().GetGUI<ShopPlane>().ShowPlane(shop);
+	}
+
+	void ExecMultiverseSpace(object[] args)
+	{
+		ModMultiverseSpace mod = Player.Instance.GetModule(MODULE_TYPE.MT_MULTIVERSESPACE) as ModMultiverseSpace;
+		mod.DockIsUnlock = true;
+		Singleton<EZGUIManager>.GetInstance().GetGUI<MultiverseSpacePlane>().Show();
 	}
 
 	void ExecHelp(object[] args)

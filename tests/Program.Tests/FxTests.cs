@@ -75,7 +75,8 @@ namespace Program.Tests
             Game.Start();
             FantasyExecute actor = FantasyGod.Instance.Actor;
             string scene = Application.loadedLevelName;
-            Assert.True(actor.ExecuteHandle(scene, 1));
+            // Started as the game starts it: script module 60 plays widget 1 of this level.
+            Assert.True(GameData.Instance.ScrMan.Exec(ScriptDataManager.SM_FANTASY, 1));
             TestWidget widget = (TestWidget)actor.GetHandle(scene, 1);
             Assert.Same(FantasyWorld.Instance.ExcuteObject.transform, widget.transform.parent);
             Animation ani = widget.GetComponent<Animation>();
@@ -92,7 +93,7 @@ namespace Program.Tests
             Assert.True(widget == null);
 
             // Rain: play, pause, resume, stop (which releases it).
-            Assert.True(actor.ExecuteHandle(scene, 2));
+            Assert.True(GameData.Instance.ScrMan.Exec(ScriptDataManager.SM_FANTASY, 2));
             RainWidget rain = (RainWidget)actor.GetHandle(scene, 2);
             ParticleSystem drops = rain.transform.Find("luoyu/lizi01").GetComponent<ParticleSystem>();
             Assert.True(drops.isPlaying);
