@@ -154,14 +154,21 @@ namespace Program.Tests
             set { Player.Instance.m_cModAttribute.UpdateAttributeNum(ATTRIBUTE_TYPE.ATT_MONEY, value - Money, true); }
         }
 
-        // Opens shop 1 and one of its windows (ShopBuyBtn / ShopSellBtn), then opens the group of the
-        // item kind (child type) so that the row of the item shows; returns the row.
+        // Talks to the Smith (script module 2) and picks the choice in that row: 0 "Trade" (module 4,
+        // shop 1), 1 "Craft" (module 5).
+        static void SmithChoice(int row)
+        {
+            Assert.True(GameData.Instance.ScrMan.Exec(ScriptDataManager.SM_NPC_TALK_1, 2100002, 1));
+            Game.Frames(1);
+            Click(PanelManager.listScroll.GetItem(row).gameObject);
+            Assert.False(PanelManager.itemTextGo.activeSelf);
+        }
+
+        // Opens shop 1 through the Smith's "Trade" and one of its windows (ShopBuyBtn / ShopSellBtn),
+        // then opens the group of the item kind (child type) so that the row of the item shows; returns the row.
         static GameObject OpenShopRow(string window, string plane, int childType, ulong item)
         {
-            ShopProp shop = GameData.Instance.ShopMan.GetShop(1);
-            shop.OpenShopService();
-            UI.GetGUI<ShopPlane>().ShowPlane(shop);
-            Game.Frames(1);
+            SmithChoice(0);
             Click(UIFind("ShopPlane(Clone)/" + window));
             Assert.True(Shown(plane + "(Clone)"));
             GameObject header = FindRow(childType.ToString());
@@ -214,6 +221,9 @@ namespace Program.Tests
             Click(UIFind("ShopBuyPlane(Clone)/ShopMain/LeaveShopBtn"));
             Game.Frames(15);
             Assert.False(Shown("ShopBuyPlane(Clone)"));
+            Click(UIFind("ShopPlane(Clone)/LeaveShopBtn"));
+            Game.Frames(15);
+            Assert.False(Shown("ShopPlane(Clone)"));
 
             // Selling it back pays the sell price.
             row = OpenShopRow("ShopSellBtn", "ShopSellPlane", 1, 1010001);
@@ -385,7 +395,7 @@ namespace Program.Tests
             Start();
             ComposePlane compose = UI.GetGUI<ComposePlane>();
             Assert.False(UIFind("ComposePlane(Clone)").activeSelf);
-            compose.Show();
+            SmithChoice(1);
             GameObject plane = UIFind("ComposePlane(Clone)");
             Assert.True(plane.activeSelf);
             Assert.Same(plane.transform.Find("Left/Text"), compose.m_UIObjects[ComposePlane.UILeftText]);
@@ -459,12 +469,12 @@ namespace Program.Tests
             Start();
             ModMultiverseSpace spaces = Player.Instance.GetModule(MODULE_TYPE.MT_MULTIVERSESPACE) as ModMultiverseSpace;
             MultiverseSpacePlane plane = UI.GetGUI<MultiverseSpacePlane>();
-            // The portal opens only once it is unlocked (a save brings the flag back).
+            // The portal opens only once it is unlocked; its dock's script (module 25) unlocks it.
             spaces.DockIsUnlock = false;
             plane.Show();
             Assert.False(UIFind("MultiverseSpace(Clone)").activeSelf);
-            spaces.DockIsUnlock = true;
-            plane.Show();
+            Assert.True(GameData.Instance.ScrMan.Exec(ScriptDataManager.SM_MULTIVERSE_SPACE, 0));
+            Assert.True(spaces.DockIsUnlock);
             Assert.True(UIFind("MultiverseSpace(Clone)").activeSelf);
             Assert.Equal("A quiet valley for practice.", Text(UIRoot, "MultiverseSpace(Clone)/Desc"));
             Assert.Equal("Iron sword", Text(UIRoot, "MultiverseSpace(Clone)/Products/1/Name"));
@@ -480,6 +490,9 @@ namespace Program.Tests
             Assert.Equal(150f, Money);
             Assert.Equal("map0001", spaces._lastEnter.mapID);
             Assert.False(UIFind("MultiverseSpace(Clone)").activeSelf);
+            // In the valley (map0010) M opens the big map.
+            Key(KeyCode.M);
+            Assert.NotEqual(-1000f, UIFind("BigMap(Clone)").transform.position.y);
         }
             [Fact]
         public void BrewingWithNothingPickedShowsTheHelpPageAndAClickClosesIt()
