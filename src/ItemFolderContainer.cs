@@ -103,6 +103,8 @@ public class ItemFolderContainer
 				_WearTable.Remove(RoleWearEquipPos.WEAR_SPAREWEAPON);
 			}
 			_WearTable[pos] = item;
+			if (pos == RoleWearEquipPos.WEAR_WEAPON && m_cFolder.Owner != null)
+				m_cFolder.Owner.weaponManager.currentWeaponType = item.CHILD_TYPE_ID;
 			item.IS_USED = true;
 			item.IS_NEW = false;
 			ApplyAttributes(item, 1f);
@@ -124,6 +126,8 @@ public class ItemFolderContainer
 				{
 					RoleWearEquipPos pos = kv.Key;
 					_WearTable.Remove(pos);
+					if (pos == RoleWearEquipPos.WEAR_WEAPON && m_cFolder.Owner != null)
+						m_cFolder.Owner.weaponManager.currentWeaponType = 0;
 					kv.Value.IS_USED = false;
 					if (pos != RoleWearEquipPos.WEAR_SPAREWEAPON)
 					{
