@@ -102,6 +102,7 @@ public class Player : Role
 		Instance = this;
 		SetChildrenGameObj(roleGameObject.RoleBody);
 		roleGameObject.EnableRagdoll(false);
+		weaponManager.initialize(this);
 		CreateModule();
 		if (modMFS != null)
 			modMFS.ChangeStateToIdle();
