@@ -45,6 +45,7 @@ public class GameData
 	{
 		chest.ReadInfo();
 		herbal.ReadInfo();
+		walkPathInfo.ReadWalkPathInfo();
 		NpcTalk1Data.ReadData();
 		NpcTalk2Data.ReadTextInf();
 		NpcTalk3Data.ReadTextInf();

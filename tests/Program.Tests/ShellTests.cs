@@ -419,6 +419,21 @@ namespace Program.Tests
             Game.Frames(2);
         }
 
+        [Fact]
+        public void WatchmanWalksBetweenTheWalkPathPoints()
+        {
+            StartWithPlayer();
+            Assert.True(GameData.Instance.ScrMan.Exec((int)SD_MODULE_TYPE.SDMT_SPAWN_MONSTER, 4));
+            Role npc = SceneManager.RoleMan.GetRoleByType(ROLE_TYPE.RT_NPC, 2);
+            // Tree 5: to the well (walk path 1, 0 0 10), then the gate (2, 6 0 0), and round again.
+            Game.Frames(115);
+            Assert.True(npc.GetPos().z > 9f);
+            Game.Frames(185);
+            Assert.True(npc.GetPos().x > 5f && npc.GetPos().z < 1f);
+            Game.Frames(100);
+            Assert.True(npc.GetPos().z > 2f);
+        }
+
         // ---- 114. the GM console ----
 
         static float Money(Player player)
