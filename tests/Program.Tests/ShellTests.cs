@@ -500,6 +500,10 @@ namespace Program.Tests
 
             Assert.Equal(GMFunctions.COMMAND_RESULT.SUCCESS, GMFunctions.HandleCommand("additem 2010001 3"));
             Assert.Equal(GMFunctions.COMMAND_RESULT.SUCCESS, GMFunctions.HandleCommand("levelup"));
+            // Role notes: only a role of the journal table (conf/Note/RoleShowData) is recorded.
+            Assert.Equal(GMFunctions.COMMAND_RESULT.SUCCESS, GMFunctions.HandleCommand("addrolenote 103"));
+            Assert.Contains(103, player.SystemHandbook.RoleKnown);
+            Assert.Equal(GMFunctions.COMMAND_RESULT.FAIL, GMFunctions.HandleCommand("addrolenote 104"));
         }
 
         // ---- 116. the input gate and the hotkeys ----
