@@ -3,9 +3,10 @@
  * position and facing, the hero's items (instance id and item kind), the game's saved int table
  * (GameData.HashTable), the saved states of every scene visited (per scene id, so a scene comes
  * back as it was left: its level components' states and its operables' records), and the journal
- * notes (known roles and cultures, achievement progress). Write and Read give the binary form of a
- * save file through CSerializer, in this order: version, header, scene id, position, facing,
- * items, int table, scenes, notes.
+ * notes (known roles and cultures, achievement progress), the multiverse cooldowns and last portal
+ * (MultiverseSpaceData) and the finished help steps (HelpSaveData). Write and Read give the binary
+ * form of a save file through CSerializer, in this order: version, header, scene id, position,
+ * facing, items, int table, scenes, notes, multiverse, help.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -13,7 +14,7 @@ using UnityUtility;
 
 public class SaveData
 {
-    public const int VERSION = 2;
+    public const int VERSION = 3;
 
     // Kinds of operable records in a file: the base fields only, or a chest's or a herb's.
     const int OPERABLE_BASE = 0;
@@ -61,6 +62,8 @@ public class SaveData
     public Dictionary<int, int> Hash = new Dictionary<int, int>();
     public Dictionary<int, SDSceneDate> Scenes = new Dictionary<int, SDSceneDate>();
     public SDNote Note = new SDNote();
+    public MultiverseSpaceData Multiverse = new MultiverseSpaceData();
+    public HelpSaveData Help = new HelpSaveData();
 
     /// <summary>
     /// The record of one scene, made when it is first asked for.
@@ -120,6 +123,19 @@ public class SaveData
         WriteNotes(cs, Note.roleKonwn);
         WriteNotes(cs, Note.cultureKnown);
         WriteNotes(cs, Note.achievement);
+
+        cs.Write(Multiverse.cdDatas.SimpleTime);
+        cs.Write(Multiverse.cdDatas.HardTime);
+        ModMultiverseSpace.LastEnterData last = Multiverse.lastDatas;
+        cs.Write(last.mapID);
+        cs.Write(new Vector3(last.atposX, last.atposY, last.atposZ));
+        cs.Write(last.rotY);
+        cs.Write(Help._helpGroup.Count);
+        foreach (KeyValuePair<int, bool> pair in Help._helpGroup)
+        {
+            cs.Write(pair.Key);
+            cs.Write(pair.Value);
+        }
     }
 
     /// <summary>
@@ -183,6 +199,17 @@ public class SaveData
         ReadNotes(cs, Note.roleKonwn);
         ReadNotes(cs, Note.cultureKnown);
         ReadNotes(cs, Note.achievement);
+
+        Multiverse = new MultiverseSpaceData();
+        Multiverse.cdDatas.SimpleTime = cs.ReadFloat();
+        Multiverse.cdDatas.HardTime = cs.ReadFloat();
+        string map = cs.ReadStr();
+        Vector3 at = cs.ReadVector3();
+        Multiverse.lastDatas.SetData(map, at.x, at.y, at.z, cs.ReadFloat());
+        Help = new HelpSaveData();
+        int helpCount = ReadCount(cs);
+        for (int i = 0; i < helpCount; i++)
+            Help._helpGroup[cs.ReadInt32()] = cs.ReadBool();
     }
 
     /// <summary>

@@ -2,10 +2,11 @@
  * Saves the running game into one of five slots (auto and four manual ones) and loads it back.
  * Save gathers the player's scene, position and facing, the hero's items, the saved int table,
  * the states of the current level's components and the records of its operables (kept per scene
- * in SDManager.SDSave, so scenes visited before keep theirs) and the journal notes, and writes
+ * in SDManager.SDSave, so scenes visited before keep theirs), the journal notes, the multiverse
+ * cooldowns and last portal, and the finished help steps, and writes
  * them to <persistentDataPath>/Save/save_<slot>.sav. Load reads a slot: a missing or broken file
  * leaves the game as it is and returns false; otherwise the save becomes SDManager.SDSave, the
- * items, int table and journal are restored and the saved scene is loaded, where the level
+ * items, int table, journal, multiverse record and help steps are restored and the saved scene is loaded, where the level
  * components read their states back, the operables take their records and the player is put
  * where he was.
  * Manual saving is allowed only in scenes whose table row says so (IsCanMudalSave).
@@ -110,7 +111,11 @@ public class SaveLoadManager
         }
         data.Hash = new Dictionary<int, int>(GameData.Instance.HashTable);
         if (Player.Instance != null)
+        {
             data.Note = MakeNote(Player.Instance.SystemHandbook);
+            data.Multiverse = MultiverseSpaceData.GetMultiverseSpaceSD(Player.Instance);
+            data.Help = HelpSaveData.GetHelpSD(Player.Instance);
+        }
         if (Player.Instance != null && Player.Instance.GetTrans() != null)
         {
             data.PlayerPos = Player.Instance.GetPos();
@@ -163,7 +168,13 @@ public class SaveLoadManager
         foreach (KeyValuePair<int, int> pair in data.Hash)
             GameData.Instance.HashChange(pair.Key, pair.Value);
         if (Player.Instance != null)
+        {
             Player.Instance.SystemHandbook.GetSDNote(data.Note);
+            ModMultiverseSpace spaces = Player.Instance.GetModule(MODULE_TYPE.MT_MULTIVERSESPACE) as ModMultiverseSpace;
+            if (spaces != null)
+                spaces.PushSaveData(data.Multiverse);
+            Player.Instance._helpBase.PushData(data.Help);
+        }
 
         SceneInfo scene = GameData.Instance != null && GameData.Instance.cacheData != null
             ? GameData.Instance.cacheData.getSceneInfo(data.SceneID) : null;

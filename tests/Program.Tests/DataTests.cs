@@ -102,6 +102,9 @@ namespace Program.Tests
             GameData.Instance.ItemMan.CreateItem(1010001, 1, ItemOwner.ITO_HEROFOLDER);
             GameData.Instance.HashChange(7, 3);
             global::Player.Instance.GetTrans().position = new Vector3(4, 0, 6);
+            ModMultiverseSpace spaces = global::Player.Instance.GetModule(MODULE_TYPE.MT_MULTIVERSESPACE) as ModMultiverseSpace;
+            spaces._lastEnter.SetData("map0002", 1, 0, 2, 90);
+            global::Player.Instance._helpBase.m_HelpGroup[1001] = new HelpBase.HelpItem() { finished = true };
 
             SaveInfo info = SaveLoadManager.Save(SaveLoadManager.tagSL.Save_One);
             Assert.Equal("青石镇", info.MapName);
@@ -110,8 +113,13 @@ namespace Program.Tests
             GameData.Instance.ItemMan.Clear();
             GameData.Instance.HashChange(7, 0);
             global::Player.Instance.GetTrans().position = Vector3.zero;
+            spaces._lastEnter.Reset();
+            global::Player.Instance._helpBase.m_HelpGroup.Clear();
 
             Assert.True(SaveLoadManager.Load(SaveLoadManager.tagSL.Save_One));
+            Assert.Equal("map0002", spaces._lastEnter.mapID);
+            Assert.Equal(90f, spaces._lastEnter.rotY);
+            Assert.True(global::Player.Instance._helpBase.m_HelpGroup[1001].finished);
             Assert.Equal("1", GameData.Instance.ItemMan.GetItemCount(1010001));
             Assert.Equal(3, GameData.Instance.GetHash(7));
             Assert.Equal(new Vector3(4, 0, 6), global::Player.Instance.GetTrans().position);
