@@ -4,9 +4,10 @@
  * (GameData.HashTable), the saved states of every scene visited (per scene id, so a scene comes
  * back as it was left: its level components' states and its operables' records), and the journal
  * notes (known roles and cultures, achievement progress), the multiverse cooldowns and last portal
- * (MultiverseSpaceData) and the finished help steps (HelpSaveData). Write and Read give the binary
+ * (MultiverseSpaceData), the finished help steps (HelpSaveData) and the player's growth data
+ * (RoleGrowDataSaveData, its public fields in declaration order). Write and Read give the binary
  * form of a save file through CSerializer, in this order: version, header, scene id, position,
- * facing, items, int table, scenes, notes, multiverse, help.
+ * facing, items, int table, scenes, notes, multiverse, help, growth.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -14,7 +15,7 @@ using UnityUtility;
 
 public class SaveData
 {
-    public const int VERSION = 3;
+    public const int VERSION = 4;
 
     // Kinds of operable records in a file: the base fields only, or a chest's or a herb's.
     const int OPERABLE_BASE = 0;
@@ -64,6 +65,7 @@ public class SaveData
     public SDNote Note = new SDNote();
     public MultiverseSpaceData Multiverse = new MultiverseSpaceData();
     public HelpSaveData Help = new HelpSaveData();
+    public RoleGrowDataSaveData RoleGrow = new RoleGrowDataSaveData();
 
     /// <summary>
     /// The record of one scene, made when it is first asked for.
@@ -136,6 +138,7 @@ public class SaveData
             cs.Write(pair.Key);
             cs.Write(pair.Value);
         }
+        WriteFields(cs, RoleGrow);
     }
 
     /// <summary>
@@ -210,6 +213,71 @@ public class SaveData
         int helpCount = ReadCount(cs);
         for (int i = 0; i < helpCount; i++)
             Help._helpGroup[cs.ReadInt32()] = cs.ReadBool();
+        RoleGrow = new RoleGrowDataSaveData();
+        ReadFields(cs, RoleGrow);
+    }
+
+    /// <summary>
+    /// The public fields of a snapshot, in declaration order: bool, int, float, ulong, string,
+    /// List&lt;string&gt; and Dictionary&lt;int, bool&gt; ones.
+    /// </summary>
+    static void WriteFields(CSerializer cs, object o)
+    {
+        foreach (System.Reflection.FieldInfo f in o.GetType().GetFields())
+        {
+            object v = f.GetValue(o);
+            if (v is bool) cs.Write((bool)v);
+            else if (v is int) cs.Write((int)v);
+            else if (v is float) cs.Write((float)v);
+            else if (v is ulong) cs.Write(v.ToString());
+            else if (f.FieldType == typeof(string)) cs.Write((string)v ?? string.Empty);
+            else if (v is List<string>)
+            {
+                List<string> list = (List<string>)v;
+                cs.Write(list.Count);
+                foreach (string str in list)
+                    cs.Write(str);
+            }
+            else if (v is Dictionary<int, bool>)
+            {
+                Dictionary<int, bool> dic = (Dictionary<int, bool>)v;
+                cs.Write(dic.Count);
+                foreach (KeyValuePair<int, bool> pair in dic)
+                {
+                    cs.Write(pair.Key);
+                    cs.Write(pair.Value);
+                }
+            }
+        }
+    }
+
+    static void ReadFields(CSerializer cs, object o)
+    {
+        foreach (System.Reflection.FieldInfo f in o.GetType().GetFields())
+        {
+            System.Type t = f.FieldType;
+            if (t == typeof(bool)) f.SetValue(o, cs.ReadBool());
+            else if (t == typeof(int)) f.SetValue(o, cs.ReadInt32());
+            else if (t == typeof(float)) f.SetValue(o, cs.ReadFloat());
+            else if (t == typeof(ulong)) f.SetValue(o, ulong.Parse(cs.ReadStr()));
+            else if (t == typeof(string)) f.SetValue(o, cs.ReadStr());
+            else if (t == typeof(List<string>))
+            {
+                List<string> list = new List<string>();
+                int count = ReadCount(cs);
+                for (int i = 0; i < count; i++)
+                    list.Add(cs.ReadStr());
+                f.SetValue(o, list);
+            }
+            else if (t == typeof(Dictionary<int, bool>))
+            {
+                Dictionary<int, bool> dic = new Dictionary<int, bool>();
+                int count = ReadCount(cs);
+                for (int i = 0; i < count; i++)
+                    dic[cs.ReadInt32()] = cs.ReadBool();
+                f.SetValue(o, dic);
+            }
+        }
     }
 
     /// <summary>

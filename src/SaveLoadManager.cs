@@ -3,10 +3,10 @@
  * Save gathers the player's scene, position and facing, the hero's items, the saved int table,
  * the states of the current level's components and the records of its operables (kept per scene
  * in SDManager.SDSave, so scenes visited before keep theirs), the journal notes, the multiverse
- * cooldowns and last portal, and the finished help steps, and writes
+ * cooldowns and last portal, the finished help steps and the growth data, and writes
  * them to <persistentDataPath>/Save/save_<slot>.sav. Load reads a slot: a missing or broken file
  * leaves the game as it is and returns false; otherwise the save becomes SDManager.SDSave, the
- * items, int table, journal, multiverse record and help steps are restored and the saved scene is loaded, where the level
+ * items, int table, journal, multiverse record, help steps and growth data are restored and the saved scene is loaded, where the level
  * components read their states back, the operables take their records and the player is put
  * where he was.
  * Manual saving is allowed only in scenes whose table row says so (IsCanMudalSave).
@@ -115,6 +115,7 @@ public class SaveLoadManager
             data.Note = MakeNote(Player.Instance.SystemHandbook);
             data.Multiverse = MultiverseSpaceData.GetMultiverseSpaceSD(Player.Instance);
             data.Help = HelpSaveData.GetHelpSD(Player.Instance);
+            data.RoleGrow = RoleGrowDataSaveData.GetRoleGrowDataSaveSD(Player.Instance);
         }
         if (Player.Instance != null && Player.Instance.GetTrans() != null)
         {
@@ -174,6 +175,7 @@ public class SaveLoadManager
             if (spaces != null)
                 spaces.PushSaveData(data.Multiverse);
             Player.Instance._helpBase.PushData(data.Help);
+            Player.Instance.m_RoleGrowDatas = data.RoleGrow;
         }
 
         SceneInfo scene = GameData.Instance != null && GameData.Instance.cacheData != null

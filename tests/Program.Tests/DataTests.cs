@@ -105,6 +105,8 @@ namespace Program.Tests
             ModMultiverseSpace spaces = global::Player.Instance.GetModule(MODULE_TYPE.MT_MULTIVERSESPACE) as ModMultiverseSpace;
             spaces._lastEnter.SetData("map0002", 1, 0, 2, 90);
             global::Player.Instance._helpBase.m_HelpGroup[1001] = new HelpBase.HelpItem() { finished = true };
+            global::Player.Instance.m_RoleGrowDatas.JINGJIE_Ti = 2;
+            global::Player.Instance.m_RoleGrowDatas._Pick.Add("1010001");
 
             SaveInfo info = SaveLoadManager.Save(SaveLoadManager.tagSL.Save_One);
             Assert.Equal("青石镇", info.MapName);
@@ -115,11 +117,14 @@ namespace Program.Tests
             global::Player.Instance.GetTrans().position = Vector3.zero;
             spaces._lastEnter.Reset();
             global::Player.Instance._helpBase.m_HelpGroup.Clear();
+            global::Player.Instance.m_RoleGrowDatas = new RoleGrowDataSaveData();
 
             Assert.True(SaveLoadManager.Load(SaveLoadManager.tagSL.Save_One));
             Assert.Equal("map0002", spaces._lastEnter.mapID);
             Assert.Equal(90f, spaces._lastEnter.rotY);
             Assert.True(global::Player.Instance._helpBase.m_HelpGroup[1001].finished);
+            Assert.Equal(2, global::Player.Instance.m_RoleGrowDatas.JINGJIE_Ti);
+            Assert.Equal(new List<string> { "1010001" }, global::Player.Instance.m_RoleGrowDatas._Pick);
             Assert.Equal("1", GameData.Instance.ItemMan.GetItemCount(1010001));
             Assert.Equal(3, GameData.Instance.GetHash(7));
             Assert.Equal(new Vector3(4, 0, 6), global::Player.Instance.GetTrans().position);
