@@ -62,7 +62,7 @@ public class EZGUIManager : Singleton<EZGUIManager>
 	/// </summary>
 	public static readonly string[] LEVEL_SHOW_TYPES = new string[]
 	{
-		"PlayerGUI", "MinMapEz", "MapName",
+		"PlayerGUI", "MinMapEz", "MapName", "MultiverseSpaceInfo",
 	};
 
 	private class MenuInfo
@@ -260,7 +260,8 @@ public class EZGUIManager : Singleton<EZGUIManager>
 	/// <summary>
 	/// After a level load (GUIControl.OnLevelWasLoaded): a play screen whose Init failed while no
 	/// scene was set (it reads the current scene) is initialised once more; then the play screens that show the
-	/// scene (LEVEL_SHOW_TYPES: the portrait, the minimap header's map name, the area banner)
+	/// scene (LEVEL_SHOW_TYPES: the portrait, the minimap header's map name, the area banner, the
+	/// multiverse help button, which hides itself outside a multiverse space)
 	/// are shown for the new level, unless a movie holds the screen.
 	/// </summary>
 	public void OnLevelLoaded()

@@ -129,6 +129,8 @@ public class MovieManager : MonoBehaviour
 			Debug.Log("MovieManager: movie " + m_cCurrent.Id + " over");
 			m_cCurrent.Clear();
 			m_cCurrent = null;
+			// The camera that the movie locked follows the player again.
+			StageCameraIdle.ResetCamera();
 		}
 	}
 }

@@ -170,6 +170,9 @@ public class SaveLoadManager
             GameData.Instance.HashChange(pair.Key, pair.Value);
         if (Player.Instance != null)
         {
+            // A load from the death screen brings the player back first (Revive resets the modules).
+            if (Player.Instance.IsDead() || Player.Instance.IsDieing())
+                Player.Instance.Revive();
             Player.Instance.SystemHandbook.GetSDNote(data.Note);
             ModMultiverseSpace spaces = Player.Instance.GetModule(MODULE_TYPE.MT_MULTIVERSESPACE) as ModMultiverseSpace;
             if (spaces != null)

@@ -360,8 +360,10 @@ namespace Program.Tests
             Game.Frames(3);
             Assert.Equal("map0010", Application.loadedLevelName);
             Assert.Equal(Vector3.zero, Flat(p.GetPos()));
-            POINTER_INFO ptr = new POINTER_INFO(); ptr.evt = POINTER_INFO.INPUT_EVENT.RELEASE;
-            Object.FindObjectOfType<MultiverseSpaceInfo>().ExitMultiverseSpace(ref ptr);
+            // The help button shows in the space; P opens the help, whose Exit leaves.
+            Input.PressKey(KeyCode.P);
+            Game.Frames(1);
+            Assert.True(UIClick.Click(GameObject.Find("MultiversHelp(Clone)/Exit")));
             Game.Frames(3);
             Assert.Equal("map0002", Application.loadedLevelName);
             Assert.Equal(new Vector3(12, 0, 6), Flat(p.GetPos()));

@@ -118,8 +118,11 @@ namespace Program.Tests
             spaces._lastEnter.Reset();
             global::Player.Instance._helpBase.m_HelpGroup.Clear();
             global::Player.Instance.m_RoleGrowDatas = new RoleGrowDataSaveData();
+            global::Player.Instance.Die(false);
 
+            // A load (as from the death screen) brings the player back.
             Assert.True(SaveLoadManager.Load(SaveLoadManager.tagSL.Save_One));
+            Assert.True(global::Player.Instance.isAlive());
             Assert.Equal("map0002", spaces._lastEnter.mapID);
             Assert.Equal(90f, spaces._lastEnter.rotY);
             Assert.True(global::Player.Instance._helpBase.m_HelpGroup[1001].finished);

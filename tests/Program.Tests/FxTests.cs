@@ -124,12 +124,13 @@ namespace Program.Tests
             Game.Frames(2);
             Assert.True(movies.IsPlaying());
             Assert.False(KeyManager.hotKeyEnabled);
-            Seconds(1.2f);
+            Seconds(1.0f);
             // The camera rig stands where the move took it.
             Assert.Equal(new Vector3(0f, 6f, -8f), Player.Instance.m_cModCamera.cameraControl.transform.position);
             Seconds(3f);
             Assert.False(movies.IsPlaying());
             Assert.True(KeyManager.hotKeyEnabled);
+            Assert.False(Player.Instance.m_cModCamera.isLockCamera);
             Assert.False(movies.PlayMovie(42));
         }
 
