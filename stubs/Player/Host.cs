@@ -1,6 +1,7 @@
 // The host example: plays Unity's part and no more. It makes the GameObject "Main" with the game's
 // Main component, steps frames, reads typed commands (standard input, or a command file given as the
-// argument) and prints what the game shows. --editor runs it as the editor's play mode (Application.isEditor).
+// argument) and prints what the game shows. --editor runs it as the editor's play mode (Application.isEditor),
+// where `attach CLASS` puts a component on a new scene object, as the editor's Add Component does.
 using System;
 using System.IO;
 using UnityEngine;
@@ -79,6 +80,12 @@ namespace Host
                     break;
                 case "dump":
                     Dump(arg);
+                    break;
+                case "attach":
+                    // The editor's Add Component: a scene object carrying that component (test harnesses).
+                    if (!Application.isEditor || new GameObject(arg).AddComponent(arg) == null)
+                        Console.WriteLine("cannot attach: " + arg);
+                    Frames(1);
                     break;
                 case "quit":
                     Application.Quit();
