@@ -147,14 +147,27 @@ public class ModFight : Module
 	}
 
 	/// <summary>
-	/// Shows the hit's effect where it landed.
+	/// Shows the hit's effect where it landed: a skill's own effect first, else the one that the
+	/// hurt-effect table gives the weapon's material on a role's body (body type 0, as a role's hit
+	/// parts report), as HarmUpdateBase.CreatHurtEffect picks it.
 	/// </summary>
 	public void CreatHurtEffect(FightInfo info)
 	{
-		if (info == null || info.hurtEffectInfo == null || info.hurtEffectInfo.effectID <= 0)
+		if (info == null)
+			return;
+		int effectId = -1;
+		if (info.hurtEffectInfo != null)
+			effectId = info.hurtEffectInfo.effectID;
+		else
+		{
+			HurtEffect he = Singleton<HurtEffectData>.GetInstance().GetData(info.weaponMateriaType, 0);
+			if (he != null)
+				effectId = he.EffectID;
+		}
+		if (effectId <= 0)
 			return;
 		Vector3 pos = info.hurtPoint != Vector3.zero ? info.hurtPoint : m_cRole.GetPos() + Vector3.up;
-		SingletonMono<EffectManager>.GetInstance().AddEffect(info.hurtEffectInfo.effectID, info.attackPoint, pos - info.attackPoint, pos, Quaternion.identity);
+		SingletonMono<EffectManager>.GetInstance().AddEffect(effectId, info.attackPoint, pos - info.attackPoint, pos, Quaternion.identity);
 	}
 
 	/// <summary>

@@ -540,15 +540,19 @@ namespace Program.Tests
             Game.Frames(1);
             Assert.Equal(CONTROL_STATE.ATTACK, p.modMFS.GetCurrentStateId());
             Assert.True(p.weaponManager.weaponeActive);
-            bool hurt = false, secondStep = false;
+            bool hurt = false, secondStep = false, spark = false;
             for (int i = 0; i < 120 && p.modMFS.GetCurrentStateId() == CONTROL_STATE.ATTACK; i++)
             {
                 Game.Frames(1);
                 hurt |= wolf.modMFS.GetCurrentStateId() == CONTROL_STATE.HURT;
+                // The sword's material gives its hit effect from the hurt-effect table.
+                Transform fx = SingletonMono<EffectManager>.GetInstance().transform.Find("hit_spark");
+                spark |= fx != null && fx.gameObject.activeSelf;
                 secondStep |= p.roleGameObject.RoleAnimation.IsPlaying("Attack02");
             }
             Assert.True(wolf.GetCurHp() < hp, "wolf hp stays " + hp);
             Assert.True(hurt);
+            Assert.True(spark);
             Assert.True(secondStep);
             Assert.Equal(CONTROL_STATE.ATTACK_IDLE, p.modMFS.GetCurrentStateId());
         }

@@ -14,6 +14,15 @@ namespace Program.Tests
             return t != null ? t.gameObject : null;
         }
 
+        static void StartWithTheMenuClosed()
+        {
+            Game.Start(3);
+            // The pause menu's state is static: a new game has it closed.
+            PlayerUIManager.pauseIsHide = false;
+            PlayerUIManager._bDis = false;
+            PlayerUIManager._sCurName = string.Empty;
+        }
+
         static void Key(KeyCode key)
         {
             Input.PressKey(key);
@@ -24,11 +33,7 @@ namespace Program.Tests
         [Fact]
         public void SkillBookOpensOnHAndATappedSkillShowsItsNameAndCost()
         {
-            Game.Start(3);
-            // The pause menu's state is static: a new game has it closed.
-            PlayerUIManager.pauseIsHide = false;
-            PlayerUIManager._bDis = false;
-            PlayerUIManager._sCurName = string.Empty;
+            StartWithTheMenuClosed();
             Key(KeyCode.H);
             GameObject book = UIFind("PlayerSKill(Clone)");
             Assert.True(book.activeInHierarchy);
@@ -38,6 +43,23 @@ namespace Program.Tests
             SkillDescription des = GUIPlayerSkill.instance.m_arrSkillDes[1][0];
             Assert.Equal(des.skillName, UIFind("PlayerSKill(Clone)/Middle/SkillInfo/SkillInfoFram/Title").GetComponent<SpriteText>().Text);
             Assert.Contains(des.cost.ToString(), UIFind("PlayerSKill(Clone)/Middle/SkillInfo/SkillInfoFram/Need").GetComponent<SpriteText>().Text);
+        }
+
+        // Job 85: T opens the talisman page; a double tap on a learned talisman equips it, and its
+        // effect shows on the player.
+        [Fact]
+        public void TalismanPageEquipsATalismanOnADoubleTap()
+        {
+            StartWithTheMenuClosed();
+            GMFunctions.AddFigureSkill(new string[0]);
+            Key(KeyCode.T);
+            Game.Frames(15);
+            GameObject talisman = UIFind("PlayerSKill(Clone)/SkillTree/Group2/IconGroup/0-0");
+            Assert.True(UIClick.Click(talisman));
+            Assert.True(UIClick.Click(talisman));
+            Assert.Equal(4001, Player.Instance.SystemFigure.SkillID);
+            Assert.Equal("GuardTalisman", UIFind("PlayerSKill(Clone)/Middle/SkillInfo/SkillInfoFram/Title").GetComponent<SpriteText>().Text);
+            Assert.NotNull(Player.Instance.GetTrans().Find("body_aura"));
         }
             // Job 88: the character sheet fills its texts from the player's attributes when shown
         // (health as current/max, critical as value and chance) and hides again.
