@@ -85,6 +85,9 @@ public class Monster : Role
 		att.SetAttributeNum(ATTRIBUTE_TYPE.ATT_PREPARE_TIME, MonInfo.PrepareTime, true);
 		att.SetAttributeNum(ATTRIBUTE_TYPE.ATT_MOVESPEED_ORIGN, MonInfo.walkSpeed, true);
 		att.SetAttributeNum(ATTRIBUTE_TYPE.ATT_MOVESPEED, MonInfo.walkSpeed, true);
+		// Side-steps and backing off (the AI's left, right and fall-back moves) go at the walk speed.
+		att.SetAttributeNum(ATTRIBUTE_TYPE.ATT_HMOVESPEED, MonInfo.walkSpeed, true);
+		att.SetAttributeNum(ATTRIBUTE_TYPE.ATT_BMOVESPEED, MonInfo.walkSpeed, true);
 		// Hits a combo has: one until the attack node's first hit picks a combo and sets its length.
 		att.SetAttributeNum(ATTRIBUTE_TYPE.ATT_ATTACK_TIMES, 1f, true);
 	}

@@ -65,6 +65,7 @@ public class RoleDataManager
 			m.DieRule = I(c, 16, 0);
 			m.SoulAmount = I(c, 17, 0);
 			m.DropRule = I(c, 19, 0);
+			m.LateralMove = I(c, 20, 0) != 0;
 			if (c.Length > 18)
 			{
 				foreach (string s in c[18].Split('|'))

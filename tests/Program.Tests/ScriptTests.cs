@@ -95,7 +95,7 @@ namespace Program.Tests
 				BevAI.BevTreeData.BevInfoList.Clear();
 				BevAI.BevTreeData.LoadDat();
 				BevAI.BevTreeInfo fighter = BevAI.BevTreeData.GetBevTree(2);
-				Assert.Equal(5, BevAI.BevTreeData.BevInfoList.Count);
+				Assert.Equal(6, BevAI.BevTreeData.BevInfoList.Count);
 				Assert.Equal(BevAI.BevNodeType.SkillID, fighter.nodeList[3].NodeType);
 				Assert.Equal(2, fighter.nodeList[0].Node.childNodeList.Count);
 				BevAI.BevTreeData.SaveToDat();
