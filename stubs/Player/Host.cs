@@ -1,7 +1,8 @@
 // The host example: plays Unity's part and no more. It makes the GameObject "Main" with the game's
 // Main component, steps frames, reads typed commands (standard input, or a command file given as the
 // argument) and prints what the game shows. --editor runs it as the editor's play mode (Application.isEditor),
-// where `attach CLASS` puts a component on a new scene object, as the editor's Add Component does.
+// where `attach CLASS` puts a component on a new scene object, as the editor's Add Component does; `place FILE`
+// builds a designer's scene fragment (the prefab description form) into the running level.
 using System;
 using System.IO;
 using UnityEngine;
@@ -78,6 +79,18 @@ namespace Host
                     UIClick.Send(GameObject.Find(arg), POINTER_INFO.INPUT_EVENT.RELEASE);
                     Frames(1);
                     break;
+                case "rtap":
+                    UIClick.Send(GameObject.Find(arg), POINTER_INFO.INPUT_EVENT.RIGHT_TAP);
+                    Frames(1);
+                    break;
+                case "drag":
+                    UIClick.Send(GameObject.Find(arg), POINTER_INFO.INPUT_EVENT.DRAG);
+                    Frames(1);
+                    break;
+                case "place":
+                    Place(arg);
+                    Frames(1);
+                    break;
                 case "dump":
                     Dump(arg);
                     break;
@@ -102,6 +115,17 @@ namespace Host
                 EngineHost.Step(FrameTime);
         }
 
+        // FILE [X Y Z]: the fragment, at that place or at the one its description gives.
+        static void Place(string arg)
+        {
+            string[] a = arg.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            Vector3? at = null;
+            if (a.Length >= 4)
+                at = new Vector3(float.Parse(a[1]), float.Parse(a[2]), float.Parse(a[3]));
+            GameObject go = EngineHost.Place(a[0], at);
+            Console.WriteLine(go == null ? "cannot place: " + a[0] : "placed " + go.name);
+        }
+
         static KeyCode ParseKey(string name)
         {
             return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
@@ -124,14 +148,18 @@ namespace Host
                 if (go == null)
                     Console.WriteLine("not found: " + path);
                 else
-                    Dump(go.transform, 0);
+                    Dump(go.transform, 0, true);
                 return;
             }
             foreach (GameObject root in EngineHost.RootObjects())
-                Dump(root.transform, 0);
+                Dump(root.transform, 0, false);
+            // What OnGUI drew in the latest frame that drew any (the log overlay, the GM console, ...).
+            foreach (string text in GUI.GetShownTexts())
+                Console.WriteLine("OnGUI \"" + text.Replace("\n", "\\n") + "\"");
         }
 
-        static void Dump(Transform t, int depth)
+        // placed: the object's place even without a body or camera (the one dumped by its path).
+        static void Dump(Transform t, int depth, bool placed)
         {
             if (!t.gameObject.activeSelf)
                 return;
@@ -142,9 +170,12 @@ namespace Host
             UIProgress bar = t.GetComponent<UIProgress>();
             if (bar != null)
                 line += " [" + bar.Value.ToString("0.00") + "]";
+            UIProgressBar progressBar = t.GetComponent<UIProgressBar>();
+            if (progressBar != null)
+                line += " [" + progressBar.ValueBar.ToString("0.00") + "]";
             // A body with animations or a camera: where it stands and what it plays (nothing is drawn).
             Animation anim = t.GetComponent<Animation>();
-            if (anim != null || t.GetComponent<Camera>() != null)
+            if (anim != null || t.GetComponent<Camera>() != null || placed)
             {
                 Vector3 p = t.position;
                 line += string.Format(" at ({0:0.0}, {1:0.0}, {2:0.0})", p.x, p.y, p.z);
@@ -155,7 +186,7 @@ namespace Host
             }
             Console.WriteLine(line);
             for (int i = 0; i < t.childCount; i++)
-                Dump(t.GetChild(i), depth + 1);
+                Dump(t.GetChild(i), depth + 1, false);
         }
     }
 }

@@ -69,6 +69,19 @@ namespace UnityEngine
 			ProcessLevelLoad();
 		}
 
+		/// <summary>The host's `place`: builds the scene fragment that the file describes (the prefab form) into the
+		/// running level, as the editor does when a designer drops an object into a scene; at the given place, else
+		/// at the description's.</summary>
+		public static GameObject Place(string file, Vector3? at)
+		{
+			GameObject template = Resources.LoadDescription(file);
+			if ((object)template == null) return null;
+			Transform t = template.m_Transform;
+			GameObject go = (GameObject)Object.Instantiate(template, at ?? t.m_LocalPosition, t.m_LocalRotation);
+			go.name = template.name;
+			return go;
+		}
+
 		/// <summary>Scene GameObjects without a parent (active or not), in creation order.</summary>
 		public static GameObject[] RootObjects()
 		{

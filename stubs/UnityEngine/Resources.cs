@@ -252,8 +252,8 @@ namespace UnityEngine
 		// {"name":"Root","active":true,"tag":"Untagged","layer":0,"position":[0,0,0],"rotation":[0,0,0],"scale":[1,1,1],
 		//  "components":[{"type":"UIButton","text":"OK"}],"children":[ ...same form... ]}
 		// Component keys other than "type" set public fields or properties of that name. A string value for an
-		// Object-typed member is "@child/path" (an object inside this prefab, "@" alone for the root) or a
-		// Resources path.
+		// Object-typed member is "@child/path" (an object inside this prefab, "@" alone for the root), "@/path"
+		// (an object already in the scene, found by its hierarchy path) or a Resources path.
 
 		sealed class PendingRef
 		{
@@ -261,8 +261,15 @@ namespace UnityEngine
 			public MemberInfo Member;
 			public Type MemberType;
 			public string Path;
-			public Array ArrayTarget;
+			public System.Collections.IList ArrayTarget;
 			public int Index;
+		}
+
+		/// <summary>A scene fragment: the description in any file (the prefab form), built outside the scene for
+		/// the host to instantiate where a designer drops it.</summary>
+		public static GameObject LoadDescription(string file)
+		{
+			return LoadPrefab(file, Path.GetFileNameWithoutExtension(file));
 		}
 
 		static GameObject LoadPrefab(string file, string fallbackName)
@@ -467,7 +474,15 @@ namespace UnityEngine
 				System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(t);
 				foreach (JsonElement x in v.EnumerateArray())
 				{
-					object ev = ConvertValue(x, et, null, null);
+					PendingRef pr = null;
+					if (typeof(Object).IsAssignableFrom(et))
+					{
+						pr = new PendingRef();
+						pr.ArrayTarget = list;
+						pr.Index = list.Count;
+						pr.MemberType = et;
+					}
+					object ev = ConvertValue(x, et, refs, pr);
 					list.Add(ev == PendingMarker ? null : ev);
 				}
 				return list;
@@ -489,6 +504,11 @@ namespace UnityEngine
 		{
 			string path = r.Path.Trim('/');
 			Transform t = path.Length == 0 || path == "." ? root.m_Transform : root.m_Transform.Find(path);
+			if (r.Path.StartsWith("/"))
+			{
+				GameObject scene = GameObject.Find(r.Path);
+				t = (object)scene != null ? scene.m_Transform : null;
+			}
 			if ((object)t == null)
 			{
 				Debug.LogWarning("Prefab " + root.name + ": no object at '@" + r.Path + "'.");
@@ -498,7 +518,7 @@ namespace UnityEngine
 			if (r.MemberType == typeof(GameObject) || r.MemberType == typeof(Object)) value = t.m_GameObject;
 			else if (typeof(Component).IsAssignableFrom(r.MemberType)) value = t.m_GameObject.GetComponent(r.MemberType);
 			else return;
-			if (r.ArrayTarget != null) { r.ArrayTarget.SetValue(value, r.Index); return; }
+			if (r.ArrayTarget != null) { r.ArrayTarget[r.Index] = value; return; }
 			FieldInfo f = r.Member as FieldInfo;
 			if (f != null) f.SetValue(r.Target, value);
 			else ((PropertyInfo)r.Member).SetValue(r.Target, value);

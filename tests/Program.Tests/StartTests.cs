@@ -1,4 +1,5 @@
 using System.Collections;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -30,6 +31,25 @@ namespace Program.Tests
             Assert.Equal(2, steps);
             Game.Frames(5);
             Assert.Equal(3, steps);
+        }
+
+        // The host's `place`: a designer's fragment (a death zone with its trigger box) is built into the level, and
+        // the player who walks into it dies through the zone's own trigger message.
+        [Fact]
+        public void PlacedDeathZoneKillsThePlayerWhoWalksIntoIt()
+        {
+            global::Player player = Game.StartOnGround();
+            string file = Path.Combine(Path.GetTempPath(), "deathzone.json");
+            File.WriteAllText(file, "{\"name\":\"DeathZone\",\"components\":[{\"type\":\"BoxCollider\",\"isTrigger\":true," +
+                "\"size\":[2,3,2]},{\"type\":\"StageTriggerMonsterDie\",\"m_Type\":\"Player\"}]}");
+            GameObject zone = EngineHost.Place(file, new Vector3(4, 0, 0));
+            Assert.Equal("DeathZone", zone.name);
+            Game.Frames(5);
+            Assert.False(player.IsDead() || player.IsDieing());
+            Input.HoldKey(KeyCode.D);
+            Game.Frames(60);
+            Input.ReleaseKey(KeyCode.D);
+            Assert.True(player.IsDead() || player.IsDieing());
         }
     }
 }
