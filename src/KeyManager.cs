@@ -7,7 +7,7 @@
  * the role the player's keys drive (the player, or the role it is bound to): while input, the play
  * keys and the Normal group are on, the move axes (W/A/S/D, arrows; relative to the camera) walk
  * it, letting go ends the walk, the left mouse button starts its weapon combo and Space jumps it
- * (toward where it walks); the use key (InputManager's mutual key, F) uses the first operable in
+ * (toward where it walks), Shift rolls it (toward where it walks, else ahead); the use key (InputManager's mutual key, F) uses the first operable in
  * the player's reach that can be used now. The keys only act when the role is free: standing, walking, in the
  * combat idle or in a state that marked itself free.
  */
@@ -33,6 +33,7 @@ public class KeyManager : MonoBehaviour
 
 	public const KeyCode ATTACK_KEY = KeyCode.Mouse0;
 	public const KeyCode JUMP_KEY = KeyCode.Space;
+	public const KeyCode ROLL_KEY = KeyConstant.LeftShift;
 
 	/// <summary>
 	/// Seconds of walking ahead of the role that a walk key aims at.
@@ -145,6 +146,13 @@ public class KeyManager : MonoBehaviour
 			Vector3 start = role.GetPos();
 			Vector3 end = start + move * role.GetMoveSpeed() * ControlStateJump.DEFAULT_JUMP_TIME;
 			mfs.ChangeState(new ControlEventJump(false, start, end, ControlStateJump.DEFAULT_JUMP_TIME, ControlStateJump.DEFAULT_JUMP_HEIGHT));
+			return;
+		}
+		if (InputManager.GetKeyDown(ROLL_KEY) && IsFree(mfs))
+		{
+			s_cKeyWalkRole = null;
+			Vector3 dir = move != Vector3.zero ? move : role.GetTrans().forward;
+			mfs.ChangeState(new ControlEventRoll(false, ACTION_INDEX.AN_DODGE, dir));
 			return;
 		}
 		if (move == Vector3.zero)

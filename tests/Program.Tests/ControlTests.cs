@@ -618,6 +618,23 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ShiftRollsThePlayerTowardItsWalkInvincibleThenBackToIdle()
+        {
+            Player p = Game.StartOnGround();
+            Input.HoldKey(KeyCode.D);
+            Input.PressKey(KeyCode.LeftShift);
+            Game.Frames(1);
+            Input.ReleaseKey(KeyCode.D);
+            Assert.Equal(CONTROL_STATE.ROLL, p.modMFS.GetCurrentStateId());
+            Assert.True(p.roleGameObject.RoleAnimation.IsPlaying("Dodge"));
+            Assert.True(((ModFight)p.GetModule(MODULE_TYPE.MT_FIGHT)).IsInvincible);
+            Assert.True(p.GetTrans().forward.x > 0.9f, "facing " + p.GetTrans().forward);
+            Game.Frames(60);
+            Assert.Equal(CONTROL_STATE.IDLE, p.modMFS.GetCurrentStateId());
+            Assert.False(((ModFight)p.GetModule(MODULE_TYPE.MT_FIGHT)).IsInvincible);
+        }
+
+        [Fact]
         public void MonsterWalksItsWaypointsOneAfterAnotherThenIdles()
         {
             Game.StartOnGround();
