@@ -6,7 +6,8 @@
  * keys while the UI keys still answer, so the key that opened a menu also closes it. controlRole is
  * the role the player's keys drive (the player, or the role it is bound to): while input, the play
  * keys and the Normal group are on, the move axes (W/A/S/D, arrows; relative to the camera) walk
- * it, letting go ends the walk, the left mouse button starts its weapon combo and Space jumps it
+ * it, letting go ends the walk, the left mouse button starts its weapon combo (held, it gathers
+ * strength, and letting it go casts the gathered skill once the strength is full) and Space jumps it
  * (toward where it walks), Shift rolls it (toward where it walks, else ahead); the use key (InputManager's mutual key, F) uses the first operable in
  * the player's reach that can be used now. The keys only act when the role is free: standing, walking, in the
  * combat idle or in a state that marked itself free.
@@ -34,6 +35,16 @@ public class KeyManager : MonoBehaviour
 	public const KeyCode ATTACK_KEY = KeyCode.Mouse0;
 	public const KeyCode JUMP_KEY = KeyCode.Space;
 	public const KeyCode ROLL_KEY = KeyConstant.LeftShift;
+
+	/// <summary>
+	/// Seconds the attack key is held before the player gathers strength.
+	/// </summary>
+	public const float GATHER_HOLD_TIME = 0.4f;
+
+	/// <summary>
+	/// Seconds the attack key has been held since it went down; below 0 when it is not held.
+	/// </summary>
+	private static float s_fAttackHeld = -1f;
 
 	/// <summary>
 	/// Seconds of walking ahead of the role that a walk key aims at.
@@ -92,6 +103,7 @@ public class KeyManager : MonoBehaviour
 		KeyGroupMask = eKeyGroupMask.All;
 		s_cKeyWalkRole = null;
 		controlRole = null;
+		s_fAttackHeld = -1f;
 	}
 
 	private void Update()
@@ -133,6 +145,10 @@ public class KeyManager : MonoBehaviour
 			}
 		}
 
+		if (player != null && DriveGather(player, mfs))
+		{
+			return;
+		}
 		if (InputManager.GetKeyDown(ATTACK_KEY) && IsFree(mfs))
 		{
 			s_cKeyWalkRole = null;
@@ -170,6 +186,46 @@ public class KeyManager : MonoBehaviour
 		{
 			s_cKeyWalkRole = role;
 		}
+	}
+
+	/// <summary>
+	/// Holding the attack key past GATHER_HOLD_TIME sends the player into the gather state (its
+	/// weapon and talent level give the charge); letting the key go casts the gathered skill once
+	/// the strength is full, else ends the gather. True while the gather takes the keys.
+	/// </summary>
+	private static bool DriveGather(Player player, ModControlMFS mfs)
+	{
+		if (mfs.GetCurrentStateId() == CONTROL_STATE.GATHER_STRENGTH)
+		{
+			s_fAttackHeld = -1f;
+			if (InputManager.GetKey(ATTACK_KEY))
+			{
+				return true;
+			}
+			ModFight fight = player.GetModule(MODULE_TYPE.MT_FIGHT) as ModFight;
+			if (!fight.IsStrengthFull || !fight.UseGatherSkill())
+			{
+				mfs.ChangeStateToIdle();
+			}
+			return true;
+		}
+		if (InputManager.GetKeyDown(ATTACK_KEY))
+		{
+			s_fAttackHeld = 0f;
+			return false;
+		}
+		if (s_fAttackHeld < 0f || !InputManager.GetKey(ATTACK_KEY))
+		{
+			s_fAttackHeld = -1f;
+			return false;
+		}
+		s_fAttackHeld += GameTime.deltaTime;
+		if (s_fAttackHeld < GATHER_HOLD_TIME)
+		{
+			return false;
+		}
+		s_fAttackHeld = -1f;
+		return mfs.ChangeState(new ControlEventGatherStrength(false));
 	}
 
 	/// <summary>

@@ -635,6 +635,40 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void HeldAttackGathersStrengthAndItsReleaseCutsHarderThanASwing()
+        {
+            Player p = Game.StartOnGround();
+            Game.Wear(1010001);
+            Role wolf = Game.Spawn(101, new Vector3(0, 0.1f, 1.5f), 180f);
+            Game.Frames(3);
+            float hp = wolf.GetCurHp();
+            Input.HoldKey(KeyCode.Mouse0);
+            for (int i = 0; i < 30 && p.modMFS.GetCurrentStateId() != CONTROL_STATE.GATHER_STRENGTH; i++)
+                Game.Frames(1);
+            Assert.Equal(CONTROL_STATE.GATHER_STRENGTH, p.modMFS.GetCurrentStateId());
+            Assert.True(p.roleGameObject.RoleAnimation.IsPlaying("BattleStand"));
+            float swing = hp - wolf.GetCurHp();
+            hp = wolf.GetCurHp();
+            // The sword at talent level 1 gathers for a second (conf/AttackGatherStrength).
+            Game.Frames(33);
+            Assert.True(((ModFight)p.GetModule(MODULE_TYPE.MT_FIGHT)).IsStrengthFull);
+            Assert.True(p.roleGameObject.RoleAnimation.IsPlaying("Gather"));
+            Input.ReleaseKey(KeyCode.Mouse0);
+            Game.Frames(1);
+            Assert.Equal(CONTROL_STATE.SKILL, p.modMFS.GetCurrentStateId());
+            Game.Frames(60);
+            Assert.True(hp - wolf.GetCurHp() > swing, "swing " + swing + ", charged " + (hp - wolf.GetCurHp()));
+
+            // Let go before the strength is full, the gather just ends.
+            Input.HoldKey(KeyCode.Mouse0);
+            Game.Frames(20);
+            Assert.Equal(CONTROL_STATE.GATHER_STRENGTH, p.modMFS.GetCurrentStateId());
+            Input.ReleaseKey(KeyCode.Mouse0);
+            Game.Frames(1);
+            Assert.Equal(CONTROL_STATE.IDLE, p.modMFS.GetCurrentStateId());
+        }
+
+        [Fact]
         public void MonsterWalksItsWaypointsOneAfterAnotherThenIdles()
         {
             Game.StartOnGround();

@@ -59,6 +59,32 @@ namespace Program.Tests
             return SceneManager.RoleMan.CreateRoleGO(si, false);
         }
 
+        // Gives the player an item of the table and wears it as a user does: C opens the equipment
+        // page, the item's group header opens its rows, a double click on its row wears it, C closes.
+        public static void Wear(ulong staticId)
+        {
+            Assert.Equal(GMFunctions.COMMAND_RESULT.SUCCESS, GMFunctions.AddItem(new[] { staticId.ToString() }));
+            System.Collections.Generic.Dictionary<ulong, CItemBase> items;
+            Assert.True(GameData.Instance.ItemMan.TryGetItemsByID(staticId, out items));
+            ulong id = 0;
+            foreach (ulong k in items.Keys) id = System.Math.Max(id, k);
+            CItemBase item = items[id];
+            Input.PressKey(KeyCode.C);
+            Frames(1);
+            string group = (int)item.CHILD_TYPE_ID + "_" + id;
+            Assert.True(UIClick.Click(GameObject.Find("UICamera/UICam/EquipPlane(Clone)/RightLayer/" + group + "/ItemBtn")));
+            Frames(1);
+            GameObject row = GameObject.Find("Child_" + group + "/ItemBtn");
+            for (int i = 0; i < 2; i++)
+            {
+                Assert.True(UIClick.Click(row));
+                Frames(1);
+            }
+            Input.PressKey(KeyCode.C);
+            Frames(1);
+            Assert.Same(item, global::Player.Instance.ItemFolder.WearOperate[RoleWearEquipPos.WEAR_WEAPON]);
+        }
+
         public static void Frames(int count)
         {
             for (int i = 0; i < count; i++)
