@@ -7,8 +7,8 @@
  * them to <persistentDataPath>/Save/save_<slot>.sav. Load reads a slot: a missing or broken file
  * leaves the game as it is and returns false; otherwise the save becomes SDManager.SDSave, the
  * items, int table, journal, multiverse record, help steps and growth data are restored and the saved scene is loaded, where the level
- * components read their states back, the operables take their records and the player is put
- * where he was.
+ * components read their states back; once the level is there (OnLevelLoaded) the operables take
+ * their records and the player is put where he was.
  * Manual saving is allowed only in scenes whose table row says so (IsCanMudalSave).
  */
 using System;
@@ -31,6 +31,8 @@ public class SaveLoadManager
 
     static Dictionary<tagSL, SaveInfo> s_mapInfoCache = new Dictionary<tagSL, SaveInfo>();
     static bool s_bKeyLocked;
+    // A save being loaded: its place and operable records apply once its level is there.
+    static SaveData s_cLoading;
 
     /// <summary>
     /// Set while the save/load screen holds the keys; the screen clears it when it closes.
@@ -183,21 +185,41 @@ public class SaveLoadManager
 
         SceneInfo scene = GameData.Instance != null && GameData.Instance.cacheData != null
             ? GameData.Instance.cacheData.getSceneInfo(data.SceneID) : null;
+        Debug.Log("Loaded slot " + slot + " (" + data.Info.MapName + ", " + data.Info.SaveTime + ")");
         if (scene != null)
         {
-            // The saved scene becomes the current one and is loaded at its start point; the
-            // player is then put where he was saved.
+            // The saved scene becomes the current one and is loaded (at the end of the frame);
+            // once it is there (OnLevelLoaded) the player is put where he was saved.
             SceneManager.scenenInfo = scene;
+            s_cLoading = data;
             SceneManager.LoadLevel(scene.name, true, false, false);
         }
+        else
+            ApplyToLevel(data);
+        return true;
+    }
+
+    /// <summary>
+    /// SceneManager calls this when a level has loaded and the player stands at its start point:
+    /// a save loaded into this level puts the player where he was saved and gives the level's
+    /// operables their records.
+    /// </summary>
+    public static void OnLevelLoaded()
+    {
+        SaveData data = s_cLoading;
+        s_cLoading = null;
+        if (data != null)
+            ApplyToLevel(data);
+    }
+
+    static void ApplyToLevel(SaveData data)
+    {
         if (Player.Instance != null && Player.Instance.GetTrans() != null)
         {
             Player.Instance.GetTrans().position = data.PlayerPos;
             Player.Instance.GetTrans().rotation = Quaternion.Euler(0f, data.PlayerRotY, 0f);
         }
         SDManager.RestoreOperables();
-        Debug.Log("Loaded slot " + slot + " (" + data.Info.MapName + ", " + data.Info.SaveTime + ")");
-        return true;
     }
 
     /// <summary>

@@ -4,8 +4,8 @@
  * adds once (it survives level loads); its Update runs the roles. LoadLevel moves the player
  * inside the scene or loads another level (the roles and trigger areas of the old level are
  * removed; once it is loaded the player is put at the current teleport's target point or the
- * scene's start point, and the scene's teleports are placed); LoadLanding goes back to the
- * landing scene.
+ * scene's start point, the scene's teleports are placed and a save being loaded puts him where
+ * he was saved); LoadLanding goes back to the landing scene.
  */
 using UnityEngine;
 
@@ -100,6 +100,7 @@ public class SceneManager : MonoBehaviour
 			return;
 		PlacePlayer();
 		TeleportManager.InitTeleport(scenenInfo.id);
+		SaveLoadManager.OnLevelLoaded();
 	}
 
 	/// <summary>

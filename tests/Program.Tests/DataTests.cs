@@ -102,6 +102,12 @@ namespace Program.Tests
             GameData.Instance.ItemMan.CreateItem(1010001, 1, ItemOwner.ITO_HEROFOLDER);
             GameData.Instance.HashChange(7, 3);
             global::Player.Instance.GetTrans().position = new Vector3(4, 0, 6);
+            global::Player.Instance.GetTrans().rotation = Quaternion.Euler(0, 90, 0);
+            OperableItemBase saved = new GameObject("Organ").AddComponent<OperableItemBase>();
+            saved.type = OperableItemBase.OperableItemType.Op_OrganOpe;
+            saved.id = 1;
+            saved.bState = true;
+            saved.useAble = false;
             ModMultiverseSpace spaces = global::Player.Instance.GetModule(MODULE_TYPE.MT_MULTIVERSESPACE) as ModMultiverseSpace;
             spaces._lastEnter.SetData("map0002", 1, 0, 2, 90);
             global::Player.Instance._helpBase.m_HelpGroup[1001] = new HelpBase.HelpItem() { finished = true };
@@ -120,8 +126,30 @@ namespace Program.Tests
             global::Player.Instance.m_RoleGrowDatas = new RoleGrowDataSaveData();
             global::Player.Instance.Die(false);
 
-            // A load (as from the death screen) brings the player back.
-            Assert.True(SaveLoadManager.Load(SaveLoadManager.tagSL.Save_One));
+            // A load (as from the death screen) brings the player back; the place and the records
+            // of the level's operables (an organ that the loaded level holds) apply once the level
+            // has loaded.
+            OperableItemBase organ = null;
+            Action<string, int> levelMakesOrgan = delegate
+            {
+                organ = new GameObject("Organ").AddComponent<OperableItemBase>();
+                organ.type = OperableItemBase.OperableItemType.Op_OrganOpe;
+                organ.id = 1;
+            };
+            EngineHost.LevelLoading += levelMakesOrgan;
+            try
+            {
+                Assert.True(SaveLoadManager.Load(SaveLoadManager.tagSL.Save_One));
+                Game.Frames(2);
+            }
+            finally
+            {
+                EngineHost.LevelLoading -= levelMakesOrgan;
+            }
+            Assert.True(organ.bState);
+            Assert.False(organ.useAble);
+            Assert.Equal(new Vector3(4, 0, 6), global::Player.Instance.GetTrans().position);
+            Assert.Equal(90f, global::Player.Instance.GetTrans().eulerAngles.y, 3);
             Assert.True(global::Player.Instance.isAlive());
             Assert.Equal("map0002", spaces._lastEnter.mapID);
             Assert.Equal(90f, spaces._lastEnter.rotY);
@@ -130,7 +158,6 @@ namespace Program.Tests
             Assert.Equal(new List<string> { "1010001" }, global::Player.Instance.m_RoleGrowDatas._Pick);
             Assert.Equal("1", GameData.Instance.ItemMan.GetItemCount(1010001));
             Assert.Equal(3, GameData.Instance.GetHash(7));
-            Assert.Equal(new Vector3(4, 0, 6), global::Player.Instance.GetTrans().position);
             Assert.Equal(1, SceneManager.scenenInfo.id);
             GameData.Instance.ItemMan.Clear();
             GameData.Instance.HashTable.Clear();
