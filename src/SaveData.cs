@@ -4,10 +4,11 @@
  * (GameData.HashTable), the saved states of every scene visited (per scene id, so a scene comes
  * back as it was left: its level components' states and its operables' records), and the journal
  * notes (known roles and cultures, achievement progress), the multiverse cooldowns and last portal
- * (MultiverseSpaceData), the finished help steps (HelpSaveData) and the player's growth data
- * (RoleGrowDataSaveData, its public fields in declaration order). Write and Read give the binary
- * form of a save file through CSerializer, in this order: version, header, scene id, position,
- * facing, items, int table, scenes, notes, multiverse, help, growth.
+ * (MultiverseSpaceData), the finished help steps (HelpSaveData), the player's growth data
+ * (RoleGrowDataSaveData, its public fields in declaration order) and the player's attributes (by
+ * ATTRIBUTE_TYPE). Write and Read give the binary form of a save file through CSerializer, in this
+ * order: version, header, scene id, position, facing, items, int table, scenes, notes, multiverse,
+ * help, growth, attributes.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -15,7 +16,7 @@ using UnityUtility;
 
 public class SaveData
 {
-    public const int VERSION = 4;
+    public const int VERSION = 5;
 
     // Kinds of operable records in a file: the base fields only, or a chest's or a herb's.
     const int OPERABLE_BASE = 0;
@@ -66,6 +67,8 @@ public class SaveData
     public MultiverseSpaceData Multiverse = new MultiverseSpaceData();
     public HelpSaveData Help = new HelpSaveData();
     public RoleGrowDataSaveData RoleGrow = new RoleGrowDataSaveData();
+    // The player's attributes, by ATTRIBUTE_TYPE.
+    public List<float> Attributes = new List<float>();
 
     /// <summary>
     /// The record of one scene, made when it is first asked for.
@@ -139,6 +142,9 @@ public class SaveData
             cs.Write(pair.Value);
         }
         WriteFields(cs, RoleGrow);
+        cs.Write(Attributes.Count);
+        foreach (float v in Attributes)
+            cs.Write(v);
     }
 
     /// <summary>
@@ -215,6 +221,10 @@ public class SaveData
             Help._helpGroup[cs.ReadInt32()] = cs.ReadBool();
         RoleGrow = new RoleGrowDataSaveData();
         ReadFields(cs, RoleGrow);
+        Attributes.Clear();
+        int attributeCount = ReadCount(cs);
+        for (int i = 0; i < attributeCount; i++)
+            Attributes.Add(cs.ReadFloat());
     }
 
     /// <summary>

@@ -3,12 +3,14 @@
  * Save gathers the player's scene, position and facing, the hero's items, the saved int table,
  * the states of the current level's components and the records of its operables (kept per scene
  * in SDManager.SDSave, so scenes visited before keep theirs), the journal notes, the multiverse
- * cooldowns and last portal, the finished help steps and the growth data, and writes
+ * cooldowns and last portal, the finished help steps, the growth data (with the talisman energy)
+ * and the player's attributes (money, health, mana, level, souls ...), and writes
  * them to <persistentDataPath>/Save/save_<slot>.sav. Load reads a slot: a missing or broken file
  * leaves the game as it is and returns false; otherwise the save becomes SDManager.SDSave, the
- * items, int table, journal, multiverse record, help steps and growth data are restored and the saved scene is loaded, where the level
- * components read their states back; once the level is there (OnLevelLoaded) the operables take
- * their records and the player is put where he was.
+ * items, int table, journal, multiverse record, help steps, growth data and attributes are
+ * restored and the saved scene is loaded, where the level components read their states back;
+ * once the level is there (OnLevelLoaded) the operables take their records and the player is put
+ * where he was.
  * Manual saving is allowed only in scenes whose table row says so (IsCanMudalSave).
  */
 using System;
@@ -118,6 +120,9 @@ public class SaveLoadManager
             data.Multiverse = MultiverseSpaceData.GetMultiverseSpaceSD(Player.Instance);
             data.Help = HelpSaveData.GetHelpSD(Player.Instance);
             data.RoleGrow = RoleGrowDataSaveData.GetRoleGrowDataSaveSD(Player.Instance);
+            data.Attributes.Clear();
+            for (int i = 0; i < (int)ATTRIBUTE_TYPE.ATT_COUNT; i++)
+                data.Attributes.Add(Player.Instance.m_cModAttribute.GetAttributeValue((ATTRIBUTE_TYPE)i));
         }
         if (Player.Instance != null && Player.Instance.GetTrans() != null)
         {
@@ -181,6 +186,14 @@ public class SaveLoadManager
                 spaces.PushSaveData(data.Multiverse);
             Player.Instance._helpBase.PushData(data.Help);
             Player.Instance.m_RoleGrowDatas = data.RoleGrow;
+            // The talisman energy is kept in the growth data (FuNum), which the gauge writes back.
+            float energy = data.RoleGrow.FuNum;
+            Player.Instance.SystemFigure.ClearFigureEnergy();
+            Player.Instance.SystemFigure.AddFigureEnergy(energy);
+            // From the last attribute down: a maximum (ATT_MAXHP, ATT_MAXMP) is set before the
+            // value it holds.
+            for (int i = data.Attributes.Count - 1; i > 0; i--)
+                Player.Instance.m_cModAttribute.SetAttributeNum((ATTRIBUTE_TYPE)i, data.Attributes[i], false);
         }
 
         SceneInfo scene = GameData.Instance != null && GameData.Instance.cacheData != null

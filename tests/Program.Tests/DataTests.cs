@@ -164,6 +164,40 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void SaveKeepsThePlayersMoneyHealthManaLevelSoulsAndTalismanEnergy()
+        {
+            UseTempSaveFolder();
+            StartWithPlayer();
+            global::Player player = global::Player.Instance;
+            ModAttribute att = player.m_cModAttribute;
+            GMFunctions.HandleCommand("addmoney 100");
+            att.SetAttributeNum(ATTRIBUTE_TYPE.ATT_MAXHP, 1200, false);
+            att.SetAttributeNum(ATTRIBUTE_TYPE.ATT_HP, 700, false);
+            att.SetAttributeNum(ATTRIBUTE_TYPE.ATT_MP, 40, false);
+            att.SetAttributeNum(ATTRIBUTE_TYPE.ATT_LEVEL, 3, false);
+            GMFunctions.HandleCommand("addsoule 45");
+            player.SystemFigure.AddFigureEnergy(25);
+            SaveLoadManager.Save(SaveLoadManager.tagSL.Save_Two);
+
+            GMFunctions.HandleCommand("addmoney 50");
+            att.SetAttributeNum(ATTRIBUTE_TYPE.ATT_MAXHP, 1000, true);
+            att.SetAttributeNum(ATTRIBUTE_TYPE.ATT_MP, 100, false);
+            att.SetAttributeNum(ATTRIBUTE_TYPE.ATT_LEVEL, 1, false);
+            att.SetAttributeNum(ATTRIBUTE_TYPE.ATT_HunVal, 0, false);
+            player.SystemFigure.ClearFigureEnergy();
+
+            Assert.True(SaveLoadManager.Load(SaveLoadManager.tagSL.Save_Two));
+            Game.Frames(2);
+            Assert.Equal(100f, att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_MONEY));
+            Assert.Equal(1200f, att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_MAXHP));
+            Assert.Equal(700f, att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP));
+            Assert.Equal(40f, att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_MP));
+            Assert.Equal(3f, att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_LEVEL));
+            Assert.Equal(45f, att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HunVal));
+            Assert.Equal(25f, player.SystemFigure.Energy);
+        }
+
+        [Fact]
         public void MissingOrBrokenSaveLeavesTheGameAsItIs()
         {
             string dir = UseTempSaveFolder();
