@@ -102,6 +102,12 @@ namespace Program.Tests
             GameData.Instance.ItemMan.CreateItem(1010001, 1, ItemOwner.ITO_HEROFOLDER);
             GameData.Instance.HashChange(7, 3);
             global::Player.Instance.GetTrans().position = new Vector3(4, 0, 6);
+            global::Player.Instance.GetTrans().rotation = Quaternion.Euler(0, 90, 0);
+            OperableItemBase saved = new GameObject("Organ").AddComponent<OperableItemBase>();
+            saved.type = OperableItemBase.OperableItemType.Op_OrganOpe;
+            saved.id = 1;
+            saved.bState = true;
+            saved.useAble = false;
             ModMultiverseSpace spaces = global::Player.Instance.GetModule(MODULE_TYPE.MT_MULTIVERSESPACE) as ModMultiverseSpace;
             spaces._lastEnter.SetData("map0002", 1, 0, 2, 90);
             global::Player.Instance._helpBase.m_HelpGroup[1001] = new HelpBase.HelpItem() { finished = true };
@@ -120,8 +126,30 @@ namespace Program.Tests
             global::Player.Instance.m_RoleGrowDatas = new RoleGrowDataSaveData();
             global::Player.Instance.Die(false);
 
-            // A load (as from the death screen) brings the player back.
-            Assert.True(SaveLoadManager.Load(SaveLoadManager.tagSL.Save_One));
+            // A load (as from the death screen) brings the player back; the place and the records
+            // of the level's operables (an organ that the loaded level holds) apply once the level
+            // has loaded.
+            OperableItemBase organ = null;
+            Action<string, int> levelMakesOrgan = delegate
+            {
+                organ = new GameObject("Organ").AddComponent<OperableItemBase>();
+                organ.type = OperableItemBase.OperableItemType.Op_OrganOpe;
+                organ.id = 1;
+            };
+            EngineHost.LevelLoading += levelMakesOrgan;
+            try
+            {
+                Assert.True(SaveLoadManager.Load(SaveLoadManager.tagSL.Save_One));
+                Game.Frames(2);
+            }
+            finally
+            {
+                EngineHost.LevelLoading -= levelMakesOrgan;
+            }
+            Assert.True(organ.bState);
+            Assert.False(organ.useAble);
+            Assert.Equal(new Vector3(4, 0, 6), global::Player.Instance.GetTrans().position);
+            Assert.Equal(90f, global::Player.Instance.GetTrans().eulerAngles.y, 3);
             Assert.True(global::Player.Instance.isAlive());
             Assert.Equal("map0002", spaces._lastEnter.mapID);
             Assert.Equal(90f, spaces._lastEnter.rotY);
@@ -130,10 +158,43 @@ namespace Program.Tests
             Assert.Equal(new List<string> { "1010001" }, global::Player.Instance.m_RoleGrowDatas._Pick);
             Assert.Equal("1", GameData.Instance.ItemMan.GetItemCount(1010001));
             Assert.Equal(3, GameData.Instance.GetHash(7));
-            Assert.Equal(new Vector3(4, 0, 6), global::Player.Instance.GetTrans().position);
             Assert.Equal(1, SceneManager.scenenInfo.id);
             GameData.Instance.ItemMan.Clear();
             GameData.Instance.HashTable.Clear();
+        }
+
+        [Fact]
+        public void SaveKeepsThePlayersMoneyHealthManaLevelSoulsAndTalismanEnergy()
+        {
+            UseTempSaveFolder();
+            StartWithPlayer();
+            global::Player player = global::Player.Instance;
+            ModAttribute att = player.m_cModAttribute;
+            GMFunctions.HandleCommand("addmoney 100");
+            att.SetAttributeNum(ATTRIBUTE_TYPE.ATT_MAXHP, 1200, false);
+            att.SetAttributeNum(ATTRIBUTE_TYPE.ATT_HP, 700, false);
+            att.SetAttributeNum(ATTRIBUTE_TYPE.ATT_MP, 40, false);
+            att.SetAttributeNum(ATTRIBUTE_TYPE.ATT_LEVEL, 3, false);
+            GMFunctions.HandleCommand("addsoule 45");
+            player.SystemFigure.AddFigureEnergy(25);
+            SaveLoadManager.Save(SaveLoadManager.tagSL.Save_Two);
+
+            GMFunctions.HandleCommand("addmoney 50");
+            att.SetAttributeNum(ATTRIBUTE_TYPE.ATT_MAXHP, 1000, true);
+            att.SetAttributeNum(ATTRIBUTE_TYPE.ATT_MP, 100, false);
+            att.SetAttributeNum(ATTRIBUTE_TYPE.ATT_LEVEL, 1, false);
+            att.SetAttributeNum(ATTRIBUTE_TYPE.ATT_HunVal, 0, false);
+            player.SystemFigure.ClearFigureEnergy();
+
+            Assert.True(SaveLoadManager.Load(SaveLoadManager.tagSL.Save_Two));
+            Game.Frames(2);
+            Assert.Equal(100f, att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_MONEY));
+            Assert.Equal(1200f, att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_MAXHP));
+            Assert.Equal(700f, att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP));
+            Assert.Equal(40f, att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_MP));
+            Assert.Equal(3f, att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_LEVEL));
+            Assert.Equal(45f, att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HunVal));
+            Assert.Equal(25f, player.SystemFigure.Energy);
         }
 
         [Fact]
