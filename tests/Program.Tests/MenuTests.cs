@@ -133,9 +133,12 @@ namespace Program.Tests
             Assert.NotNull(row);
             Assert.True(row.activeInHierarchy);
 
-            // A double click on the row wears it; a double click on the weapon slot takes it off.
+            // A click on the row shows its title and text (the pressed row is the ACTIVE one); a double click
+            // wears it; a double click on the weapon slot takes it off.
             GameObject rowButton = row.transform.FindChild("ItemBtn").gameObject;
             Click(rowButton);
+            Assert.Equal("Iron sword", UIFind("EquipPlane(Clone)/LeftLayer/DescLayer/DescTitle").GetComponent<SpriteText>().Text);
+            Assert.Equal("物理攻击:+12", UIFind("EquipPlane(Clone)/LeftLayer/DescLayer/DescFuText").GetComponent<SpriteText>().Text);
             Click(rowButton);
             Assert.Equal(sword, player.ItemFolder.WearOperate[RoleWearEquipPos.WEAR_WEAPON].ID);
             Assert.Equal(atk + 12f, player.m_cModAttribute.GetAttributeValue(ATTRIBUTE_TYPE.ATT_PHY_ATK));
