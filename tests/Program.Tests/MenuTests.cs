@@ -151,6 +151,43 @@ namespace Program.Tests
             Assert.Equal(atk, player.m_cModAttribute.GetAttributeValue(ATTRIBUTE_TYPE.ATT_PHY_ATK));
         }
     
+        // Job 79/86: the B page lists the props by tab; a pill set into slot A is the E item, which the HUD
+        // shows and the E key uses, once a cool-down.
+        [Fact]
+        public void PropBagListsPropsByTabAndTheEKeyUsesThePillSetInSlotA()
+        {
+            Start();
+            Player player = Player.Instance;
+            int pills = int.Parse(Count(2010001)) + 2;
+            Give(2010001);
+            Give(2010001);
+            Give(3010001);
+            Key(KeyCode.B);
+            Assert.True(Shown("PropsPlane/List/2010001"));
+            Assert.False(Shown("PropsPlane/List/3010001"));
+            Click(UIFind("PropsPlane/Top/Cai"));
+            Assert.Equal("Wolf fang", Text(UIRoot, "PropsPlane/List/3010001/ItemName"));
+            Click(UIFind("PropsPlane/Top/Dan"));
+            Click(UIFind("PropsPlane/List/2010001"));
+            Click(UIFind("PropsPlane/JoyKeyA"));
+            Assert.Equal(2010001UL, player.m_RoleGrowDatas.E);
+            Key(KeyCode.Escape);
+
+            const string slot = "BottomUI(Clone)/Top/Skill&Item/Skill&ItemImage/item1/";
+            Assert.Equal(pills.ToString(), Text(UIRoot, slot + "Value"));
+            player.m_cModAttribute.UpdateAttributeNum(ATTRIBUTE_TYPE.ATT_HP, -300f);
+            float hp = player.m_cModAttribute.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP);
+            Key(KeyCode.E);
+            Assert.Equal(hp + 200f, player.m_cModAttribute.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP));
+            Assert.Equal((pills - 1).ToString(), Text(UIRoot, slot + "Value"));
+            Assert.Equal("10", Text(UIRoot, slot + "cdText"));
+            Key(KeyCode.E);
+            Assert.Equal((pills - 1).ToString(), Count(2010001));
+            Game.Frames(310);
+            Key(KeyCode.E);
+            Assert.Equal((pills - 2).ToString(), Count(2010001));
+        }
+
         static float Money
         {
             get { return Player.Instance.m_cModAttribute.GetAttributeValue(ATTRIBUTE_TYPE.ATT_MONEY); }
