@@ -2,7 +2,7 @@
  * The game's data and managers in one place (GameData.Instance, made on first use): the script
  * runner, the item table and the items, the shops, the sound and attack tables, the level's
  * trigger areas, the scene/teleport cache, the role tables, walk paths, NPC dialogue
- * tables, radio messages, chest and herb tables, the string table and a small saved int table
+ * tables, radio messages, chest, herb and organ tables, the string table and a small saved int table
  * (HashChange/GetHash: e.g. which monsters' close-ups were shown).
  */
 using UnityEngine;
@@ -39,12 +39,14 @@ public class GameData
 	public RadioMessageManager RadioCenter = new RadioMessageManager();
 	public ReadOperableChestInfo chest = new ReadOperableChestInfo();
 	public ReadOperableHerbalInfo herbal = new ReadOperableHerbalInfo();
+	public ReadOperableOrganInfo organ = new ReadOperableOrganInfo();
 
-	// The chest and herb tables and the NPC talk tables are read when the game's data is made.
+	// The chest, herb and organ tables and the NPC talk tables are read when the game's data is made.
 	private GameData()
 	{
 		chest.ReadInfo();
 		herbal.ReadInfo();
+		organ.ReadInfo();
 		walkPathInfo.ReadWalkPathInfo();
 		NpcTalk1Data.ReadData();
 		NpcTalk2Data.ReadTextInf();

@@ -1,6 +1,7 @@
 /*
  * The role manager of the scene (SceneManager.RoleMan): creates the player, monsters and NPCs
- * (CreatePlayer, CreateRoleGO from a spawn point and the monster/NPC tables), keeps them in one
+ * (CreatePlayer, CreateRoleGO from a spawn point and the monster/NPC tables; an operable spawn
+ * point makes a chest, herb or organ from its table instead: CreateOperable), keeps them in one
  * list, runs each role once a frame (Process), finds them (by id, type, side, distance and
  * direction) and removes them (DelRole). Who is an enemy or an ally of whom is decided by the
  * roles' ModOrganization.
@@ -62,11 +63,17 @@ public class RoleManager
 	/// <summary>
 	/// Creates the role of a spawn point: a monster (SType MONSTER, ObjectType = monster id) or an
 	/// NPC (SType NPC, ObjectType = NPC id). bShowBorn plays the monster's birth (spawn state).
-	/// Null when the table does not know the id.
+	/// Null when the table does not know the id, and for an operable (SType OPERABLE), which is no
+	/// role: CreateOperable makes it.
 	/// </summary>
 	public Role CreateRoleGO(GameObjSpawn.SpawnInfo spawnInfo, bool bShowBorn)
 	{
 		Role role = null;
+		if (spawnInfo.SType == GameObjSpawn.SpawnType.OPERABLE)
+		{
+			CreateOperable(spawnInfo);
+			return null;
+		}
 		if (spawnInfo.SType == GameObjSpawn.SpawnType.NPC)
 		{
 			NpcInfo ni = GameData.Instance.RoleData.GetNpcByType(spawnInfo.ObjectType);
@@ -85,6 +92,51 @@ public class RoleManager
 		if (bShowBorn && role.modMFS != null && role is Monster)
 			role.modMFS.ChangeState(new ControlEventSpawn(false, ((Monster)role).MonInfo.BornBev));
 		return role;
+	}
+
+	/// <summary>
+	/// ObjectType of an operable spawn: its kind (OperableItemBase.OperableItemType) times
+	/// OPERABLE_KIND plus the id of its row in that kind's table (conf/OperableChest,
+	/// OperableHerbal, OperableOrgan): chest 2 is 2, herb 1 is 1001, organ 1 is 2001.
+	/// </summary>
+	public const int OPERABLE_KIND = 1000;
+
+	/// <summary>
+	/// Creates the chest, herb or organ that an operable spawn's ObjectType names, at the spawn's
+	/// place under the roles' root; null when its table has no such row.
+	/// </summary>
+	public OperableItemBase CreateOperable(GameObjSpawn.SpawnInfo spawnInfo)
+	{
+		int id = spawnInfo.ObjectType % OPERABLE_KIND;
+		switch ((OperableItemBase.OperableItemType)(spawnInfo.ObjectType / OPERABLE_KIND))
+		{
+			case OperableItemBase.OperableItemType.Op_ChestOpe:
+				OperableChestInfo chestInfo = GameData.Instance.chest.GetChestInfo(id);
+				if (chestInfo == null)
+					break;
+				GameObject chestGo = LoadMachine.InstantiateObject(ResourceLoader.Load("Prefabs/Operable/Chest", typeof(GameObject)), spawnInfo.position, spawnInfo.rotation) as GameObject;
+				chestGo.name = chestInfo.Name;
+				chestGo.transform.parent = GetRoot().transform;
+				OperableChest chest = chestGo.AddComponent<OperableChest>();
+				chest.Create(spawnInfo, chestInfo);
+				return chest;
+			case OperableItemBase.OperableItemType.Op_HerbalOpe:
+				OperableHerbalInfo herbalInfo = GameData.Instance.herbal.GetHerbalInfo(id);
+				if (herbalInfo == null)
+					break;
+				GameObject herbalGo = new GameObject(herbalInfo.Name);
+				herbalGo.transform.parent = GetRoot().transform;
+				OperableHerbal herbal = herbalGo.AddComponent<OperableHerbal>();
+				herbal.Create(spawnInfo, herbalInfo);
+				return herbal;
+			case OperableItemBase.OperableItemType.Op_OrganOpe:
+				OperableOrganInfo organInfo = GameData.Instance.organ.GetOrganInfo(id);
+				if (organInfo == null)
+					break;
+				return OperableOrgan.Create(GetRoot(), spawnInfo, organInfo);
+		}
+		Debug.LogWarning("RoleManager: no operable " + spawnInfo.ObjectType);
+		return null;
 	}
 
 	/// <summary>

@@ -318,7 +318,7 @@ namespace Program.Tests
         }
 
         // The loot plane opens 1.5 s after use and stops the game clock; taking everything closes it.
-        static void TakeAllFromThePickPlane()
+        internal static void TakeAllFromThePickPlane()
         {
             Game.Frames(50);
             Assert.True(PickPlane.m_Inst.m_PlaneObject.activeSelf);
@@ -329,67 +329,11 @@ namespace Program.Tests
             Assert.False(GameTime.IsPause);
         }
 
+        // The chest, herb and organ of the level: LevelObjectTests.
         [Fact]
-        public void OperablesOpenOrActWhenThePlayerUsesThem()
+        public void CorpseGivesItsItemsAndGoesWhenEmptied()
         {
             Player p = Game.StartOnGround();
-
-            // A chest of the table (row 2, usable) stands in the level; the player walks into its box.
-            GameObject chestGo = new GameObject("Chest");
-            chestGo.AddComponent<Animation>();
-            new GameObject("Effect").transform.parent = chestGo.transform;
-            new GameObject("EffectLoop").transform.parent = chestGo.transform;
-            chestGo.transform.position = new Vector3(-30, 0, 10);
-            BoxCollider cb = chestGo.AddComponent<BoxCollider>();
-            cb.isTrigger = true;
-            cb.size = new Vector3(3, 2, 3);
-            OperableChest chest = chestGo.AddComponent<OperableChest>();
-            Assert.True(chest.Create(At(chestGo.transform.position), GameData.Instance.chest.GetChestInfo(2)));
-            p.SetPos(new Vector3(-30, 0.1f, 10));
-            Game.Frames(2);
-            UseInReach(p, chest);
-            Assert.True(chest.State);
-            Assert.False(chest.ActiveItem());
-            Assert.Same(chest, PickPlane.m_Inst.linkOperable);
-            Assert.Equal(1, PickPlane.m_Inst.m_mapItemInfo[3010001]);   // drop rule 2 always gives one fang
-            TakeAllFromThePickPlane();
-            p.SetPos(new Vector3(0, 0.1f, 0));
-            Game.Frames(2);
-            Assert.DoesNotContain(chest, p.EnableOperables);
-
-            // The stone switch (organ row 1) opens the door gate StageDoor1 1.5 s after use.
-            ReadOperableOrganInfo organs = new ReadOperableOrganInfo();
-            organs.ReadInfo();
-            GameObject door = new GameObject("StageDoor1");
-            SGMonoDisAppearAtOnce doorGate = door.AddComponent<SGMonoDisAppearAtOnce>();
-            doorGate.Setting(new List<string> { "0", "true", "false", "true" });
-            Singleton<StageGateManager>.GetInstance().AddSGObj("StageDoor1", door);
-            OperableOrgan organ = OperableOrgan.Create(new GameObject("Organs"), At(new Vector3(-40, 0, 10)), organs.GetOrganInfo(1));
-            Game.Frames(1);
-            p.SetPos(new Vector3(-40, 0.1f, 10));
-            Game.Frames(2);
-            UseInReach(p, organ);
-            Game.Frames(30);
-            Assert.True(door.activeSelf);
-            Game.Frames(30);
-            Assert.False(door.activeSelf);
-            Assert.True(organ.effectGo == null);
-
-            // A herb (row 1, usable) is gathered once: its drop goes to the pick plane, it leaves
-            // reach, and when the plane closes its model goes.
-            p.SetPos(new Vector3(0, 0.1f, 0));
-            Game.Frames(2);
-            OperableHerbal herb = new GameObject("Herb").AddComponent<OperableHerbal>();
-            Assert.True(herb.Create(At(new Vector3(-50, 0, 10)), GameData.Instance.herbal.GetHerbalInfo(1)));
-            p.SetPos(new Vector3(-50, 0.1f, 10));
-            Game.Frames(2);
-            UseInReach(p, herb);
-            Assert.False(herb.useAble);
-            Assert.DoesNotContain(herb, p.EnableOperables);
-            Assert.Equal(1, PickPlane.m_Inst.m_mapItemInfo.Count);
-            TakeAllFromThePickPlane();
-            Assert.False(herb.transform.FindChild("Phy").gameObject.activeSelf);
-
             // A corpse puts its items on the plane; emptied, it goes away.
             OperableCorpse corpse = OperableCorpse.Create(new GameObject("Corpses"), At(new Vector3(5, 0, 5)), new List<int> { 2010001, 1 });
             UseInReach(p, corpse);

@@ -1,0 +1,56 @@
+using UnityEngine;
+using Xunit;
+
+namespace Program.Tests
+{
+    public class LevelObjectTests
+    {
+        // The player steps into the object's box and presses F (the use key).
+        static void UseAt(Player p, Vector3 pos)
+        {
+            p.SetPos(pos);
+            Game.Frames(2);
+            Input.PressKey(KeyCode.F);
+            Game.Frames(1);
+        }
+
+        // Jobs 12, 104-106: the operable spawn records (script module 12) place a chest, a herb and
+        // an organ; F opens the chest onto the loot plane, gathers the herb, and works the organ,
+        // whose gate (its door) runs and whose cut-scene plays after its delay.
+        [Fact]
+        public void SpawnRecordsPlaceAChestAHerbAndAnOrganThatFUses()
+        {
+            Player p = Game.StartOnGround();
+            Singleton<StageGateManager>.RemoveInstance();   // the organ's door registers anew
+            foreach (int record in new[] { 5, 6, 7 })
+                Assert.True(GameData.Instance.ScrMan.Exec(12, record));
+            Game.Frames(1);
+            OperableChest chest = Object.FindObjectOfType<OperableChest>();
+            OperableHerbal herb = Object.FindObjectOfType<OperableHerbal>();
+            OperableOrgan organ = Object.FindObjectOfType<OperableOrgan>();
+
+            UseAt(p, new Vector3(0f, 0.1f, 6f));
+            Assert.True(chest.State);
+            Assert.Same(chest, PickPlane.m_Inst.linkOperable);
+            Assert.Equal(1, PickPlane.m_Inst.m_mapItemInfo[3010001]);   // drop rule 2 always gives one fang
+            ControlTests.TakeAllFromThePickPlane();
+
+            UseAt(p, new Vector3(-6f, 0.1f, 0f));
+            Assert.False(herb.useAble);
+            Assert.Same(herb, PickPlane.m_Inst.linkOperable);
+            ControlTests.TakeAllFromThePickPlane();
+            Assert.False(herb.transform.FindChild("Phy").gameObject.activeSelf);
+
+            GameObject door = organ.transform.FindChild("StageDoor1").gameObject;
+            int plays = DynamicData.GetMoivePlayCount(2);
+            UseAt(p, new Vector3(6f, 0.1f, 0f));
+            Game.Frames(40);
+            Assert.True(door.activeSelf);
+            Assert.False(MovieManager.MovieMag.IsPlaying());
+            Game.Frames(10);
+            Assert.False(door.activeSelf);
+            Assert.Equal(plays + 1, DynamicData.GetMoivePlayCount(2));
+            Assert.True(MovieManager.MovieMag.IsPlaying());
+        }
+    }
+}
