@@ -17,7 +17,8 @@ using UnityEngine;
 public class FantasyAssist : MonoBehaviour
 {
 	/// <summary>
-	/// Timers: delay events on the game clock (AddDelayTimeEvent*), delay events on the fantasy
+	/// Timers: delay events in real seconds, which run on while the game is paused (the upgrade
+	/// chest closes its paused plane by one: AddDelayTimeEvent*), delay events on the fantasy
 	/// clock, which stands still while TimePause(true) holds (AddDelayFantasyTimeEvent*), and
 	/// heartbeat packets that call their method every _frequency seconds of the fantasy clock. The
 	/// Ex forms carry a key that IsEvent asks after; a key is free again once its event has run.
@@ -62,7 +63,7 @@ public class FantasyAssist : MonoBehaviour
 			DelayEvent e = new DelayEvent();
 			e.Key = key;
 			e.Fantasy = fantasy;
-			e.Time = (fantasy ? m_fFantasyTime : Time.time) + delay;
+			e.Time = (fantasy ? m_fFantasyTime : Time.realtimeSinceStartup) + delay;
 			e.Target = target;
 			e.Method = method;
 			m_lstEvent.Add(e);
@@ -159,7 +160,7 @@ public class FantasyAssist : MonoBehaviour
 			for (int i = 0; i < m_lstEvent.Count; )
 			{
 				DelayEvent e = m_lstEvent[i];
-				if ((e.Fantasy ? m_fFantasyTime : Time.time) >= e.Time)
+				if ((e.Fantasy ? m_fFantasyTime : Time.realtimeSinceStartup) >= e.Time)
 				{
 					if (due == null)
 						due = new List<DelayEvent>();

@@ -52,5 +52,25 @@ namespace Program.Tests
             Assert.Equal(plays + 1, DynamicData.GetMoivePlayCount(2));
             Assert.True(MovieManager.MovieMag.IsPlaying());
         }
+
+        // Job 91: an upgrade chest (ChestType 0, spawn record 8) opens the upgrade screen in its
+        // mode 1.5 s after F, and closes it again a few seconds later, used up.
+        [Fact]
+        public void UpgradeChestOpensTheUpgradeScreenAndIsUsedUp()
+        {
+            Player p = Game.StartOnGround();
+            GameData.Instance.ScrMan.Exec(12, 8);
+            OperableChest chest = Object.FindObjectOfType<OperableChest>();
+            UpgradePlane upgrade = Singleton<EZGUIManager>.GetInstance().GetGUI<UpgradePlane>();
+            UseAt(p, new Vector3(0f, 0.1f, -6f));
+            Game.Frames(40);
+            Assert.False(upgrade.PlaneObject.activeSelf);
+            Game.Frames(10);
+            Assert.True(upgrade.PlaneObject.activeSelf);
+            Assert.True(upgrade.PlaneObject.transform.Find("UPBtnT1").gameObject.activeSelf);
+            Game.Frames(90);
+            Assert.False(upgrade.PlaneObject.activeSelf);
+            Assert.False(chest.useAble);
+        }
     }
 }
