@@ -72,5 +72,34 @@ namespace Program.Tests
             Assert.False(upgrade.PlaneObject.activeSelf);
             Assert.False(chest.useAble);
         }
+
+        // Jobs 72, 75, 78: the lever (organ row 2, spawn record 10) plays movie 3, whose talk shows
+        // and holds the movie until its lines are clicked away; then the screen fades out (901),
+        // is filled (902) and fades in (900), and the movie is over.
+        [Fact]
+        public void LeverMovieShowsItsTalkThenFadesOutAndIn()
+        {
+            Player p = Game.StartOnGround();
+            GameData.Instance.ScrMan.Exec(12, 10);
+            UseAt(p, new Vector3(0f, 0.1f, 12f));
+            Game.Frames(20);
+            Assert.True(MovieManager.MovieMag.IsPlaying());
+            Assert.True(PanelManager.movieText.activeSelf);
+            Assert.Equal("Elder：", PanelManager.damageText.transform.FindChild("Text").GetComponent<SpriteText>().Text);
+            Game.Frames(30);
+            Assert.True(PanelManager.movieText.activeSelf);
+            Assert.True(UIClick.Click(PanelManager.damageText));
+            Assert.True(UIClick.Click(PanelManager.damageText));
+            Assert.False(PanelManager.movieText.activeSelf);
+
+            Game.Frames(25);
+            Assert.True(GUIControl.FadeAlpha > 0.5f);
+            Game.Frames(10);
+            Assert.Equal(1f, GUIControl.FadeAlpha);
+            Assert.NotNull(GameObject.Find("camera_fill_black"));
+            Game.Frames(60);
+            Assert.Equal(0f, GUIControl.FadeAlpha);
+            Assert.False(MovieManager.MovieMag.IsPlaying());
+        }
     }
 }

@@ -242,6 +242,10 @@ namespace Program.Tests
             Game.Frames(10);
             Assert.True(MovieManager.MovieMag.IsPlaying());
             Assert.True(p.GetPos().x < -0.1f, "player at " + p.GetPos());
+            Game.Frames(60);
+            // Its talk holds the frame until its two lines are clicked away; then it fades.
+            Assert.True(UIClick.Click(PanelManager.damageText));
+            Assert.True(UIClick.Click(PanelManager.damageText));
             for (int i = 0; i < 300 && MovieManager.MovieMag.IsPlaying(); i++)
                 Game.Frames(1);
             Assert.False(MovieManager.MovieMag.IsPlaying());
