@@ -1,0 +1,105 @@
+using UnityEngine;
+using Xunit;
+
+namespace Program.Tests
+{
+    public class LevelObjectTests
+    {
+        // The player steps into the object's box and presses F (the use key).
+        static void UseAt(Player p, Vector3 pos)
+        {
+            p.SetPos(pos);
+            Game.Frames(2);
+            Input.PressKey(KeyCode.F);
+            Game.Frames(1);
+        }
+
+        // Jobs 12, 104-106: the operable spawn records (script module 12) place a chest, a herb and
+        // an organ; F opens the chest onto the loot plane, gathers the herb, and works the organ,
+        // whose gate (its door) runs and whose cut-scene plays after its delay.
+        [Fact]
+        public void SpawnRecordsPlaceAChestAHerbAndAnOrganThatFUses()
+        {
+            Player p = Game.StartOnGround();
+            Singleton<StageGateManager>.RemoveInstance();   // the organ's door registers anew
+            foreach (int record in new[] { 5, 6, 7 })
+                Assert.True(GameData.Instance.ScrMan.Exec(12, record));
+            Game.Frames(1);
+            OperableChest chest = Object.FindObjectOfType<OperableChest>();
+            OperableHerbal herb = Object.FindObjectOfType<OperableHerbal>();
+            OperableOrgan organ = Object.FindObjectOfType<OperableOrgan>();
+
+            UseAt(p, new Vector3(0f, 0.1f, 6f));
+            Assert.True(chest.State);
+            Assert.Same(chest, PickPlane.m_Inst.linkOperable);
+            Assert.Equal(1, PickPlane.m_Inst.m_mapItemInfo[3010001]);   // drop rule 2 always gives one fang
+            ControlTests.TakeAllFromThePickPlane();
+
+            UseAt(p, new Vector3(-6f, 0.1f, 0f));
+            Assert.False(herb.useAble);
+            Assert.Same(herb, PickPlane.m_Inst.linkOperable);
+            ControlTests.TakeAllFromThePickPlane();
+            Assert.False(herb.transform.FindChild("Phy").gameObject.activeSelf);
+
+            GameObject door = organ.transform.FindChild("StageDoor1").gameObject;
+            int plays = DynamicData.GetMoivePlayCount(2);
+            UseAt(p, new Vector3(6f, 0.1f, 0f));
+            Game.Frames(40);
+            Assert.True(door.activeSelf);
+            Assert.False(MovieManager.MovieMag.IsPlaying());
+            Game.Frames(10);
+            Assert.False(door.activeSelf);
+            Assert.Equal(plays + 1, DynamicData.GetMoivePlayCount(2));
+            Assert.True(MovieManager.MovieMag.IsPlaying());
+        }
+
+        // Job 91: an upgrade chest (ChestType 0, spawn record 8) opens the upgrade screen in its
+        // mode 1.5 s after F, and closes it again a few seconds later, used up.
+        [Fact]
+        public void UpgradeChestOpensTheUpgradeScreenAndIsUsedUp()
+        {
+            Player p = Game.StartOnGround();
+            GameData.Instance.ScrMan.Exec(12, 8);
+            OperableChest chest = Object.FindObjectOfType<OperableChest>();
+            UpgradePlane upgrade = Singleton<EZGUIManager>.GetInstance().GetGUI<UpgradePlane>();
+            UseAt(p, new Vector3(0f, 0.1f, -6f));
+            Game.Frames(40);
+            Assert.False(upgrade.PlaneObject.activeSelf);
+            Game.Frames(10);
+            Assert.True(upgrade.PlaneObject.activeSelf);
+            Assert.True(upgrade.PlaneObject.transform.Find("UPBtnT1").gameObject.activeSelf);
+            Game.Frames(90);
+            Assert.False(upgrade.PlaneObject.activeSelf);
+            Assert.False(chest.useAble);
+        }
+
+        // Jobs 72, 75, 78: the lever (organ row 2, spawn record 10) plays movie 3, whose talk shows
+        // and holds the movie until its lines are clicked away; then the screen fades out (901),
+        // is filled (902) and fades in (900), and the movie is over.
+        [Fact]
+        public void LeverMovieShowsItsTalkThenFadesOutAndIn()
+        {
+            Player p = Game.StartOnGround();
+            GameData.Instance.ScrMan.Exec(12, 10);
+            UseAt(p, new Vector3(0f, 0.1f, 12f));
+            Game.Frames(20);
+            Assert.True(MovieManager.MovieMag.IsPlaying());
+            Assert.True(PanelManager.movieText.activeSelf);
+            Assert.Equal("Elder：", PanelManager.damageText.transform.FindChild("Text").GetComponent<SpriteText>().Text);
+            Game.Frames(30);
+            Assert.True(PanelManager.movieText.activeSelf);
+            Assert.True(UIClick.Click(PanelManager.damageText));
+            Assert.True(UIClick.Click(PanelManager.damageText));
+            Assert.False(PanelManager.movieText.activeSelf);
+
+            Game.Frames(25);
+            Assert.True(GUIControl.FadeAlpha > 0.5f);
+            Game.Frames(10);
+            Assert.Equal(1f, GUIControl.FadeAlpha);
+            Assert.NotNull(GameObject.Find("camera_fill_black"));
+            Game.Frames(60);
+            Assert.Equal(0f, GUIControl.FadeAlpha);
+            Assert.False(MovieManager.MovieMag.IsPlaying());
+        }
+    }
+}
