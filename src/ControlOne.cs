@@ -1,7 +1,7 @@
 /*
  * Title screen controller. At Start it finds the buttons tagged Continue and Loading and points
  * their EZ GUI click callbacks, by method name, at this component. Continue revives the player
- * with role id 1 if that player is dead.
+ * with role id 1 if that player is dead; Loading writes the running game into save slot saveIdx.
  */
 using UnityEngine;
 
@@ -39,6 +39,12 @@ public class ControlOne : MonoBehaviour
             if (player.IsDead())
                 player.Revive();
         }
+    }
+
+    // Writes the running game into save slot saveIdx.
+    void SaveButton()
+    {
+        SaveLoadManager.Save((SaveLoadManager.tagSL)saveIdx);
     }
 
     void QuitButton()

@@ -45,9 +45,11 @@ public class PlayerDieBev : RoleDieBev
                 }
             case STATE.RUN:
                 {
-                    // The death UI opens once after the animation, then END does nothing further.
+                    // The death UI opens once after the animation; the behaviour then ends (the
+                    // player is dead), and END does nothing further.
                     Singleton<EZGUIManager>.GetInstance().GetGUI<DieGUI>().Show();
                     state = STATE.END;
+                    this.Enable = false;
                 }
                 break;
             case STATE.END:

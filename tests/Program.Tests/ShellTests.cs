@@ -54,29 +54,32 @@ namespace Program.Tests
 
         // ---- 1. title-screen buttons ----
 
+        // The title screen's tagged buttons, as a scene holds them: Start binds them by name.
         [Fact]
-        public void TitleContinueRevivesRoleOneAndQuitEndsTheGame()
+        public void TitleLoadingSavesSlotOneAndContinueRevivesTheDeadPlayer()
         {
-            Player player = StartWithPlayer();
-            GameObject cont = new GameObject("Continue");
-            cont.tag = "Continue";
-            cont.AddComponent<UIButton>();
-            GameObject quit = new GameObject("Quit");
-            UIButton quitButton = quit.AddComponent<UIButton>();
-            ControlOne title = new GameObject("Title").AddComponent<ControlOne>();
-            quitButton.scriptWithMethodToInvoke = title;
-            quitButton.methodToInvoke = "QuitButton";
-            Game.Frames(1);
+            using (TempData data = new TempData())
+            {
+                Player player = StartWithPlayer();
+                GameObject cont = new GameObject("Continue");
+                cont.tag = "Continue";
+                cont.AddComponent<UIButton>();
+                GameObject load = new GameObject("Loading");
+                load.tag = "Loading";
+                load.AddComponent<UIButton>();
+                new GameObject("Title").AddComponent<ControlOne>();
+                Game.Frames(1);
 
-            Assert.Same(player, SceneManager.RoleMan.GetRole(1));
-            player.Die(true);
-            Assert.True(player.IsDead());
-            UIClick.Click(cont);
-            Assert.False(player.IsDead());
+                UIClick.Click(load);
+                Assert.True(File.Exists(SaveLoadManager.GetSavePath(SaveLoadManager.tagSL.Save_One)));
 
-            Assert.False(EngineHost.QuitRequested);
-            UIClick.Click(quit);
-            Assert.True(EngineHost.QuitRequested);
+                player.Die(false);
+                for (int i = 0; i < 30 * 5 && !player.IsDead(); i++)
+                    Game.Frames(1);
+                Assert.True(player.IsDead());
+                UIClick.Click(cont);
+                Assert.True(player.isAlive());
+            }
         }
 
         // ---- 2. building a scene's map ----
