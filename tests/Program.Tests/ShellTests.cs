@@ -91,7 +91,11 @@ namespace Program.Tests
             {
                 StartWithPlayer();
                 MapControl control = new GameObject("MapControl").AddComponent<MapControl>();
+                // The level's own map: its scene id, whose object list is the scene's mapPath.
+                MapControl level = new GameObject("LevelMap").AddComponent<MapControl>();
+                level.MapID = SceneManager.scenenInfo.id;
                 Game.Frames(1);
+                Assert.NotNull(GameObject.Find("Map_" + level.MapID + "/Ground").GetComponent<BoxCollider>());
                 GameObject root = GameObject.Find("Map_" + control.MapID);
                 Assert.NotNull(root);
                 GameObject tree = GameObject.Find("Map_1007/Ground/Tree_01");
