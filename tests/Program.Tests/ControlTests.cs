@@ -638,6 +638,13 @@ namespace Program.Tests
         public void HeldAttackGathersStrengthAndItsReleaseCutsHarderThanASwing()
         {
             Player p = Game.StartOnGround();
+            // Bare hands have no gather: the held button only swings.
+            Input.HoldKey(KeyCode.Mouse0);
+            Game.Frames(20);
+            Assert.Equal(CONTROL_STATE.ATTACK, p.modMFS.GetCurrentStateId());
+            Input.ReleaseKey(KeyCode.Mouse0);
+            Game.Frames(60);
+
             Game.Wear(1010001);
             Role wolf = Game.Spawn(101, new Vector3(0, 0.1f, 1.5f), 180f);
             Game.Frames(3);

@@ -22,6 +22,10 @@ namespace Program.Tests
             KeyManager.Clear();
             GameData.Instance.RadioCenter = new RadioMessageManager();
             GameTime.Reset();
+            // Nor with the last game's menu open.
+            PlayerUIManager.pauseIsHide = false;
+            PlayerUIManager._bDis = false;
+            PlayerUIManager._sCurName = string.Empty;
             global::Main main = new GameObject("Main").AddComponent<global::Main>();
             Frames(frames);
             return main;

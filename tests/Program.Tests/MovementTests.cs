@@ -115,27 +115,5 @@ namespace Program.Tests
             Assert.InRange(p.GetPos().z - start.z, 2f, 3.5f);
             Assert.InRange(p.GetPos().y, start.y - 0.3f, start.y + 0.3f);
         }
-
-        // Job 16: a charged attack needs a talent for the weapon; it fills after the table's hold time and clears on leaving.
-        [Fact]
-        public void ChargedAttackFillsAfterItsHoldTimeAndNeedsAWeaponTalent()
-        {
-            Player p = Game.StartOnGround();
-            ModFight fight = p.GetModule(MODULE_TYPE.MT_FIGHT) as ModFight;
-            p.weaponManager.currentWeaponType = 0;
-            Assert.False(p.modMFS.ChangeState(new ControlEventGatherStrength(false)));
-            p.weaponManager.currentWeaponType = (int)EquipCfgType.EQCHILD_CT_WEAPON;
-            Assert.True(p.modMFS.ChangeState(new ControlEventGatherStrength(false)));
-            Assert.True(p.weaponManager.weaponeActive);
-            Game.Frames(20);
-            Assert.Equal(CONTROL_STATE.GATHER_STRENGTH, p.modMFS.GetCurrentStateId());
-            Assert.True(fight.IsUsingWeapon);
-            Assert.False(fight.IsStrengthFull);
-            Game.Frames(20);
-            Assert.True(fight.IsStrengthFull);
-            Assert.True(p.modMFS.ChangeStateToIdle());
-            Assert.False(fight.IsStrengthFull);
-            Assert.False(fight.IsUsingWeapon);
-        }
     }
 }
