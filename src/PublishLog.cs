@@ -201,8 +201,7 @@ public class PublishLog
             // Closing flushes the buffer to disk at once. Open then picks today's file again and
             // appends to it, since it is under the size limit.
             CloseFile();
-            // The bug reporter lies beside the data; where it is absent nothing is started.
-            if (type == LogType.Exception && File.Exists(Application.dataPath + "/ImmortalBugReport.exe"))
+            if (type == LogType.Exception)
             {
                 Process.Start(Application.dataPath + "/ImmortalBugReport.exe");
             }

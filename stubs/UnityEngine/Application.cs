@@ -101,24 +101,33 @@ namespace UnityEngine
 		public static void RegisterLogCallback(LogCallback handler) { s_LogCallback = handler; }
 		public static void RegisterLogCallbackThreaded(LogCallback handler) { s_LogCallbackThreaded = handler; }
 
+		// As the engine does: each registered callback hears the message; what one of them throws is
+		// reported here and reaches neither the other callback nor the code that logged.
 		internal static void DispatchLog(string condition, string stackTrace, LogType type)
 		{
 			if (s_InLogCallback) return;
 			s_InLogCallback = true;
 			try
 			{
-				LogCallback a = s_LogCallback;
-				if (a != null) a(condition, stackTrace, type);
-				LogCallback b = s_LogCallbackThreaded;
-				if (b != null) b(condition, stackTrace, type);
-			}
-			catch (Exception e)
-			{
-				Console.Error.WriteLine("Exception in log callback: " + e);
+				Call(s_LogCallback, condition, stackTrace, type);
+				Call(s_LogCallbackThreaded, condition, stackTrace, type);
 			}
 			finally
 			{
 				s_InLogCallback = false;
+			}
+		}
+
+		static void Call(LogCallback callback, string condition, string stackTrace, LogType type)
+		{
+			if (callback == null) return;
+			try
+			{
+				callback(condition, stackTrace, type);
+			}
+			catch (Exception e)
+			{
+				Console.Error.WriteLine("Exception in log callback: " + e.GetType().Name + ": " + e.Message);
 			}
 		}
 

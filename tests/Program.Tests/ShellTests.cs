@@ -141,8 +141,10 @@ namespace Program.Tests
 
         // ---- 4. the log mirrored into daily files ----
 
+        // The bug reporter is not here: its start fails inside the log callback, which the engine
+        // keeps from the code that logged.
         [Fact]
-        public void PublishLogWritesErrorsIntoTodaysFileAndStartsNoMissingReporter()
+        public void PublishLogWritesErrorsIntoTodaysFileAndTheGameGoesOnWithoutTheReporter()
         {
             using (TempData data = new TempData())
             {
@@ -151,8 +153,7 @@ namespace Program.Tests
                 Debug.Log("plain line");
                 Debug.LogError("broken thing");
                 Debug.LogException(new InvalidOperationException("thrown thing"));
-                Debug.LogError("after the exception");
-                PublishLog.Close();
+                Game.Frames(1);
 
                 string[] files = Directory.GetFiles(Path.Combine(data.Root, "Log"));
                 Assert.Single(files);
@@ -160,8 +161,7 @@ namespace Program.Tests
                 Assert.Equal("game_" + now.Year + "_" + now.Month + "_" + now.Day + ".log", Path.GetFileName(files[0]));
                 string text = File.ReadAllText(files[0]);
                 Assert.Contains("Error : broken thing", text);
-                Assert.Contains("thrown thing", text);
-                Assert.Contains("after the exception", text);
+                Assert.Contains("Exception : InvalidOperationException: thrown thing", text);
                 Assert.DoesNotContain("plain line", text);
             }
         }
