@@ -34,8 +34,9 @@ public class HurtBody : HurtGameObject
 
     public override void Hurt(FightInfo info)
     {
-        // For example, Life 10 hit three times for 4 dies on the third hit, at -2.
-        Life -= info._damage;
+        // A weapon's harm is its calculated attack, a skill's a negative _damage (as ModFight counts
+        // them): Life 10 hit three times for 4 dies on the third hit, at -2.
+        Life -= info._calculatedDamage - info._damage;
         MaxHurtTimes--;
         if (Life <= 0f)
         {

@@ -296,7 +296,7 @@ namespace Program.Tests
             Assert.Same(body, part.body);
 
             FightInfo hit = new FightInfo();
-            hit._damage = 4f;
+            hit._calculatedDamage = 4f;
             for (int swing = 0; swing < 2; swing++)
             {
                 HarmOnce harm = new HarmOnce();
