@@ -429,6 +429,7 @@ namespace Program.Tests
             Vector3 start = boxGo.transform.position;
             Input.HoldKey(KeyCode.W);
             Game.Frames(30);
+            Assert.True(p.GetTrans().GetComponent<Animation>().IsPlaying("PushForward"));
             Input.ReleaseKey(KeyCode.W);
             Game.Frames(1);
             Assert.True(boxGo.transform.position.z > start.z + 1f, "box at " + boxGo.transform.position);
