@@ -51,10 +51,11 @@ public class Main : MonoBehaviour
         Debug.Log("Main started");
     }
 
-    // Plays the queued radio announcements, one at a time.
+    // Plays the queued radio announcements, one at a time, and moves the floating damage numbers.
     void Update()
     {
         GameData.Instance.RadioCenter.Update();
+        Singleton<FloatShowContainer>.GetInstance().Update();
     }
 
     void OnApplicationQuit()

@@ -2,7 +2,8 @@
  * The fight module of a role: takes the hits of others and starts the role's own attacks. Hurt
  * first runs the role's before-hurt handlers (Player.EventHandlerManager), then works out the harm
  * of a FightInfo (the raw _damage, the attacker's calculated attack lowered by
- * the target's defence, a share of the target's max HP), lowers the target's HP by it, lets the
+ * the target's defence, a share of the target's max HP), lowers the target's HP by it and floats
+ * the number over it (FloatShowContainer), lets the
  * hit's handler see it, shows the hit effect and sends the role into its hurt state; at 0 HP the
  * role dies. A role that is invincible (rolling, Role.Invincible) takes no harm; a strong role
  * (super armour) takes harm but no hurt reaction.
@@ -94,6 +95,7 @@ public class ModFight : Module
 		float change = CalculateHpChange(info, att);
 		LastHurtInfo = info;
 		att.UpdateAttributeNum(ATTRIBUTE_TYPE.ATT_HP, change, false);
+		ShowNum(change);
 
 		// The attacker's talisman gauge charges with the player's weapon hits.
 		Player attacker = info._role as Player;
@@ -144,6 +146,19 @@ public class ModFight : Module
 		if (info._percentDamage > 0f)
 			change -= att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_MAXHP) * info._percentDamage;
 		return change;
+	}
+
+	/// <summary>
+	/// Floats the HP change over the role (a monster's in the monster digits).
+	/// </summary>
+	private void ShowNum(float change)
+	{
+		int num = Mathf.RoundToInt(change);
+		if (num == 0)
+			return;
+		FloatShowContainer numbers = Singleton<FloatShowContainer>.GetInstance();
+		numbers.bIsMonster = !(m_cRole is Player);
+		numbers.ShowNum(num, m_cRole, false);
 	}
 
 	/// <summary>

@@ -314,20 +314,22 @@ namespace Program.Tests
         // ---- 29. floating damage numbers ----
 
         [Fact]
-        public void DamageNumbersFloatOverTheRoleAndGoAway()
+        public void HitsFloatTheirHarmOverTheRoleUntilItFades()
         {
             Player player = StartWithPlayer();
-            FloatShowContainer numbers = Singleton<FloatShowContainer>.GetInstance();
-            numbers.ShowNum(-45, player, false);
-            GameObject holder = GameObject.Find("FloatOBJ/" + player.RoleName + "_ftx__0");
-            Assert.NotNull(holder);
-            Assert.Equal(3, holder.transform.childCount);
-            for (int i = 0; i < 120; i++)
-            {
-                Game.Frames(1);
-                numbers.Update();
-            }
-            Assert.Null(GameObject.Find("FloatOBJ/" + player.RoleName + "_ftx__0"));
+            Role wolf = Game.Spawn(101, new Vector3(0f, 0.1f, 5f));
+            Game.Frames(2);
+            FightInfo hit = new FightInfo();
+            hit._role = player;
+            hit._damage = -45f;
+            ((ModFight)wolf.GetModule(MODULE_TYPE.MT_FIGHT)).Hurt(hit);
+            Transform numbers = GameObject.Find("FloatOBJ").transform;
+            Assert.Equal(1, numbers.childCount);
+            Assert.StartsWith("Wolf_ftx__", numbers.GetChild(0).name);
+            // The sign and two digits.
+            Assert.Equal(3, numbers.GetChild(0).childCount);
+            Game.Frames(130);
+            Assert.Equal(0, numbers.childCount);
         }
 
         // ---- 30. area zones ----
