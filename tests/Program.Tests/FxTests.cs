@@ -216,6 +216,28 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AHitsShakeDiesAwayOverItsTime()
+        {
+            Game.StartOnGround();
+            Role wolf = Game.Spawn(101, new Vector3(0f, 0.1f, 5f));
+            Game.Frames(2);
+            Transform cam = Camera.main.transform;
+            Vector3 rest = cam.localPosition;
+            FightInfo hit = new FightInfo();
+            hit._role = Player.Instance;
+            hit._damage = -5f;
+            hit.screenShakeID = 1;
+            ((ModFight)wolf.GetModule(MODULE_TYPE.MT_FIGHT)).Hurt(hit);
+            Game.Frames(2);
+            Assert.True((cam.localPosition - rest).magnitude > 0.2f);
+            // Row 1 fades: a third of its half second on, the shake is a small part of its range.
+            Game.Frames(5);
+            Assert.True((cam.localPosition - rest).magnitude < 0.1f, "at " + cam.localPosition);
+            Game.Frames(10);
+            Assert.Equal(rest, cam.localPosition);
+        }
+
+        [Fact]
         public void DecalsArePlacedOnAHitAndTimersCallBack()
         {
             Game.Start();
