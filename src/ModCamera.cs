@@ -1,7 +1,8 @@
 /*
  * The player's camera module: a camera rig (cameraControl, the pivot that follows the player;
- * cameraFather under it; the camera itself) that follows the player, can be locked by cut-scenes
- * (isLockCamera), shaken by hits and skills, and turned to look at a target.
+ * cameraFather under it, which is the cameraTransform that a movie zeroes; the camera itself)
+ * that follows the player, can be locked by cut-scenes (isLockCamera), shaken by hits and skills,
+ * and turned to look at a target.
  */
 using UnityEngine;
 
@@ -55,10 +56,11 @@ public class ModCamera : Module
 				cam = go.AddComponent<Camera>();
 			}
 			mainCamera = cam;
-			cameraTransform = cam.transform;
-			cameraTransform.parent = cameraFather.transform;
-			cameraTransform.localPosition = Vector3.zero;
-			cameraTransform.localRotation = Quaternion.identity;
+			// The movie code moves cameraControl and zeroes cameraTransform and the camera under it.
+			cameraTransform = cameraFather.transform;
+			cam.transform.parent = cameraTransform;
+			cam.transform.localPosition = Vector3.zero;
+			cam.transform.localRotation = Quaternion.identity;
 			if (ActorManager.GetInstance().MainCamera == null)
 				ActorManager.GetInstance().MainCamera = cam.gameObject;
 		}
@@ -99,16 +101,16 @@ public class ModCamera : Module
 			Transform look = m_eState == CameraState.LookTarget && m_cLookTarget != null ? m_cLookTarget : m_cRole.GetTrans();
 			cameraFather.transform.LookAt(look.position + Vector3.up);
 		}
-		if (cameraTransform != null && cameraTransform.parent == cameraFather.transform)
+		if (mainCamera != null && mainCamera.transform.parent == cameraFather.transform)
 		{
 			if (m_fShakeLeft > 0f)
 			{
 				m_fShakeLeft -= GameTime.deltaTime;
 				float k = Mathf.Max(0f, m_fShakeLeft / m_fShakeTime);
-				cameraTransform.localPosition = new Vector3(Random.Range(-1f, 1f) * m_vShake.x, Random.Range(-1f, 1f) * m_vShake.y, Random.Range(-1f, 1f) * m_vShake.z) * k * 0.1f;
+				mainCamera.transform.localPosition = new Vector3(Random.Range(-1f, 1f) * m_vShake.x, Random.Range(-1f, 1f) * m_vShake.y, Random.Range(-1f, 1f) * m_vShake.z) * k * 0.1f;
 			}
 			else
-				cameraTransform.localPosition = Vector3.zero;
+				mainCamera.transform.localPosition = Vector3.zero;
 		}
 	}
 }

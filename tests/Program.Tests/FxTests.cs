@@ -125,8 +125,8 @@ namespace Program.Tests
             Assert.True(movies.IsPlaying());
             Assert.False(KeyManager.hotKeyEnabled);
             Seconds(1.0f);
-            // The camera rig stands where the move took it.
-            Assert.Equal(new Vector3(0f, 6f, -8f), Player.Instance.m_cModCamera.cameraControl.transform.position);
+            // The camera stands where the move took it.
+            Assert.Equal(new Vector3(0f, 6f, -8f), Camera.main.transform.position);
             Seconds(3f);
             Assert.False(movies.IsPlaying());
             Assert.True(KeyManager.hotKeyEnabled);
