@@ -5,6 +5,8 @@
  * the five result slots; a random brew makes one of those results. The elements come from
  * conf/BottleSystem, one a line: source id, tab (0 pellet, 1 herb, 2 misc), sub-tag (1..3),
  * source count, essence count, then five pairs of result id and count (0 0 for an empty slot).
+ * The bottle gathers one essence every LINGYE_TIME seconds of game time (Update, each frame of
+ * the player); the screen shows the count and the time left to the next one (UpdateLingye).
  */
 using System;
 using System.Collections.Generic;
@@ -141,9 +143,18 @@ public class BottleSystem
 	private Player m_cOwner;
 	private Dictionary<ulong, BottleElement> m_mapElement = new Dictionary<ulong, BottleElement>();
 	/// <summary>
+	/// Seconds of game time in which one essence gathers.
+	/// </summary>
+	public const float LINGYE_TIME = 60f;
+
+	/// <summary>
 	/// Essence held in the bottle.
 	/// </summary>
 	public int LingyeNum;
+	/// <summary>
+	/// Seconds of game time until the next essence gathers.
+	/// </summary>
+	public float LeftTime = LINGYE_TIME;
 
 	public BottleSystem(Player owner)
 	{
@@ -159,6 +170,19 @@ public class BottleSystem
 			element.ReadData(s_Config, ref index);
 			element.Owner = this;
 			m_mapElement[element.SrcId] = element;
+		}
+	}
+
+	/// <summary>
+	/// One frame of the player: the essence gathers with the game time (none while it stands still).
+	/// </summary>
+	public void Update()
+	{
+		LeftTime -= GameTime.deltaTime;
+		while (LeftTime <= 0f)
+		{
+			LingyeNum++;
+			LeftTime += LINGYE_TIME;
 		}
 	}
 

@@ -2472,6 +2472,11 @@ public class GreenBottle : GUIBase
         {
             GetSystem().LingyeNum++;
         }
+        // The essence count and the time to the next one, while the screen is open.
+        if (IsShow && Player.Instance != null)
+        {
+            UpdateLingye(GetSystem().LeftTime);
+        }
     }
     
     /// <summary>

@@ -166,6 +166,8 @@ public class Player : Role
 		base.RoleProcess();
 		if (SystemAmbit != null)
 			SystemAmbit.Update();
+		if (m_BottleSystem != null)
+			m_BottleSystem.Update();
 		// The low-health overlay and its warning sound follow the player's health.
 		Singleton<HpCautionEffect>.GetInstance().Check();
 	}

@@ -371,12 +371,18 @@ namespace Program.Tests
             Give(3010001);
             Give(3010001);
             BottleSystem bottle = Player.Instance.m_BottleSystem;
-            bottle.LingyeNum = 3;
+            // The essence gathers with the game's time: one a LINGYE_TIME, here the last second of it.
+            bottle.LingyeNum = 0;
+            bottle.LeftTime = 1f;
+            Game.Frames(31);
+            Assert.Equal(1, bottle.LingyeNum);
             int pills = int.Parse(Count(2010001));
             int fangs = int.Parse(Count(3010001));
 
             Key(KeyCode.O);
             Assert.Same(UI.GetGUI("GreenBottle"), UI.GetActiveGUI(1));
+            Assert.Equal("1", Text(UIRoot, "GreenBottle(Clone)/MiddleLayer/num_lingye"));
+            Assert.Equal("00:00:59", Text(UIRoot, "GreenBottle(Clone)/MiddleLayer/time"));
             // The herb page's "beast parts" header opens its rows; a double tap picks the fang.
             Click(UIFind("GreenBottle(Clone)/RightLayer/3_3010001/ItemBtn"));
             GameObject row = UIFind("GreenBottle(Clone)/RightLayer/GB_List/Child_3_3010001");
@@ -389,7 +395,7 @@ namespace Program.Tests
             Game.Frames(60);
             Assert.Equal((pills + 1).ToString(), Count(2010001));
             Assert.Equal((fangs - 2).ToString(), Count(3010001));
-            Assert.Equal(2, bottle.LingyeNum);
+            Assert.Equal(0, bottle.LingyeNum);
         }
             [Fact]
         public void SettingsKeepAChosenTextureLevelAndASlotDoubleTapSaves()
