@@ -516,6 +516,11 @@ public void AddItem(UInt64 itemid)
         // A duplicate row name would throw here. AddData merges ids, so each id yields one row per
         // UpdateList.
         Item_List.Add(obj.gameObject.name, ItemIco);
+        // A tap on the row's icon comes back to OnChildEZMessage with the item id as its key.
+        if (null != ItemIco)
+        {
+            ItemIco.AddInputDelegate(RegisterChildEZMsg(GUI_TYPE.UICMD_NONE, itemid.ToString()).OnCallBackMethod);
+        }
     }
     //  设置数量
     Transform itemCount = obj.transform.FindChild("ItemCount");

@@ -509,6 +509,29 @@ namespace Program.Tests
             Assert.Equal((fangs + 1).ToString(), Count(3010001));
             Assert.Empty(pick.m_mapItemInfo);
         }
+        [Fact]
+        public void LootRowShowsItsNameAndADoubleTapTakesItAlone()
+        {
+            Start();
+            int pills = int.Parse(Count(2010001));
+            int fangs = int.Parse(Count(3010001));
+            PickPlane pick = PickPlane.m_Inst;
+            pick.Clear();
+            pick.AddData(2010001, 2);
+            pick.AddData(3010001, 1);
+            pick.ShowPlane(true, 0f);
+            Game.Frames(2);
+            const string row = "PickPlane(Clone)/PICK_LIST/2010001_Healing pill/";
+            Assert.Equal("Healing pill", Text(UIRoot, row + "ItemName"));
+            Click(UIFind(row + "ItemICO"));
+            Click(UIFind(row + "ItemICO"));
+            Game.Frames(30);
+            Assert.Equal((pills + 2).ToString(), Count(2010001));
+            Assert.Equal(fangs.ToString(), Count(3010001));
+            Assert.False(Shown(row));
+            Assert.True(pick.m_PlaneObject.activeSelf);
+        }
+
             [Fact]
         public void MultiverseSpaceChargesThePriceAndTravelsToTheChosenSpace()
         {
