@@ -595,6 +595,8 @@ namespace Program.Tests
             Key(KeyCode.J);
             Click(UIFind("SynopsisPlane/Tab/Culture"));
             Assert.Equal("The wolf king", Text(UIRoot, "CulturePLane(Clone)/Middle/Content/Title"));
+            // The row's button label (its Text child) carries the culture's name.
+            Assert.Equal("The wolf king", Text(UIRoot, "CulturePLane(Clone)/Left/ScrollList/ListItem(Clone)/Back/Text"));
         }
     }
 }
