@@ -371,12 +371,18 @@ namespace Program.Tests
             Give(3010001);
             Give(3010001);
             BottleSystem bottle = Player.Instance.m_BottleSystem;
-            bottle.LingyeNum = 3;
+            // The essence gathers with the game's time: one a LINGYE_TIME, here the last second of it.
+            bottle.LingyeNum = 0;
+            bottle.LeftTime = 1f;
+            Game.Frames(31);
+            Assert.Equal(1, bottle.LingyeNum);
             int pills = int.Parse(Count(2010001));
             int fangs = int.Parse(Count(3010001));
 
             Key(KeyCode.O);
             Assert.Same(UI.GetGUI("GreenBottle"), UI.GetActiveGUI(1));
+            Assert.Equal("1", Text(UIRoot, "GreenBottle(Clone)/MiddleLayer/num_lingye"));
+            Assert.Equal("00:00:59", Text(UIRoot, "GreenBottle(Clone)/MiddleLayer/time"));
             // The herb page's "beast parts" header opens its rows; a double tap picks the fang.
             Click(UIFind("GreenBottle(Clone)/RightLayer/3_3010001/ItemBtn"));
             GameObject row = UIFind("GreenBottle(Clone)/RightLayer/GB_List/Child_3_3010001");
@@ -389,7 +395,7 @@ namespace Program.Tests
             Game.Frames(60);
             Assert.Equal((pills + 1).ToString(), Count(2010001));
             Assert.Equal((fangs - 2).ToString(), Count(3010001));
-            Assert.Equal(2, bottle.LingyeNum);
+            Assert.Equal(0, bottle.LingyeNum);
         }
             [Fact]
         public void SettingsKeepAChosenTextureLevelAndASlotDoubleTapSaves()
@@ -503,6 +509,29 @@ namespace Program.Tests
             Assert.Equal((fangs + 1).ToString(), Count(3010001));
             Assert.Empty(pick.m_mapItemInfo);
         }
+        [Fact]
+        public void LootRowShowsItsNameAndADoubleTapTakesItAlone()
+        {
+            Start();
+            int pills = int.Parse(Count(2010001));
+            int fangs = int.Parse(Count(3010001));
+            PickPlane pick = PickPlane.m_Inst;
+            pick.Clear();
+            pick.AddData(2010001, 2);
+            pick.AddData(3010001, 1);
+            pick.ShowPlane(true, 0f);
+            Game.Frames(2);
+            const string row = "PickPlane(Clone)/PICK_LIST/2010001_Healing pill/";
+            Assert.Equal("Healing pill", Text(UIRoot, row + "ItemName"));
+            Click(UIFind(row + "ItemICO"));
+            Click(UIFind(row + "ItemICO"));
+            Game.Frames(30);
+            Assert.Equal((pills + 2).ToString(), Count(2010001));
+            Assert.Equal(fangs.ToString(), Count(3010001));
+            Assert.False(Shown(row));
+            Assert.True(pick.m_PlaneObject.activeSelf);
+        }
+
             [Fact]
         public void MultiverseSpaceChargesThePriceAndTravelsToTheChosenSpace()
         {
@@ -566,6 +595,8 @@ namespace Program.Tests
             Key(KeyCode.J);
             Click(UIFind("SynopsisPlane/Tab/Culture"));
             Assert.Equal("The wolf king", Text(UIRoot, "CulturePLane(Clone)/Middle/Content/Title"));
+            // The row's button label (its Text child) carries the culture's name.
+            Assert.Equal("The wolf king", Text(UIRoot, "CulturePLane(Clone)/Left/ScrollList/ListItem(Clone)/Back/Text"));
         }
     }
 }
