@@ -101,5 +101,22 @@ namespace Program.Tests
             Assert.Equal(0f, GUIControl.FadeAlpha);
             Assert.False(MovieManager.MovieMag.IsPlaying());
         }
+
+        // Job 109: spawn record 11 places the dream bird (object type 1104004); the flare widget
+        // (widget 3 of the level, script module 60) flies to it and, on arrival, heals it by 1% of
+        // its maximum life.
+        [Fact]
+        public void FlareWidgetFindsTheDreamBirdAndHealsItOnArrival()
+        {
+            Game.StartAtOrigin();
+            GameData.Instance.ScrMan.Exec(12, 11);
+            Role bird = SceneManager.RoleMan.GetRoleByType(ROLE_TYPE.RT_MONSTER, 1104004);
+            ModAttribute att = (ModAttribute)bird.GetModule(MODULE_TYPE.MT_ATTRIBUTE);
+            att.UpdateAttributeNum(ATTRIBUTE_TYPE.ATT_HP, -200f, true);
+            GameData.Instance.ScrMan.Exec(ScriptDataManager.SM_FANTASY, 3);
+            for (int i = 0; i < 3000 && att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP) == 300f; i++)
+                Game.Frames(1);
+            Assert.Equal(305f, att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP));
+        }
     }
 }
