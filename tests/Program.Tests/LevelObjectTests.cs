@@ -117,6 +117,7 @@ namespace Program.Tests
             for (int i = 0; i < 3000 && att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP) == 300f; i++)
                 Game.Frames(1);
             Assert.Equal(305f, att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP));
+            FantasyGod.Instance.Actor.KillExecuteHandle(Application.loadedLevelName, 3);   // the next game has none
         }
     }
 }
