@@ -95,7 +95,7 @@ namespace Program.Tests
 				BevAI.BevTreeData.BevInfoList.Clear();
 				BevAI.BevTreeData.LoadDat();
 				BevAI.BevTreeInfo fighter = BevAI.BevTreeData.GetBevTree(2);
-				Assert.Equal(6, BevAI.BevTreeData.BevInfoList.Count);
+				Assert.Equal(7, BevAI.BevTreeData.BevInfoList.Count);
 				Assert.Equal(BevAI.BevNodeType.SkillID, fighter.nodeList[3].NodeType);
 				Assert.Equal(2, fighter.nodeList[0].Node.childNodeList.Count);
 				BevAI.BevTreeData.SaveToDat();
@@ -107,6 +107,38 @@ namespace Program.Tests
 				System.IO.Directory.Delete(dir, true);
 				BevAI.BevTreeData.BevInfoList.Clear();   // the next role loads the text trees again
 			}
+		}
+
+		// Jobs 21, 46: the wolf chieftain (monster 107, tree 7) shows itself in a close-up (Feature)
+		// and its entrance (BossShow), then casts the skills of its list (2001, 4201) at the player
+		// and taunts (ShowTime) while they cool down.
+		[Fact]
+		public void ChieftainShowsItselfThenCastsTheSkillsOfItsList()
+		{
+			Player player = Game.StartAtOrigin();
+			Role chief = Game.Spawn(107, new Vector3(0f, 0f, 2f), 180f);
+			List<CONTROL_STATE> states = new List<CONTROL_STATE>();
+			List<int> cast = new List<int>();
+			for (int i = 0; i < 240; i++)
+			{
+				Game.Frames(1);
+				CONTROL_STATE s = chief.modMFS.GetCurrentStateId();
+				if (states.Count == 0 || states[states.Count - 1] != s)
+					states.Add(s);
+				foreach (CSkillBase skill in CSkillManager.Instance.m_lstSkill)
+				{
+					if (skill.m_cSourceRole == chief && !cast.Contains(skill.ID))
+						cast.Add(skill.ID);
+				}
+			}
+			int feature = states.IndexOf(CONTROL_STATE.FEATURE);
+			int show = states.IndexOf(CONTROL_STATE.BOSS_SHOW);
+			int skills = states.IndexOf(CONTROL_STATE.SKILL);
+			Assert.True(0 <= feature && feature < show && show < skills, string.Join(",", states));
+			Assert.True(states.LastIndexOf(CONTROL_STATE.SHOWTIME) > skills);
+			cast.Sort();
+			Assert.Equal(new List<int> { 2001, 4201 }, cast);
+			Assert.True(player.GetCurHpPercent() < 1f);
 		}
 
 		// Job 51: the transform trigger fades to white, holds the hotkeys, moves the player to its
