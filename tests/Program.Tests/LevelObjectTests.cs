@@ -119,5 +119,75 @@ namespace Program.Tests
             Assert.Equal(305f, att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP));
             FantasyGod.Instance.Actor.KillExecuteHandle(Application.loadedLevelName, 3);   // the next game has none
         }
+
+        // A stage QTE zone (SGMonoQTEOneKey) on obj: the player walks in and presses E.
+        static void StartZoneQte(Player p, GameObject obj, int qte, Vector3 stand)
+        {
+            BoxCollider box = obj.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = new Vector3(4f, 2f, 4f);
+            SGMonoQTEOneKey zone = obj.AddComponent<SGMonoQTEOneKey>();
+            zone.key = "e";
+            zone.m_iQteID = qte;
+            Game.Frames(1);
+            p.SetPos(stand);
+            Game.Frames(2);
+            Input.PressKey(KeyCode.E);
+            Game.Frames(2);
+        }
+
+        // Job 70: the fallen beam (stage QTE 1), F not pressed: at 1.8 s the beam is thrown down
+        // (AddForce) as it drops on the player.
+        [Fact]
+        public void BeamQteThrowsTheBeamDownWhenFIsLate()
+        {
+            Player p = Game.StartOnGround();
+            GameObject beam = new GameObject("Beam");
+            beam.transform.position = new Vector3(30f, 1f, 0f);
+            beam.AddComponent<Rigidbody>().useGravity = false;
+            StartZoneQte(p, beam, 1, new Vector3(30f, 0.1f, 0f));
+            Game.Frames(45);
+            Assert.Equal(Vector3.zero, beam.rigidbody.velocity);
+            Game.Frames(10);
+            Assert.True(beam.rigidbody.velocity.y < 0f, "beam velocity " + beam.rigidbody.velocity);
+        }
+
+        // Job 70: the crate's zone (stage QTE 3): F grabs the crate, then W pushes crate and player
+        // on together (PushBox) until E is pressed again.
+        [Fact]
+        public void CrateQtePushesTheCrateWhileWIsHeld()
+        {
+            Player p = Game.StartOnGround();
+            GameObject crate = new GameObject("Crate");
+            crate.transform.position = new Vector3(-20f, 0f, -18f);
+            CharacterController cc = crate.AddComponent<CharacterController>();
+            cc.height = 1f;
+            cc.radius = 0.5f;
+            cc.center = new Vector3(0f, 0.5f, 0f);
+            GameObject side = new GameObject("PushSide");
+            side.transform.parent = crate.transform;
+            side.transform.localPosition = new Vector3(0f, 0.5f, -1.5f);
+            p.SetRat(Quaternion.identity);
+            StartZoneQte(p, side, 3, new Vector3(-20f, 0.1f, -19.6f));
+            Assert.NotNull(Object.FindObjectOfType<QTEIcon>());
+            Input.PressKey(KeyCode.F);
+            Game.Frames(2);
+            Assert.Null(Object.FindObjectOfType<QTEIcon>());
+
+            float crateZ = crate.transform.position.z, playerZ = p.GetPos().z;
+            Input.HoldKey(KeyCode.W);
+            Game.Frames(30);
+            Input.ReleaseKey(KeyCode.W);
+            Assert.True(crate.transform.position.z > crateZ + 1f, "crate at " + crate.transform.position);
+            Assert.True(p.GetPos().z > playerZ + 1f, "player at " + p.GetPos());
+
+            Input.PressKey(KeyCode.E);
+            Game.Frames(2);
+            crateZ = crate.transform.position.z;
+            Input.HoldKey(KeyCode.S);
+            Game.Frames(10);
+            Input.ReleaseKey(KeyCode.S);
+            Assert.Equal(crateZ, crate.transform.position.z);
+        }
     }
 }

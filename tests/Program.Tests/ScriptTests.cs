@@ -141,6 +141,43 @@ namespace Program.Tests
 			Assert.True(player.GetCurHpPercent() < 1f);
 		}
 
+		// Job 70: the grey wolf's grip (QTE 2, which its tree starts at half life) runs its steps: the
+		// wolf is pulled in front of the player with a glow on it and the QTE camera locked; Space in
+		// time breaks free: the player strikes, sparks fly, the wolf is thrown back and the player
+		// catches his breath alone (QTE 4, his fighting stance); the grip costs him no life.
+		[Fact]
+		public void GreyWolfGripRunsItsStepsAndSpaceBreaksFree()
+		{
+			Game.Start(10);
+			Player player = Player.Instance;
+			GMFunctions.HandleCommand("creatmonster 103");
+			Role wolf = SceneManager.RoleMan.GetRoleByType(ROLE_TYPE.RT_MONSTER, 103);
+			FightInfo hit = new FightInfo();
+			hit._role = player;
+			hit._damage = -200;
+			(wolf.GetModule(MODULE_TYPE.MT_FIGHT) as ModFight).Hurt(hit);
+			float hp = player.GetCurHp();
+			ModAnimation body = (ModAnimation)player.GetModule(MODULE_TYPE.MT_MOTION);
+			Game.Frames(5);
+			Assert.NotNull(Object.FindObjectOfType<QTEIcon>());
+			Assert.Equal(1.2f, Vector3.Distance(wolf.GetPos(), player.GetPos()), 1);
+			Assert.NotNull(GameObject.Find("body_aura"));
+			Assert.True(player.m_cModCamera.isLockCamera);
+
+			Input.PressKey(KeyCode.Space);
+			Game.Frames(4);
+			Assert.Equal("Attack01", body.CurAniInfo.Name);
+			Assert.NotNull(GameObject.Find("hit_spark"));
+			Game.Frames(16);
+			Vector3 apart = wolf.GetPos() - player.GetPos();
+			apart.y = 0f;
+			Assert.True(apart.magnitude > 2.5f, "wolf at " + wolf.GetPos());
+			Assert.Equal("BattleStand", body.CurAniInfo.Name);
+			Game.Frames(5);
+			Assert.False(player.m_cModCamera.isLockCamera);
+			Assert.Equal(hp, player.GetCurHp());
+		}
+
 		// Job 51: the transform trigger fades to white, holds the hotkeys, moves the player to its
 		// place and gives the keys back; it is used up after one entry. The sun-shaft trigger where
 		// he lands moves the sun.
