@@ -25,6 +25,11 @@ public class CSkillManager : MonoBehaviour
 	public static readonly KeyCode[] SKILL_KEYS = { KeyCode.Alpha1, KeyCode.Alpha2, KeyCode.Alpha3, KeyCode.Alpha4 };
 
 	/// <summary>
+	/// The key of the equipped talisman (the right mouse button, beside the weapon's left).
+	/// </summary>
+	public const KeyCode TALISMAN_KEY = KeyCode.Mouse1;
+
+	/// <summary>
 	/// The manager, made on first use on its own GameObject under Main.
 	/// </summary>
 	public static CSkillManager Instance
@@ -63,6 +68,13 @@ public class CSkillManager : MonoBehaviour
 			int slot = i;
 			KeyManager.addNormalKey(SKILL_KEYS[i], delegate { CastPlayerSlot(slot); });
 		}
+		KeyManager.addNormalKey(TALISMAN_KEY, delegate
+		{
+			if (Player.Instance != null)
+			{
+				Player.Instance.SystemFigure.CastSkill();
+			}
+		});
 	}
 
 	/// <summary>
@@ -81,7 +93,23 @@ public class CSkillManager : MonoBehaviour
 		{
 			return false;
 		}
-		return skills.UseSkillById(skills.M_cSkills[slot].ID, null, Vector3.zero);
+		return CastPlayerSkill(skills.M_cSkills[slot].ID);
+	}
+
+	/// <summary>
+	/// The player casts skill id at the nearest enemy in front of it (at its own place when there
+	/// is none).
+	/// </summary>
+	public bool CastPlayerSkill(int id)
+	{
+		Player player = Player.Instance;
+		ModSkillProperty skills = player != null ? player.GetModule(MODULE_TYPE.MT_SKILL) as ModSkillProperty : null;
+		if (skills == null || player.GetTrans() == null)
+		{
+			return false;
+		}
+		Role target = SceneManager.RoleMan.GetNearestDirEnemy(player, TargetQuadrant.FIRST_SECOND);
+		return skills.UseSkillById(id, target, target != null ? target.GetPos() : player.GetPos());
 	}
 
 	void OnDestroy()

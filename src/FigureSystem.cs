@@ -2,7 +2,8 @@
  * The player's talisman (figure) system (Player.SystemFigure): the figure energy that the player's
  * weapon hits charge (FightInfo._figureEnergy) and the talisman skills drain, the talisman skills
  * learned, and the one equipped (SkillID), whose effect shows on the worn weapon while it is bound
- * (BindWeaponEffect / DeleteWeaponEffect). The energy gauge of the HUD (PlayerGUI) follows Energy.
+ * (BindWeaponEffect / DeleteWeaponEffect) and whose skill the talisman key casts (CastSkill). The
+ * energy gauge of the HUD (PlayerGUI) follows Energy.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -120,6 +121,22 @@ public class FigureSystem
 	{
 		DeleteWeaponEffect();
 		m_nSkillID = 0;
+	}
+
+	/// <summary>
+	/// Casts the equipped talisman's skill (its first level) when the energy holds its cost; a
+	/// talisman cast once spends the cost, a channelled (LOOP) one drains it while it runs.
+	/// </summary>
+	public bool CastSkill()
+	{
+		FigureSkillData.Data data = GetFigureSkillData(m_nSkillID);
+		if (data == null || data.SkillID_F <= 0 || m_fEnergy < data.EnergyCost_F)
+			return false;
+		if (!CSkillManager.Instance.CastPlayerSkill(data.SkillID_F))
+			return false;
+		if (data.UseType != SKILL_USE_TYPE.LOOP)
+			SetEnergy(m_fEnergy - data.EnergyCost_F);
+		return true;
 	}
 
 	public FigureSkillData.Data GetFigureSkillData(int id)

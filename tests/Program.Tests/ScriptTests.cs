@@ -30,7 +30,7 @@ namespace Program.Tests
 			Assert.False(player.SystemFigure.LearnSkill(4999));
 			Assert.Empty(player.SystemFigure.LearnedSkillID);
 			Assert.Equal(GMFunctions.COMMAND_RESULT.SUCCESS, GMFunctions.AddFigureSkill(new string[0]));
-			Assert.Equal(new List<int> { 4001, 4002 }, player.SystemFigure.LearnedSkillID);
+			Assert.Equal(new List<int> { 4001, 4002, 4003 }, player.SystemFigure.LearnedSkillID);
 		}
 
 		// Job 40: a talisman skill (SkillFL) buffs its caster with both its buffs after its break time, then ends.
