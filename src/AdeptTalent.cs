@@ -7,7 +7,7 @@
  * its attribute bonus to AddCount and becomes the kind's last talent (LastAdeptData), whose level
  * the charged attack reads. The nodes come from conf/AdeptTalent, one a line:
  * id, name, level, soul points, help id, ADEPT_ATTRIBUTE, bonus, description, second description
- * ("-" for an empty text).
+ * ("-" for an empty text). PushSaveData takes a save's talents back.
  */
 using System;
 using System.Collections.Generic;
@@ -331,6 +331,38 @@ public class AdeptTalent
 		data.IsLock = false;
 		m_mapLast[data.WeaponType] = data;
 		m_cAddCount.Add(data.AttributeType, data.AttributeValue);
+	}
+
+	/// <summary>
+	/// Takes a save's talents back (AdeptTalentSaveData): the points poured into each node and
+	/// whether it is unlocked, each kind's last node, the summed bonuses and the soul help.
+	/// </summary>
+	public void PushSaveData(AdeptTalentSaveData data)
+	{
+		if (data == null)
+		{
+			return;
+		}
+		foreach (KeyValuePair<int, AdeptData> kv in data._AdeptTalentConfig)
+		{
+			AdeptData node = GetAdeptData(kv.Key);
+			if (node != null)
+			{
+				node.PourSoul = kv.Value.PourSoul;
+				node.IsLock = kv.Value.IsLock;
+			}
+		}
+		m_mapLast.Clear();
+		foreach (KeyValuePair<EquipCfgType, AdeptData> kv in data._lastAdeptData)
+		{
+			AdeptData node = GetAdeptData(kv.Value.ID);
+			if (node != null)
+			{
+				m_mapLast[kv.Key] = node;
+			}
+		}
+		m_cAddCount = data._AddCount ?? new AddValue();
+		LeftSoulHelpID = data._LeftSoulHelpID;
 	}
 
 	/// <summary>

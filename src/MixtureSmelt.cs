@@ -60,6 +60,20 @@ public class MixtureSmelt
 	}
 
 	/// <summary>
+	/// Takes a save's brewing record back (MixtureSmeltSaveData).
+	/// </summary>
+	public void PushSaveData(MixtureSmeltSaveData data)
+	{
+		if (data == null)
+		{
+			return;
+		}
+		m_MianLock = data._MianLock ?? new MianLock();
+		m_mapAbility = data._MixtureDataLst;
+		m_lstMixture = data._MixtureFinalDataLst;
+	}
+
+	/// <summary>
 	/// How many items of one kind (static id) the player's bag holds.
 	/// </summary>
 	public static int GetPropCount(ulong staticId)

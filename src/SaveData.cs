@@ -5,18 +5,23 @@
  * back as it was left: its level components' states and its operables' records), and the journal
  * notes (known roles and cultures, achievement progress), the multiverse cooldowns and last portal
  * (MultiverseSpaceData), the finished help steps (HelpSaveData), the player's growth data
- * (RoleGrowDataSaveData, its public fields in declaration order) and the player's attributes (by
- * ATTRIBUTE_TYPE). Write and Read give the binary form of a save file through CSerializer, in this
- * order: version, header, scene id, position, facing, items, int table, scenes, notes, multiverse,
- * help, growth, attributes.
+ * (RoleGrowDataSaveData), the player's attributes (by ATTRIBUTE_TYPE), talents
+ * (AdeptTalentSaveData), brewing record (MixtureSmeltSaveData) and the ambience widgets played
+ * (SDFantasyExecuteData); the snapshot classes go by their public fields in declaration order.
+ * Write and Read give the binary form of a save file through CSerializer, in this order: version,
+ * header, scene id, position, facing, items, int table, scenes, notes, multiverse, help, growth,
+ * attributes, talents, brewing, widgets.
  */
+using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using UnityUtility;
 
 public class SaveData
 {
-    public const int VERSION = 5;
+    public const int VERSION = 6;
 
     // Kinds of operable records in a file: the base fields only, or a chest's or a herb's.
     const int OPERABLE_BASE = 0;
@@ -69,6 +74,9 @@ public class SaveData
     public RoleGrowDataSaveData RoleGrow = new RoleGrowDataSaveData();
     // The player's attributes, by ATTRIBUTE_TYPE.
     public List<float> Attributes = new List<float>();
+    public AdeptTalentSaveData Adept = new AdeptTalentSaveData();
+    public MixtureSmeltSaveData Mixture = new MixtureSmeltSaveData();
+    public SDFantasyExecuteData Fantasy = new SDFantasyExecuteData();
 
     /// <summary>
     /// The record of one scene, made when it is first asked for.
@@ -145,6 +153,9 @@ public class SaveData
         cs.Write(Attributes.Count);
         foreach (float v in Attributes)
             cs.Write(v);
+        WriteValue(cs, typeof(AdeptTalentSaveData), Adept);
+        WriteValue(cs, typeof(MixtureSmeltSaveData), Mixture);
+        WriteValue(cs, typeof(SDFantasyExecuteData), Fantasy);
     }
 
     /// <summary>
@@ -225,69 +236,125 @@ public class SaveData
         int attributeCount = ReadCount(cs);
         for (int i = 0; i < attributeCount; i++)
             Attributes.Add(cs.ReadFloat());
+        Adept = (AdeptTalentSaveData)ReadValue(cs, typeof(AdeptTalentSaveData));
+        Mixture = (MixtureSmeltSaveData)ReadValue(cs, typeof(MixtureSmeltSaveData));
+        Fantasy = (SDFantasyExecuteData)ReadValue(cs, typeof(SDFantasyExecuteData));
     }
 
     /// <summary>
-    /// The public fields of a snapshot, in declaration order: bool, int, float, ulong, string,
-    /// List&lt;string&gt; and Dictionary&lt;int, bool&gt; ones.
+    /// The public fields of a snapshot, in declaration order.
     /// </summary>
     static void WriteFields(CSerializer cs, object o)
     {
-        foreach (System.Reflection.FieldInfo f in o.GetType().GetFields())
-        {
-            object v = f.GetValue(o);
-            if (v is bool) cs.Write((bool)v);
-            else if (v is int) cs.Write((int)v);
-            else if (v is float) cs.Write((float)v);
-            else if (v is ulong) cs.Write(v.ToString());
-            else if (f.FieldType == typeof(string)) cs.Write((string)v ?? string.Empty);
-            else if (v is List<string>)
-            {
-                List<string> list = (List<string>)v;
-                cs.Write(list.Count);
-                foreach (string str in list)
-                    cs.Write(str);
-            }
-            else if (v is Dictionary<int, bool>)
-            {
-                Dictionary<int, bool> dic = (Dictionary<int, bool>)v;
-                cs.Write(dic.Count);
-                foreach (KeyValuePair<int, bool> pair in dic)
-                {
-                    cs.Write(pair.Key);
-                    cs.Write(pair.Value);
-                }
-            }
-        }
+        foreach (FieldInfo f in o.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+            WriteValue(cs, f.FieldType, f.GetValue(o));
     }
 
     static void ReadFields(CSerializer cs, object o)
     {
-        foreach (System.Reflection.FieldInfo f in o.GetType().GetFields())
+        foreach (FieldInfo f in o.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+            f.SetValue(o, ReadValue(cs, f.FieldType));
+    }
+
+    /// <summary>
+    /// One value of a snapshot: a bool, int, float, ulong, string or enum; a struct or a class by
+    /// its public fields; an array, a list or a dictionary by its count and entries; an object
+    /// field by the name of its value's type, then the value. A class, array, list, dictionary or
+    /// object comes after whether it is there (null).
+    /// </summary>
+    static void WriteValue(CSerializer cs, Type t, object v)
+    {
+        if (t == typeof(bool)) cs.Write((bool)v);
+        else if (t == typeof(int)) cs.Write((int)v);
+        else if (t == typeof(float)) cs.Write((float)v);
+        else if (t == typeof(ulong)) cs.Write(v.ToString());
+        else if (t == typeof(string)) cs.Write((string)v ?? string.Empty);
+        else if (t.IsEnum) cs.Write(Convert.ToInt32(v));
+        else if (t.IsValueType) WriteFields(cs, v);
+        else
         {
-            System.Type t = f.FieldType;
-            if (t == typeof(bool)) f.SetValue(o, cs.ReadBool());
-            else if (t == typeof(int)) f.SetValue(o, cs.ReadInt32());
-            else if (t == typeof(float)) f.SetValue(o, cs.ReadFloat());
-            else if (t == typeof(ulong)) f.SetValue(o, ulong.Parse(cs.ReadStr()));
-            else if (t == typeof(string)) f.SetValue(o, cs.ReadStr());
-            else if (t == typeof(List<string>))
+            cs.Write(v != null);
+            if (v == null)
+                return;
+            if (t == typeof(object))
             {
-                List<string> list = new List<string>();
-                int count = ReadCount(cs);
-                for (int i = 0; i < count; i++)
-                    list.Add(cs.ReadStr());
-                f.SetValue(o, list);
+                cs.Write(v.GetType().AssemblyQualifiedName);
+                WriteValue(cs, v.GetType(), v);
             }
-            else if (t == typeof(Dictionary<int, bool>))
+            else if (v is IDictionary)
             {
-                Dictionary<int, bool> dic = new Dictionary<int, bool>();
-                int count = ReadCount(cs);
-                for (int i = 0; i < count; i++)
-                    dic[cs.ReadInt32()] = cs.ReadBool();
-                f.SetValue(o, dic);
+                Type[] kv = t.GetGenericArguments();
+                cs.Write(((IDictionary)v).Count);
+                foreach (DictionaryEntry e in (IDictionary)v)
+                {
+                    WriteValue(cs, kv[0], e.Key);
+                    WriteValue(cs, kv[1], e.Value);
+                }
+            }
+            else if (v is IList)
+            {
+                Type item = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
+                cs.Write(((IList)v).Count);
+                foreach (object e in (IList)v)
+                    WriteValue(cs, item, e);
+            }
+            else
+                WriteFields(cs, v);
+        }
+    }
+
+    static object ReadValue(CSerializer cs, Type t)
+    {
+        if (t == typeof(bool)) return cs.ReadBool();
+        if (t == typeof(int)) return cs.ReadInt32();
+        if (t == typeof(float)) return cs.ReadFloat();
+        if (t == typeof(ulong)) return ulong.Parse(cs.ReadStr());
+        if (t == typeof(string)) return cs.ReadStr();
+        if (t.IsEnum) return Enum.ToObject(t, cs.ReadInt32());
+        if (t.IsValueType)
+        {
+            object boxed = Activator.CreateInstance(t);
+            ReadFields(cs, boxed);
+            return boxed;
+        }
+        if (!cs.ReadBool())
+            return null;
+        if (t == typeof(object))
+        {
+            string name = cs.ReadStr();
+            Type type = Type.GetType(name);
+            if (type == null)
+                throw new System.IO.InvalidDataException("value type " + name);
+            return ReadValue(cs, type);
+        }
+        if (t.IsArray)
+        {
+            Array array = Array.CreateInstance(t.GetElementType(), ReadCount(cs));
+            for (int i = 0; i < array.Length; i++)
+                array.SetValue(ReadValue(cs, t.GetElementType()), i);
+            return array;
+        }
+        object o = Activator.CreateInstance(t);
+        if (o is IDictionary)
+        {
+            Type[] kv = t.GetGenericArguments();
+            int count = ReadCount(cs);
+            for (int i = 0; i < count; i++)
+            {
+                object key = ReadValue(cs, kv[0]);
+                ((IDictionary)o)[key] = ReadValue(cs, kv[1]);
             }
         }
+        else if (o is IList)
+        {
+            Type item = t.GetGenericArguments()[0];
+            int count = ReadCount(cs);
+            for (int i = 0; i < count; i++)
+                ((IList)o).Add(ReadValue(cs, item));
+        }
+        else
+            ReadFields(cs, o);
+        return o;
     }
 
     /// <summary>

@@ -3,14 +3,15 @@
  * Save gathers the player's scene, position and facing, the hero's items, the saved int table,
  * the states of the current level's components and the records of its operables (kept per scene
  * in SDManager.SDSave, so scenes visited before keep theirs), the journal notes, the multiverse
- * cooldowns and last portal, the finished help steps, the growth data (with the talisman energy)
- * and the player's attributes (money, health, mana, level, souls ...), and writes
- * them to <persistentDataPath>/Save/save_<slot>.sav. Load reads a slot: a missing or broken file
+ * cooldowns and last portal, the finished help steps, the growth data (with the talisman energy),
+ * the player's attributes (money, health, mana, level, souls ...), talents and brewing record
+ * and the ambience widgets played, and writes them to <persistentDataPath>/Save/save_<slot>.sav.
+ * Load reads a slot: a missing or broken file
  * leaves the game as it is and returns false; otherwise the save becomes SDManager.SDSave, the
- * items, int table, journal, multiverse record, help steps, growth data and attributes are
- * restored and the saved scene is loaded, where the level components read their states back;
- * once the level is there (OnLevelLoaded) the operables take their records and the player is put
- * where he was.
+ * items, int table, journal, multiverse record, help steps, growth data, attributes, talents
+ * and brewing record are restored and the saved scene is loaded, where the level components read
+ * their states back; once the level is there (OnLevelLoaded) the operables take their records,
+ * the player is put where he was and the widgets play again.
  * Manual saving is allowed only in scenes whose table row says so (IsCanMudalSave).
  */
 using System;
@@ -120,6 +121,8 @@ public class SaveLoadManager
             data.Multiverse = MultiverseSpaceData.GetMultiverseSpaceSD(Player.Instance);
             data.Help = HelpSaveData.GetHelpSD(Player.Instance);
             data.RoleGrow = RoleGrowDataSaveData.GetRoleGrowDataSaveSD(Player.Instance);
+            data.Adept = AdeptTalentSaveData.GetAdeptTalentSD(Player.Instance);
+            data.Mixture = MixtureSmeltSaveData.GetMxtrSmltSD(Player.Instance);
             data.Attributes.Clear();
             for (int i = 0; i < (int)ATTRIBUTE_TYPE.ATT_COUNT; i++)
                 data.Attributes.Add(Player.Instance.m_cModAttribute.GetAttributeValue((ATTRIBUTE_TYPE)i));
@@ -129,6 +132,9 @@ public class SaveLoadManager
             data.PlayerPos = Player.Instance.GetPos();
             data.PlayerRotY = Player.Instance.GetTrans().eulerAngles.y;
         }
+
+        // Taking the widgets' snapshot holds the widget timers until the file is written.
+        data.Fantasy = SDFantasyExecuteData.GetFantasyExecuteDataSD();
 
         data.Info = new SaveInfo();
         data.Info.ShowIndex = slot;
@@ -140,6 +146,7 @@ public class SaveLoadManager
         data.Write(cs);
         byte[] bytes = cs.GetWriteBytes();
         cs.EndWrite();
+        FantasyAssist.Instance.TimerMan.TimePause(false);
 
         try
         {
@@ -186,6 +193,8 @@ public class SaveLoadManager
                 spaces.PushSaveData(data.Multiverse);
             Player.Instance._helpBase.PushData(data.Help);
             Player.Instance.m_RoleGrowDatas = data.RoleGrow;
+            Player.Instance.m_cAdeptSystem.PushSaveData(data.Adept);
+            Player.Instance.m_cMixtureSmelt.PushSaveData(data.Mixture);
             // The talisman energy is kept in the growth data (FuNum), which the gauge writes back.
             float energy = data.RoleGrow.FuNum;
             Player.Instance.SystemFigure.ClearFigureEnergy();
@@ -233,6 +242,9 @@ public class SaveLoadManager
             Player.Instance.GetTrans().rotation = Quaternion.Euler(0f, data.PlayerRotY, 0f);
         }
         SDManager.RestoreOperables();
+        // The widgets that were playing play again in the loaded level (those of other scenes wait
+        // for theirs).
+        FantasyGod.Instance.Actor.PushSaveData(data.Fantasy);
     }
 
     /// <summary>

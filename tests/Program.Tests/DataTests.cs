@@ -198,6 +198,37 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void SaveKeepsTalentsBrewingAndThePlayingWidgets()
+        {
+            UseTempSaveFolder();
+            StartWithPlayer();
+            global::Player player = global::Player.Instance;
+            FantasyExecute actor = FantasyGod.Instance.Actor;
+            string scene = Application.loadedLevelName;
+            GMFunctions.HandleCommand("unlockadept 1 2");
+            player.m_cMixtureSmelt.AbilityDatas[3010001] = new MixtureSmelt.AbilityData { ItemStaticID = 3010001, Type = MixtureType.MIT_PILL, Count = 2 };
+            player.m_cMixtureSmelt.m_MianLock.Unlocked[1] = true;
+            Assert.True(GameData.Instance.ScrMan.Exec(ScriptDataManager.SM_FANTASY, 2));
+            SaveLoadManager.Save(SaveLoadManager.tagSL.Save_Three);
+            // Taking the widgets' snapshot holds their timers only while the file is written.
+            Assert.False(FantasyAssist.Instance.TimerMan.IsPause);
+
+            player.m_cAdeptSystem = new AdeptTalent(player);
+            player.m_cMixtureSmelt = new MixtureSmelt();
+            actor.KillExecuteHandle(scene, 2);
+            Assert.True(SaveLoadManager.Load(SaveLoadManager.tagSL.Save_Three));
+            Game.Frames(2);
+            AdeptTalent adept = player.m_cAdeptSystem;
+            Assert.False(adept.GetAdeptData(122).IsLock);
+            Assert.True(adept.GetAdeptData(131).IsLock);
+            Assert.Same(adept.GetAdeptData(122), adept.GetAdeptData(EquipCfgType.EQCHILD_CT_WEAPON));
+            Assert.Equal(5f, adept.AddCount.GetValue(ADEPT_ATTRIBUTE.AAT_MAG_ATK));
+            Assert.Equal(2, player.m_cMixtureSmelt.AbilityDatas[3010001].Count);
+            Assert.True(player.m_cMixtureSmelt.m_MianLock.Unlocked[1]);
+            Assert.True(actor.GetHandle(scene, 2) is RainWidget);
+        }
+
+        [Fact]
         public void MissingOrBrokenSaveLeavesTheGameAsItIs()
         {
             string dir = UseTempSaveFolder();

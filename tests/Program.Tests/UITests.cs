@@ -74,6 +74,8 @@ namespace Program.Tests
             Game.Frames(10);
             Assert.Equal(-1000f, map.transform.position.y);
 
+            // The death screen's load button opens its list only when a save exists.
+            SaveLoadManager.Save(SaveLoadManager.tagSL.Save_Auto);
             DieGUI die = UI.GetGUI<DieGUI>();
             die.Show();
             Game.Frames(20);
