@@ -2,7 +2,8 @@
  * The player's talisman (figure) system (Player.SystemFigure): the figure energy that the player's
  * weapon hits charge (FightInfo._figureEnergy) and the talisman skills drain, the talisman skills
  * learned, and the one equipped (SkillID), whose effect shows on the worn weapon while it is bound
- * (BindWeaponEffect / DeleteWeaponEffect). The energy gauge of the HUD (PlayerGUI) follows Energy.
+ * (BindWeaponEffect / DeleteWeaponEffect). The energy gauge of the HUD (PlayerGUI) follows Energy;
+ * it shows from the first talisman learned on (RoleGrowDataSaveData.bFuzhi).
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -62,7 +63,7 @@ public class FigureSystem
 		}
 		EZGUIManager gui = Singleton<EZGUIManager>.GetInstance();
 		PlayerGUI hud = gui != null ? gui.GetGUI<PlayerGUI>() : null;
-		if (hud != null && hud.IsShow)
+		if (hud != null && hud._cPlayerPanel != null && hud._cPlayerPanel.activeSelf)
 			hud.SetFULUBarProgress(m_fEnergy, m_fMaxEnergy);
 	}
 
@@ -97,6 +98,13 @@ public class FigureSystem
 			return false;
 		if (!m_lstLearned.Contains(id))
 			m_lstLearned.Add(id);
+		// The first talisman brings the talisman gauge onto the HUD.
+		if (m_cPlayer != null && !m_cPlayer.m_RoleGrowDatas.bFuzhi)
+		{
+			m_cPlayer.m_RoleGrowDatas.bFuzhi = true;
+			if (PlayerGUI.Instance != null && PlayerGUI.Instance._cPlayerPanel.activeSelf)
+				PlayerGUI.Instance.Show();
+		}
 		return true;
 	}
 

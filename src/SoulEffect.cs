@@ -241,6 +241,13 @@ public class SoulEffect : MonoBehaviour {
                 // Soul value is added to the ATT_HunVal attribute, and the new total is then read
                 // back for the talent panel checks.
                 player.m_cModAttribute.UpdateAttributeNum(ATTRIBUTE_TYPE.ATT_HunVal, value, true);
+                // The first souls bring the soul value onto the HUD.
+                if (!player.m_RoleGrowDatas.bHunzhi)
+                {
+                    player.m_RoleGrowDatas.bHunzhi = true;
+                    if (PlayerGUI.Instance != null && PlayerGUI.Instance._cPlayerPanel.activeSelf)
+                        PlayerGUI.Instance.Show();
+                }
 				int hunLevel = (int)Player.Instance.m_cModAttribute.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HunVal);
 				if(hunLevel >= 5000)
 				{

@@ -33,6 +33,29 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheFirstSoulsBringTheSoulValueAndTheFirstTalismanTheGaugeOntoTheHud()
+        {
+            Game.Start(3);
+            Player p = Player.Instance;
+            Transform hud = GameObject.Find("UICamera/UICam/PlayerPanel(Clone)/Player").transform;
+            Assert.False(hud.Find("Back/QH_Value").gameObject.activeSelf);
+            Assert.False(hud.Find("FuP").gameObject.activeSelf);
+
+            GMFunctions.HandleCommand("creatmonster 103");
+            Role wolf = SceneManager.RoleMan.GetRoleByType(ROLE_TYPE.RT_MONSTER, 103);
+            wolf.Die(false);
+            Game.Frames(120);
+            Assert.True(p.m_RoleGrowDatas.bHunzhi);
+            Assert.True(hud.Find("Back/QH_Value").gameObject.activeSelf);
+            Assert.Equal(((int)p.m_cModAttribute.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HunVal)).ToString(), hud.Find("Back/QH_Value").GetComponent<SpriteText>().Text);
+
+            Assert.True(p.SystemFigure.LearnSkill(4001));
+            Assert.True(hud.Find("FuP").gameObject.activeSelf);
+            p.SystemFigure.AddFigureEnergy(50);
+            Assert.Equal(0.5f, hud.Find("FuP").GetComponent<UIProgress>().Value);
+        }
+
+        [Fact]
         public void AKilledGreyWolfLeavesACorpseThatTheUseKeyOpensWithItsDrops()
         {
             Game.Start(10);
