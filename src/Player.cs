@@ -150,6 +150,8 @@ public class Player : Role
 		m_cModAttribute.SetAttributeNum(ATTRIBUTE_TYPE.ATT_MOVESPEED_ORIGN, 6, true);
 		m_cModAttribute.SetAttributeNum(ATTRIBUTE_TYPE.ATT_MOVESPEED, 6, true);
 		m_cModAttribute.SetAttributeNum(ATTRIBUTE_TYPE.ATT_VIEW_RANGE, 20, true);
+		// A new game starts at the first chapter of the story.
+		m_cModAttribute.SetAttributeNum(ATTRIBUTE_TYPE.ATT_CHAPTER, GameData.Instance.RoleData.GetFirstChapter(), true);
 	}
 
 	/// <summary>

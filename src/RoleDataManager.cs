@@ -12,7 +12,8 @@
  *   1 mission, 2 buff), condition value, rule type (0 each item by its chance, 1 one of them,
  *   2 all), then one cell an item as "itemId:chance:minCount:maxCount" (chance out of
  *   DropItemRuleInfo.CHANCE_RANGE), then optionally a cell starting with # as the explanation;
- * conf/ChapterInfo - one story chapter a line, tab separated: number, name, description, picture.
+ * conf/ChapterInfo - one story chapter a line, tab separated: number, name, description, picture
+ *   (a new game starts at the lowest number, GetFirstChapter).
  * Empty lines and lines starting with # or // are skipped. Missions are added by the mission
  * loader (AddMissionInfo).
  */
@@ -193,23 +194,46 @@ public class RoleDataManager
 
 	public ChapterInfo GetChapterByType(int chapterType)
 	{
-		if (m_dicChapter == null)
-		{
-			m_dicChapter = new Dictionary<int, ChapterInfo>();
-			foreach (string line in NS_RoleBaseFun.RoleBaseFun.LoadConfInAssets("ChapterInfo"))
-			{
-				string[] c = line.Split('\t');
-				if (c.Length < 2)
-					continue;
-				ChapterInfo ch = new ChapterInfo();
-				ch.chapterType = I(c, 0, 0);
-				ch.chapterName = c[1].Trim();
-				ch.missionDescribe = c.Length > 2 ? c[2].Trim() : string.Empty;
-				ch.missionPicPath = c.Length > 3 ? c[3].Trim() : string.Empty;
-				m_dicChapter[ch.chapterType] = ch;
-			}
-		}
 		ChapterInfo chap;
-		return m_dicChapter.TryGetValue(chapterType, out chap) ? chap : null;
+		return Chapters.TryGetValue(chapterType, out chap) ? chap : null;
+	}
+
+	/// <summary>
+	/// The first chapter of the table (the lowest number), where a new game starts; 0 when the
+	/// table holds none.
+	/// </summary>
+	public int GetFirstChapter()
+	{
+		int first = 0;
+		foreach (int chapter in Chapters.Keys)
+		{
+			if (first == 0 || chapter < first)
+				first = chapter;
+		}
+		return first;
+	}
+
+	private Dictionary<int, ChapterInfo> Chapters
+	{
+		get
+		{
+			if (m_dicChapter == null)
+			{
+				m_dicChapter = new Dictionary<int, ChapterInfo>();
+				foreach (string line in NS_RoleBaseFun.RoleBaseFun.LoadConfInAssets("ChapterInfo"))
+				{
+					string[] c = line.Split('\t');
+					if (c.Length < 2)
+						continue;
+					ChapterInfo ch = new ChapterInfo();
+					ch.chapterType = I(c, 0, 0);
+					ch.chapterName = c[1].Trim();
+					ch.missionDescribe = c.Length > 2 ? c[2].Trim() : string.Empty;
+					ch.missionPicPath = c.Length > 3 ? c[3].Trim() : string.Empty;
+					m_dicChapter[ch.chapterType] = ch;
+				}
+			}
+			return m_dicChapter;
+		}
 	}
 }

@@ -515,6 +515,19 @@ namespace Program.Tests
             Assert.False(help._helpPlane.transform.Find("Back").gameObject.activeSelf);
         }
 
+        // A new game starts at the first chapter of the chapter table: the notes' Mission tab shows it.
+        [Fact]
+        public void TheMissionTabOpensOnTheFirstChapter()
+        {
+            Start();
+            Key(KeyCode.Escape);
+            Key(KeyCode.Escape);
+            Key(KeyCode.J);
+            Click(UIFind("SynopsisPlane/Tab/Mission"));
+            Assert.True(Shown("MissionPlane(Clone)/Right/ChapterOne"));
+            Assert.False(Shown("MissionPlane(Clone)/Right/ChapterTwo"));
+        }
+
         // A culture recorded after the start is listed when the notes are opened.
         [Fact]
         public void NotesListACultureRecordedAfterTheStart()
