@@ -634,6 +634,12 @@ public partial class EquipPlane : GUIBase
             return;
         }
         _bHelp = false;
+        // Opened for a help step that leads here (PlayerUIManager._help), the weapon rows stay
+        // open and the first one is highlighted for the player to take.
+        if (PlayerUIManager._help == GUIName)
+        {
+            _bHelp = true;
+        }
         // Old list entries and weapon tab data are cleared before the prefabs reload and PushData
         // and MPushData refill the list.
         ClearList();

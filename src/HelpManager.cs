@@ -69,6 +69,12 @@ public class HelpManager : MonoBehaviour
 			}
 			item.manager = this;
 		}
+		// A step whose exit type names a page of the pause menu leads there: the next Esc opens
+		// that page, its tab and its first row highlighted.
+		if (!string.IsNullOrEmpty(info._escType) && info._escType != "null")
+		{
+			PlayerUIManager._help = info._escType;
+		}
 		m_Info = info;
 		m_bRunning = true;
 		m_fBeginTime = Time.time;

@@ -188,6 +188,26 @@ namespace Program.Tests
             Assert.Equal((pills - 2).ToString(), Count(2010001));
         }
 
+        // Job 101: a help step that leads to the equipment page (its exit type) makes the next Esc open
+        // that page with the weapon rows open and the first one highlighted (UI effect 11).
+        [Fact]
+        public void HelpStepLeadsEscToTheEquipmentPageWithTheWeaponRowHighlighted()
+        {
+            Start();
+            ulong sword = Give(1010001);
+            Assert.True(GameData.Instance.ScrMan.Exec(44, 1000042));
+            Game.Frames(20);
+            Key(KeyCode.Escape);
+            Assert.Same(UI.GetGUI("EquipPlane"), UI.GetActiveGUI(1));
+            Assert.Equal("null", PlayerUIManager._help);
+            GameObject row = GameObject.Find("Child_1_" + sword);
+            Assert.True(row != null && row.activeInHierarchy);
+            bool glow = false;
+            foreach (Transform child in row.transform)
+                glow |= child.name.StartsWith("UIGlow(Clone)");
+            Assert.True(glow);
+        }
+
         static float Money
         {
             get { return Player.Instance.m_cModAttribute.GetAttributeValue(ATTRIBUTE_TYPE.ATT_MONEY); }
