@@ -2,8 +2,8 @@
  * The attack colliders of a role (or of an effect): the hit sensors (ColliderCheckObject) on its
  * body, by part number in the order they are found (parts count from 1). Start opens them with a
  * hit (FightInfo); each enemy role they touch is hurt once per Start through its ModFight, each
- * breakable (HurtGameObject) through its Hurt. Stop closes the parts the last Start opened;
- * StopAll closes every sensor.
+ * breakable (HurtGameObject) through its Hurt, each level gate on a struck object through its
+ * OnHit. Stop closes the parts the last Start opened; StopAll closes every sensor.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -172,5 +172,8 @@ public class ModColliderProperty : Module
 			info.hurtPoint = point;
 			hurt.Hurt(info);
 		}
+		// A level gate that reacts to hits (SGMonoTriggerOnHit, SGMonoRoadblock) takes them on its object.
+		foreach (StageGateMonoBase gate in go.GetComponents<StageGateMonoBase>())
+			gate.OnHit(m_cFightInfo);
 	}
 }

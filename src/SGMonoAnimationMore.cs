@@ -45,13 +45,14 @@ public class SGMonoAnimationMore : SGMonoAnimation
                 return false;
             }
 
+            m_iExcuteNow++;
             if (m_iExcuteNow >= m_iExcuteCount)
             {
 
                 Animation[] anims = this.GetComponentsInChildren<Animation>();
                 foreach (Animation anim in anims)
                 {
-                    anim[m_strAniName].wrapMode = WrapMode.Once;
+                    anim[m_strAniName].wrapMode = WrapMode.ClampForever;
                     anim[m_strAniName].speed = m_fAniSpeed;
                     anim[m_strAniName].time = 0;
                     anim.PlayQueued(m_strAniName, QueueMode.PlayNow);

@@ -41,7 +41,9 @@ public class SGMonoAnimationOnce : SGMonoAnimation
                 continue;
             }
 
-            anim[m_strAniName].wrapMode = WrapMode.Once;
+            // ClampForever holds the last frame so the time-versus-length check in Update can see
+            // the end (a Once clip rewinds to 0 when it ends).
+            anim[m_strAniName].wrapMode = WrapMode.ClampForever;
             anim[m_strAniName].speed = m_fAniSpeed;
             // Rewinding to zero and playing with PlayNow restarts the clip even if it was already
             // playing.

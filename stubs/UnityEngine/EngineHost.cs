@@ -77,8 +77,12 @@ namespace UnityEngine
 			GameObject template = Resources.LoadDescription(file);
 			if ((object)template == null) return null;
 			Transform t = template.m_Transform;
+			// It wakes under its own name, as a scene's object does (a gate registers by its name).
+			bool active = template.m_ActiveSelf;
+			template.m_ActiveSelf = false;
 			GameObject go = (GameObject)Object.Instantiate(template, at ?? t.m_LocalPosition, t.m_LocalRotation);
 			go.name = template.name;
+			go.SetActive(active);
 			return go;
 		}
 

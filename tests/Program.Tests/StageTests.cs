@@ -16,6 +16,18 @@ namespace Program.Tests
             return stage;
         }
 
+        // A designer's fragment (the prefab form) placed into the level, as the host's `place` does.
+        static GameObject Place(string json, Vector3 at)
+        {
+            string file = Path.Combine(Path.GetTempPath(), "frag-" + System.Guid.NewGuid().ToString("N") + ".json");
+            File.WriteAllText(file, json.Replace('\'', '"'));
+            try { return EngineHost.Place(file, at); }
+            finally { File.Delete(file); }
+        }
+
+        // The gate that event 1 closes (script 5104001 sends state 1 to level component 4901).
+        const string Bars = "{'name':'Gate','components':[{'type':'StageActiveGO','id':4901,'m_Targets':['@Bars']}],'children':[{'name':'Bars'}]}";
+
         static StageGateTriggerArgsCombine Cmd(StageState target, int state)
         {
             StageGateTriggerArgsCombine c = new StageGateTriggerArgsCombine();
@@ -186,6 +198,72 @@ namespace Program.Tests
             Assert.Equal(full - attr.GetAttributeValue(ATTRIBUTE_TYPE.ATT_MAXHP) * 0.25f, attr.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP), 1);
             Assert.False(lamp.activeSelf);
             Assert.True(zone == null);
+        }
+
+        [Fact]
+        public void PlacedDoorRegistersUnderItsNameAndItsTableGateHidesItWhenThePlayerWalksIn()
+        {
+            Player p = Game.StartAtOrigin();
+            GameObject door = Place("{'name':'PlacedDoor','components':[{'type':'BoxCollider','isTrigger':true,'size':[2,3,2]}," +
+                "{'type':'SGMonoTriggerCollosion_EXThis','m_fDelayTime':0.5},{'type':'StageGateSetting','m_lstArgs':['1']}]}", new Vector3(0, 0, 4));
+            Assert.Same(door, StageGateManager.GetInstance().GetSGObjById("PlacedDoor"));
+            Game.Frames(10);
+            Assert.True(door.activeSelf);
+            p.SetPos(new Vector3(0, 0.1f, 4));
+            Game.Frames(30);
+            Assert.False(door.activeSelf);
+        }
+
+        [Fact]
+        public void RoadblockTakesTheSwordsHitsRunsItsEventsAndStopsBlocking()
+        {
+            Game.StartAtOrigin();
+            GameObject gate = Place(Bars, new Vector3(6, 0, 8));
+            GameObject block = Place("{'name':'Roadblock','components':[{'type':'BoxCollider','size':[3,3,1]},{'type':'StageGateSetting','m_lstArgs':['6']}]}", new Vector3(0, 0, 1.5f));
+            Game.Frames(2);
+            Input.PressKey(KeyCode.Mouse0);
+            Game.Frames(40);
+            Assert.True(block.GetComponent<BoxCollider>().isTrigger);
+            Assert.False(gate.transform.Find("Bars").gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void DoorAnimationGateFiresItsEventWhenTheClipHasPlayed()
+        {
+            Game.StartAtOrigin();
+            GameObject bars = Place(Bars, new Vector3(6, 0, 8)).transform.Find("Bars").gameObject;
+            GameObject door = Place("{'name':'Portcullis','components':[{'type':'BoxCollider','isTrigger':true,'size':[2,3,2]},{'type':'SGMonoTriggerCollosion_EXThis'}," +
+                "{'type':'StageGateSetting','m_lstArgs':['10']}],'children':[{'name':'Leaf','components':[{'type':'Animation','playAutomatically':false,'m_Animations':['Anim/Door/Open']}]}]}", Vector3.zero);
+            Game.Frames(15);
+            Assert.True(door.GetComponentInChildren<Animation>().IsPlaying("Open"));
+            Assert.True(bars.activeSelf);
+            Game.Frames(30);
+            Assert.False(bars.activeSelf);
+        }
+
+        [Fact]
+        public void CounterRunsItsDelayedChainOnlyOnTheSecondEntry()
+        {
+            Player p = Game.StartAtOrigin();
+            GameObject hall = Place("{'name':'Hall','components':[{'type':'BoxCollider','isTrigger':true,'size':[2,3,2]},{'type':'StageGateTriggerEnter','OnEnterStageGate':['@Relay']}],'children':[" +
+                "{'name':'Relay','components':[{'type':'SGMonoSetEx','target':['@Counter']}]}," +
+                "{'name':'Counter','components':[{'type':'SGMonoCount','fullCount':2,'OnCountFullStage':['@Delay']}]}," +
+                "{'name':'Delay','components':[{'type':'SGMonoExGODelay','delayTime':1,'target':['@Fan']}]}," +
+                "{'name':'Fan','components':[{'type':'SGMonoSetExGO','target':['@Lamp']}]}," +
+                "{'name':'Lamp','components':[{'type':'ActiveGameObject'}]}]}", new Vector3(0, 0, 6));
+            GameObject lamp = hall.transform.Find("Lamp").gameObject;
+            for (int entry = 0; entry < 2; entry++)
+            {
+                Game.Frames(40);
+                Assert.True(lamp.activeSelf);
+                p.SetPos(new Vector3(0, 0.1f, 6));
+                Game.Frames(3);
+                p.SetPos(Vector3.zero);
+            }
+            Game.Frames(20);
+            Assert.True(lamp.activeSelf);
+            Game.Frames(20);
+            Assert.False(lamp.activeSelf);
         }
     }
 }
