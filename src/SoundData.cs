@@ -2,10 +2,12 @@
  * One sound that AudioManager plays: its index (the handle callers keep), its kind, its sound
  * table id, the AudioSource that plays it, the volume it was given and whether it has started
  * (a sound with a delay starts later). A fade moves the source's volume towards a target over a
- * time; a fade to silence ends the sound.
+ * time; a fade to silence ends the sound. A scene can hold one prepared on its AudioSource, which
+ * SoundStartPlay starts.
  */
 using UnityEngine;
 
+[System.Serializable]
 public class SoundData
 {
     public int soundIndex;

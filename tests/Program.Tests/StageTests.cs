@@ -265,5 +265,40 @@ namespace Program.Tests
             Game.Frames(20);
             Assert.False(lamp.activeSelf);
         }
+
+        [Fact]
+        public void LeverPulledWithTheHeldKeyReachesItsEndWithItsSoundsAndHandsControlBack()
+        {
+            Player p = Game.StartAtOrigin();
+            GameObject lever = Place("{'name':'Lever','components':[{'type':'BoxCollider','isTrigger':true,'size':[2,3,2]},{'type':'StageTriggerColliderRole','m_Type':'Player'," +
+                "'OnEnters':[{'Obj':'@Pull','Param':{'State':0}}]}],'children':[{'name':'Pull','components':[{'type':'StageQTEPushHolder','m_InputType':'Downup'," +
+                "'m_TranPoint':'@Stand','m_AnimHolder':'@Pole','OnB':[{'Obj':'@Lamp','Param':{'State':1}}]}]},{'name':'Stand','position':[0,0,-0.5]}," +
+                "{'name':'Pole','components':[{'type':'Animation','m_Animations':['Anim/Lever/LaGan_01']}]}," +
+                "{'name':'Lamp','components':[{'type':'StageActiveGO','m_Targets':['@Lamp/Bulb']}],'children':[{'name':'Bulb'}]}]}", new Vector3(0, 0, 1));
+            Game.Frames(3);
+            Input.HoldKey(KeyCode.F);
+            Game.Frames(10);
+            Assert.True(p.roleGameObject.RoleAnimation.IsPlaying("PullLever"));
+            Assert.NotNull(lever.transform.Find("Stand/Sound_200011"));
+            Game.Frames(30);
+            Input.ReleaseKey(KeyCode.F);
+            Assert.False(lever.transform.Find("Lamp/Bulb").gameObject.activeSelf);
+            Assert.NotNull(lever.transform.Find("Stand/Sound_200012"));
+            Assert.Equal(CONTROL_STATE.IDLE, p.modMFS.GetCurrentStateId());
+        }
+
+        [Fact]
+        public void LevelSoundsPlayTheirTableClipsAfterTheirDelayAndAPreparedSourceStarts()
+        {
+            Game.StartAtOrigin();
+            GameObject cave = Place("{'name':'Cave','children':[{'name':'Waterfall','components':[{'type':'SoundCreater','soundId':200011,'delay':1}]}," +
+                "{'name':'Drip','components':[{'type':'AudioSource','clip':'Sound/Scene/LeverEnd','playOnAwake':false},{'type':'SoundStartPlay','sound':{'audioSource':'@Drip','soundId':200012}}]}]}", Vector3.zero);
+            Game.Frames(2);
+            Assert.True(cave.transform.Find("Drip").GetComponent<AudioSource>().isPlaying);
+            Assert.Null(cave.transform.Find("Waterfall/Sound_200011"));
+            Game.Frames(30);
+            Assert.True(cave.transform.Find("Waterfall/Sound_200011").GetComponent<AudioSource>().isPlaying);
+            Assert.Null(cave.transform.Find("Waterfall").GetComponent<SoundCreater>());
+        }
     }
 }
