@@ -300,5 +300,23 @@ namespace Program.Tests
             Assert.True(cave.transform.Find("Waterfall/Sound_200011").GetComponent<AudioSource>().isPlaying);
             Assert.Null(cave.transform.Find("Waterfall").GetComponent<SoundCreater>());
         }
+
+        [Fact]
+        public void CountingDoorAnimationPlaysOnlyWhenEnteredAgainWithinItsWindow()
+        {
+            Player p = Game.StartAtOrigin();
+            Game.Frames(100);   // past the 3 s window that counts from the start
+            GameObject door = Place("{'name':'Portcullis','components':[{'type':'BoxCollider','isTrigger':true,'size':[2,3,2]},{'type':'SGMonoTriggerCollosion_EXThis'}," +
+                "{'type':'StageGateSetting','m_lstArgs':['12']}],'children':[{'name':'Leaf','components':[{'type':'Animation','playAutomatically':false,'m_Animations':['Anim/Door/Open']}]}]}", new Vector3(0, 0, 6));
+            Animation leaf = door.GetComponentInChildren<Animation>();
+            p.SetPos(new Vector3(0, 0.1f, 6));
+            Game.Frames(3);
+            Assert.False(leaf.IsPlaying("Open"));
+            p.SetPos(Vector3.zero);
+            Game.Frames(3);
+            p.SetPos(new Vector3(0, 0.1f, 6));
+            Game.Frames(3);
+            Assert.True(leaf.IsPlaying("Open"));
+        }
     }
 }
