@@ -16,6 +16,18 @@ namespace Program.Tests
             return stage;
         }
 
+        // A designer's fragment (the prefab form) placed into the level, as the host's `place` does.
+        static GameObject Place(string json, Vector3 at)
+        {
+            string file = Path.Combine(Path.GetTempPath(), "frag-" + System.Guid.NewGuid().ToString("N") + ".json");
+            File.WriteAllText(file, json.Replace('\'', '"'));
+            try { return EngineHost.Place(file, at); }
+            finally { File.Delete(file); }
+        }
+
+        // The gate that event 1 closes (script 5104001 sends state 1 to level component 4901).
+        const string Bars = "{'name':'Gate','components':[{'type':'StageActiveGO','id':4901,'m_Targets':['@Bars']}],'children':[{'name':'Bars'}]}";
+
         static StageGateTriggerArgsCombine Cmd(StageState target, int state)
         {
             StageGateTriggerArgsCombine c = new StageGateTriggerArgsCombine();
@@ -186,6 +198,125 @@ namespace Program.Tests
             Assert.Equal(full - attr.GetAttributeValue(ATTRIBUTE_TYPE.ATT_MAXHP) * 0.25f, attr.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP), 1);
             Assert.False(lamp.activeSelf);
             Assert.True(zone == null);
+        }
+
+        [Fact]
+        public void PlacedDoorRegistersUnderItsNameAndItsTableGateHidesItWhenThePlayerWalksIn()
+        {
+            Player p = Game.StartAtOrigin();
+            GameObject door = Place("{'name':'PlacedDoor','components':[{'type':'BoxCollider','isTrigger':true,'size':[2,3,2]}," +
+                "{'type':'SGMonoTriggerCollosion_EXThis','m_fDelayTime':0.5},{'type':'StageGateSetting','m_lstArgs':['1']}]}", new Vector3(0, 0, 4));
+            Assert.Same(door, StageGateManager.GetInstance().GetSGObjById("PlacedDoor"));
+            Game.Frames(10);
+            Assert.True(door.activeSelf);
+            p.SetPos(new Vector3(0, 0.1f, 4));
+            Game.Frames(30);
+            Assert.False(door.activeSelf);
+        }
+
+        [Fact]
+        public void RoadblockTakesTheSwordsHitsRunsItsEventsAndStopsBlocking()
+        {
+            Game.StartAtOrigin();
+            GameObject gate = Place(Bars, new Vector3(6, 0, 8));
+            GameObject block = Place("{'name':'Roadblock','components':[{'type':'BoxCollider','size':[3,3,1]},{'type':'StageGateSetting','m_lstArgs':['6']}]}", new Vector3(0, 0, 1.5f));
+            Game.Frames(2);
+            Input.PressKey(KeyCode.Mouse0);
+            Game.Frames(40);
+            Assert.True(block.GetComponent<BoxCollider>().isTrigger);
+            Assert.False(gate.transform.Find("Bars").gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void DoorAnimationGateFiresItsEventWhenTheClipHasPlayed()
+        {
+            Game.StartAtOrigin();
+            GameObject bars = Place(Bars, new Vector3(6, 0, 8)).transform.Find("Bars").gameObject;
+            GameObject door = Place("{'name':'Portcullis','components':[{'type':'BoxCollider','isTrigger':true,'size':[2,3,2]},{'type':'SGMonoTriggerCollosion_EXThis'}," +
+                "{'type':'StageGateSetting','m_lstArgs':['10']}],'children':[{'name':'Leaf','components':[{'type':'Animation','playAutomatically':false,'m_Animations':['Anim/Door/Open']}]}]}", Vector3.zero);
+            Game.Frames(15);
+            Assert.True(door.GetComponentInChildren<Animation>().IsPlaying("Open"));
+            Assert.True(bars.activeSelf);
+            Game.Frames(30);
+            Assert.False(bars.activeSelf);
+        }
+
+        [Fact]
+        public void CounterRunsItsDelayedChainOnlyOnTheSecondEntry()
+        {
+            Player p = Game.StartAtOrigin();
+            GameObject hall = Place("{'name':'Hall','components':[{'type':'BoxCollider','isTrigger':true,'size':[2,3,2]},{'type':'StageGateTriggerEnter','OnEnterStageGate':['@Relay']}],'children':[" +
+                "{'name':'Relay','components':[{'type':'SGMonoSetEx','target':['@Counter']}]}," +
+                "{'name':'Counter','components':[{'type':'SGMonoCount','fullCount':2,'OnCountFullStage':['@Delay']}]}," +
+                "{'name':'Delay','components':[{'type':'SGMonoExGODelay','delayTime':1,'target':['@Fan']}]}," +
+                "{'name':'Fan','components':[{'type':'SGMonoSetExGO','target':['@Lamp']}]}," +
+                "{'name':'Lamp','components':[{'type':'ActiveGameObject'}]}]}", new Vector3(0, 0, 6));
+            GameObject lamp = hall.transform.Find("Lamp").gameObject;
+            for (int entry = 0; entry < 2; entry++)
+            {
+                Game.Frames(40);
+                Assert.True(lamp.activeSelf);
+                p.SetPos(new Vector3(0, 0.1f, 6));
+                Game.Frames(3);
+                p.SetPos(Vector3.zero);
+            }
+            Game.Frames(20);
+            Assert.True(lamp.activeSelf);
+            Game.Frames(20);
+            Assert.False(lamp.activeSelf);
+        }
+
+        [Fact]
+        public void LeverPulledWithTheHeldKeyReachesItsEndWithItsSoundsAndHandsControlBack()
+        {
+            Player p = Game.StartAtOrigin();
+            GameObject lever = Place("{'name':'Lever','components':[{'type':'BoxCollider','isTrigger':true,'size':[2,3,2]},{'type':'StageTriggerColliderRole','m_Type':'Player'," +
+                "'OnEnters':[{'Obj':'@Pull','Param':{'State':0}}]}],'children':[{'name':'Pull','components':[{'type':'StageQTEPushHolder','m_InputType':'Downup'," +
+                "'m_TranPoint':'@Stand','m_AnimHolder':'@Pole','OnB':[{'Obj':'@Lamp','Param':{'State':1}}]}]},{'name':'Stand','position':[0,0,-0.5]}," +
+                "{'name':'Pole','components':[{'type':'Animation','m_Animations':['Anim/Lever/LaGan_01']}]}," +
+                "{'name':'Lamp','components':[{'type':'StageActiveGO','m_Targets':['@Lamp/Bulb']}],'children':[{'name':'Bulb'}]}]}", new Vector3(0, 0, 1));
+            Game.Frames(3);
+            Input.HoldKey(KeyCode.F);
+            Game.Frames(10);
+            Assert.True(p.roleGameObject.RoleAnimation.IsPlaying("PullLever"));
+            Assert.NotNull(lever.transform.Find("Stand/Sound_200011"));
+            Game.Frames(30);
+            Input.ReleaseKey(KeyCode.F);
+            Assert.False(lever.transform.Find("Lamp/Bulb").gameObject.activeSelf);
+            Assert.NotNull(lever.transform.Find("Stand/Sound_200012"));
+            Assert.Equal(CONTROL_STATE.IDLE, p.modMFS.GetCurrentStateId());
+        }
+
+        [Fact]
+        public void LevelSoundsPlayTheirTableClipsAfterTheirDelayAndAPreparedSourceStarts()
+        {
+            Game.StartAtOrigin();
+            GameObject cave = Place("{'name':'Cave','children':[{'name':'Waterfall','components':[{'type':'SoundCreater','soundId':200011,'delay':1}]}," +
+                "{'name':'Drip','components':[{'type':'AudioSource','clip':'Sound/Scene/LeverEnd','playOnAwake':false},{'type':'SoundStartPlay','sound':{'audioSource':'@Drip','soundId':200012}}]}]}", Vector3.zero);
+            Game.Frames(2);
+            Assert.True(cave.transform.Find("Drip").GetComponent<AudioSource>().isPlaying);
+            Assert.Null(cave.transform.Find("Waterfall/Sound_200011"));
+            Game.Frames(30);
+            Assert.True(cave.transform.Find("Waterfall/Sound_200011").GetComponent<AudioSource>().isPlaying);
+            Assert.Null(cave.transform.Find("Waterfall").GetComponent<SoundCreater>());
+        }
+
+        [Fact]
+        public void CountingDoorAnimationPlaysOnlyWhenEnteredAgainWithinItsWindow()
+        {
+            Player p = Game.StartAtOrigin();
+            Game.Frames(100);   // past the 3 s window that counts from the start
+            GameObject door = Place("{'name':'Portcullis','components':[{'type':'BoxCollider','isTrigger':true,'size':[2,3,2]},{'type':'SGMonoTriggerCollosion_EXThis'}," +
+                "{'type':'StageGateSetting','m_lstArgs':['12']}],'children':[{'name':'Leaf','components':[{'type':'Animation','playAutomatically':false,'m_Animations':['Anim/Door/Open']}]}]}", new Vector3(0, 0, 6));
+            Animation leaf = door.GetComponentInChildren<Animation>();
+            p.SetPos(new Vector3(0, 0.1f, 6));
+            Game.Frames(3);
+            Assert.False(leaf.IsPlaying("Open"));
+            p.SetPos(Vector3.zero);
+            Game.Frames(3);
+            p.SetPos(new Vector3(0, 0.1f, 6));
+            Game.Frames(3);
+            Assert.True(leaf.IsPlaying("Open"));
         }
     }
 }
