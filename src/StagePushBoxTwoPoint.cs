@@ -247,8 +247,7 @@ public class StagePushBoxTwoPoint : StageState
             if (m_BevTwoPoint != null && !m_BevTwoPoint.Update())
             {
                 m_State = StagePushBoxTwoPoint.StateB;
-                if(m_RoleParent != null)
-                    Player.Instance.GetTrans().parent = m_RoleParent;
+                Player.Instance.GetTrans().parent = m_RoleParent;
                 StageRoleCtl.QTEToMFS();
                 m_BevAudioPush.ChangeBev(StageBevAudioAttach.BevType.Stop);
                 m_BevAudioEndpoint.ChangeBev(StageBevAudioAttach.BevType.Play);
@@ -260,8 +259,7 @@ public class StagePushBoxTwoPoint : StageState
             if (m_BevTwoPoint != null && !m_BevTwoPoint.Update())
             {
                 m_State = StagePushBoxTwoPoint.StateA;
-                if (m_RoleParent != null)
-                    Player.Instance.GetTrans().parent = m_RoleParent;
+                Player.Instance.GetTrans().parent = m_RoleParent;
                 StageRoleCtl.QTEToMFS();
                 m_BevAudioPush.ChangeBev(StageBevAudioAttach.BevType.Stop);
                 m_BevAudioEndpoint.ChangeBev(StageBevAudioAttach.BevType.Play);
@@ -326,8 +324,7 @@ public class StagePushBoxTwoPoint : StageState
                 // Without it the crate stops where it is and the player keeps holding it.
                 if (m_CanBack)
                 {
-                    if (m_RoleParent != null)
-                        Player.Instance.GetTrans().parent = m_RoleParent;
+                    Player.Instance.GetTrans().parent = m_RoleParent;
                     // The reverse direction is used here, so the crate returns to where the push
                     // began.
                     m_BevBack.ChangeBev(StageBevTranTwoPoint.MoveType.BtoA);
@@ -353,8 +350,7 @@ public class StagePushBoxTwoPoint : StageState
             {
                 if (m_CanBack)
                 {
-                    if (m_RoleParent != null)
-                        Player.Instance.GetTrans().parent = m_RoleParent;
+                    Player.Instance.GetTrans().parent = m_RoleParent;
                     m_BevBack.ChangeBev(StageBevTranTwoPoint.MoveType.AtoB);
                     m_State = StagePushBoxTwoPoint.StateBtoABack;
                     StageRoleCtl.QTEToMFS();
@@ -413,8 +409,7 @@ public class StagePushBoxTwoPoint : StageState
             {
                 m_BevUi.Show(StageBevUIToggle.ColorType.Default);
                 m_State = StagePushBoxTwoPoint.StateActive;
-                if (m_RoleParent != null)
-                    Player.Instance.GetTrans().parent = m_RoleParent;
+                Player.Instance.GetTrans().parent = m_RoleParent;
                 StageRoleCtl.QTEToMFS();
 
                 StageExParam.ExParam(OnUnhook);

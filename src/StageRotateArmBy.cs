@@ -263,8 +263,7 @@ public class StageRotateArmBy : StageState
             {
                 m_BevUi.Show(StageBevUIToggle.ColorType.Default);
                 m_State = StageRotateArmBy.StateUnhook;
-                if (m_RoleParent != null)
-                    Player.Instance.GetTrans().parent = m_RoleParent;
+                Player.Instance.GetTrans().parent = m_RoleParent;
                 StageRoleCtl.QTEToMFS();
 
                 StageExParam.ExParam(OnUnhook);

@@ -220,12 +220,9 @@ public class StageRotateArmTwoPoint : StageState
         if (m_State == StateAtoB && m_BevTwoPoint != null && !m_BevTwoPoint.Update())
         {
             m_State = StateB;
-            if (m_RoleParent != null)
-            {
-                // Restores the parent saved when grabbing; without it the player stays a child of
-                // the rotating lever.
-                Player.Instance.GetTrans().parent = m_RoleParent;
-            }
+            // Restores the parent saved when grabbing; without it the player stays a child of
+            // the rotating lever.
+            Player.Instance.GetTrans().parent = m_RoleParent;
             StageRoleCtl.QTEToMFS();
             m_BevAudioPush.ChangeBev(StageBevAudioAttach.BevType.Stop);
             m_BevAudioEndpoint.ChangeBev(StageBevAudioAttach.BevType.Play);
@@ -235,10 +232,7 @@ public class StageRotateArmTwoPoint : StageState
         if (m_State == StateBtoA && m_BevTwoPoint != null && !m_BevTwoPoint.Update())
         {
             m_State = StateA;
-            if (m_RoleParent != null)
-            {
-                Player.Instance.GetTrans().parent = m_RoleParent;
-            }
+            Player.Instance.GetTrans().parent = m_RoleParent;
             StageRoleCtl.QTEToMFS();
             m_BevAudioPush.ChangeBev(StageBevAudioAttach.BevType.Stop);
             m_BevAudioEndpoint.ChangeBev(StageBevAudioAttach.BevType.Play);
@@ -326,10 +320,7 @@ public class StageRotateArmTwoPoint : StageState
                 // push began; without it the lever stops and the player keeps holding.
                 if (m_CanBack)
                 {
-                    if (m_RoleParent != null)
-                    {
-                        Player.Instance.GetTrans().parent = m_RoleParent;
-                    }
+                    Player.Instance.GetTrans().parent = m_RoleParent;
                     StageRoleCtl.QTEToMFS();
                     m_BevBack.ChangeBev(StageBevTranTwoPoint.MoveType.BtoA);
                     m_State = StateAtoBBack;
@@ -352,10 +343,7 @@ public class StageRotateArmTwoPoint : StageState
             {
                 if (m_CanBack)
                 {
-                    if (m_RoleParent != null)
-                    {
-                        Player.Instance.GetTrans().parent = m_RoleParent;
-                    }
+                    Player.Instance.GetTrans().parent = m_RoleParent;
                     StageRoleCtl.QTEToMFS();
                     m_BevBack.ChangeBev(StageBevTranTwoPoint.MoveType.AtoB);
                     m_State = StateBtoABack;
@@ -417,10 +405,7 @@ public class StageRotateArmTwoPoint : StageState
         {
             m_BevUi.Show(StageBevUIToggle.ColorType.Default);
             m_State = StateActive;
-            if (m_RoleParent != null)
-            {
-                Player.Instance.GetTrans().parent = m_RoleParent;
-            }
+            Player.Instance.GetTrans().parent = m_RoleParent;
             StageRoleCtl.QTEToMFS();
             StageExParam.ExParam(OnUnhook);
         }

@@ -130,6 +130,39 @@ namespace Program.Tests
         }
     
         [Fact]
+        public void LeverTurnedToItsEndLetsThePlayerGoBackToTheScene()
+        {
+            Player p = Game.StartOnGround();
+            GameObject leverGo = new GameObject("Lever");
+            leverGo.SetActive(false);
+            Transform pivot = new GameObject("Pivot").transform;
+            pivot.position = new Vector3(10f, 0f, 10f);
+            Transform grip = new GameObject("Grip").transform;
+            grip.parent = pivot;
+            grip.localPosition = new Vector3(0f, 0f, -1f);
+            StageRotateArmTwoPoint lever = leverGo.AddComponent<StageRotateArmTwoPoint>();
+            lever.m_TranGnazi = pivot;
+            lever.m_TranPoint = grip;
+            lever.m_RotB = new Vector3(0f, 90f, 0f);
+            lever.m_RotateTime = 0.5f;
+            leverGo.SetActive(true);
+            Game.Frames(1);
+            lever.SendCmd(StageRotateArmTwoPoint.StateActive);
+            Input.PressKey(KeyCode.F);
+            Game.Frames(2);
+            Assert.Same(pivot, p.GetTrans().parent);
+            Input.HoldKey(KeyCode.W);
+            Game.Frames(3);
+            Assert.True(p.roleGameObject.RoleAnimation.IsPlaying("PushForward"));
+            Game.Frames(20);
+            Input.ReleaseKey(KeyCode.W);
+            Assert.Equal(StageRotateArmTwoPoint.StateB, lever.State);
+            Assert.Null(p.GetTrans().parent);
+            Assert.Equal(9f, p.GetPos().x, 1);
+            Assert.NotNull(pivot.Find("Sound_200012"));
+        }
+
+        [Fact]
         public void ShockShakesItsTargetsForItsTimeThenPutsThemBack()
         {
             Game.Start();
