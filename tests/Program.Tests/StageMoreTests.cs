@@ -163,6 +163,28 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void CooldownPromptFillsItsBarOverItsTimeThenSettlesAtB()
+        {
+            Game.Start();
+            GameObject full;
+            StageActiveGO sFull = Lamp("ProgFull", out full);
+            StageUIShowProgF prog = new GameObject("Cooldown").AddComponent<StageUIShowProgF>();
+            prog.m_MaxTime = 1f;
+            prog.OnB = Cmd(sFull, 1);
+            prog.Reset();
+            Game.Frames(1);
+            prog.SendCmd(StageUIShowProgF.StateAtoB);
+            Game.Frames(15);
+            Material bar = GameObject.Find("ProgF(Clone)/Progess").renderer.material;
+            Assert.InRange(bar.GetTextureOffset("_MainTex").x, 0.2f, 0.5f);
+            Assert.True(full.activeSelf);
+            Game.Frames(20);
+            Assert.Equal(StageUIShowProgF.StateB, prog.State);
+            Assert.Equal(0f, bar.GetTextureOffset("_MainTex").x);
+            Assert.False(full.activeSelf);
+        }
+
+        [Fact]
         public void ShockShakesItsTargetsForItsTimeThenPutsThemBack()
         {
             Game.Start();
