@@ -89,6 +89,8 @@ public class StageSpawnAttackBallInterval : StageState
             twopoint.m_Type = StageMoveTwoPoint.TYPE.TypeSelf;
             twopoint.m_Target = twopoint.transform;
             twopoint.m_IsLocal = false;
+            // The mover was built in Awake from its defaults; it is rebuilt from these values.
+            twopoint.Reset();
             // The ball is destroyed when it reaches B, so balls do not pile up.
             twopoint.EventOnB += delegate()
             {

@@ -185,6 +185,35 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AttackBallsFlyFromTheirSpawnToTheirEndAndOneThroughThePlayerFiresTheAttack()
+        {
+            Game.StartOnGround();
+            GameObject hit;
+            StageActiveGO sHit = Lamp("BallHit", out hit);
+            Game.Frames(1);
+            sHit.SendCmd(1);
+            GameObject cannon = new GameObject("Cannon");
+            cannon.SetActive(false);
+            StageSpawnAttackBallInterval balls = cannon.AddComponent<StageSpawnAttackBallInterval>();
+            balls.m_AttackObj = (GameObject)Resources.Load("Prefabs/Stage/AttackBall");
+            balls.m_SpawnPos = new Vector3(0f, 1f, 20f);
+            balls.m_MoveTo = new Vector3(0f, 1f, -10f);
+            balls.m_IntervalTime = 5f;
+            balls.m_BallMoveTime = 1f;
+            balls.OnAttack = Cmd(sHit, 0);
+            cannon.SetActive(true);
+            Game.Frames(1);
+            balls.SendCmd(0);
+            Game.Frames(16);
+            GameObject ball = GameObject.Find("AttackBall(Clone)");
+            Assert.InRange(ball.transform.position.z, 3f, 7f);
+            Game.Frames(10);
+            Assert.True(hit.activeSelf);
+            Game.Frames(10);
+            Assert.Null(GameObject.Find("AttackBall(Clone)"));
+        }
+
+        [Fact]
         public void ShockShakesItsTargetsForItsTimeThenPutsThemBack()
         {
             Game.Start();
