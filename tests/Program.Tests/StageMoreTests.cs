@@ -214,6 +214,25 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void SpikeZoneTakesItsShareOfThePlayersLifeWhenHeWalksIn()
+        {
+            Player p = Game.StartOnGround();
+            ModAttribute attr = (ModAttribute)p.GetModule(MODULE_TYPE.MT_ATTRIBUTE);
+            float full = attr.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP);
+            GameObject zone = new GameObject("Spikes");
+            zone.transform.position = new Vector3(0f, 1f, 4f);
+            zone.AddComponent<BoxCollider>().size = new Vector3(2f, 3f, 2f);
+            StageHarmTriggerEnter spikes = zone.AddComponent<StageHarmTriggerEnter>();
+            spikes.m_Type = StageTriggerMonsterDie.Type.Player;
+            spikes.m_HarmPercent = 0.1f;
+            spikes.Reset();
+            Game.Frames(2);
+            p.SetPos(new Vector3(0f, 0.1f, 4f));
+            Game.Frames(3);
+            Assert.Equal(full - attr.GetAttributeValue(ATTRIBUTE_TYPE.ATT_MAXHP) * 0.1f, attr.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP), 1);
+        }
+
+        [Fact]
         public void ShockShakesItsTargetsForItsTimeThenPutsThemBack()
         {
             Game.Start();
