@@ -21,6 +21,7 @@ public class StageBindRole: StageState
 		// dictionary would throw.
 		if (args.State == Bind && m_State != Bind)
 		{
+			m_State = Bind;
 			Role role = Player.Instance;
 			if(role != null)
 			{
@@ -30,6 +31,7 @@ public class StageBindRole: StageState
 		}
 		else if (args.State == UnBind && m_State != UnBind)
 		{
+			m_State = UnBind;
 			Role role = Player.Instance;
 			if(role != null && info.ContainsKey(role))
 			{

@@ -233,6 +233,24 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void PlayerBoundToARaftRidesItUntilUnboundAndASecondBindIsIgnored()
+        {
+            Player p = Game.StartOnGround();
+            GameObject raft = new GameObject("Raft");
+            StageBindRole saddle = new GameObject("Saddle").AddComponent<StageBindRole>();
+            saddle.m_TargetPoint = raft;
+            Game.Frames(1);
+            saddle.SendCmd(0);
+            saddle.SendCmd(0);
+            raft.transform.position = new Vector3(0f, 0f, 5f);
+            Assert.Equal(5f, p.GetPos().z, 2);
+            saddle.SendCmd(1);
+            Assert.Null(p.GetTrans().parent);
+            raft.transform.position = Vector3.zero;
+            Assert.Equal(5f, p.GetPos().z, 2);
+        }
+
+        [Fact]
         public void ShockShakesItsTargetsForItsTimeThenPutsThemBack()
         {
             Game.Start();
