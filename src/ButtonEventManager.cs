@@ -1,32 +1,37 @@
 /*
- * Runs one key watch (ButtonEventBase) at a time: StartButtonEvent replaces the running one,
- * StopButtonEvent ends it, and each frame Update lets it check the keys. IsChecking tells whether a
- * watch is running.
+ * Runs the key watches (ButtonEventBase) that were started: StartButtonEvent adds one on top,
+ * StopButtonEvent ends the latest (Current), and each frame Update lets every running watch check
+ * the keys, so a stage puzzle's watch keeps running under the F watch of the QTE it puts the player
+ * in. IsChecking tells whether a watch is running.
  */
 using UnityEngine;
+using System.Collections.Generic;
 
 public class ButtonEventManager : SingletonMono<ButtonEventManager>
 {
-	private ButtonEventBase m_Current;
+	private List<ButtonEventBase> m_Events = new List<ButtonEventBase>();
 
 	public ButtonEventBase Current
 	{
-		get { return m_Current; }
+		get { return m_Events.Count > 0 ? m_Events[m_Events.Count - 1] : null; }
 	}
 
 	public void StartButtonEvent(ButtonEventBase buttonEvent)
 	{
-		m_Current = buttonEvent;
+		m_Events.Add(buttonEvent);
 	}
 
 	public void StopButtonEvent()
 	{
-		m_Current = null;
+		if (m_Events.Count > 0)
+		{
+			m_Events.RemoveAt(m_Events.Count - 1);
+		}
 	}
 
 	public bool IsChecking()
 	{
-		return m_Current != null;
+		return m_Events.Count > 0;
 	}
 
 	private void Awake()
@@ -40,10 +45,13 @@ public class ButtonEventManager : SingletonMono<ButtonEventManager>
 
 	private void Update()
 	{
-		ButtonEventBase current = m_Current;
-		if (current != null)
+		// A watch started by a callback this frame checks from the next frame on.
+		foreach (ButtonEventBase e in m_Events.ToArray())
 		{
-			current.InputCheck();
+			if (e != null && m_Events.Contains(e))
+			{
+				e.InputCheck();
+			}
 		}
 	}
 }

@@ -96,8 +96,8 @@ public class StagePageAContentB : StageState
             m_Step = 0;
             m_BevUi.Show(StageBevUIToggle.ColorType.None);
 
-			// This stops the shared button event manager as a whole, not only this component's
-			// keys.
+			// This ends the latest key watch, which is this component's while the player is not in
+			// its QTE.
 			SingletonMono<ButtonEventManager>.GetInstance().StopButtonEvent();
             m_State = StateDisactive;
         }

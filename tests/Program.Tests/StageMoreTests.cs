@@ -305,6 +305,39 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void BallPageRollsTheBallWhileFIsHeldThenTheLeverTurnedToItsMarkFinishesIt()
+        {
+            Player p = Game.StartOnGround();
+            GameObject done;
+            StageActiveGO sDone = Lamp("SwingDone", out done);
+            GameObject go = new GameObject("Swing");
+            go.SetActive(false);
+            Transform ball = new GameObject("Ball").transform, lever = new GameObject("Lever").transform;
+            StagePageAContentB page = go.AddComponent<StagePageAContentB>();
+            page.m_TranQiu = ball;
+            page.m_QiuTo = new Vector3(3f, 0f, 0f);
+            page.m_QiuTime = page.m_QiuBackTime = 0.3f;
+            page.m_TranGanzi = lever;
+            page.m_GanziTo = new Vector3(0f, 0f, 60f);
+            page.m_GanziSpeed = new Vector3(0f, 0f, 90f);
+            page.OnFinished = Cmd(sDone, 1);
+            go.SetActive(true);
+            Game.Frames(1);
+            page.SendCmd(0);
+            Input.HoldKey(KeyCode.F);
+            Game.Frames(15);
+            Input.ReleaseKey(KeyCode.F);
+            Game.Frames(1);
+            Assert.Equal(3f, ball.localPosition.x, 2);
+            Assert.Equal(CONTROL_STATE.QTE, p.modMFS.GetCurrentStateId());
+            Input.HoldKey(KeyCode.A);
+            Game.Frames(25);
+            Input.ReleaseKey(KeyCode.A);
+            Assert.False(done.activeSelf);
+            Assert.NotEqual(CONTROL_STATE.QTE, p.modMFS.GetCurrentStateId());
+        }
+
+        [Fact]
         public void PageTaskFinishesAfterItsCountOfAddsAndATaskFiresItsFinish()
         {
             Game.Start();
