@@ -130,6 +130,127 @@ namespace Program.Tests
         }
     
         [Fact]
+        public void LeverTurnedToItsEndLetsThePlayerGoBackToTheScene()
+        {
+            Player p = Game.StartOnGround();
+            GameObject leverGo = new GameObject("Lever");
+            leverGo.SetActive(false);
+            Transform pivot = new GameObject("Pivot").transform;
+            pivot.position = new Vector3(10f, 0f, 10f);
+            Transform grip = new GameObject("Grip").transform;
+            grip.parent = pivot;
+            grip.localPosition = new Vector3(0f, 0f, -1f);
+            StageRotateArmTwoPoint lever = leverGo.AddComponent<StageRotateArmTwoPoint>();
+            lever.m_TranGnazi = pivot;
+            lever.m_TranPoint = grip;
+            lever.m_RotB = new Vector3(0f, 90f, 0f);
+            lever.m_RotateTime = 0.5f;
+            leverGo.SetActive(true);
+            Game.Frames(1);
+            lever.SendCmd(StageRotateArmTwoPoint.StateActive);
+            Input.PressKey(KeyCode.F);
+            Game.Frames(2);
+            Assert.Same(pivot, p.GetTrans().parent);
+            Input.HoldKey(KeyCode.W);
+            Game.Frames(3);
+            Assert.True(p.roleGameObject.RoleAnimation.IsPlaying("PushForward"));
+            Game.Frames(20);
+            Input.ReleaseKey(KeyCode.W);
+            Assert.Equal(StageRotateArmTwoPoint.StateB, lever.State);
+            Assert.Null(p.GetTrans().parent);
+            Assert.Equal(9f, p.GetPos().x, 1);
+            Assert.NotNull(pivot.Find("Sound_200012"));
+        }
+
+        [Fact]
+        public void CooldownPromptFillsItsBarOverItsTimeThenSettlesAtB()
+        {
+            Game.Start();
+            GameObject full;
+            StageActiveGO sFull = Lamp("ProgFull", out full);
+            StageUIShowProgF prog = new GameObject("Cooldown").AddComponent<StageUIShowProgF>();
+            prog.m_MaxTime = 1f;
+            prog.OnB = Cmd(sFull, 1);
+            prog.Reset();
+            Game.Frames(1);
+            prog.SendCmd(StageUIShowProgF.StateAtoB);
+            Game.Frames(15);
+            Material bar = GameObject.Find("ProgF(Clone)/Progess").renderer.material;
+            Assert.InRange(bar.GetTextureOffset("_MainTex").x, 0.2f, 0.5f);
+            Assert.True(full.activeSelf);
+            Game.Frames(20);
+            Assert.Equal(StageUIShowProgF.StateB, prog.State);
+            Assert.Equal(0f, bar.GetTextureOffset("_MainTex").x);
+            Assert.False(full.activeSelf);
+        }
+
+        [Fact]
+        public void AttackBallsFlyFromTheirSpawnToTheirEndAndOneThroughThePlayerFiresTheAttack()
+        {
+            Game.StartOnGround();
+            GameObject hit;
+            StageActiveGO sHit = Lamp("BallHit", out hit);
+            Game.Frames(1);
+            sHit.SendCmd(1);
+            GameObject cannon = new GameObject("Cannon");
+            cannon.SetActive(false);
+            StageSpawnAttackBallInterval balls = cannon.AddComponent<StageSpawnAttackBallInterval>();
+            balls.m_AttackObj = (GameObject)Resources.Load("Prefabs/Stage/AttackBall");
+            balls.m_SpawnPos = new Vector3(0f, 1f, 20f);
+            balls.m_MoveTo = new Vector3(0f, 1f, -10f);
+            balls.m_IntervalTime = 5f;
+            balls.m_BallMoveTime = 1f;
+            balls.OnAttack = Cmd(sHit, 0);
+            cannon.SetActive(true);
+            Game.Frames(1);
+            balls.SendCmd(0);
+            Game.Frames(16);
+            GameObject ball = GameObject.Find("AttackBall(Clone)");
+            Assert.InRange(ball.transform.position.z, 3f, 7f);
+            Game.Frames(10);
+            Assert.True(hit.activeSelf);
+            Game.Frames(10);
+            Assert.Null(GameObject.Find("AttackBall(Clone)"));
+        }
+
+        [Fact]
+        public void SpikeZoneTakesItsShareOfThePlayersLifeWhenHeWalksIn()
+        {
+            Player p = Game.StartOnGround();
+            ModAttribute attr = (ModAttribute)p.GetModule(MODULE_TYPE.MT_ATTRIBUTE);
+            float full = attr.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP);
+            GameObject zone = new GameObject("Spikes");
+            zone.transform.position = new Vector3(0f, 1f, 4f);
+            zone.AddComponent<BoxCollider>().size = new Vector3(2f, 3f, 2f);
+            StageHarmTriggerEnter spikes = zone.AddComponent<StageHarmTriggerEnter>();
+            spikes.m_Type = StageTriggerMonsterDie.Type.Player;
+            spikes.m_HarmPercent = 0.1f;
+            spikes.Reset();
+            Game.Frames(2);
+            p.SetPos(new Vector3(0f, 0.1f, 4f));
+            Game.Frames(3);
+            Assert.Equal(full - attr.GetAttributeValue(ATTRIBUTE_TYPE.ATT_MAXHP) * 0.1f, attr.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP), 1);
+        }
+
+        [Fact]
+        public void PlayerBoundToARaftRidesItUntilUnboundAndASecondBindIsIgnored()
+        {
+            Player p = Game.StartOnGround();
+            GameObject raft = new GameObject("Raft");
+            StageBindRole saddle = new GameObject("Saddle").AddComponent<StageBindRole>();
+            saddle.m_TargetPoint = raft;
+            Game.Frames(1);
+            saddle.SendCmd(0);
+            saddle.SendCmd(0);
+            raft.transform.position = new Vector3(0f, 0f, 5f);
+            Assert.Equal(5f, p.GetPos().z, 2);
+            saddle.SendCmd(1);
+            Assert.Null(p.GetTrans().parent);
+            raft.transform.position = Vector3.zero;
+            Assert.Equal(5f, p.GetPos().z, 2);
+        }
+
+        [Fact]
         public void ShockShakesItsTargetsForItsTimeThenPutsThemBack()
         {
             Game.Start();
@@ -181,6 +302,39 @@ namespace Program.Tests
             Game.Frames(20);
             Assert.Equal(StageAnimation.StateA, stage.State);
             Assert.False(atA.activeSelf);
+        }
+
+        [Fact]
+        public void BallPageRollsTheBallWhileFIsHeldThenTheLeverTurnedToItsMarkFinishesIt()
+        {
+            Player p = Game.StartOnGround();
+            GameObject done;
+            StageActiveGO sDone = Lamp("SwingDone", out done);
+            GameObject go = new GameObject("Swing");
+            go.SetActive(false);
+            Transform ball = new GameObject("Ball").transform, lever = new GameObject("Lever").transform;
+            StagePageAContentB page = go.AddComponent<StagePageAContentB>();
+            page.m_TranQiu = ball;
+            page.m_QiuTo = new Vector3(3f, 0f, 0f);
+            page.m_QiuTime = page.m_QiuBackTime = 0.3f;
+            page.m_TranGanzi = lever;
+            page.m_GanziTo = new Vector3(0f, 0f, 60f);
+            page.m_GanziSpeed = new Vector3(0f, 0f, 90f);
+            page.OnFinished = Cmd(sDone, 1);
+            go.SetActive(true);
+            Game.Frames(1);
+            page.SendCmd(0);
+            Input.HoldKey(KeyCode.F);
+            Game.Frames(15);
+            Input.ReleaseKey(KeyCode.F);
+            Game.Frames(1);
+            Assert.Equal(3f, ball.localPosition.x, 2);
+            Assert.Equal(CONTROL_STATE.QTE, p.modMFS.GetCurrentStateId());
+            Input.HoldKey(KeyCode.A);
+            Game.Frames(25);
+            Input.ReleaseKey(KeyCode.A);
+            Assert.False(done.activeSelf);
+            Assert.NotEqual(CONTROL_STATE.QTE, p.modMFS.GetCurrentStateId());
         }
 
         [Fact]
