@@ -277,6 +277,7 @@ namespace Program.Tests
             Click(UIFind("ShopBuyPlane(Clone)/ShopMain/YesToBuyBtn"));
             Assert.Equal(50f, Money);
             Assert.Equal((owned + 1).ToString(), Count(1010001));
+            Assert.Equal("You do not have enough money.", Text(UIRoot, "HelpPlane(Clone)/Back/info/TextF"));
 
             Click(UIFind("ShopBuyPlane(Clone)/ShopMain/LeaveShopBtn"));
             Game.Frames(15);

@@ -43,6 +43,8 @@ namespace Program.Tests
             SkillDescription des = GUIPlayerSkill.instance.m_arrSkillDes[1][0];
             Assert.Equal(des.skillName, UIFind("PlayerSKill(Clone)/Middle/SkillInfo/SkillInfoFram/Title").GetComponent<SpriteText>().Text);
             Assert.Contains(des.cost.ToString(), UIFind("PlayerSKill(Clone)/Middle/SkillInfo/SkillInfoFram/Need").GetComponent<SpriteText>().Text);
+            // The tooltip's description is the text before its '*', from its first letter on.
+            Assert.StartsWith("        " + des.skillDes.Substring(0, 5), UIFind("PlayerSKill(Clone)/Middle/SkillInfo/SkillInfoFram/Des").GetComponent<SpriteText>().Text);
         }
 
         // Job 85: T opens the talisman page; a double tap on a learned talisman equips it, and its
@@ -54,10 +56,14 @@ namespace Program.Tests
             GMFunctions.AddFigureSkill(new string[0]);
             Key(KeyCode.T);
             Game.Frames(15);
+            // The talisman page's help steps: pick one, then the one picked.
+            const string help = "HelpPlane(Clone)/Back/info/TextF";
+            Assert.Equal("Tap a talisman to make it the one you cast.", UIFind(help).GetComponent<SpriteText>().Text);
             GameObject talisman = UIFind("PlayerSKill(Clone)/SkillTree/Group2/IconGroup/0-0");
             Assert.True(UIClick.Click(talisman));
             Assert.True(UIClick.Click(talisman));
             Assert.Equal(4001, Player.Instance.SystemFigure.SkillID);
+            Assert.StartsWith("The talisman is chosen.", UIFind(help).GetComponent<SpriteText>().Text);
             Assert.Equal("GuardTalisman", UIFind("PlayerSKill(Clone)/Middle/SkillInfo/SkillInfoFram/Title").GetComponent<SpriteText>().Text);
             Assert.NotNull(Player.Instance.GetTrans().Find("body_aura"));
         }
