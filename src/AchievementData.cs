@@ -3,7 +3,8 @@
  * exposes both the dictionary and a lookup that returns null on a miss. The table is a flat list
  * of tokens that each AchData consumes through a shared index, so records must follow one another
  * with exact field counts. Each AchData then tracks its own progress toward a target that comes
- * from the table or from its number of child achievements.
+ * from the table or from its number of child achievements, and the condition (an event of play)
+ * that makes it grow.
  */
 using System;
 using System.Collections.Generic;
@@ -27,6 +28,18 @@ public class AchievementData : Singleton<AchievementData>
         STORY,
         BATTEL,
         MISCELLANY,
+    }
+
+    /// <summary>
+    /// The event of play that an achievement counts (Handbook.RecordEvent): a role slain, items
+    /// gained, a level entered; NONE for one that only its children complete.
+    /// </summary>
+    public enum ACH_CONDITION
+    {
+        NONE,
+        KILL,
+        ITEM,
+        LEVEL,
     }
 
     public AchievementData()
@@ -140,6 +153,21 @@ public class AchievementData : Singleton<AchievementData>
             private set;
         }
 
+        public ACH_CONDITION Condition
+        {
+            get;
+            private set;
+        }
+
+        /// <summary>
+        /// What the condition names: the monster, the item kind or the scene id; 0 for any.
+        /// </summary>
+        public int ConditionID
+        {
+            get;
+            private set;
+        }
+
         public int[] ChildAch
         {
             get { return childAch; }
@@ -198,9 +226,9 @@ public class AchievementData : Singleton<AchievementData>
 
         /// <summary>
         /// A record holds ten fixed fields, then a child count followed by that many child IDs,
-        /// then a reward count followed by that many pairs of integers. With 2 children and 1
-        /// reward, the record takes 11+2+1+2 = 16 tokens. int.Parse throws on non-numeric text,
-        /// which ends the load.
+        /// then a reward count followed by that many pairs of integers, then the condition (its
+        /// ACH_CONDITION and the id it names). With 2 children and 1 reward, the record takes
+        /// 11+2+1+2+2 = 18 tokens. int.Parse throws on non-numeric text, which ends the load.
         /// </summary>
         public void ReadConfig(List<string> infoList, ref int index)
         {
@@ -227,6 +255,8 @@ public class AchievementData : Singleton<AchievementData>
             {
                 reward[i] = new KeyValuePair<int, int>(int.Parse(infoList[index++]), int.Parse(infoList[index++]));
             }
+            Condition = (ACH_CONDITION)int.Parse(infoList[index++]);
+            ConditionID = int.Parse(infoList[index++]);
         }
     }
 }

@@ -35,6 +35,9 @@ public class CItemManager
 			return false;
 		for (int i = 0; i < count; i++)
 			AddItem(NewItem(config), m_ulNextID++, config, owner);
+		// Items the player gains count for the achievements naming them.
+		if (owner == ItemOwner.ITO_HEROFOLDER && Player.Instance != null)
+			Player.Instance.SystemHandbook.RecordEvent(AchievementData.ACH_CONDITION.ITEM, (int)staticID, count);
 		return true;
 	}
 

@@ -2,7 +2,9 @@
  * Keeps the ids of discovered roles and customs, each added at most once and only when matching
  * display data exists, and advances achievement progress. Unlocks and updates post a message
  * through the script manager. Finishing an achievement shows a tip, runs AchievementReward and
- * adds one step to its owner achievement. GetSDNote rebuilds both lists and writes saved flags,
+ * adds one step to its owner achievement, and records the cultures that link it. RecordEvent
+ * takes the events of play (a kill, items gained, a level entered) to the achievements whose
+ * condition names them. GetSDNote rebuilds both lists and writes saved flags,
  * indexes and progress back into the shared data singletons, so loading replaces state rather than
  * merging into it.
  */
@@ -91,12 +93,32 @@ public class Handbook
                 GameData.Instance.ScrMan.Exec(44, 1001102);
             }
             AchievementReward(data);
+            // The cultures that link the achievement are told in the journal.
+            foreach (CultureData.Data culture in Singleton<CultureData>.GetInstance().DATA.Values)
+            {
+                if (Array.IndexOf(culture.AchievementID, id) >= 0)
+                    RecordCulture(culture.ID);
+            }
             // A negative OwnerAch means there is no parent; otherwise the parent gains one step,
             // which can in turn complete it and climb further up the chain.
             if (data.OwnerAch >= 0)
                 AddAchievementProgresss(data.OwnerAch, 1);
         }
         return true;
+    }
+
+    /// <summary>
+    /// An event of play: a role slain (its monster id), items gained (their kind, count of them) or
+    /// a level entered (its scene id). Each achievement whose condition names the event (its kind,
+    /// and its id or 0 for any) grows by count.
+    /// </summary>
+    public void RecordEvent(AchievementData.ACH_CONDITION condition, int id, int count)
+    {
+        foreach (AchievementData.AchData data in Singleton<AchievementData>.GetInstance().Achievement.Values)
+        {
+            if (data.Condition == condition && (data.ConditionID == 0 || data.ConditionID == id))
+                AddAchievementProgresss(data.ID, count);
+        }
     }
 
     private void ShowMessage(string message)

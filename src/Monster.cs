@@ -2,7 +2,8 @@
  * A monster: made by RoleManager.CreateRoleGO from a spawn point (GameObjSpawn.SpawnInfo, whose
  * ObjectType is the monster id) and its row of the monster table (MonInfo). It gets the fighting
  * modules and, when it has a behaviour tree, the AI. Its rank (Identity) comes from the table; it
- * dies by the table's die rule (death clip, body stay time) and is then removed from the scene.
+ * dies by the table's die rule (death clip, body stay time) and is then removed from the scene;
+ * its death records it in the player's journal (Handbook).
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -123,6 +124,12 @@ public class Monster : Role
 	protected override void OnDie()
 	{
 		SoulEffect.CreatByMonster(this);
+		// The slain role goes into the player's journal and counts for the achievements naming it.
+		if (Player.Instance != null && MonInfo != null)
+		{
+			Player.Instance.SystemHandbook.RecordRoleKnown(MonInfo.ID);
+			Player.Instance.SystemHandbook.RecordEvent(AchievementData.ACH_CONDITION.KILL, MonInfo.ID, 1);
+		}
 		if (MonInfo == null || MonInfo.DropRule <= 0)
 			return;
 		List<int> drops = DropItemManager.GetItemIdList(new List<int> { MonInfo.DropRule });

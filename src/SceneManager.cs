@@ -4,8 +4,9 @@
  * adds once (it survives level loads); its Update runs the roles. LoadLevel moves the player
  * inside the scene or loads another level (the roles and trigger areas of the old level are
  * removed; once it is loaded the player is put at the current teleport's target point or the
- * scene's start point, the scene's teleports are placed and a save being loaded puts him where
- * he was saved); LoadLanding goes back to the landing scene.
+ * scene's start point, the scene's teleports are placed, a save being loaded puts him where he
+ * was saved and the level entered counts for the achievements naming it); LoadLanding goes back
+ * to the landing scene.
  */
 using UnityEngine;
 
@@ -101,6 +102,9 @@ public class SceneManager : MonoBehaviour
 		PlacePlayer();
 		TeleportManager.InitTeleport(scenenInfo.id);
 		SaveLoadManager.OnLevelLoaded();
+		Player player = RoleMan != null ? RoleMan.GetPlayer() : null;
+		if (player != null)
+			player.SystemHandbook.RecordEvent(AchievementData.ACH_CONDITION.LEVEL, scenenInfo.id, 1);
 	}
 
 	/// <summary>

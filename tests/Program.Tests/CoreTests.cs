@@ -56,6 +56,30 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ASlainWolfItemsGainedAndALevelEnteredAreRecordedInTheJournalAndItsAchievements()
+        {
+            Game.Start(10);
+            Player p = Player.Instance;
+            Handbook book = p.SystemHandbook;
+            AchievementData achievements = Singleton<AchievementData>.GetInstance();
+            GMFunctions.HandleCommand("creatmonster 103");
+            Role wolf = SceneManager.RoleMan.GetRoleByType(ROLE_TYPE.RT_MONSTER, 103);
+            FightInfo kill = new FightInfo(); kill._role = p; kill._damage = -1000;
+            (wolf.GetModule(MODULE_TYPE.MT_FIGHT) as ModFight).Hurt(kill);
+            Assert.Equal(new List<int> { 103 }, book.RoleKnown);
+            Assert.True(achievements.GetAchData(2).Finished);
+            Assert.Equal(1, achievements.GetAchData(3).Progress);
+
+            GMFunctions.HandleCommand("additem 3010001 2");
+            Assert.Equal(2, achievements.GetAchData(4).Progress);
+
+            Assert.False(achievements.GetAchData(5).Finished);
+            SceneManager.LoadLevel("map0002", true, false, false);
+            Game.Frames(2);
+            Assert.True(achievements.GetAchData(5).Finished);
+        }
+
+        [Fact]
         public void AKilledGreyWolfLeavesACorpseThatTheUseKeyOpensWithItsDrops()
         {
             Game.Start(10);

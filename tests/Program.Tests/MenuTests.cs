@@ -254,7 +254,9 @@ namespace Program.Tests
             Assert.True(parent.Finished);
             Game.Frames(1);
             Assert.Contains("First blood", Text(UIRoot, "AchMsgPlane(Clone)/Text"));
-            Assert.True(book.RecordCulture(2));
+            // Finishing an achievement records the cultures that link it (the wolf king links 2
+            // and 3, the stone town 1), each once.
+            Assert.Equal(new System.Collections.Generic.List<int> { 2, 1 }, book.CultureKnown);
             Assert.False(book.RecordCulture(2));
 
             // The notes (J, once unlocked) show the achievement page.
