@@ -153,6 +153,11 @@ namespace Host
             }
             foreach (GameObject root in EngineHost.RootObjects())
                 Dump(root.transform, 0, false);
+            // The scene's fog and ambient light, while fog is on (a level's render triggers set them).
+            if (RenderSettings.fog)
+                Console.WriteLine(string.Format("fog {0} density {1:0.000} ambient ({2:0.00}, {3:0.00}, {4:0.00})",
+                    RenderSettings.fogMode, RenderSettings.fogDensity, RenderSettings.ambientLight.r,
+                    RenderSettings.ambientLight.g, RenderSettings.ambientLight.b));
             // What OnGUI drew in the latest frame that drew any (the log overlay, the GM console, ...).
             foreach (string text in GUI.GetShownTexts())
                 Console.WriteLine("OnGUI \"" + text.Replace("\n", "\\n") + "\"");
@@ -184,6 +189,9 @@ namespace Host
                         if (anim.IsPlaying(s.name))
                             line += " playing " + s.name;
             }
+            AudioSource audio = t.GetComponent<AudioSource>();
+            if (audio != null && audio.isPlaying && audio.clip != null)
+                line += " sounding " + audio.clip.name;
             Console.WriteLine(line);
             for (int i = 0; i < t.childCount; i++)
                 Dump(t.GetChild(i), depth + 1, false);
