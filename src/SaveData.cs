@@ -260,7 +260,7 @@ public class SaveData
     /// One value of a snapshot: a bool, int, float, ulong, string or enum; a struct or a class by
     /// its public fields; an array, a list or a dictionary by its count and entries; an object
     /// field by the name of its value's type, then the value. A class, array, list, dictionary or
-    /// object comes after whether it is there (null).
+    /// object comes after whether it is there (null, or not [Serializable]).
     /// </summary>
     static void WriteValue(CSerializer cs, Type t, object v)
     {
@@ -273,8 +273,10 @@ public class SaveData
         else if (t.IsValueType) WriteFields(cs, v);
         else
         {
-            cs.Write(v != null);
-            if (v == null)
+            // Only [Serializable] values are kept; a scene object is saved as not there.
+            bool there = v != null && v.GetType().IsSerializable;
+            cs.Write(there);
+            if (!there)
                 return;
             if (t == typeof(object))
             {
