@@ -634,8 +634,10 @@ public class CSkillBase
 			}
 			else
 			{
+				// A helpful entry goes to the source's side: to the source itself when there is no
+				// target or the target is an enemy.
 				Role receiver = target;
-				if (receiver == null && helpful)
+				if (helpful && (receiver == null || IsEnemy(source, receiver)))
 				{
 					receiver = source;
 				}
