@@ -73,9 +73,9 @@ public class ItemFolderContainer
 		}
 
 		/// <summary>
-		/// Wears an item of the bag at its position, taking off what was worn there. An item that
-		/// is the spare weapon stops being the spare. False for an item that is not in the bag or
-		/// is no equipment.
+		/// Wears an item of the bag at its position, taking off what was worn there, and loads what
+		/// it brings (its wear list; a weapon, its attack's assets). An item that is the spare
+		/// weapon stops being the spare. False for an item that is not in the bag or is no equipment.
 		/// </summary>
 		public bool TakeOn(CItemBase item)
 		{
@@ -103,8 +103,12 @@ public class ItemFolderContainer
 				_WearTable.Remove(RoleWearEquipPos.WEAR_SPAREWEAPON);
 			}
 			_WearTable[pos] = item;
+			UtilityPlayerResLoader.LoadRes(UtilityRoleResource.GetWearResource(item.ITEM_STATIC_ID, true));
 			if (pos == RoleWearEquipPos.WEAR_WEAPON && m_cFolder.Owner != null)
+			{
 				m_cFolder.Owner.weaponManager.currentWeaponType = item.CHILD_TYPE_ID;
+				UtilityPlayerResLoader.LoadPlayerAttackRes(0, item.CHILD_TYPE_ID);
+			}
 			item.IS_USED = true;
 			item.IS_NEW = false;
 			ApplyAttributes(item, 1f);
@@ -127,7 +131,10 @@ public class ItemFolderContainer
 					RoleWearEquipPos pos = kv.Key;
 					_WearTable.Remove(pos);
 					if (pos == RoleWearEquipPos.WEAR_WEAPON && m_cFolder.Owner != null)
+					{
+						UtilityPlayerResLoader.UnLoadPlayerAttackRes(0, m_cFolder.Owner.weaponManager.currentWeaponType);
 						m_cFolder.Owner.weaponManager.currentWeaponType = 0;
+					}
 					kv.Value.IS_USED = false;
 					if (pos != RoleWearEquipPos.WEAR_SPAREWEAPON)
 					{

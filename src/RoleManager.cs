@@ -1,6 +1,7 @@
 /*
  * The role manager of the scene (SceneManager.RoleMan): creates the player, monsters and NPCs
- * (CreatePlayer, CreateRoleGO from a spawn point and the monster/NPC tables), keeps them in one
+ * (CreatePlayer, CreateRoleGO from a spawn point and the monster/NPC tables; each loads first what
+ * its UtilityRoleResource list names), keeps them in one
  * list, runs each role once a frame (Process), finds them (by id, type, side, distance and
  * direction) and removes them (DelRole). Who is an enemy or an ally of whom is decided by the
  * roles' ModOrganization.
@@ -47,6 +48,7 @@ public class RoleManager
 			return player;
 		if (player != null)
 			DelRole(player);
+		UtilityPlayerResLoader.LoadRes(UtilityRoleResource.GetModelResource(Player.PLAYER_MODEL_ID));
 		player = new Player();
 		player.Create();
 		AddRole(player);
@@ -72,6 +74,7 @@ public class RoleManager
 			NpcInfo ni = GameData.Instance.RoleData.GetNpcByType(spawnInfo.ObjectType);
 			if (ni == null)
 				return null;
+			UtilityPlayerResLoader.LoadRes(UtilityRoleResource.GetNPCRes(spawnInfo.ObjectType));
 			role = Npc.Create(GetRoot(), spawnInfo, ni);
 		}
 		else
@@ -79,6 +82,7 @@ public class RoleManager
 			MonsterInfo mi = GameData.Instance.RoleData.GetMonsterInfoByID(spawnInfo.ObjectType);
 			if (mi == null)
 				return null;
+			UtilityPlayerResLoader.LoadRes(UtilityRoleResource.GetMonsterRes(spawnInfo.ObjectType));
 			role = Monster.Create(GetRoot(), spawnInfo, mi, m_nNextMonsterID++);
 		}
 		AddRole(role);

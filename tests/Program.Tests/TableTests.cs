@@ -33,6 +33,29 @@ namespace Program.Tests
             Assert.False(UtilityRoleResource.IsKeyValueEffective(UtilityRoleResource.GetResPath(99999)));
         }
 
+        static bool Loaded(string path)
+        {
+            System.Reflection.FieldInfo cache = typeof(ResourceLoader).GetField("m_mapCache", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            return ((Dictionary<string, Object>)cache.GetValue(null)).ContainsKey(typeof(GameObject).FullName + ":" + path);
+        }
+
+        [Fact]
+        public void ThePlayerAndTheWeaponItWearsLoadWhatTheirListsName()
+        {
+            ResourceLoader.UnloadUnusedAssets();
+            Game.Start();
+            // The player's model lists the fire staff's bullet among its attack tables.
+            Assert.True(Loaded("Prefabs/HarmObject/HarmFireBall"));
+            // Taking the staff off drops its attack's assets; wearing it loads them again.
+            Game.Wear(1030001);
+            ItemFolderContainer.WearOperation worn = Player.Instance.ItemFolder.WearOperate;
+            CItemBase staff = worn[RoleWearEquipPos.WEAR_WEAPON];
+            Assert.True(worn.TakeOff(staff));
+            Assert.False(Loaded("Prefabs/HarmObject/HarmFireBall"));
+            Assert.True(worn.TakeOn(staff));
+            Assert.True(Loaded("Prefabs/HarmObject/HarmFireBall"));
+        }
+
         [Fact]
         public void TuningPresetsSlowTimeAndShakeTheCameraByIdAndUnknownIdsDoNothing()
         {
