@@ -1,8 +1,8 @@
 /*
- * An object of the level that ObjectsManager (AddItem) may switch off while the player is far
- * away. The manager sets its State and counts down lifeTime, and calls LogicDiable/LogicEnable, which switch the object's behaviours,
- * renderers and animations off and on again (the object itself stays active so that it is still
- * found).
+ * An object of the level that the scene's ObjectsManager (it registers itself at Start) may switch
+ * off while the player is far away. The manager sets its State and counts down lifeTime, and
+ * calls LogicDiable/LogicEnable, which switch the object's behaviours, renderers and animations
+ * off and on again (the object itself stays active so that it is still found).
  */
 using UnityEngine;
 
@@ -11,6 +11,18 @@ public class CullableItem : MonoBehaviour
     public Cullable_Type cullType = Cullable_Type.Far;
     public CullState State = CullState.NotCull;
     public float lifeTime;
+
+    void Start()
+    {
+        if (SceneManager.Instance != null)
+            SceneManager.Instance.ObjectsMan.AddItem(this);
+    }
+
+    void OnDestroy()
+    {
+        if (SceneManager.Instance != null)
+            SceneManager.Instance.ObjectsMan.DelItem(this);
+    }
 
     public Vector3 GetPos()
     {

@@ -1,7 +1,8 @@
 /*
  * The scene: its role manager (RoleMan), the current scene's info (scenenInfo) and the teleport
  * that led into it (currentTeleport), and level changes. SceneManager is a component that Main
- * adds once (it survives level loads); its Update runs the roles. LoadLevel moves the player
+ * adds once (it survives level loads); its Update runs the roles, the level's distance culling
+ * (ObjectsMan) and its point lights (PointLightMan), which each level load sets up. LoadLevel moves the player
  * inside the scene or loads another level (the roles and trigger areas of the old level are
  * removed; once it is loaded the player is put at the current teleport's target point or the
  * scene's start point, and the scene's teleports are placed); LoadLanding goes back to the
@@ -51,10 +52,19 @@ public class SceneManager : MonoBehaviour
 		DontDestroyOnLoad(gameObject);
 	}
 
+	/// <summary>
+	/// The level's distance culling (the CullableItems placed in it) and its point lights, which
+	/// only those near the player keep on.
+	/// </summary>
+	public ObjectsManager ObjectsMan = new ObjectsManager();
+	public PointLightMan PointLightMan = new PointLightMan();
+
 	void Update()
 	{
 		if (RoleMan != null)
 			RoleMan.Process();
+		ObjectsMan.Process();
+		PointLightMan.Process();
 	}
 
 	/// <summary>
@@ -80,6 +90,8 @@ public class SceneManager : MonoBehaviour
 		if (RoleMan != null)
 			RoleMan.ClearRoles(true);
 		GameData.Instance.AreaMan.Clear();
+		if (Instance != null)
+			Instance.ObjectsMan.Clear();
 		s_bPlaceAfterLoad = true;
 		s_strLoading = name;
 		Application.LoadLevel(name);
@@ -100,6 +112,11 @@ public class SceneManager : MonoBehaviour
 			return;
 		PlacePlayer();
 		TeleportManager.InitTeleport(scenenInfo.id);
+		if (Instance != null)
+		{
+			Instance.ObjectsMan.Init();
+			Instance.PointLightMan.Init();
+		}
 	}
 
 	/// <summary>

@@ -237,6 +237,52 @@ namespace Program.Tests
             Assert.Equal(rest, cam.localPosition);
         }
 
+        // What a level's scene holds: its point lights under "GO_Point light" and a far tower that
+        // may be culled.
+        static void LayLevel(string name, int index)
+        {
+            Transform lights = new GameObject("GO_Point light").transform;
+            foreach (float z in new[] { 10f, 60f })
+            {
+                GameObject lamp = new GameObject("Lamp" + z);
+                lamp.AddComponent<Light>().type = LightType.Point;
+                lamp.transform.parent = lights;
+                lamp.transform.position = new Vector3(0f, 3f, z);
+            }
+            GameObject tower = new GameObject("Tower");
+            tower.transform.position = new Vector3(0f, 0f, 100f);
+            tower.AddComponent<MeshRenderer>();
+            tower.AddComponent<CullableItem>();
+        }
+
+        [Fact]
+        public void FarObjectsAreCulledAndOnlyPointLightsNearThePlayerShine()
+        {
+            EngineHost.LevelLoading += LayLevel;
+            try
+            {
+                Game.StartAtOrigin();
+            }
+            finally
+            {
+                EngineHost.LevelLoading -= LayLevel;
+            }
+            Transform lights = GameObject.Find("GO_Point light").transform;
+            Seconds(1.1f);
+            Assert.True(lights.Find("Lamp10").gameObject.activeSelf);
+            Assert.False(lights.Find("Lamp60").gameObject.activeSelf);
+            // The tower 100 m away goes dark after its grace time.
+            Renderer tower = GameObject.Find("Tower").GetComponent<Renderer>();
+            Assert.True(tower.enabled);
+            Seconds(8f);
+            Assert.False(tower.enabled);
+            Player.Instance.SetPos(new Vector3(0f, 0f, 55f));
+            Seconds(2f);
+            Assert.True(tower.enabled);
+            Assert.True(lights.Find("Lamp60").gameObject.activeSelf);
+            Assert.False(lights.Find("Lamp10").gameObject.activeSelf);
+        }
+
         [Fact]
         public void DecalsArePlacedOnAHitAndTimersCallBack()
         {

@@ -558,55 +558,10 @@ namespace Program.Tests
         // ---- 117. distance culling, light budget, fog and ambient ----
 
         [Fact]
-        public void FarObjectsAreCulledAfterTheGraceTimeAndComeBackNear()
+        public void LightsMadeByTheLightManagerSwitchTogether()
         {
-            Player player = StartWithPlayer();
-            GameObject go = new GameObject("FarTorch");
-            go.transform.position = player.GetPos() + new Vector3(100f, 0f, 0f);
-            CullableItem item = go.AddComponent<CullableItem>();
-            Light light = go.AddComponent<Light>();
-            ObjectsManager objects = new ObjectsManager();
-            objects.Init();
-            objects.AddItem(item);
-            objects.Process();
-            Assert.Equal(CullState.Culling, item.State);
-            for (int i = 0; i < 30 * 7; i++)
-            {
-                Game.Frames(1);
-                objects.Process();
-            }
-            Assert.Equal(CullState.Culled, item.State);
-            Assert.False(light.enabled);
-
-            go.transform.position = player.GetPos();
-            for (int i = 0; i < 30 * 2; i++)
-            {
-                Game.Frames(1);
-                objects.Process();
-            }
-            Assert.Equal(CullState.NotCull, item.State);
-            Assert.True(light.enabled);
-        }
-
-        [Fact]
-        public void PointLightsBurnOnlyNearThePlayerAndLightsSwitchTogether()
-        {
-            Player player = StartWithPlayer();
-            GameObject parent = new GameObject("GO_Point light");
+            StartWithPlayer();
             GameObject near = new GameObject("near");
-            near.transform.parent = parent.transform;
-            near.transform.position = player.GetPos() + new Vector3(5f, 0f, 0f);
-            GameObject far = new GameObject("far");
-            far.transform.parent = parent.transform;
-            far.transform.position = player.GetPos() + new Vector3(50f, 0f, 0f);
-            PointLightMan lights = new PointLightMan();
-            lights.Init();
-            Assert.False(near.activeSelf);
-            Game.Frames(31);
-            lights.Process();
-            Assert.True(near.activeSelf);
-            Assert.False(far.activeSelf);
-
             Light a = LightManager.CreateLight(LightType.Point);
             Light b = LightManager.AddLightComponent(LightType.Spot, near.transform);
             LightManager.CloseAllLight();
