@@ -479,7 +479,7 @@ namespace UnityEngine
 		/// <summary>Casts a ray (radius 0), a sphere (radius) or a box-capped capsule (radius plus halfExtents
 		/// around the center line) along direction against one collider. A ray that starts inside a collider
 		/// does not hit it, nor does a sweep that starts overlapping it (as the Unity 4/5 docs say of
-		/// SphereCast and CapsuleCast).</summary>
+		/// SphereCast and CapsuleCast). Rays hit triggers; sweeps, as Unity 4's, pass through them.</summary>
 		internal static bool CastAgainst(Collider c, Vector3 origin, Vector3 direction, float radius, Vector3 halfExtents, float distance, out RaycastHit hit)
 		{
 			hit = new RaycastHit();
@@ -488,6 +488,8 @@ namespace UnityEngine
 				return false;
 			Vector3 dir = direction / len;
 			bool sweep = radius > 0f || halfExtents != Vector3.zero;
+			if (sweep && c.isTrigger)
+				return false;
 			float t;
 			Vector3 normal;
 			if (c.IsSphere && halfExtents == Vector3.zero)
