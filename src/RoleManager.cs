@@ -1,7 +1,8 @@
 /*
  * The role manager of the scene (SceneManager.RoleMan): creates the player, monsters and NPCs
- * (CreatePlayer, CreateRoleGO from a spawn point and the monster/NPC tables; an operable spawn
- * point makes a chest, herb or organ from its table instead: CreateOperable), keeps them in one
+ * (CreatePlayer, CreateRoleGO from a spawn point and the monster/NPC tables, each loading first what
+ * its UtilityRoleResource list names; an operable spawn point makes a chest, herb or organ from its
+ * table instead: CreateOperable), keeps them in one
  * list, runs each role once a frame (Process), finds them (by id, type, side, distance and
  * direction) and removes them (DelRole). Who is an enemy or an ally of whom is decided by the
  * roles' ModOrganization.
@@ -48,6 +49,7 @@ public class RoleManager
 			return player;
 		if (player != null)
 			DelRole(player);
+		UtilityPlayerResLoader.LoadRes(UtilityRoleResource.GetModelResource(Player.PLAYER_MODEL_ID));
 		player = new Player();
 		player.Create();
 		AddRole(player);
@@ -79,6 +81,7 @@ public class RoleManager
 			NpcInfo ni = GameData.Instance.RoleData.GetNpcByType(spawnInfo.ObjectType);
 			if (ni == null)
 				return null;
+			UtilityPlayerResLoader.LoadRes(UtilityRoleResource.GetNPCRes(spawnInfo.ObjectType));
 			role = Npc.Create(GetRoot(), spawnInfo, ni);
 		}
 		else
@@ -86,6 +89,7 @@ public class RoleManager
 			MonsterInfo mi = GameData.Instance.RoleData.GetMonsterInfoByID(spawnInfo.ObjectType);
 			if (mi == null)
 				return null;
+			UtilityPlayerResLoader.LoadRes(UtilityRoleResource.GetMonsterRes(spawnInfo.ObjectType));
 			role = Monster.Create(GetRoot(), spawnInfo, mi, m_nNextMonsterID++);
 		}
 		AddRole(role);

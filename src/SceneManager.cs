@@ -1,7 +1,8 @@
 /*
  * The scene: its role manager (RoleMan), the current scene's info (scenenInfo) and the teleport
  * that led into it (currentTeleport), and level changes. SceneManager is a component that Main
- * adds once (it survives level loads); its Update runs the roles. LoadLevel moves the player
+ * adds once (it survives level loads); its Update runs the roles, the level's distance culling
+ * (ObjectsMan) and its point lights (PointLightMan), which each level load sets up. LoadLevel moves the player
  * inside the scene or loads another level (the roles and trigger areas of the old level are
  * removed; once it is loaded the player is put at the current teleport's target point or the
  * scene's start point, the scene's teleports are placed, a save being loaded puts him where he
@@ -52,10 +53,19 @@ public class SceneManager : MonoBehaviour
 		DontDestroyOnLoad(gameObject);
 	}
 
+	/// <summary>
+	/// The level's distance culling (the CullableItems placed in it) and its point lights, which
+	/// only those near the player keep on.
+	/// </summary>
+	public ObjectsManager ObjectsMan = new ObjectsManager();
+	public PointLightMan PointLightMan = new PointLightMan();
+
 	void Update()
 	{
 		if (RoleMan != null)
 			RoleMan.Process();
+		ObjectsMan.Process();
+		PointLightMan.Process();
 	}
 
 	/// <summary>
@@ -81,6 +91,8 @@ public class SceneManager : MonoBehaviour
 		if (RoleMan != null)
 			RoleMan.ClearRoles(true);
 		GameData.Instance.AreaMan.Clear();
+		if (Instance != null)
+			Instance.ObjectsMan.Clear();
 		s_bPlaceAfterLoad = true;
 		s_strLoading = name;
 		Application.LoadLevel(name);
@@ -105,6 +117,11 @@ public class SceneManager : MonoBehaviour
 		Player player = RoleMan != null ? RoleMan.GetPlayer() : null;
 		if (player != null)
 			player.SystemHandbook.RecordEvent(AchievementData.ACH_CONDITION.LEVEL, scenenInfo.id, 1);
+		if (Instance != null)
+		{
+			Instance.ObjectsMan.Init();
+			Instance.PointLightMan.Init();
+		}
 	}
 
 	/// <summary>
