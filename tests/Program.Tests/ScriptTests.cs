@@ -110,13 +110,17 @@ namespace Program.Tests
 		}
 
 		// Jobs 21, 46: the wolf chieftain (monster 107, tree 7) shows itself in a close-up (Feature)
-		// and its entrance (BossShow), then casts the skills of its list (2001, 4201) at the player
-		// and taunts (ShowTime) while they cool down.
+		// and its entrance (BossShow), then casts the skills of its list: its restore (3002) and its
+		// howl's buff (3003) on itself, 2001 and 4201 at the player; it taunts (ShowTime) while they cool down.
 		[Fact]
 		public void ChieftainShowsItselfThenCastsTheSkillsOfItsList()
 		{
 			Player player = Game.StartAtOrigin();
 			Role chief = Game.Spawn(107, new Vector3(0f, 0f, 2f), 180f);
+			FightInfo hit = new FightInfo();
+			hit._role = player;
+			hit._damage = -200;
+			(chief.GetModule(MODULE_TYPE.MT_FIGHT) as ModFight).Hurt(hit);
 			List<CONTROL_STATE> states = new List<CONTROL_STATE>();
 			List<int> cast = new List<int>();
 			for (int i = 0; i < 240; i++)
@@ -137,7 +141,8 @@ namespace Program.Tests
 			Assert.True(0 <= feature && feature < show && show < skills, string.Join(",", states));
 			Assert.True(states.LastIndexOf(CONTROL_STATE.SHOWTIME) > skills);
 			cast.Sort();
-			Assert.Equal(new List<int> { 2001, 4201 }, cast);
+			Assert.Equal(new List<int> { 2001, 3002, 3003, 4201 }, cast);
+			Assert.True(chief.GetCurHp() > 2800f, "chief at " + chief.GetCurHp());
 			Assert.True(player.GetCurHpPercent() < 1f);
 		}
 
