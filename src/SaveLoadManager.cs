@@ -193,6 +193,7 @@ public class SaveLoadManager
                 spaces.PushSaveData(data.Multiverse);
             Player.Instance._helpBase.PushData(data.Help);
             Player.Instance.m_RoleGrowDatas = data.RoleGrow;
+            Singleton<EZGUIManager>.GetInstance().GetGUI<PropsPlane>().RefreshKeys();
             Player.Instance.m_cAdeptSystem.PushSaveData(data.Adept);
             Player.Instance.m_cMixtureSmelt.PushSaveData(data.Mixture);
             // The talisman energy is kept in the growth data (FuNum), which the gauge writes back.

@@ -152,7 +152,7 @@ namespace Program.Tests
         }
     
         // Job 79/86: the B page lists the props by tab; a pill set into slot A is the E item, which the HUD
-        // shows and the E key uses, once a cool-down.
+        // shows and the E key uses, once a cool-down; a load shows the saved count there again.
         [Fact]
         public void PropBagListsPropsByTabAndTheEKeyUsesThePillSetInSlotA()
         {
@@ -175,6 +175,8 @@ namespace Program.Tests
 
             const string slot = "BottomUI(Clone)/Top/Skill&Item/Skill&ItemImage/item1/";
             Assert.Equal(pills.ToString(), Text(UIRoot, slot + "Value"));
+            System.Environment.SetEnvironmentVariable("PROGRAM_DATA", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "program-menu-tests-" + System.Guid.NewGuid().ToString("N")));
+            SaveLoadManager.Save(SaveLoadManager.tagSL.Save_Two);
             player.m_cModAttribute.UpdateAttributeNum(ATTRIBUTE_TYPE.ATT_HP, -300f);
             float hp = player.m_cModAttribute.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP);
             Key(KeyCode.E);
@@ -186,6 +188,9 @@ namespace Program.Tests
             Game.Frames(310);
             Key(KeyCode.E);
             Assert.Equal((pills - 2).ToString(), Count(2010001));
+            Assert.True(SaveLoadManager.Load(SaveLoadManager.tagSL.Save_Two));
+            Game.Frames(2);
+            Assert.Equal(pills.ToString(), Text(UIRoot, slot + "Value"));
         }
 
         // Job 101: a help step that leads to the equipment page (its exit type) makes the next Esc open
