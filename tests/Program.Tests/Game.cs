@@ -16,8 +16,10 @@ namespace Program.Tests
             // The role manager is static: a new game starts with none of the last game's roles.
             SceneManager.RoleMan = new RoleManager();
             global::Player.Instance = null;
-            // Nor with the last game's achievement progress.
-            Singleton<AchievementData>.RemoveInstance();
+            // Nor with the last game's singletons (gates, achievement progress, UI effects...).
+            foreach (System.Type t in typeof(global::Main).Assembly.GetTypes())
+                if (t.IsClass && !t.ContainsGenericParameters)
+                    typeof(Singleton<>).MakeGenericType(t).GetField("m_cInstance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             // Nor with its hotkeys or its radio queue.
             KeyManager.Clear();
             GameData.Instance.RadioCenter = new RadioMessageManager();
@@ -26,6 +28,9 @@ namespace Program.Tests
             PlayerUIManager.pauseIsHide = false;
             PlayerUIManager._bDis = false;
             PlayerUIManager._sCurName = string.Empty;
+            // Nor with the HUD hidden by the last game's movie, or with its widgets playing.
+            EZGUIManager.IsShowMovie = false;
+            FantasyGod.Instance = null;
             global::Main main = new GameObject("Main").AddComponent<global::Main>();
             Frames(frames);
             return main;

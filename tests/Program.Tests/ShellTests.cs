@@ -201,7 +201,7 @@ namespace Program.Tests
                 Logger.LogToFile("first");
                 Logger.LogToFile("second", false);
                 string[] lines = File.ReadAllLines(Path.Combine(data.Root, "Assets", "log.ini"));
-                Assert.Equal(new[] { "first", "second" }, new[] { lines[1], lines[2] });
+                Assert.Equal(new[] { "first", "second" }, new[] { lines[lines.Length - 2], lines[lines.Length - 1] });
             }
         }
 
