@@ -115,5 +115,27 @@ namespace Program.Tests
             Assert.InRange(p.GetPos().z - start.z, 2f, 3.5f);
             Assert.InRange(p.GetPos().y, start.y - 0.3f, start.y + 0.3f);
         }
+
+        // Job 22: Space while walking leaves the floor at once and plays the jump clips of the animation table.
+        [Fact]
+        public void SpaceWhileWalkingRisesAtOnceThroughTheJumpClips()
+        {
+            Player p = Game.StartOnGround();
+            Animation body = p.roleGameObject.RoleAnimation;
+            Input.HoldKey(KeyCode.D);
+            Game.Frames(10);
+            float y0 = p.GetPos().y;
+            Input.PressKey(KeyCode.Space);
+            Game.Frames(1);
+            Assert.True(body.IsPlaying("JumpStart"));
+            Game.Frames(5);
+            Assert.True(p.GetPos().y > y0 + 0.3f);
+            Assert.True(body.IsPlaying("JumpUp") || body.IsPlaying("JumpTurn"));
+            Game.Frames(12);
+            Assert.True(body.IsPlaying("JumpDown"));
+            Input.ReleaseKey(KeyCode.D);
+            Game.Frames(14);
+            Assert.True(body.IsPlaying("JumpEnd"));
+        }
     }
 }
