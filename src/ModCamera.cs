@@ -32,6 +32,8 @@ public class ModCamera : Module
 	private float m_fShakeTime = 0f;
 	private float m_fShakeLeft = 0f;
 	private Transform m_cLookTarget;
+	private float m_fOrbitHeight;
+	private float m_fOrbitDistance;
 
 	public ModCamera(Role role) : base(role)
 	{
@@ -69,6 +71,12 @@ public class ModCamera : Module
 
 	public void SetCameraState(CameraState state)
 	{
+		// Leaving a look-at puts back the orbit's own height and distance.
+		if (m_eState == CameraState.LookTarget && state != CameraState.LookTarget)
+		{
+			height = m_fOrbitHeight;
+			distance = m_fOrbitDistance;
+		}
 		m_eState = state;
 	}
 
@@ -85,6 +93,11 @@ public class ModCamera : Module
 	public void CameraLookTarget(Transform target, float h, float dis)
 	{
 		m_cLookTarget = target;
+		if (m_eState != CameraState.LookTarget)
+		{
+			m_fOrbitHeight = height;
+			m_fOrbitDistance = distance;
+		}
 		height = h;
 		distance = dis;
 		m_eState = CameraState.LookTarget;
