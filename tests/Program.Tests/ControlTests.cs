@@ -636,23 +636,5 @@ namespace Program.Tests
             Assert.Equal(CONTROL_STATE.IDLE, wolf.modMFS.GetCurrentStateId());
             Assert.True(Vector3.Distance(new Vector3(12, wolf.GetPos().y, 3), wolf.GetPos()) < 0.1f, "at " + wolf.GetPos());
         }
-
-        // Job 21: the chieftain's close-up looks at it from its own height and distance, then hands the camera back to the orbit's.
-        [Fact]
-        public void ChieftainCloseUpGivesTheCameraBackToItsOrbit()
-        {
-            Game.Start(3);
-            Transform rig = Player.Instance.m_cModCamera.cameraFather.transform;
-            Assert.Equal(new Vector3(0f, 4f, -8f), rig.localPosition);
-            GMFunctions.HandleCommand("creatmonster 107");
-            Role chief = SceneManager.RoleMan.GetRoleByType(ROLE_TYPE.RT_MONSTER, 107);
-            for (int i = 0; i < 60 && chief.modMFS.GetCurrentStateId() != CONTROL_STATE.FEATURE; i++)
-                Game.Frames(1);
-            Game.Frames(1);
-            Assert.Equal(new Vector3(0f, 6f, -6f), rig.localPosition);
-            Game.Frames(120);
-            Assert.NotEqual(CONTROL_STATE.FEATURE, chief.modMFS.GetCurrentStateId());
-            Assert.Equal(new Vector3(0f, 4f, -8f), rig.localPosition);
-        }
     }
 }

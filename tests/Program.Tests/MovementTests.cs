@@ -48,6 +48,7 @@ namespace Program.Tests
             Game.StartOnGround();
             Monster wolf = (Monster)Game.Spawn(101, new Vector3(0, 0.1f, 8));
             Game.Frames(60);
+            Vector3 orbit = Player.Instance.m_cModCamera.cameraFather.transform.localPosition;
             int kind = wolf.MonInfo.MonsterID;
             GameData.Instance.HashChange(kind, 0);
             Assert.True(wolf.modMFS.ChangeState(new ControlEventFeature(true, wolf.GetTrans(), 6f, 6f, ACTION_INDEX.AN_SPAWN)));
@@ -56,6 +57,8 @@ namespace Program.Tests
             Game.Frames(45);
             Assert.NotEqual(CONTROL_STATE.FEATURE, wolf.modMFS.GetCurrentStateId());
             Assert.True(KeyManager.hotKeyEnabled);
+            // The camera is back at its orbit's height and distance.
+            Assert.Equal(orbit, Player.Instance.m_cModCamera.cameraFather.transform.localPosition);
             Assert.Equal(1, GameData.Instance.GetHash(kind));
             // Seen once: a second feature shows nothing and keeps the hotkeys.
             wolf.modMFS.ChangeState(new ControlEventFeature(true, wolf.GetTrans(), 6f, 6f, ACTION_INDEX.AN_SPAWN));
