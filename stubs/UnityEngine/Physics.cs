@@ -13,6 +13,9 @@ namespace UnityEngine
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
 		public const int AllLayers = -1;
 		const float Skin = 1e-4f;
+		// The project's layer collision matrix: layer 10, where the screens' controls stand for the UI camera,
+		// collides with no other layer, so a click box never stops a role in the world (rays still find it).
+		const int UILayer = 10;
 
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 		public static float minPenetrationForPenalty = 0.01f;
@@ -32,6 +35,7 @@ namespace UnityEngine
 		{
 			EngineHost.Substeps += Step;
 			EngineHost.Resetting += Clear;
+			Clear();
 		}
 
 		static void Clear()
@@ -41,6 +45,9 @@ namespace UnityEngine
 			s_Ignored.Clear();
 			s_Touching.Clear();
 			Array.Clear(s_LayerIgnore, 0, s_LayerIgnore.Length);
+			for (int i = 0; i < 32; i++)
+				if (i != UILayer)
+					IgnoreLayerCollision(UILayer, i, true);
 			gravity = new Vector3(0f, -9.81f, 0f);
 		}
 

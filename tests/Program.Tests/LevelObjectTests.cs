@@ -73,9 +73,10 @@ namespace Program.Tests
             Assert.False(chest.useAble);
         }
 
-        // Jobs 72, 75, 78: the lever (organ row 2, spawn record 10) plays movie 3, whose talk shows
-        // and holds the movie until its lines are clicked away; then the screen fades out (901),
-        // is filled (902) and fades in (900), and the movie is over.
+        // Jobs 72, 74, 75, 78: the lever (organ row 2, spawn record 10) plays movie 3, whose talk shows
+        // and holds the movie until its lines are clicked away, while the player walks to (-6, 0, -4)
+        // through the talk's click box; then the screen fades out (901), is filled (902) and fades in
+        // (900), and the movie is over.
         [Fact]
         public void LeverMovieShowsItsTalkThenFadesOutAndIn()
         {
@@ -86,8 +87,9 @@ namespace Program.Tests
             Assert.True(MovieManager.MovieMag.IsPlaying());
             Assert.True(PanelManager.movieText.activeSelf);
             Assert.Equal("Elder：", PanelManager.damageText.transform.FindChild("Text").GetComponent<SpriteText>().Text);
-            Game.Frames(30);
+            Game.Frames(150);
             Assert.True(PanelManager.movieText.activeSelf);
+            Assert.True(Vector3.Distance(new Vector3(-6f, 0f, -4f), p.GetPos()) < 0.1f, "player at " + p.GetPos());
             Assert.True(UIClick.Click(PanelManager.damageText));
             Assert.True(UIClick.Click(PanelManager.damageText));
             Assert.False(PanelManager.movieText.activeSelf);
