@@ -482,31 +482,33 @@ namespace Program.Tests
             Assert.False(plane.activeSelf);
         }
 
+        // Job 91: three body chests (spawn record 8) at one place, opened with F in turn, count 1/3 to 3/3 on
+        // the upgrade screen; the third raises the maximum life, its bars blink, and the game runs on.
         [Fact]
         public void ThirdUpgradeItemRaisesMaxLife()
         {
             Start();
-            ModAttribute attributes = Player.Instance.m_cModAttribute;
+            Player player = Player.Instance;
+            ModAttribute attributes = player.m_cModAttribute;
             float maxHp = attributes.GetAttributeValue(ATTRIBUTE_TYPE.ATT_MAXHP);
             UpgradePlane upgrade = UI.GetGUI<UpgradePlane>();
-            // An upgrade chest shows the plane in its mode, and hides it again a few seconds later.
+            for (int i = 1; i <= 3; i++)
+                GameData.Instance.ScrMan.Exec(12, 8);
+            player.SetPos(new Vector3(0f, 0.1f, -6f));
+            Game.Frames(2);
             for (int i = 1; i <= 3; i++)
             {
-                upgrade.SetMode(UpgradePlane.UpgradeMode.URM_TI);
-                upgrade.Show();
+                Key(KeyCode.F);
+                Game.Frames(80);
                 Assert.True(upgrade.PlaneObject.activeSelf);
                 Assert.True(GameTime.IsPause);
-                Assert.True(upgrade.PlaneObject.transform.Find("UPBtnT" + i).gameObject.activeSelf);
-                Game.Frames(40);
                 Assert.Contains("已收集 " + i + "/3", upgrade.PlaneObject.transform.Find("Text").GetComponent<SpriteText>().Text);
-                if (i < 3)
-                    upgrade.Hide();
+                Game.Frames(120);
             }
-            Assert.Equal("ti", upgrade.UP_mode);
-            Assert.Equal(1, Player.Instance.m_RoleGrowDatas.JINGJIE_Ti);
+            Assert.Equal(1, player.m_RoleGrowDatas.JINGJIE_Ti);
             Game.Frames(120);
-            upgrade.Hide();
-            Assert.False(GameTime.IsPause);
+            Assert.False(upgrade.PlaneObject.activeSelf);
+            Assert.False(GameTime.IsPause, string.Join("\n", EngineHost.Exceptions));
             Assert.Equal(maxHp + 250f, attributes.GetAttributeValue(ATTRIBUTE_TYPE.ATT_MAXHP));
             Assert.Equal(attributes.GetAttributeValue(ATTRIBUTE_TYPE.ATT_MAXHP), attributes.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HP));
         }

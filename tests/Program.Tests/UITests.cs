@@ -478,6 +478,33 @@ namespace Program.Tests
             Assert.True(Quaternion.Angle(Quaternion.identity, wolf.GetTrans().rotation) < 1f);
         }
 
+        // Job: menus. A drag on an equipment row opens its right menu (装备 / 脱下 / 摧毁) over a
+        // nine-grid back; 装备 wears the row's weapon and closes the menu with its back.
+        [Fact]
+        public void EquipRowRightMenuOpensOverItsBackAndWears()
+        {
+            Game.Start();
+            Assert.Equal(GMFunctions.COMMAND_RESULT.SUCCESS, GMFunctions.AddItem(new[] { "1010001" }));
+            System.Collections.Generic.Dictionary<ulong, CItemBase> items;
+            Assert.True(GameData.Instance.ItemMan.TryGetItemsByID(1010001, out items));
+            ulong id = 0;
+            foreach (ulong k in items.Keys) id = System.Math.Max(id, k);
+            Key(KeyCode.C);
+            Assert.True(UIClick.Click(GameObject.Find("UICamera/UICam/EquipPlane(Clone)/RightLayer/1_" + id + "/ItemBtn")));
+            Game.Frames(1);
+            Assert.True(UIClick.Send(GameObject.Find("Child_1_" + id + "/ItemBtn"), POINTER_INFO.INPUT_EVENT.DRAG));
+            Game.Frames(1);
+            GameObject wear = GameObject.Find("UICamera/UICam/EquipMenu/装备");
+            Assert.NotNull(wear);
+            Assert.NotNull(GameObject.Find("UICamera/UICam/PopBackGround"));
+
+            Assert.True(UIClick.Click(wear));
+            Game.Frames(1);
+            Assert.Equal(id, Player.Instance.ItemFolder.WearOperate[RoleWearEquipPos.WEAR_WEAPON].ID);
+            Assert.False(wear.activeInHierarchy);
+            Assert.Null(GameObject.Find("UICamera/UICam/PopBackGround"));
+        }
+
         // A level's fight-camera area is found by its id once the level starts, and is gone after
         // the next level load.
         [Fact]
