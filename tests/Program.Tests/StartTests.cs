@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.IO;
 using UnityEngine;
@@ -50,6 +51,22 @@ namespace Program.Tests
             Game.Frames(60);
             Input.ReleaseKey(KeyCode.D);
             Assert.True(player.IsDead() || player.IsDieing());
+        }
+
+        // A logged exception starts the bug reporter in the data folder, and the day's log file goes on:
+        // a warning logged after it reaches the file too.
+        [Fact]
+        public void TheDaysLogFileGoesOnAfterALoggedException()
+        {
+            Game.Start();
+            string mark = Guid.NewGuid().ToString("N");
+            Debug.LogException(new InvalidOperationException("thrown " + mark));
+            Debug.LogWarning("after " + mark);
+            global::Main.Quit();
+            DateTime now = DateTime.Now;
+            string text = File.ReadAllText(Path.Combine("Log", "game_" + now.Year + "_" + now.Month + "_" + now.Day + ".log"));
+            Assert.Contains("Exception : InvalidOperationException: thrown " + mark, text);
+            Assert.Contains("Warning : after " + mark, text);
         }
     }
 }
