@@ -141,8 +141,8 @@ namespace Program.Tests
 
         // ---- 4. the log mirrored into daily files ----
 
-        // The bug reporter is not here: its start fails inside the log callback, which the engine
-        // keeps from the code that logged.
+        // The bug reporter is not in this data folder: its start fails inside the log callback, which the
+        // engine keeps from the code that logged.
         [Fact]
         public void PublishLogWritesErrorsIntoTodaysFileAndTheGameGoesOnWithoutTheReporter()
         {
