@@ -265,9 +265,9 @@ public class SkillUpdateEYCall : CSkillBase
 					// camera-path work is skipped but the skill still runs.
 					Go.transform.FindChild(m_strCloseGoName).gameObject.SetActiveRecursively(false);
 					Go.transform.FindChild(m_strOpenGoName).gameObject.SetActiveRecursively(true);
-					// The camera rotation is set from raw zero components and the camera is locked
+					// The camera rotation is reset to identity and the camera is locked
 					// while the path plays. The shoot-begin phase unlocks it again.
-					Player.Instance.m_cModCamera.mainCamera.transform.rotation = new Quaternion(0, 0, 0, 0);
+					Player.Instance.m_cModCamera.mainCamera.transform.rotation = Quaternion.identity;
 					Player.Instance.m_cModCamera.isLockCamera = true;
 					CameraPathByBezier Cpb = Go.transform.FindChild(m_strOpenGoName).GetComponent<CameraPathByBezier>();
 					if (Cpb != null)
@@ -332,7 +332,7 @@ public class SkillUpdateEYCall : CSkillBase
 					if (Go != null)
 					{
 						Player.Instance.m_cModCamera.isLockCamera = false;
-						Player.Instance.m_cModCamera.mainCamera.transform.rotation = new Quaternion(0, 0, 0, 0);
+						Player.Instance.m_cModCamera.mainCamera.transform.rotation = Quaternion.identity;
 						if (cpm != null)
 						{
 							cpm.Stop();

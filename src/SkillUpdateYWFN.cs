@@ -328,9 +328,9 @@ public class SkillUpdateYWFN : CSkillBase {
                     if (Go != null) {
                         Go.transform.FindChild(m_strCloseGoName).gameObject.SetActiveRecursively(false);
                         Go.transform.FindChild(m_strOpenGoName).gameObject.SetActiveRecursively(true);
-                        // Sets the camera rotation to an all-zero quaternion. The camera is locked
+                        // Resets the camera rotation to identity. The camera is locked
                         // here and unlocked only in the SHOOT_END stage.
-                        Player.Instance.m_cModCamera.mainCamera.transform.rotation = new Quaternion(0, 0, 0, 0);
+                        Player.Instance.m_cModCamera.mainCamera.transform.rotation = Quaternion.identity;
                         Player.Instance.m_cModCamera.isLockCamera = true;
 
                         CameraPathByBezier t = Go.transform.FindChild(m_strOpenGoName).GetComponent<CameraPathByBezier>();
@@ -480,7 +480,7 @@ public class SkillUpdateYWFN : CSkillBase {
                     if (!anima.IsPlaying((ACTION_INDEX)m_iSkillAni)) {
                         if (Go != null) {
                             Player.Instance.m_cModCamera.isLockCamera = false;
-                            Player.Instance.m_cModCamera.mainCamera.transform.rotation = new Quaternion(0, 0, 0, 0);
+                            Player.Instance.m_cModCamera.mainCamera.transform.rotation = Quaternion.identity;
                             cpm.Stop();
                         }
                         m_fCreateTime = GameTime.time;

@@ -234,7 +234,7 @@ public class SkillUpdateZMZF : CSkillBase
 
                     // The camera is locked here and unlocked in SHOOT_MIDDLE, so the path controls
                     // it for the length of the skill.
-                    Player.Instance.m_cModCamera.mainCamera.transform.rotation = new Quaternion(0, 0, 0, 0);
+                    Player.Instance.m_cModCamera.mainCamera.transform.rotation = Quaternion.identity;
                     Player.Instance.m_cModCamera.isLockCamera = true;
 
                     CameraPathByBezier cpb = Go.transform.FindChild(m_strOpenGoName).GetComponent<CameraPathByBezier>();
@@ -344,7 +344,7 @@ public class SkillUpdateZMZF : CSkillBase
                     if (Go != null)
                     {
                         Player.Instance.m_cModCamera.isLockCamera = false;
-                        Player.Instance.m_cModCamera.mainCamera.transform.rotation = new Quaternion(0, 0, 0, 0);
+                        Player.Instance.m_cModCamera.mainCamera.transform.rotation = Quaternion.identity;
 
                         cpm.Stop();
                     }
