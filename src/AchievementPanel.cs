@@ -581,7 +581,7 @@ public class AchievementPanel : SynopsisChildBase
     {
         SetInfo();
         // Selecting the first entry fills the list and highlights row 0, then the content panel is
-        // hidden, so the screen opens with no description shown.
+        // hidden; Show re-activates the page with it, so the page opens on that entry.
         ActiveItem(0,0);
         SetContentActive(false);
 
@@ -712,10 +712,8 @@ public class AchievementPanel : SynopsisChildBase
         if (content == null)
             return;
 
-        // This only ever hides the panel. Showing it again depends on the object being re-enabled
-        // elsewhere, for example by Show activating everything recursively.
-        if(!active)
-            content.SetActiveRecursively(active);
+        // Shows or hides the panel together with all of its children.
+        content.SetActiveRecursively(active);
     }
 
 

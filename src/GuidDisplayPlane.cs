@@ -474,17 +474,13 @@ public class GuidDisplayPlane : SynopsisChildBase
     }
 
     /// <summary>
-    /// Only hiding is done here. Showing is left to whatever re-activates the parent, so a true
-    /// argument has no effect.
+    /// Shows or hides the content area together with all of its children.
     /// </summary>
     private void SetContentActive(bool active)
     {
         if (null == content) { return; }
 
-        if (!active)
-        {
-            content.SetActiveRecursively(active);
-        }
+        content.SetActiveRecursively(active);
     }
 
     public override void Show()
