@@ -201,10 +201,11 @@ public class AdeptTalentPlane : GUIBase
             }
         }
 
+        if (m_UIBtChongneng == null)
         {
             EventEZMsg pEvent = RegisterChildEZMsg(GUI_TYPE.UICMD_NONE, AddSoulName);
             m_UIBtChongneng = MiddlePlane.transform.FindChild(AddSoulNamePath).GetComponent<UIButton>();
-            if (m_UIBtChongneng != null)
+            if (m_UIBtChongneng != null && pEvent != null)
             {
                 m_UIBtChongneng.AddInputDelegate(pEvent.OnCallBackMethod);
             }
@@ -383,7 +384,10 @@ public class AdeptTalentPlane : GUIBase
         }
 
         // The marker sits at the end of the path.
-        pLinePoint.position = BtnPos[BtnPos.Count - 1];
+        if (BtnPos.Count > 0)
+        {
+            pLinePoint.position = BtnPos[BtnPos.Count - 1];
+        }
         for (int i = 1; i < BtnPos.Count; i++)
         {
             pLines[i - 1].SetVertexCount(2);
@@ -392,7 +396,7 @@ public class AdeptTalentPlane : GUIBase
         }
         // N points fill N-1 segments, so the remaining renderers from index N-1 onward are
         // cleared.
-        for (int i = BtnPos.Count - 1; i < pLines.Count; i++)
+        for (int i = Mathf.Max(0, BtnPos.Count - 1); i < pLines.Count; i++)
         {
             pLines[i].SetVertexCount(0);
         }
