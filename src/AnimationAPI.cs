@@ -106,8 +106,9 @@ public class AnimationAPI : MonoBehaviour {
 		clip.SetCurve(string.Empty, typeof(Material), "_MainTex.offset.x",
 			              AnimationCurve.Linear (materialTimeStart, materialValueStart, materialTimeEnd, materialValueEnd));
 
-		animation.AddClip(clip, clip.name);
-        animation.Play(clip.name);
+		animation.AddClip(clip, "MaterialAnimation");
+		animation["MaterialAnimation"].layer = 1;
+        animation.Play("MaterialAnimation");
 	}
 
 	void MaterialOffset()
