@@ -445,7 +445,12 @@ public class AttachMagicPlane : GUIBase {
                 // The old row is redrawn before currentUsemagicFigure is overwritten.
                 if (weapon.HasMagicFigure)
                 {
+                    ItemMagicFigure oldMagicFigure = player.ItemFolder.GetFolderItem<ItemMagicFigure>(weapon.MagicFigureId);
                     weapon.DetachMagicFigure(true);
+                    if (null != oldMagicFigure)
+                    {
+                        oldMagicFigure.ClearFigureEnergy();
+                    }
                     SetItemContent(containerList[currentUsemagicFigure], magicFigures[magicFiguresList[currentUsemagicFigure]]);
                 }
 

@@ -392,6 +392,39 @@ namespace Program.Tests
             Assert.Equal(5f, weapon.DynamicData.ITEM_ADDATTRIBUTES_MAP[ITEM_ADD_ATTRIBUTE.IAAT_PHYATK_PERCENT]);
             Assert.False(Player.Instance.ItemFolder.GetFolderItem<ItemMagicFigure>(crystal).IS_USED);
         }
+
+        [Fact]
+        public void EnchantingWithASecondCrystalFreesTheFirst()
+        {
+            Start();
+            ulong sword = Give(1010001);
+            ulong first = Give(4010001);
+            ulong second = Give(4010001);
+            ItemWeapon weapon = Player.Instance.ItemFolder.GetFolderItem<ItemWeapon>(sword);
+            AttachMagicPlane plane = UI.GetGUI<AttachMagicPlane>();
+            plane.Show();
+            plane.SetListItem(sword);
+            Transform list = UIFind("AttachMagicPlane(Clone)/List/ScrollList").transform;
+            System.Collections.Generic.List<Transform> rows = new System.Collections.Generic.List<Transform>();
+            foreach (Transform t in list.GetComponentsInChildren<Transform>(true))
+                if (t.name == "MagicItem(Clone)") rows.Add(t);
+            Assert.Equal(2, rows.Count);
+
+            // A double tap on each row in turn: the second crystal takes the first one's place, and
+            // the first is free again, so a double tap puts it back.
+            Click(rows[0].Find("Mask").gameObject);
+            Click(rows[0].Find("Mask").gameObject);
+            Assert.Equal(first, weapon.MagicFigureId);
+            Click(rows[1].Find("Mask").gameObject);
+            Click(rows[1].Find("Mask").gameObject);
+            Assert.Equal(second, weapon.MagicFigureId);
+            Assert.False(Player.Instance.ItemFolder.GetFolderItem<ItemMagicFigure>(first).IS_USED);
+            Assert.Equal(string.Empty, rows[0].Find("AttachInfo").GetComponent<SpriteText>().Text);
+            Click(rows[0].Find("Mask").gameObject);
+            Click(rows[0].Find("Mask").gameObject);
+            Assert.Equal(first, weapon.MagicFigureId);
+            Assert.Equal(15f, weapon.DynamicData.ITEM_ADDATTRIBUTES_MAP[ITEM_ADD_ATTRIBUTE.IAAT_PHYATK_PERCENT]);
+        }
             [Fact]
         public void BrewingTurnsTwoFangsAndEssenceIntoAPill()
         {
