@@ -55,7 +55,7 @@ public class AttackMagicWeapon : AttackUpdateBase
         attackInfo = (AttackAnimationInfo.ComboInfoMagicWeapon)info;
 
         attachHarm.Clear();
-        float minTime = 0f;
+        float minTime = float.MaxValue;
         sendData = new List<BuletSendData>();
         // Flattens every bullet's SendTime array into one list; SendEffect, EffectPos and
         // EffectEuler must be at least as long as SendTime, or the indexing throws.
@@ -68,10 +68,9 @@ public class AttackMagicWeapon : AttackUpdateBase
                  bulletData.sendPos = attackInfo.bulletData[i].EffectPos[n];
                  bulletData.sendEuler = attackInfo.bulletData[i].EffectEuler[n];
                 sendData.Add(bulletData);
-                // A minTime of 0 means nothing has been picked yet, so a send time of exactly 0
-                // never stays the minimum and a later one replaces it. Example: times 0.3, 0.1,
+                // The earliest send time becomes the first shot. Example: times 0.3, 0.1,
                 // 0.5 keep 0.1.
-                if (attackInfo.bulletData[i].SendTime[n] < minTime || minTime == 0)
+                if (attackInfo.bulletData[i].SendTime[n] < minTime)
                 {
                     firstSendBullet = bulletData;
                     minTime = bulletData.time;
