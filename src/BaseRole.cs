@@ -365,7 +365,7 @@ public class FloatingHealthbar : MonoBehaviour
 		
         float fCamMonDis = Vector3.Distance(HPTarget.transform.position, cam.transform.position);
         //距离超过25 血条不显示
-        if (fCamMonDis > 25f)
+        if (fCamMonDis > 25f || Vector3.Dot(v, cam.transform.forward) <= 0f)
         {
             if (HPGUI.active)
                 HPGUI.SetActiveRecursively(false);
