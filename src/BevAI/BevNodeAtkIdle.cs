@@ -6,7 +6,7 @@ namespace BevAI
     {
         public override bool Evaluate(BevNodeInputParam input)
         {
-            if (input.role.modMFS.GetCurrentStateId() == CONTROL_STATE.SKILL)
+            if (input.role.modMFS != null && input.role.modMFS.GetCurrentStateId() == CONTROL_STATE.SKILL)
                 return false;
             if (input.role.modMFS != null)
             {

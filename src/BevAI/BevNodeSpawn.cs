@@ -4,8 +4,7 @@ namespace BevAI
     {
         public override bool Evaluate(BevNodeInputParam input)
         {
-            // modMFS is used here before its null check, so the role must have one.
-            if (input.role.modMFS.GetCurrentStateId() == CONTROL_STATE.SKILL)
+            if (input.role.modMFS != null && input.role.modMFS.GetCurrentStateId() == CONTROL_STATE.SKILL)
                 return false;
             if (input.role.modMFS != null)
             {
