@@ -74,8 +74,8 @@ namespace BevAI
 
                 // Scores how closely the skill range fits the current distance; lower is better,
                 // and longer ranges get a small bonus. Example: distance 5 with range 4 scores 1 -
-                // 0.25 = 0.75. A range of 0 gives an infinite bonus, so that skill wins.
-                float icha = Mathf.Abs(dis - actionInfo[i].actionRange) - (1.0f / actionInfo[i].actionRange);
+                // 0.25 = 0.75. A range of 0 gets no bonus.
+                float icha = Mathf.Abs(dis - actionInfo[i].actionRange) - (actionInfo[i].actionRange > 0f ? 1.0f / actionInfo[i].actionRange : 0f);
 
                 if (icha < mindis)
                 {
@@ -101,11 +101,10 @@ namespace BevAI
                 {
                     if (input.Skill.SkillIsReady(curAction.actionValue))
                     {
-                        // input.type is set only on the first cast by this node instance. Later
-                        // casts leave input.type as it was.
+                        // input.type is set on every cast by this node instance.
+                        input.type = BevNodeType.AttactSkill;
                         if (skillCount)
                         {
-                            input.type = BevNodeType.AttactSkill;
                             skillCount = false;
                         }
                         input.exitTime = UnityEngine.Random.Range(input.AttackData.AttackTimeMin, input.AttackData.AttacktimeMax);

@@ -62,9 +62,9 @@ namespace BevAI
                 }
 				// Prefers the range closest to the current distance, with a 1/range bonus
 				// favouring shorter ranges. For example, at distance 5, range 4 scores 1 − 0.25 =
-				// 0.75 and range 6 scores 1 − 0.167 ≈ 0.83, so range 4 wins. A zero range gives an
-				// infinite bonus.
-				float disOffset = Mathf.Abs( fDis  - curCanUseActionList[i].actionRange) - 1/curCanUseActionList[i].actionRange;
+				// 0.75 and range 6 scores 1 − 0.167 ≈ 0.83, so range 4 wins. A zero range gets no
+				// bonus.
+				float disOffset = Mathf.Abs( fDis  - curCanUseActionList[i].actionRange) - (curCanUseActionList[i].actionRange > 0f ? 1/curCanUseActionList[i].actionRange : 0f);
                 if (disOffset < minDisOffset)
 				{
 					minDisOffset = disOffset;

@@ -146,6 +146,21 @@ namespace Program.Tests
 			Assert.True(player.GetCurHpPercent() < 1f);
 		}
 
+		// Job 46: the skill attack node weighs its skills by range; the chieftain's own restore (3002)
+		// has range 0 and must not shadow its rush (2001, range 8) when the player stands 7 away.
+		[Fact]
+		public void SkillAttackNodeCastsTheRushInRangeWhileASelfSkillIsReady()
+		{
+			Player player = Game.StartAtOrigin();
+			Role chief = Game.Spawn(107, new Vector3(0f, 0f, 7f), 180f);
+			BevAI.BevNodeInputParam input = new BevAI.BevNodeInputParam();
+			input.role = chief;
+			input.targetRole = player;
+			input.dis = Vector3.Distance(chief.GetPos(), player.GetPos());
+			Assert.True(new BevAI.BevNodeAttactSkill().Evaluate(input));
+			Assert.Contains(CSkillManager.Instance.m_lstSkill, skill => skill.m_cSourceRole == chief && skill.ID == 2001);
+		}
+
 		// Job 70: the grey wolf's grip (QTE 2, which its tree starts at half life) runs its steps: the
 		// wolf is pulled in front of the player with a glow on it and the QTE camera locked; Space in
 		// time breaks free: the player strikes, sparks fly, the wolf is thrown back and the player
