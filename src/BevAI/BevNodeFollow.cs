@@ -25,8 +25,8 @@ namespace BevAI
                     return false;
                 // TransformPoint maps the offset through the player's rotation, so the follow spot
                 // turns with the player. For example, an offset of (0, z=-2) keeps the role 2
-                // behind the player's facing. The player's world y is fed in as a local y.
-                Vector3 position = mRole.GetTrans().TransformPoint(new Vector3(xPos, mRole.GetPos().y, zPos));
+                // behind the player's facing. The local y is 0, so the spot sits at the player's height.
+                Vector3 position = mRole.GetTrans().TransformPoint(new Vector3(xPos, 0f, zPos));
                 // A yDis of 0 means the role always tries to move to the spot, with no distance
                 // gate.
                 if (yDis == 0f)
