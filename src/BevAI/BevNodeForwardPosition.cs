@@ -59,11 +59,10 @@ namespace BevAI
                                     input.type = BevNodeType.MoveForwardPos;
                                     lastTrueTime = GameTime.time;
                                     Vector3 _distance = new Vector3(info._xPos, info._yPos, info._zPos);
-                                    // Compares lengths from the world origin, not the gap between
-                                    // the two points. For example, a target magnitude of 10
-                                    // against a role magnitude of 9.5 falls within 8.5 to 10.5, so
-                                    // the counter advances by 1.
-                                    if (_distance.magnitude < input.role.GetPos().magnitude + 1f)
+                                    // Compares the gap between the target point and the role.
+                                    // When the role is within 1 unit of the point, the counter
+                                    // advances by 1.
+                                    if ((_distance - input.role.GetPos()).magnitude < 1f)
                                     {
                                         if (_distance.magnitude > input.role.GetPos().magnitude - 1f)
                                             input.Att.UpdateAttributeNum(ATTRIBUTE_TYPE.ATT_WALKPATH, 1, true);
