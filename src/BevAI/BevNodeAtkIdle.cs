@@ -8,10 +8,11 @@ namespace BevAI
         {
             if (input.role.modMFS != null && input.role.modMFS.GetCurrentStateId() == CONTROL_STATE.SKILL)
                 return false;
+            if (input.targetRole == null)
+                return false;
             if (input.role.modMFS != null)
             {
-                // Needs a non-null targetRole. The idle time is random between IdleMinTime and
-                // IdleMaxTime.
+                // The idle time is random between IdleMinTime and IdleMaxTime.
                 if (input.role.modMFS.ChangeState(new ControlEventAttackIdle(false, input.targetRole.GetTrans(), 0
                     , UnityEngine.Random.Range(input.AttackData.IdleMinTime,input.AttackData.IdleMaxTime))))
                 {

@@ -6,9 +6,11 @@ namespace BevAI
     {
         public override bool Evaluate(BevNodeInputParam input)
         {
+            if (input.targetRole == null)
+                return false;
             if (input.role.modMFS != null)
             {
-                // This node does not check for a skill state or a null target. The target
+                // This node does not check for a skill state. The target
                 // transform is passed so the surround follows it, and AttackData supplies the
                 // surround settings.
                 if (input.role.modMFS.ChangeState(new ControlEventWalkSurround(false, input.targetRole.GetTrans(), ACTION_INDEX.AN_RUN,

@@ -10,6 +10,8 @@ namespace BevAI
             {
                 if (input.role.modMFS.GetCurrentStateId() == CONTROL_STATE.SKILL)
                     return false;
+                if (input.targetRole == null)
+                    return false;
                 // Mirrors BevNodeMoveRight. The same lateral-move rule applies.
                 if (input.role.GetStaticRoleInfo().GetLateralMove() == true)
                 {
