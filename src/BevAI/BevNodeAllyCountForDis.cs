@@ -5,12 +5,14 @@ namespace BevAI
 	
 	/// <summary>
 	/// True while fewer allies than MaxSurroundAmount are near the target within InMaxRange.
-	/// targetRole must not be null.
+	/// Fails when there is no current target.
 	/// </summary>
 	public class BevNodeAllyCountForDis : BevNodeCondition
 	{
 		public override bool Evaluate(BevNodeInputParam input)
 		{
+			if (input.targetRole == null)
+				return false;
 			List<Role> lst = SceneManager.RoleMan.GetNearestPartyEx( input.role, input.targetRole.GetPos() , input.AttackData.InMaxRange );
 			if( lst.Count < input.AttackData.MaxSurroundAmount)
 				return true;

@@ -26,7 +26,11 @@ namespace BevAI
 
 		public override bool Evaluate(BevNodeInputParam input)
 		{
-			// targetRole is dereferenced without a null check.
+			// The condition fails when there is no current target.
+			if (input.targetRole == null)
+			{
+				return false;
+			}
 			float fDis = Vector3.Distance( input.targetRole.GetPos() , input.role.GetPos() );
 			List<Action> curCanUseActionList = new List<Action>();
 			

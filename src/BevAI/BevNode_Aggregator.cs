@@ -37,6 +37,8 @@ namespace BevAI
 		/// </summary>
 		public override bool Evaluate( BevNodeInputParam input )
 		{
+			if( input.targetRole == null )
+				return false;
 			float distanceToTarget = Vector3.Distance( input.targetRole.GetPos() , input.role.GetPos() );
 
 			List<Action> bonusRangeList = new List<Action>();
