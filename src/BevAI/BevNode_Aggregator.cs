@@ -344,7 +344,7 @@ namespace BevAI
             }
             // Once the attack quota is met, the counter is zeroed both locally and in the
             // attribute, and the wait restarts at 0.8–1.1 times the prepare time.
-            if (input.hadAttackTimes >= input.attackTimes)//已经完成了规定次数的攻击
+            if (input.Att != null && input.hadAttackTimes >= input.attackTimes)//已经完成了规定次数的攻击
 			{
                 input.exitTime = UnityEngine.Random.Range(input.Att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_PREPARE_TIME) * 0.8f, input.Att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_PREPARE_TIME) * 1.1f);
                 input.hadAttackTimes = 0;
@@ -369,16 +369,15 @@ namespace BevAI
 			{
                 // _bTime is never set back to true in this class, so only the first call with a
                 // target seeds exitTime from the 0.8–1.5 range.
-                if (_bTime == true)
+                if (_bTime == true && input.Att != null)
                 {
                     input.exitTime = UnityEngine.Random.Range(input.Att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_PREPARE_TIME) * 0.8f, input.Att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_PREPARE_TIME) * 1.5f);
                     _bTime = false;
                 }
                 if (input.exitTime > 0)
 				{
-                    // Each call subtracts CurTime in full on top of the frame-scaled power, so
-                    // with the default of 1 the wait ends after a few calls whatever the frame
-                    // time.
+                    // Each call subtracts the frame-scaled power plus CurTime, which the trees set
+                    // to 0.
                     input.exitTime = input.exitTime - (power * GameTime.deltaTime + CurTime);
 					return false;
 				}
@@ -478,7 +477,7 @@ namespace BevAI
 			{
 				// This runs after the reset branch, so on the first call it overrides any value
 				// set there.
-				if ( _bTime == true )
+				if ( _bTime == true && input.Att != null )
 				{
                     input.exitTime = attackingAlly *
                         UnityEngine.Random.Range(input.Att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_PREPARE_TIME) * 0.6f, input.Att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_PREPARE_TIME) * 1.25f);
