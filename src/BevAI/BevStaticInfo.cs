@@ -42,6 +42,7 @@ namespace BevAI
 			BevTreeInfo newInfo = new BevTreeInfo();
 			newInfo.TreeID = bti.TreeID;
 			newInfo.NodeType = bti.NodeType;
+			newInfo.Name = bti.Name;
 			newInfo.nodeList = new List<BevStaticInfo>();
 			newInfo.nodeList.Clear();
 			for(int i = 0; i < bti.nodeList.Count; ++i)
