@@ -6,8 +6,8 @@ namespace BevAI
     using System.Linq;
 
 	/// <summary>
-	/// Static registry of every loaded tree. Entries stay until Clear, and RootNodeList is never
-	/// cleared here.
+	/// Static registry of every loaded tree. Entries stay until Clear, and each load resets
+	/// BevInfoList and RootNodeList.
 	/// </summary>
 	public class BevTreeData
 	{
@@ -91,8 +91,8 @@ namespace BevAI
 		}
 		
 		/// <summary>
-		/// Returns the first root registered for the tree ID. Because RootNodeList is not cleared
-		/// on reload, an older root can shadow a newer one.
+		/// Returns the first root registered for the tree ID. RootNodeList is cleared on each
+		/// load, so only roots from the latest load are searched.
 		/// </summary>
 		public static BevStaticInfo GetBevRootNode(int ID)
 		{
@@ -132,9 +132,10 @@ namespace BevAI
             string config = "BehaviorAI";
             List<string> BehaviorAIStr = NS_RoleBaseFun.RoleBaseFun.LoadConfInAssets(config);
 
-			// Only BevInfoList is reset, so roots accumulate in RootNodeList across repeated
-			// loads.
+			// Both BevInfoList and RootNodeList are reset, so roots do not accumulate across
+			// repeated loads.
 			BevInfoList.Clear();
+			RootNodeList.Clear();
 			
             int j = 0;
             int treeNodeAmount = System.Convert.ToInt32(BehaviorAIStr[j]);
@@ -214,6 +215,7 @@ namespace BevAI
 
 			int bevCount = br.ReadInt32();
 			BevInfoList.Clear();
+			RootNodeList.Clear();
 
 			for(int i = 0; i < bevCount; ++i)
 			{
