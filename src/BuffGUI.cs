@@ -147,8 +147,8 @@ public class ImgSrcData : System.IComparable
         this.path = ph;
     }
     /// <summary>
-    /// Orders by texture height. A missing texture or a non-ImgSrcData argument returns -1. That
-    /// result is not symmetric, so sorting with missing textures can give an inconsistent order.
+    /// Orders by texture height. Entries with a missing texture sort before the others and equal
+    /// to each other. A non-ImgSrcData argument returns -1.
     /// </summary>
     public int CompareTo(object obj)
     {
@@ -157,7 +157,7 @@ public class ImgSrcData : System.IComparable
             ImgSrcData a = (ImgSrcData)obj;
             if (tex == null || a.tex == null)
             {
-                return -1;
+                return (tex == null ? 0 : 1) - (a.tex == null ? 0 : 1);
             }
             return tex.height.CompareTo(a.tex.height);
         }
