@@ -57,6 +57,7 @@ public class ButtonClickDownUp : ButtonEventBase
 		// while they are being iterated.
 		List<KeyCode> keys = new List<KeyCode>(m_keys);
 		List<bool> hasClicked = new List<bool>(m_hasClicked);
+		List<bool> clickedBefore = m_hasClicked;
 
 		// Presses are read only in a frame where a non-mouse key went down. In those frames,
 		// releases are skipped, so a release in the same frame as another key press is missed.
@@ -82,7 +83,10 @@ public class ButtonClickDownUp : ButtonEventBase
 				}
 			}
 		}
-		m_hasClicked = new List<bool>(hasClicked);
+		if (m_hasClicked == clickedBefore)
+		{
+			m_hasClicked = new List<bool>(hasClicked);
+		}
 
 	}
 }
