@@ -192,6 +192,7 @@ public class CDecal
     /// </summary>
     static DecalProjector CreatDecale(DS_Decals decale, DecalsMesh decalMesh, Vector3 hitPoint, Vector3 hitNormal, Collider hitCollider, int uvIndex, Vector3 decalScale, float cullingAngle, float meshOffset)
     {
+        DecalProjector m_DecalProject = null;
         try
         {
             if (hitCollider == null)
@@ -231,7 +232,7 @@ public class CDecal
             DecalQua *= RandomQua;
 
             TerrainCollider s_TerrainCollider = hitCollider as TerrainCollider;
-            DecalProjector m_DecalProject = null;
+            m_DecalProject = null;
             if (s_TerrainCollider != null)
             {
                 Terrain s_Terrain = s_TerrainCollider.GetComponent<Terrain>();
@@ -295,6 +296,11 @@ public class CDecal
         catch (Exception e)
         {
             Debug.Log(e.Message);
+            if (m_DecalProject != null && decalMesh != null && decale != null)
+            {
+                decalMesh.RemoveProjector(m_DecalProject);
+                decale.UpdateDecalsMeshes(decalMesh);
+            }
             return null;
         }
     }
