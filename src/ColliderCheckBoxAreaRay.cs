@@ -78,9 +78,9 @@ public class ColliderCheckBoxAreaRay : ColliderCheckRay
         // position.
         var point = -castDirection * castLength * 0.5f + base.transform.position;
 
-        // The end centres sit a full half-length out, so in the example above they are 1.5 to
-        // either side and the caps reach 2.0.
-        float d = (length) * 0.5f;
+        // The end centres are inset by r, so in the example above they are 1.0 to
+        // either side and the caps reach 1.5.
+        float d = (length - 2 * r) * 0.5f;
         topNearPoint = point + capsuleDirection * d;
         bottomNearPoint = point + (-capsuleDirection) * d;
 
@@ -107,7 +107,7 @@ public class ColliderCheckBoxAreaRay : ColliderCheckRay
         castDirection = castDirection.normalized;
         var point = -castDirection * castLength * 0.5f + base.transform.position;
 
-        // Unlike Raycast, these centres are inset by r, so the drawn spheres sit inside the box.
+        // As in Raycast, these centres are inset by r, so the drawn spheres sit inside the box.
         float d = (length - 2 * r) * 0.5f;
         Vector3 p0 = point + capsuleDirection * d;
         Vector3 p1 = point + (-capsuleDirection) * d;
