@@ -49,6 +49,12 @@ public class ColliderCheckCollision : CollisionCheckCollider
     protected HitEventArgs CreatEvent(Collision collision)
     {
         // Only the first contact point and its normal are kept.
-        return new HitEventArgs(collision.collider, collision.contacts[0].point, collision.contacts[0].normal, collision.relativeVelocity);
+        ContactPoint[] contacts = collision.contacts;
+        if (contacts.Length == 0)
+        {
+            // No contact points (e.g. on exit): use this object's position and no normal.
+            return new HitEventArgs(collision.collider, transform.position, Vector3.zero, collision.relativeVelocity);
+        }
+        return new HitEventArgs(collision.collider, contacts[0].point, contacts[0].normal, collision.relativeVelocity);
     }
 }
