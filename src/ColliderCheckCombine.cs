@@ -71,11 +71,14 @@ public class ColliderCheckCombine : ColliderCheckObject
 				//这里是为了防止部件之间互相碰撞。
 				for (int i=0;i<colliders.Length-1;i++)
 				{
-					colliders[i].enabled=true;
-					colliders[i+1].enabled=true;
-					// Only neighbouring entries are paired: with colliders A, B, C, the pairs A–B
-					// and B–C ignore each other. With zero or one collider the loop does not run.
-					Physics.IgnoreCollision(colliders[i],colliders[i+1],true);
+					for (int j=i+1;j<colliders.Length;j++)
+					{
+						colliders[i].enabled=true;
+						colliders[j].enabled=true;
+						// Every pair of entries is paired: with colliders A, B, C, the pairs A–B,
+						// A–C and B–C ignore each other. With zero or one collider the loop does not run.
+						Physics.IgnoreCollision(colliders[i],colliders[j],true);
+					}
 				}
 			}
 		}
