@@ -129,9 +129,9 @@ public class ColliderCheckCutRay : ColliderCheckRay
 				for (int i=1;i<=newPointAmount;i++)
 				{
 					// Each intermediate line is the previous direction rotated by i steps about
-					// transform.up and rebuilt at full weaponLength, so from and to always hold
+					// world up and rebuilt at full weaponLength, so from and to always hold
 					// the same number of points.
-					Vector3[] to=GetRotateVector(betweenAngle*i,lastTime,transform.up);
+					Vector3[] to=GetRotateVector(betweenAngle*i,lastTime,Vector3.up);
 					CheckBetweenArrayPoints(from,to,WeaponRadius);
 					from=to;
 					if (Application.isEditor)
