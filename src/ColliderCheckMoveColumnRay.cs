@@ -47,6 +47,8 @@ public class ColliderCheckMoveColumnRay : ColliderCheckRay
 
 		Vector3 pos=transform.position;
 		Vector3 direction=(pos-lastPos).normalized;
+		if (direction == Vector3.zero)
+			direction = transform.up;
 			
 		// 半球中心。
 		Vector3 top = pos+ direction * 0.5f * Height;
@@ -54,7 +56,7 @@ public class ColliderCheckMoveColumnRay : ColliderCheckRay
 		Vector3 bottom = lastPos- direction * 0.5f * Height;
           
 		// The length is the move plus Height: moving 2 units with Height 1 gives 3. With no
-		// movement, direction is the zero vector and the length is 0.
+		// movement, direction falls back to the object's up axis and the length is Height.
 		float distance=(top-bottom).magnitude;
 		RaycastHit[] hits = Physics.SphereCastAll(top, Radius,-direction,distance, (int)EffectiveLayer);
 		if (hits != null)
