@@ -1,6 +1,6 @@
 /*
  * Builds a crafting-style panel from a prefab and keeps it hidden until it is shown. On each Show
- * it finds its child objects again, wires the icon button to a child-message event, and places its
+ * it finds its child objects again, wires the icon button to a child-message event once, and places its
  * left, middle and right parts on screen. Init must run before Show or Hide, because both use the
  * plane it creates. Pointer input that reaches OnChildEZMessage is passed to the base handler only
  * on release.
@@ -19,6 +19,7 @@ public class ComposePlane : GUIBase
     private Transform m_Plane;
     private Texture2D m_DefultIcon;
     private Texture2D m_LockIcon;
+    private bool m_IconDelegateAdded = false;
 
     public Dictionary<string, Transform> m_UIObjects = new Dictionary<string, Transform>();
     public override bool Init()
@@ -107,9 +108,10 @@ public class ComposePlane : GUIBase
         UIButton iconBtn = (m_UIObjects[UISrc].FindChild(NameIconMsg).GetComponent(typeof(UIButton)) as UIButton);
         EventEZMsg iconEvent = RegisterChildEZMsg(GUI_TYPE.UICMD_NONE,MsgSrc);
 
-        if (iconBtn != null && iconEvent != null)
+        if (iconBtn != null && iconEvent != null && !m_IconDelegateAdded)
         {
             iconBtn.AddInputDelegate(iconEvent.OnCallBackMethod);
+            m_IconDelegateAdded = true;
         }
     }
 
