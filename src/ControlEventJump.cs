@@ -33,7 +33,7 @@ public class ControlEventJump : ControlEventBase {
     public ControlEventJump(Boolean Forced, Vector3 start, Vector3 end, float jumpTime, float jumpHeidht)
         : base(Forced) {
         m_iInputId = CONTROL_INPUT.JUMP;
-        m_bP2P = false;
+        m_bP2P = true;
         m_vecStart = start;
         m_vecEnd = end;
         m_fJumpHeight = jumpHeidht;
