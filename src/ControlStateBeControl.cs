@@ -52,7 +52,8 @@ class ControlStateBeControl : ControlStateBase
         // KeyManager.controlRole goes back to the player in both bind types, including when this
         // state never took it. The CharacterController is re-enabled so normal movement works
         // again.
-        bindRoleInfo.role.RemoveBindRole(bindRoleInfo);
+        if (bindRoleInfo != null)
+            bindRoleInfo.role.RemoveBindRole(bindRoleInfo);
         KeyManager.controlRole = Player.Instance;
 
         CharacterController cc = m_cRole.GetTrans().GetComponent<CharacterController>();
