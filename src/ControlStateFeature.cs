@@ -79,7 +79,8 @@ public class ControlStateFeature : ControlStateBase
         // saved in OnEnter.
         GameData.Instance.HashChange(role.MonInfo.MonsterID, 1);
         KeyManager.hotKeyEnabled = true;
-        Player.Instance.m_cModCamera.SetCameraState(ModCamera.CameraState.MouseOrbit);
+        if (Player.Instance != null)
+            Player.Instance.m_cModCamera.SetCameraState(ModCamera.CameraState.MouseOrbit);
         m_cControlMfs.ChangeStateToIdle();
     }
 
