@@ -92,6 +92,7 @@ public class ControlStateQTE : ControlStateBase
         }
         else if (qteEvent.ID < 0)
         {
+			qte = null;
 			doNothing = true;
         }
         else
