@@ -182,11 +182,11 @@ public class ControlStateSwim : ControlStateBase {
 		m_iPointNum = m_lstPathPoints.Count;
 		if (m_iPointNum > 0)
 		{
-			m_cMove.SetTargetPos(m_lstPathPoints[0]);
+			m_cCurrentMove.SetTargetPos(m_lstPathPoints[0]);
 		}
 		else
 		{
-			m_cMove.Stop();
+			m_cCurrentMove.Stop();
 		}
 	}
 
