@@ -126,7 +126,7 @@ public class ControllerMovePhysics : GameObjectBevBase
         {
             damp = damp.normalized * AirDamp;
             // Hitting a ceiling while rising reverses the vertical speed.
-            if (Force.y > 0 && Controller.collisionFlags ==CollisionFlags.Above)
+            if (Force.y > 0 && (Controller.collisionFlags & CollisionFlags.Above) != 0)
             {
                 //计算反弹方向
                 Force = new Vector3(Force.x, -Force.y, Force.z);
