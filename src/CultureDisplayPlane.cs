@@ -709,6 +709,11 @@ public class CultureDisplayPlane : SynopsisChildBase
 				return;
 			}
 		}
+		SetAchActive(false);
+		for(int i=0;i<LINK_COUNT;i++)
+		{
+			linkId[i]=-1;
+		}
 		int number=0;
 		for(int i=0;i<id.Length;i++ )
 		{
@@ -728,9 +733,9 @@ public class CultureDisplayPlane : SynopsisChildBase
 		{
 			achTitle.Hide(false);
 			//将多余的隐藏
-			for(int i=number;i<3;i++)
+			for(int i=0;i<3;i++)
 			{
-				achBtn[i].Hide(true);
+				achBtn[i].Hide(linkId[i]<0);
 			}
 		}
 	}
