@@ -65,12 +65,12 @@ public class DecalPolygon
 					Vector3 normalized = (v2 - v).normalized;
 					// d is the distance from the dropped vertex v along the edge to the plane. For
 					// plane (0,1,0,0), v (0,-1,0) and kept v2 (0,1,0), d = 1 and the new vertex is
-					// (0,0,0); its tangent and normal step the same d toward the kept vertex's
-					// values.
+					// (0,0,0); its tangent and normal move the same fraction of the edge toward the
+					// kept vertex's values.
 					float d = -(Vector3.Dot(lhs, v) + plane.w) / Vector3.Dot(lhs, normalized);
-					decalPolygon.tangent[decalPolygon.verticeCount] = polygon.tangent[i] + (polygon.tangent[num2] - polygon.tangent[i]).normalized * d;
+					decalPolygon.tangent[decalPolygon.verticeCount] = polygon.tangent[i] + (polygon.tangent[num2] - polygon.tangent[i]) * (d / (v2 - v).magnitude);
 					decalPolygon.vertice[decalPolygon.verticeCount] = v + (v2 - v).normalized * d;
-					decalPolygon.normal[decalPolygon.verticeCount] = polygon.normal[i] + (polygon.normal[num2] - polygon.normal[i]).normalized * d;
+					decalPolygon.normal[decalPolygon.verticeCount] = polygon.normal[i] + (polygon.normal[num2] - polygon.normal[i]) * (d / (v2 - v).magnitude);
 					decalPolygon.verticeCount++;
 				}
 			}
@@ -82,9 +82,9 @@ public class DecalPolygon
 					Vector3 v2 = polygon.vertice[i];
 					Vector3 normalized = (v2 - v).normalized;
 					float d = -(Vector3.Dot(lhs, v) + plane.w) / Vector3.Dot(lhs, normalized);
-					decalPolygon.tangent[decalPolygon.verticeCount] = polygon.tangent[num2] + (polygon.tangent[i] - polygon.tangent[num2]).normalized * d;
+					decalPolygon.tangent[decalPolygon.verticeCount] = polygon.tangent[num2] + (polygon.tangent[i] - polygon.tangent[num2]) * (d / (v2 - v).magnitude);
 					decalPolygon.vertice[decalPolygon.verticeCount] = v + (v2 - v).normalized * d;
-					decalPolygon.normal[decalPolygon.verticeCount] = polygon.normal[num2] + (polygon.normal[i] - polygon.normal[num2]).normalized * d;
+					decalPolygon.normal[decalPolygon.verticeCount] = polygon.normal[num2] + (polygon.normal[i] - polygon.normal[num2]) * (d / (v2 - v).magnitude);
 					decalPolygon.verticeCount++;
 				}
 				decalPolygon.tangent[decalPolygon.verticeCount] = polygon.tangent[i];
