@@ -65,8 +65,8 @@ public class DrillSystem : Singleton<DrillSystem>
 
             public MissionTargets() { }
             /// <summary>
-            /// MT_0, MT_0EX_FUNENG and MT_2 finish when the counter equals Parameters[0], and MT_1
-            /// and MT_1EX_FUNENG when it equals Parameters[2]. MT_3 and MT_4 have no counter and
+            /// MT_0 and MT_0EX_FUNENG finish when the counter equals Parameters[0], MT_2 when it equals
+            /// Parameters[1], and MT_1 and MT_1EX_FUNENG when it equals Parameters[2]. MT_3 and MT_4 have no counter and
             /// finish only through IsEnd.
             /// </summary>
             public bool IsSucessed()
@@ -82,7 +82,7 @@ public class DrillSystem : Singleton<DrillSystem>
                     return Parameters[2] == tempdata1;
                 //释放技能
                 else if (Type == MissionType.MT_2)
-                    return Parameters[0] == tempdata1;
+                    return Parameters[1] == tempdata1;
 
                 return false;
             }
@@ -405,7 +405,7 @@ public class DrillSystem : Singleton<DrillSystem>
             // trailing group is ignored.
             for (int i = sign; i < value_ss.Length; i++)
             {
-                if (i + 1 >= value_ss.Length)
+                if (i + 2 >= value_ss.Length)
                     continue;
 
                 DrillMission.MissionTargets mt = new DrillMission.MissionTargets();
@@ -428,7 +428,7 @@ public class DrillSystem : Singleton<DrillSystem>
 
                 // Each extra monster entry is "id,count". Entries without exactly two parts are
                 // ignored.
-                string[] monsters = value_ss[i].Split(FantasyTools.IO.sep_signeA);
+                string[] monsters = i < value_ss.Length ? value_ss[i].Split(FantasyTools.IO.sep_signeA) : new string[0];
                 if (monsters == null || monsters.Length > 0)
                 {
                     for (int j = 0; j < monsters.Length; j++)
@@ -838,7 +838,7 @@ public class DrillSystem : Singleton<DrillSystem>
             }
             else if (item.Type == MissionType.MT_3)
             {
-                if (parrole1.IsDead())
+                if (parrole1 != null && parrole1.IsDead())
                 {
                     if (item.Parameters[1] == parrole1.SpawnInfo.ObjectType)
                     {
@@ -853,7 +853,7 @@ public class DrillSystem : Singleton<DrillSystem>
             }
             else if (item.Type == MissionType.MT_4)
             {
-                if (parrole1.IsDead())
+                if (parrole1 != null && parrole1.IsDead())
                 {
                     if (item.Parameters[1] == parrole1.SpawnInfo.ObjectType && item.Parameters[0] == fino.skillID)
                         item.IsEnd = true;
@@ -1014,6 +1014,7 @@ public class DrillSystem : Singleton<DrillSystem>
                             {
                                 spawnMonsters.Add(ro);
                             }
+                            current_spawn_index++;
                         }
                     }
                 }

@@ -178,6 +178,20 @@ namespace Program.Tests
             Assert.Null(GameObject.Find("DrillSpace"));
             Assert.True(Vector3.Distance(before, Player.Instance.GetPos()) < 0.5f);
         }
+
+        // A skill-use target (type 2: skill id, count) is met once the skill has been used its count
+        // of times.
+        [Fact]
+        public void DrillSkillUseTargetIsMetAfterItsCountOfUses()
+        {
+            DrillSystem.DrillMission.MissionTargets target = new DrillSystem.DrillMission.MissionTargets();
+            target.Type = DrillSystem.MissionType.MT_2;
+            target.Parameters.AddRange(new[] { 1001, 3 });
+            target.tempdata1 = 2;
+            Assert.False(target.IsSucessed());
+            target.tempdata1 = 3;
+            Assert.True(target.IsSucessed());
+        }
             // Job 111 (low-HP warning): at 30% HP or less the camera overlay plays its animation and
         // the warning sound starts two seconds later; healed, the overlay goes and the sound stops.
         [Fact]
