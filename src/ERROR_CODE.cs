@@ -27,7 +27,7 @@ public enum ACTION_INDEX
 	AN_RUN							= 0x78,			//A120Run			奔跑
 	AN_DIE							= 0x82,			//A130Dead			死亡
 	AN_JUMP							= 0x83,			//A131Jump			跳跃
-	AN_QUALM							= 0x64,			//A140Qualm			不安
+	AN_QUALM							= 0x8C,			//A140Qualm			不安
 	AN_FEATURE						= 0x8D,			//A141Feature		巡逻
 	AN_FACEDOWN_STANDUP			= 0x91,			//A145FacedownStandup趴地起立
 	AN_FACEUP_STANDUP				= 0x92,			//A146FaceupStandup	躺地起立
