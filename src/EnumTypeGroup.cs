@@ -170,9 +170,9 @@ public class EnumTypeGroup
         {
             name = "EnumTypeHelpDocument.txt";
         }
-        // The file goes under Resources/conf in the project's data folder, with backslash
+        // The file goes under Resources/conf in the project's data folder, with forward slash
         // separators. FileMode.Create overwrites an existing file of that name.
-        string FilePath = Application.dataPath + "\\Resources\\conf\\"+name;
+        string FilePath = Application.dataPath + "/Resources/conf/"+name;
         FileStream fs = new FileStream(FilePath,FileMode.Create,FileAccess.ReadWrite);
         StreamWriter sw = new StreamWriter(fs);
         

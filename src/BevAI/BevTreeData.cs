@@ -23,8 +23,7 @@ namespace BevAI
 		/// </summary>
 		public static void SaveToDat()
 		{
-			// Backslash separators make this path Windows-style.
-			string pathName = Application.dataPath + "\\Resources\\conf\\BehaviorAI.dat";
+			string pathName = Application.dataPath + "/Resources/conf/BehaviorAI.dat";
 			FileStream fileStream = new FileStream(pathName, FileMode.Create, FileAccess.ReadWrite );
 			BinaryWriter br = new BinaryWriter(fileStream);
 			
@@ -209,7 +208,7 @@ namespace BevAI
 		/// </summary>
 		public static void LoadDat()
 		{
-			string pathName = Application.dataPath + "\\Resources\\conf\\BehaviorAI.dat";
+			string pathName = Application.dataPath + "/Resources/conf/BehaviorAI.dat";
 			FileStream fileStream = new FileStream(pathName, FileMode.Open, FileAccess.Read );
 			BinaryReader br = new BinaryReader(fileStream);
 

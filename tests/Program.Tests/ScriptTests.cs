@@ -84,12 +84,12 @@ namespace Program.Tests
 			Game.StartAtOrigin();
 			BevAI.BevTreeData.LoadFromTxt();
 			string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "cov3-bev-" + System.Guid.NewGuid().ToString("N"));
-			System.IO.Directory.CreateDirectory(System.IO.Path.Combine(dir, "Resources"));
+			System.IO.Directory.CreateDirectory(System.IO.Path.Combine(dir, "Resources", "conf"));
 			string old = System.Environment.GetEnvironmentVariable("UNITY_RESOURCES");
 			try
 			{
 				System.Environment.SetEnvironmentVariable("UNITY_RESOURCES", System.IO.Path.Combine(dir, "Resources"));
-				string file = Application.dataPath + "\\Resources\\conf\\BehaviorAI.dat";
+				string file = Application.dataPath + "/Resources/conf/BehaviorAI.dat";
 				BevAI.BevTreeData.SaveToDat();
 				byte[] first = System.IO.File.ReadAllBytes(file);
 				BevAI.BevTreeData.BevInfoList.Clear();
