@@ -76,6 +76,7 @@ public partial class EquipPlane : GUIBase
             UIButton NewBtn = itemCount.transform.parent.FindChild("ItemNew").GetComponent<UIButton>();
             if (m_mapUINowGroup.ContainsKey(pairInfo.Key))
             {
+                list.Clear();
                 m_mapUINowGroup.TryGetValue(pairInfo.Key, out ListChild);
                 for (int i = 1; i <= ListChild.Count; i++)
                 {
@@ -115,6 +116,7 @@ public partial class EquipPlane : GUIBase
                 {
                     // The marker is enabled only around SetControlState and disabled right after.
                     // It then shows its state but takes no input.
+                    NewBtn.active = true;
                     NewBtn.controlIsEnabled = true;
                     NewBtn.SetControlState(UIButton.CONTROL_STATE.ACTIVE);
                     NewBtn.controlIsEnabled = false;
@@ -192,6 +194,8 @@ public partial class EquipPlane : GUIBase
                     CItemBase item = temData[Itemlist[i]];
                     PerAtt.Clear();
                     SideAttList.Clear();
+                    for (int n = 0; n < sAtt.Length; n++) { sAtt[n] = string.Empty; }
+                    for (int n = 0; n < sAdd.Length; n++) { sAdd[n] = string.Empty; }
                     List<string> att = new List<string>();  //详情使用
                     if (item.DynamicData.ITEM_ATTRIBUTE_COUNT > 0)
                     {
@@ -207,7 +211,7 @@ public partial class EquipPlane : GUIBase
                             sAtt[j] = ModAttribute.GetAttributeName(PerAtt[j]);
                             sAtt[j] += sFlag;
                             float att_value = item.DynamicData.ITEM_ATTRIBUTES_MAP[PerAtt[j]];
-                            sAtt[j] += (att_value > 0) ? "+" : "-";
+                            sAtt[j] += (att_value > 0) ? "+" : string.Empty;
                             sAtt[j] += att_value.ToString();
                             att.Add(sAtt[j]);
                         }
@@ -224,7 +228,7 @@ public partial class EquipPlane : GUIBase
                             sAdd[j] = CItemStaticManager.GetItemAddAttributeName(SideAttList[j]).Key;
                             sAdd[j] += sFlag;
                             float sideAtt_value = item.DynamicData.ITEM_ADDATTRIBUTES_MAP[SideAttList[j]];
-                            sAdd[j] += (sideAtt_value > 0) ? "+" : "-";
+                            sAdd[j] += (sideAtt_value > 0) ? "+" : string.Empty;
                             // A non-empty suffix means the value is shown scaled by 100 with that
                             // suffix, so 0.05 shows as 5 plus the suffix. An empty suffix shows
                             // the raw value.
@@ -331,7 +335,7 @@ public partial class EquipPlane : GUIBase
 
 		foreach ( Transform ieChild in root )
 		{
-			Transform next = root.FindChild(ieChild.name);
+			Transform next = ieChild;
 			if (null != next)
 			{
 				EquipPlane.ModifyTagAndLayer(next, strTagName, strLayName);

@@ -737,7 +737,7 @@ public class FiveElementCharts : MonoBehaviour
 
 		foreach ( Transform child in root )
 		{
-			Transform transChild = root.FindChild( child.name );
+			Transform transChild = child;
 			if ( transChild != null )
 			{
 				ModifyTagAndLayer( transChild, strTagName, strLayName );

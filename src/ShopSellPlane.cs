@@ -1011,8 +1011,7 @@ public class ShopSellPlane : GUIBase
                 info1[i] = ModAttribute.GetAttributeName(info.Key);
                 info1[i] += separate;
                 float fValue = config.ITEM_ATTRIBUTES_MAP[info.Key];
-                // The sign is chosen only by value > 0, so zero gets "-".
-                info1[i] += fValue > 0 ? "+" : "-";
+                info1[i] += fValue > 0 ? "+" : string.Empty;
                 info1[i] += fValue.ToString();
                 list.Add(info1[i]);//保存数据
                 if (i == 0)
@@ -1037,7 +1036,7 @@ public class ShopSellPlane : GUIBase
                 info2[j] = CItemStaticManager.GetItemAddAttributeName(info.Key).Key;
                 info2[j] += separate;
                 float value = config.ITEM_ADDATTRIBUTES_MAP[info.Key];
-                info2[j] += value > 0 ? "+" : "-";
+                info2[j] += value > 0 ? "+" : string.Empty;
                 // When the attribute has a suffix, the value is shown times 100 followed by that
                 // suffix. Example: 0.15 is shown as 15 and then the suffix. With no suffix, the
                 // raw value is shown.
