@@ -290,18 +290,22 @@ public partial class EquipPlane:GUIBase {
         // Despite its name, true selects the spare slot and false the main slot, as the parameter
         // comment says.
         if(main) {
-            // If the item matches the tracked main weapon, the spare field is cleared instead of
-            // set. The material is fetched and set up but not written back to the renderer in that
-            // branch.
+            // If the item matches the tracked main weapon, it is taken off the player, the main
+            // field is cleared and its icon reset to the default image before the spare icon is set.
             ulong attemp = m_MainWeapon;
             if(attemp != id) {
                 Material mat = m_weaponAdd.renderer.material;
                 GameData.Instance.ItemStaticMan.ItemAtlasMan.SetImgInAtlasByEZGUI(id / 10, ref mat);
                 m_weaponAdd.renderer.material = mat;
             } else {
-                m_AddWeapon = 0;
+                m_MainWeapon = 0;
+                m_weaponMain.material.mainTexture = ResourceLoader.Load(IMAGEPATH, typeof(Texture)) as Texture;
+                if(GameData.Instance.ItemMan.TryGetItemByID(id, out item)) {
+                    player.ItemFolder.WearOperate.TakeOff(item);
+                }
                 Material mat = m_weaponAdd.renderer.material;
                 GameData.Instance.ItemStaticMan.ItemAtlasMan.SetImgInAtlasByEZGUI(id / 10, ref mat);
+                m_weaponAdd.renderer.material = mat;
             }
         } else {
             // The spare id is re-read from the worn equipment, so the panel field follows the
