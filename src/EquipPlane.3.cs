@@ -86,9 +86,9 @@ public partial class EquipPlane : GUIBase
                 // Cleared only after ChangeUpInfo and OnListOperate, both of which read this
                 // entry.
                 m_oData.Data = null;
-                // The slider and its arrows are shown only when the items overflow the viewable
-                // height. For example, with 5 items and a viewable height of 6 they are hidden.
-                if (m_EquipList.items.Count < m_EquipList.viewableArea.y)
+                // The slider and its arrows are shown only when the rows overflow the viewable
+                // height.
+                if (m_EquipList.items.Count * (1.3f + m_EquipList.itemSpacing) < m_EquipList.viewableArea.y)
                 {
                     m_EquipList.slider.transform.active = false;
                     m_UIC_TopSlider.active = false;

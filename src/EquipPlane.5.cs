@@ -43,7 +43,7 @@ public partial class EquipPlane : GUIBase
 
                 genaeratnode.transform.position = new Vector3(genaeratnode.transform.parent.transform.position.x - 0.03799438f, genaeratnode.transform.parent.transform.position.y + 3.945f, genaeratnode.transform.parent.transform.position.z - 0.5f);
             }
-            else if ((3 == typeinfos.TYPE_ID || 13 == typeinfos.TYPE_ID))
+            else if ((3 == typeinfos.TYPE_ID || 13 == typeinfos.TYPE_ID || 91 == typeinfos.TYPE_ID))
             {
                 genaeratnode = Instantiate(m_ListParentPrefab) as GameObject;
                 genaeratnode.transform.parent = m_PlaneObject.transform.FindChild(KEY_R_LAYER).transform;
@@ -723,9 +723,9 @@ public partial class EquipPlane : GUIBase
             }
         }
 
-        // This compares the item count with the viewable height in world units. The sliders are
-        // hidden when the count is smaller.
-        if (m_EquipList.items.Count < m_EquipList.viewableArea.y)
+        // This compares the total row height with the viewable height in world units. The sliders
+        // are hidden when the rows fit.
+        if (m_EquipList.items.Count * (1.3f + m_EquipList.itemSpacing) < m_EquipList.viewableArea.y)
         {
             m_EquipList.slider.transform.active = false;
             m_UIC_TopSlider.active = false;

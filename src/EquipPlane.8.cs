@@ -686,10 +686,9 @@ public partial class EquipPlane : GUIBase
         CloseRightMenu();
         UpdateParentPos();
        
-        // The slider and its top and bottom buttons are shown only when the items overflow the
-        // view, meaning the count is at least viewableArea.y. For example, with 8 rows visible, 7
-        // items hide them and 8 show them.
-        if (m_EquipList.items.Count < m_EquipList.viewableArea.y)
+        // The slider and its top and bottom buttons are shown only when the rows overflow the
+        // view, meaning their total height is at least viewableArea.y.
+        if (m_EquipList.items.Count * (1.3f + m_EquipList.itemSpacing) < m_EquipList.viewableArea.y)
         {
             m_EquipList.slider.transform.active = false;
             m_UIC_TopSlider.active = false;
