@@ -161,13 +161,13 @@ public partial class EquipPlane : GUIBase
                 info.TYPE_ID == 15 ||
                 info.TYPE_ID <= 3)
             {
-                // If a worn value is present, the candidate's flat value is subtracted from it.
+                // If a worn value is present, it is subtracted from the candidate's flat value.
                 // Otherwise the candidate's flat value becomes the whole result.
                 if (itemBase1.DynamicData.ITEM_ATTRIBUTES_MAP.TryGetValue(att, out setAttribute))
                 {
                     if (iVal != 0)
                     {
-                        iVal = (int)(iVal - setAttribute);
+                        iVal = (int)(setAttribute - iVal);
                     }
                     else
                     {
