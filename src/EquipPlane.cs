@@ -217,6 +217,8 @@ public partial class EquipPlane : GUIBase
 	/// <returns></returns>
 	public override bool Init()
     {   //读取大面板资源
+        if (IsBuild == true)
+            return false;
         UnityEngine.Object o1 = ResourceLoader.Load(KEY_OBJ, typeof(GameObject));
         m_PlaneObject = (GameObject)UnityEngine.Object.Instantiate(o1, Vector3.zero, Quaternion.identity);
 
@@ -408,9 +410,8 @@ public partial class EquipPlane : GUIBase
 		m_UIC_TopSlider.active=false;
 		m_UIC_BottomSlider.active=false;
 
-		// Once the panel has been built, Init returns false at this point, but only after the
-		// list, button and slider lookups above have already run again; the delegate hookups above
-		// would then be added a second time and M_UIC_button.Add would throw on the repeated keys.
+		// Once the panel has been built, Init returns false at its start, before the panel is
+		// instantiated or any lookup or delegate hookup above runs again.
 		if (IsBuild == true) 
 			return false;
 
