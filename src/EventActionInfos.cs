@@ -149,7 +149,7 @@ public class CEventInfo
     /// </summary>
     public int GetActionPreId(int index)
     {
-        if(index >= 0 && index < m_lstAction.Count)
+        if(index >= 0 && index < m_lstActionPre.Count)
         {
             return m_lstActionPre[index];
         }
@@ -284,6 +284,7 @@ public class EventActionInterface
             if(m_lstActionPre[i] == null)
             {
                 Debug.LogError("Event Interface Error");
+                continue;
             }
             // All preparatory actions finish their Do before any main action starts, because the
             // two loops run one after the other.
@@ -296,6 +297,7 @@ public class EventActionInterface
             if (m_lstAction[i] == null)
             {
                 Debug.LogError("Event Interface Error");
+                continue;
             }
             m_lstAction[i].Do();
         }
