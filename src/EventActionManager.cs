@@ -54,8 +54,7 @@ public class EventActionManager : Singleton<EventActionManager>
     /// </summary>
     public bool ExcuteEvent(int key, EventActionFactor eaf)
     {
-        // A missing key is logged as an error and the method still returns true; false comes only
-        // from a null entry.
+        // A missing key or a null entry is logged as an error and the method returns false.
         if(m_mapEventInterface.ContainsKey(key))
         {
             EventActionInterface eventBA = GetEvent(key);
@@ -72,6 +71,7 @@ public class EventActionManager : Singleton<EventActionManager>
         else
         {
             Debug.LogError("There is no Event " + key);
+            return false;
         }
         return true;
     }
