@@ -69,6 +69,7 @@ public class FantasyExecute
 		if (comp == null)
 		{
 			Debug.LogError("ExecuteHandle failed : " + scene + "_" + id);
+			UnityEngine.Object.Destroy(obj);
 			return false;
 		}          
 		comp.gameObject.transform.localScale = new Vector3(config.LocalScale.x, config.LocalScale.y, config.LocalScale.z);
@@ -80,12 +81,14 @@ public class FantasyExecute
         if (comp.Data.CopyBy(config) == false)
         {
             Debug.LogError("ExecuteHandle failed : " + scene + "_" + id);
+            UnityEngine.Object.Destroy(obj);
             return false;
         }
 		
 		if (comp.Create() == false)
         {
             Debug.LogError("ExecuteHandle failed : " + scene + "_" + id);
+			UnityEngine.Object.Destroy(obj);
 			return false;
 		}
         if (nowPlay)
@@ -101,6 +104,7 @@ public class FantasyExecute
                 if (comp.Play() == false)
                 {
                     Debug.LogError("ExecuteHandle failed : " + scene + "_" + id);
+                    UnityEngine.Object.Destroy(obj);
                     return false;
                 }
             }
@@ -432,7 +436,12 @@ public class FantasyExecute
             // here, which kills them through the executor.
             if (bStop && _RunTimeWidget[i].IsStop && _RunTimeWidget[i].IsRelease == false)
             {
-                _RunTimeWidget[i].Release();
+                CFantasyWidget released = _RunTimeWidget[i];
+                released.Release();
+                if (_RunTimeWidget.Contains(released) == false)
+                {
+                    --i;
+                }
             }
         }
         return temps ;
@@ -476,7 +485,7 @@ public class FantasyExecute
             }
         }
         _RunTimeWidget.Clear();
-        _ReadyRunWidget.Clear();
+        _ReadyRunWidget = new Dictionary<string, List<int>>();
 
         // Saved running effects are spawned again from the start, with their configured delays and
         // lifetimes. Entries for scenes other than the loaded one are put back into the queue
@@ -633,7 +642,7 @@ public class DreamSceneWidget : CFantasyWidget
         if (light != null)
         {
             defultLight = light.light;
-            if (defultLight != null)
+            if (defultLight != null && part == 0)
             {
                 fDefultLightIntensity = defultLight.intensity;
             }
@@ -785,8 +794,11 @@ public class DustWindWidget : CFantasyWidget
     public override bool Play()
     { 
 
-        defultFogColor = RenderSettings.fogColor;
-        defultSkyColor = RenderSettings.skybox.GetColor(strColoName);
+        if (bRun == false)
+        {
+            defultFogColor = RenderSettings.fogColor;
+            defultSkyColor = RenderSettings.skybox.GetColor(strColoName);
+        }
 
         if (FantasyAssist.Instance != null && FantasyAssist.Instance.TimerMan != null)
         {
@@ -802,7 +814,8 @@ public class DustWindWidget : CFantasyWidget
         if (go != null)
         {
             defultLight = go.GetComponent<Light>();
-            defultIntensity = defultLight.intensity;
+            if (bRun == false)
+                defultIntensity = defultLight.intensity;
             defultLight.intensity = changeIntensity;
         }
         bRun = true;
@@ -894,7 +907,7 @@ public class DustWindWidget : CFantasyWidget
         }
 	}
 	
-	public void Release () 
+	public override void Release () 
     {
         RenderSettings.skybox.SetColor(strColoName, bkgSkyColor);
         base.Release();
@@ -909,6 +922,10 @@ public class DustWindWidget : CFantasyWidget
     void OnDestory()
     {
         RenderSettings.skybox.SetColor(strColoName, bkgSkyColor);
+    }
+    void OnDestroy()
+    {
+        OnDestory();
     }
 	
 }

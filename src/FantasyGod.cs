@@ -47,7 +47,7 @@ public class CFantasyWidget : MonoBehaviour
     public virtual void AfterPausePlay()
     {
     }
-    public void Release()
+    public virtual void Release()
     {
         IsRelease = true;
         // Release only sets the flag and asks the executor to kill every running widget with this

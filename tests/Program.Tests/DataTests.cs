@@ -229,6 +229,25 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void SaveKeepsAPlayingWidgetBesideAStoppedOne()
+        {
+            UseTempSaveFolder();
+            StartWithPlayer();
+            FantasyExecute actor = FantasyGod.Instance.Actor;
+            string scene = Application.loadedLevelName;
+            // The flare finds no dream bird and stops at once, but stays until it is released.
+            Assert.True(GameData.Instance.ScrMan.Exec(ScriptDataManager.SM_FANTASY, 3));
+            Assert.True(GameData.Instance.ScrMan.Exec(ScriptDataManager.SM_FANTASY, 2));
+            Game.Frames(1);
+            SaveLoadManager.Save(SaveLoadManager.tagSL.Save_Three);
+            actor.KillExecuteHandle(scene, 2);
+
+            Assert.True(SaveLoadManager.Load(SaveLoadManager.tagSL.Save_Three));
+            Game.Frames(2);
+            Assert.True(actor.GetHandle(scene, 2) is RainWidget);
+        }
+
+        [Fact]
         public void MissingOrBrokenSaveLeavesTheGameAsItIs()
         {
             string dir = UseTempSaveFolder();
