@@ -62,6 +62,16 @@ public class FiveElementCharts : MonoBehaviour
 
 	private bool bIsBuilded = false;
 
+	private Material m_LineMat = null;
+
+	void OnDestroy()
+	{
+		if ( null != m_LineMat )
+		{
+			Destroy( m_LineMat );
+		}
+	}
+
 	// Use this for initialization
 	void Start ()
     {
@@ -143,6 +153,9 @@ public class FiveElementCharts : MonoBehaviour
 				m_FiveObject = parent.FindChild( "FiveStarPrefab" ).gameObject;
 			}
 		}
+		BuildMaxCharts( parent, strObjName );
+		BuildNowCharts( parent, strObjName );
+		BuilDappendage();
 		// Setting the flag enables every later ratio update; a second call returns at the top and
 		// keeps the first parent.
 		bIsBuilded = true;
@@ -183,21 +196,22 @@ public class FiveElementCharts : MonoBehaviour
 			new Vector3( 0, 1, 0 ),
 			new Vector3( 0, 0, 1 ) };
 
-		// Arguments are positional, so m_fAreaX fills the first parameter (vertical span) and
-		// m_fAreaY the second (horizontal span); with both at 2 the shape is the same.
-		m_MaxMesh.vertices = GetFiveStarVetx( m_fAreaX, m_fAreaY, m_fAreaBotX );
+		// Arguments are positional, so m_fAreaY fills the first parameter (vertical span) and
+		// m_fAreaX the second (horizontal span).
+		m_MaxMesh.vertices = GetFiveStarVetx( m_fAreaY, m_fAreaX, m_fAreaBotX );
 		m_MaxMesh.uv = uvs;
 		m_MaxMesh.triangles = triangles;
 		m_MaxMesh.normals = normals;
 
 		//优化显示
 		MeshRenderer renderer = m_MaxFiveObject.GetComponent<MeshRenderer>();
-		renderer.materials = new Material[2];
+		Material[] mats = new Material[2];
 		Material mat = new Material( Shader.Find( "Transparent/Diffuse" ) );
 		Color color = MakeColorValToFloat( 232, 238, 247, 255 );
 		mat.SetColor( "_Color", color );
-		renderer.materials[0] = mat;
-		renderer.materials[0].color = color;
+		mats[0] = mat;
+		mats[0].color = color;
+		renderer.materials = mats;
 
 		m_MaxFiveObject.transform.localScale = new Vector3( 1.0f, 1.0f, 1.0f );
 		m_MaxFiveObject.gameObject.transform.localRotation = stTowardsOr;
@@ -237,7 +251,7 @@ public class FiveElementCharts : MonoBehaviour
 
 		// The inner pentagon starts at half size, so with the default spans its top corner sits at
 		// y = 1 against the outer y = 2.
-		m_Mesh.vertices = GetFiveStarVetx( m_fAreaX * 0.5f, m_fAreaY * 0.5f, m_fAreaBotX * 0.5f);
+		m_Mesh.vertices = GetFiveStarVetx( m_fAreaY * 0.5f, m_fAreaX * 0.5f, m_fAreaBotX * 0.5f);
 
 		// Maps element order (metal, wood, water, fire, earth) to vertex index (top, left, right,
 		// bottom-left, bottom-right), the same table GetFiveElementPosition uses.
@@ -253,14 +267,15 @@ public class FiveElementCharts : MonoBehaviour
 
 		//优化显示
 		MeshRenderer renderer = m_FiveObject.GetComponent<MeshRenderer>();
-		renderer.materials = new Material[2];
+		Material[] mats = new Material[2];
 		Material mat = new Material( Shader.Find( "Transparent/Diffuse" ) );
 		Color color = MakeColorValToFloat( 173, 193, 219, 255 );
 		mat.SetColor( "_Color", color );
-		renderer.materials[0] = mat;
-		renderer.materials[0].color = color;
-		renderer.materials[1] = mat;
-		renderer.materials[1].color = color;
+		mats[0] = mat;
+		mats[0].color = color;
+		mats[1] = mat;
+		mats[1].color = color;
+		renderer.materials = mats;
 		m_FiveObject.transform.localScale = new Vector3( 1.0f, 1.0f, 1.0f );
 		m_Mesh.RecalculateNormals();
 
@@ -317,9 +332,13 @@ public class FiveElementCharts : MonoBehaviour
 		LineRenderer linRender = m_FiveObject.GetComponent<LineRenderer>();
 
 		linRender.transform.position = m_FiveObject.transform.position;
-		linRender.material = new Material(Shader.Find("Transparent/Diffuse") );
-		linRender.material.color = MakeColorValToFloat( 155, 155, 255, 255 );
-		linRender.material.SetColor( "_Color", linRender.material.color );
+		if ( null == m_LineMat )
+		{
+			m_LineMat = new Material(Shader.Find("Transparent/Diffuse") );
+			m_LineMat.color = MakeColorValToFloat( 155, 155, 255, 255 );
+			m_LineMat.SetColor( "_Color", m_LineMat.color );
+		}
+		linRender.sharedMaterial = m_LineMat;
 		linRender.name = "Line_S";
 		linRender.SetWidth( 0.1f, 0.1f);
 		linRender.useWorldSpace = false;
@@ -802,13 +821,13 @@ public class FiveElementCharts : MonoBehaviour
 		else if ( FiveElementType.FET_WOOD == type || FiveElementType.FET_WATER == type )
 		{
 			if( FiveElementType.FET_WOOD == type ){ val = -val; }
-			if( val < vpMin.x )
+			if( val < Mathf.Min( vpMin.x, vpMax.x ) )
 			{
-				val = vpMin.x;
+				val = Mathf.Min( vpMin.x, vpMax.x );
 			}
-			if( val > vpMax.x )
+			if( val > Mathf.Max( vpMin.x, vpMax.x ) )
 			{
-				val = vpMax.x;
+				val = Mathf.Max( vpMin.x, vpMax.x );
 			}
 		}
 		else if ( FiveElementType.FET_FIRE == type || FiveElementType.FET_EARTH == type )
@@ -816,43 +835,43 @@ public class FiveElementCharts : MonoBehaviour
 			if ( FiveElementType.FET_FIRE == type )
 			{
 				val = -val;
-				if( val < vpMin.x )
+				if( val < Mathf.Min( vpMin.x, vpMax.x ) )
 				{
-					val = vpMin.x;
+					val = Mathf.Min( vpMin.x, vpMax.x );
 				}
-				if( val > vpMax.x )
+				if( val > Mathf.Max( vpMin.x, vpMax.x ) )
 				{
-					val = vpMax.x;
+					val = Mathf.Max( vpMin.x, vpMax.x );
 				}
 				
-				if( val < vpMin.y )
+				if( val < Mathf.Min( vpMin.y, vpMax.y ) )
 				{
-					val = vpMin.y;
+					val = Mathf.Min( vpMin.y, vpMax.y );
 				}
-				if( val > vpMax.y )
+				if( val > Mathf.Max( vpMin.y, vpMax.y ) )
 				{
-					val = vpMax.y;
+					val = Mathf.Max( vpMin.y, vpMax.y );
 				}
 			}
 			else
 			{
-				if( val < vpMin.x )
+				if( val < Mathf.Min( vpMin.x, vpMax.x ) )
 				{
-					val = vpMin.x;
+					val = Mathf.Min( vpMin.x, vpMax.x );
 				}
-				if( val > vpMax.x )
+				if( val > Mathf.Max( vpMin.x, vpMax.x ) )
 				{
-					val = vpMax.x;
+					val = Mathf.Max( vpMin.x, vpMax.x );
 				}
 
 				val = -val;
-				if( val < vpMin.y )
+				if( val < Mathf.Min( vpMin.y, vpMax.y ) )
 				{
-					val = vpMin.y;
+					val = Mathf.Min( vpMin.y, vpMax.y );
 				}
-				if( val > vpMax.y )
+				if( val > Mathf.Max( vpMin.y, vpMax.y ) )
 				{
-					val = vpMax.y;
+					val = Mathf.Max( vpMin.y, vpMax.y );
 				}
 			}
 		}
