@@ -69,6 +69,7 @@ public class FlareEffectWidget : CFantasyWidget
     public override bool Play()
     {
         //获取效果的目标，这个目标必须在场景中存在
+        m_dreambird = null;
         List<Role> roleList = SceneManager.RoleMan.GetRoleList();
         if (roleList != null && roleList.Count > 0)
         {
@@ -156,7 +157,7 @@ public class FlareEffectWidget : CFantasyWidget
             fTimeSpeed = FantasyAssist.Instance.TimerMan.FantasyDeltaTime;
 
             // Angle in degrees between the current position and the previous target, both taken as
-            // vectors from the world origin. It is added to all three axes of the next target.
+            // vectors from the world origin. It does not offset the next target.
             float angle = Vector3.Angle(transform.position, targetPos);
 
             //获取降落目标
@@ -175,7 +176,7 @@ public class FlareEffectWidget : CFantasyWidget
 
             // The 8 to 12 unit lift is drawn again every frame, so the target moves up and down
             // while the object eases toward it.
-            targetPos = pos + new Vector3(angle, angle + UnityEngine.Random.Range(8f, 12f), angle);
+            targetPos = pos + new Vector3(0f, UnityEngine.Random.Range(8f, 12f), 0f);
             
             transform.position = Vector3.SmoothDamp(transform.position, targetPos, ref velocity, fSmoothTime);
 
