@@ -9,6 +9,7 @@ public class FloatShowContainer : Singleton<FloatShowContainer>
     static List<FloatShow> m_FloatList;
     static List<string> m_FloatPreList;
     static GameObject m_Obj;
+    static int m_FloatSeq = 0;
 
     public bool bIsMonster = true;
     public Color tColor;
@@ -34,9 +35,8 @@ public class FloatShowContainer : Singleton<FloatShowContainer>
 
         FloatShow tFloatTemp = new FloatShow();
 
-        // The suffix is the current list count, so after an entry is removed a later number can
-        // reuse an ID still held by another live entry.
-        tFloatTemp.ID = role.RoleName + "_ftx__" + m_FloatList.Count;//产生一个唯一ID
+        // The suffix is a running sequence number, so an ID is never reused by a later number.
+        tFloatTemp.ID = role.RoleName + "_ftx__" + (m_FloatSeq++);//产生一个唯一ID
         m_FloatPreList.Add(tFloatTemp.ID);
         tFloatTemp.bIsMonster = bIsMonster;
         tFloatTemp.Init(role.GetTrans(), tFloatTemp.ID);
@@ -122,9 +122,9 @@ public class FloatShowContainer : Singleton<FloatShowContainer>
         if (!m_FloatPreList.Contains(ID))
             return;
 
-        // Removing inside the forward loop shifts the next element into index i, so an adjacent
-        // entry with the same ID is skipped.
-        for (int i = 0; i < m_FloatList.Count; i++)
+        // Walking backwards keeps removal from shifting unvisited entries, so every entry with
+        // this ID is torn down.
+        for (int i = m_FloatList.Count - 1; i >= 0; i--)
         {
             if (m_FloatList[i].ID == ID)
             {
@@ -134,15 +134,15 @@ public class FloatShowContainer : Singleton<FloatShowContainer>
             }
         }
 
-        // The child named by ID is looked up and destroyed as well, and only a found child removes
-        // the ID from m_FloatPreList.
+        // The child named by ID is looked up and destroyed as well, and the ID is removed from
+        // m_FloatPreList.
         Transform t_target = m_Obj.transform.FindChild(ID);
 
         if (t_target != null)
         {
             GameObject.DestroyImmediate(t_target.gameObject);
-            m_FloatPreList.Remove(ID);
         }
+        m_FloatPreList.Remove(ID);
     }
 
 

@@ -339,6 +339,32 @@ namespace Program.Tests
             Assert.Equal(0, numbers.childCount);
         }
 
+        // A number shown after an earlier one has faded lasts its full time, though an older one
+        // is still up.
+        [Fact]
+        public void ANumberShownAfterAnotherFadedOutlivesTheOlderOne()
+        {
+            Player player = StartWithPlayer();
+            Role wolf = Game.Spawn(101, new Vector3(0f, 0.1f, 5f));
+            Game.Frames(2);
+            FightInfo hit = new FightInfo();
+            hit._role = player;
+            hit._damage = -5f;
+            ModFight fight = (ModFight)wolf.GetModule(MODULE_TYPE.MT_FIGHT);
+            fight.Hurt(hit);
+            Transform numbers = GameObject.Find("FloatOBJ").transform;
+            Game.Frames(20);
+            fight.Hurt(hit);
+            for (int i = 0; i < 200 && numbers.childCount == 2; i++)
+                Game.Frames(1);
+            Assert.Equal(1, numbers.childCount);
+            fight.Hurt(hit);
+            Assert.Equal(2, numbers.childCount);
+            // The second number fades 20 frames after the first; the third is still up then.
+            Game.Frames(25);
+            Assert.Equal(1, numbers.childCount);
+        }
+
         // ---- 30. area zones ----
 
         [Fact]
