@@ -45,7 +45,7 @@ public class CurveEffect : MonoBehaviour
 			this.pathNotes[this.pathIndex],
 			"time",
 			0.001f,
-			"easyType",
+			"easetype",
 			iTween.EaseType.linear,
 			"oncomplete",
 			"MoveTo"

@@ -55,7 +55,7 @@ public class FlyEffect : MonoBehaviour {
 
         iTween.MoveTo(this.gameObject, iTween.Hash("position", pathNotes[pathIndex],
             "time", 0.001f,
-            "easyType", iTween.EaseType.easeInOutExpo,
+            "easetype", iTween.EaseType.easeInOutExpo,
             "looktarget", pathNotes[pathIndex],
             "oncomplete", "MoveTo"));
         
