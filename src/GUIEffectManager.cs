@@ -130,6 +130,10 @@ public class GUIEffectManager : Singleton<GUIEffectManager>
         {
             _effectGroups[groupID].Remove(key);
         }
+        foreach (var item in _effectGroups)
+        {
+            item.Value.Remove(key);
+        }
 
         // The record goes last; from here on Get and the indexer return null for this key.
         _effectObjects.Remove(key);
@@ -331,13 +335,13 @@ public class GUIEffectManager : Singleton<GUIEffectManager>
         {
             effectObj.transform.parent = parent;
             effectObj.transform.localScale = lts;
-            effectObj.transform.localRotation.SetEulerAngles(localRotation);
+            effectObj.transform.localRotation = Quaternion.Euler(lro);
             effectObj.transform.localPosition = lpo;
         }
         else
         {
             effectObj.transform.localScale = lts;
-            effectObj.transform.rotation.SetEulerAngles(lro);
+            effectObj.transform.rotation = Quaternion.Euler(lro);
             effectObj.transform.position = lpo;
         }
         PuppetRole.ModifyTagAndLayer(effectObj.transform, _defultlayer, _defultlayer);
