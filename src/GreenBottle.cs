@@ -1257,7 +1257,7 @@ public class GreenBottle : GUIBase
         List<IUIListObject> newItemAll = new List<IUIListObject>();  
         newItemAll.Clear();
         // For each header, the "new" marker lights up when the group's row count differs from the
-        // total count of seen ids. The count label shows "(n)", or stays empty when the group is
+        // number of its rows already seen. The count label shows "(n)", or stays empty when the group is
         // empty.
         foreach (KeyValuePair<int, GameObject> pair in m_mapUITypeNode)  
         {
@@ -1267,9 +1267,9 @@ public class GreenBottle : GUIBase
                     {
                         // Walks the rows from the end so Remove does not skip any when it drops
                         // rows whose id is in the props plane's DiuQi map.
-                        for (int i1 = 1; i1 <= keyVisiblity.Count; ++i1)
+                        for (int i1 = keyVisiblity.Count - 1; i1 >= 0; --i1)
                         {
-                            IUIListObject item = keyVisiblity[keyVisiblity.Count - i1];
+                            IUIListObject item = keyVisiblity[i1];
                             
                             GreenBottleInfo info1 = (GreenBottleInfo)((IEZDragDrop)item).Data;
                             if (Singleton<EZGUIManager>.GetInstance().GetGUI<PropsPlane>().m_mapItemInfo_DiuQi.ContainsKey(info1.ITEM_STATIC_ID))
@@ -1282,7 +1282,7 @@ public class GreenBottle : GUIBase
                     {   
                     for (int j = 1; j <= keyVisiblity.Count; ++j) 
                         {
-                        if (keyVisiblity.Count != Player.Instance.m_RoleGrowDatas.m_GBItmeInfo_NEW.Count)
+                        if (keyVisiblity.Count != CountSeen(keyVisiblity))
                         {
                             bt.controlIsEnabled = true;
                             bt.SetControlState(UIButton.CONTROL_STATE.ACTIVE);
@@ -1638,10 +1638,9 @@ public class GreenBottle : GUIBase
             }
         }
        
-        // Compares the list's item count with the viewable height in world units, not with a
-        // number of rows. The slider and its arrow buttons are shown only when that count reaches
-        // the height.
-        if (m_GBList.items.Count < m_GBList.viewableArea.y)
+        // Compares the height of the list's rows with the viewable height in world units. The
+        // slider and its arrow buttons are shown only when the rows reach that height.
+        if (m_GBList.items.Count * (1.3f + m_GBList.itemSpacing) < m_GBList.viewableArea.y)
         {
             m_GBList.slider.transform.active = false;
             m_UIC_TopSlider.active = false;
@@ -1795,7 +1794,7 @@ public class GreenBottle : GUIBase
             }
         }
           
-        if (m_GBList.items.Count < m_GBList.viewableArea.y)
+        if (m_GBList.items.Count * (1.3f + m_GBList.itemSpacing) < m_GBList.viewableArea.y)
         {
             m_GBList.slider.transform.active = false;
             m_UIC_TopSlider.active = false;
@@ -1920,8 +1919,8 @@ public class GreenBottle : GUIBase
             return;
         }
         m_PlaneObject.SetActiveRecursively(false);
-        // The groups are forgotten but their rows are not destroyed here. ChangeTag on Show calls
-        // ClearList, which destroys only what is still tracked.
+        // The rows of every group and the headers are destroyed here. Show builds them again.
+        ClearList();
         m_mapUINowGroup.Clear();
         base.Hide();
     }
@@ -1947,7 +1946,7 @@ public class GreenBottle : GUIBase
         
         // 切换至采药
 
-        m_iParType = 0;
+        m_iParType = 1;
         PushData();
     
         
@@ -1961,7 +1960,7 @@ public class GreenBottle : GUIBase
         _energy.transform.collider.enabled = false;
 
         ChangeTag(ItemCfgType.ITCT_STUFF);
-        // Which tab button shows as active on opening depends on help steps 1001009 and 1001010.
+        // Help steps 1001009 and 1001010 decide which tab's new marker is hidden on opening.
         if (Player.Instance._helpBase.m_HelpGroup.ContainsKey(1001009))
         {
             if (!Player.Instance._helpBase.m_HelpGroup.ContainsKey(1001010))
@@ -1983,6 +1982,9 @@ public class GreenBottle : GUIBase
             m_UIBT_Dan.controlIsEnabled = false;
             m_UIBT_Dan.transform.FindChild("ItemNew").GetComponent<UIButton>().active = false;
         }
+        setTopButton();
+        m_UIBT_Cai.SetControlState(UIButton.CONTROL_STATE.ACTIVE);
+        m_UIBT_Cai.controlIsEnabled = false;
         // Forcing this selects nothing (id 0) and sets the multiplier back to 1 every time the
         // screen opens.
         ClickCailiao(0, true);
@@ -2350,14 +2352,14 @@ public class GreenBottle : GUIBase
             ClearData(ItemCfgType.ITCT_OTHER, true);
         }
         PushData();
+        ChangeTag(m_NowTag);
 
         foreach (List<IUIListObject> which in m_mapUINowGroup.Values)
         {
             for (int i = 0; i < which.Count; ++i)
             {
                 GreenBottleInfo infos = (GreenBottleInfo)((IEZDragDrop)which[i]).Data;
-                // Only the count label of the brewed result is refreshed in the rows already on
-                // screen.
+                // The count label of the brewed result is then set from the item manager.
                 if (infos.ITEM_STATIC_ID == resultID)
                 {
                     SpriteText Nametext = ((IUIObject)which[i]).transform.FindChild("ItemCount").transform.GetComponent<SpriteText>();
@@ -2365,6 +2367,19 @@ public class GreenBottle : GUIBase
                 }
             }
         }
+    }
+
+    private int CountSeen(List<IUIListObject> rows)
+    {
+        int seen = 0;
+        foreach (IUIListObject row in rows)
+        {
+            if (Player.Instance.m_RoleGrowDatas.m_GBItmeInfo_NEW.Contains(((GreenBottleInfo)((IEZDragDrop)row).Data).ITEM_STATIC_ID.ToString()))
+            {
+                ++seen;
+            }
+        }
+        return seen;
     }
 
     private void CheckRate()

@@ -448,6 +448,7 @@ namespace Program.Tests
             Click(UIFind("GreenBottle(Clone)/RightLayer/3_3010001/ItemBtn"));
             GameObject row = UIFind("GreenBottle(Clone)/RightLayer/GB_List/Child_3_3010001");
             Assert.True(row != null && row.activeInHierarchy, string.Join("\n", EngineHost.Exceptions));
+            int listed = int.Parse(row.transform.Find("ItemCount").GetComponent<SpriteText>().Text);
             Click(row);
             Click(row);
             Assert.Equal("2", Text(UIRoot, "GreenBottle(Clone)/MiddleLayer/CaiLiao/Value"));
@@ -457,6 +458,12 @@ namespace Program.Tests
             Assert.Equal((pills + 1).ToString(), Count(2010001));
             Assert.Equal((fangs - 2).ToString(), Count(3010001));
             Assert.Equal(0, bottle.LingyeNum);
+            // The fang row follows the stock: its count drops by two, and used up it leaves the list.
+            GameObject rest = UIFind("GreenBottle(Clone)/RightLayer/GB_List/Child_3_3010001");
+            if (listed > 2)
+                Assert.Equal((listed - 2).ToString(), rest.transform.Find("ItemCount").GetComponent<SpriteText>().Text);
+            else
+                Assert.Null(rest);
         }
             [Fact]
         public void SettingsKeepAChosenTextureLevelAndASlotDoubleTapSaves()
