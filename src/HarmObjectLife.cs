@@ -6,6 +6,7 @@ using UnityEngine;
 public class HarmObjectLife : MonoBehaviour {
     private float timeCount; 
     public float LifeTime;
+    private bool startEffectSpawned;
     public int StartEffect;
     public int EndEffect;
 
@@ -17,10 +18,10 @@ public class HarmObjectLife : MonoBehaviour {
 	// Update is called once per frame
     void Update()
     {
-        // timeCount is zero only before any time has passed, so the start effect fires on the
-        // first frame.
-        if (timeCount == 0f)
+        // The start effect fires once, on the first frame.
+        if (!startEffectSpawned)
         {
+            startEffectSpawned = true;
             if (StartEffect > 0) 
             {
                 SingletonMono<EffectManager>.GetInstance().AddEffect(StartEffect, Vector3.zero, Vector3.zero, transform.position, Quaternion.identity, null, false);

@@ -51,6 +51,22 @@ namespace Program.Tests
             Assert.False(Effects.IsExist(bound));
         }
 
+        // While the game clock stands still, a harm object plays its start effect once, not every frame.
+        [Fact]
+        public void AHarmObjectPlaysItsStartEffectOnceWhileTheClockStandsStill()
+        {
+            Game.Start();
+            GameTime.Stop();
+            HarmObjectLife.AddHarmObjectLife(new GameObject("harm"), 5f, 147, 0);
+            Game.Frames(3);
+            GameTime.Start();
+            int sparks = 0;
+            foreach (Transform t in Effects.transform)
+                if (t.name == "hit_spark" && t.gameObject.activeSelf)
+                    sparks++;
+            Assert.Equal(1, sparks);
+        }
+
         [Fact]
         public void EffectsFollowTheirTargetAndAnUnknownIdMakesNothing()
         {
