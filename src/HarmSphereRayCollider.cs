@@ -29,7 +29,7 @@ public class HarmSphereRayCollider : HarmRay
     {
 
         RaycastHit hitInfo;
-        bool hitRst = Physics.SphereCast(lastPosition, radius, transform.position - lastPosition, out hitInfo, (int)effectiveLayer);
+        bool hitRst = Physics.SphereCast(lastPosition, radius, transform.position - lastPosition, out hitInfo, (transform.position - lastPosition).magnitude, (int)effectiveLayer);
 
         if (hitRst)
         {
