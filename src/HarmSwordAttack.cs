@@ -24,6 +24,8 @@ public class HarmSwordAttack : HarmRay
     {
         base.Start();
 
+        if (StartTrans == null || EndTrans == null)
+            return;
         lastStartPosition = StartTrans.position;
         lastEndPosition = EndTrans.position;
     }
