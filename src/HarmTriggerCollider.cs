@@ -47,6 +47,11 @@ public class HarmTriggerCollider : HarmCollider
         // The sign flips on each call, so the position alternates between one step down and where
         // it started.
         positionChange = -positionChange;
+        float y = transform.position.y;
+        while (y + positionChange.y == y && !float.IsInfinity(positionChange.y))
+        {
+            positionChange *= 2f;
+        }
         transform.position += positionChange;
     }
 }
