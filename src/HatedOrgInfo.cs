@@ -100,7 +100,10 @@ public class HatedOrgInfo:Singleton<HatedOrgInfo>
             for ( int i = 0; i < length; i++ )
             {
                 tempInfo.Add( ( ORG_TYPE )intStr[ i ], floatStr[ i ] );
-                tempHated.Add( ( ORG_TYPE )intStr[ i ], hatedStr[ i ] );
+                if ( i < hatedStr.Length )
+                {
+                    tempHated.Add( ( ORG_TYPE )intStr[ i ], hatedStr[ i ] );
+                }
             }
             
             // A role type that appears twice makes Add throw.
