@@ -135,7 +135,8 @@ public class AlphaCtlComponent : MonoBehaviour
 	private float	fAddValue = 3.5f;
 	private bool bIsOk = false;
 	/// <summary>
-	/// Replaced in Awake by the material's starting alpha, so fade-in speed scales with that alpha.
+	/// Replaced in Awake by maxLimit, which is the material's starting alpha when that is nonzero,
+	/// so fade-in speed scales with that alpha.
 	/// </summary>
 	private float fTime = 0.0015f;
 	
@@ -186,7 +187,7 @@ public class AlphaCtlComponent : MonoBehaviour
 		{
 			maxLimit = defultColor.a;
 		}
-		fTime = defultColor.a;
+		fTime = maxLimit;
 		nowState = 0;
 		bIsOk = true;
 	}
@@ -276,6 +277,10 @@ public class AlphaCtlComponent : MonoBehaviour
 	void OnApplicationQuit()
 	{
 		nowState = 0;
+		if (!bIsOk)
+		{
+			return;
+		}
 		renderer.sharedMaterial.SetColor(destName,defultColor);
 	}
 }
