@@ -258,8 +258,8 @@ public class HelpPlane : GUIBase
 						go.GetComponent<MeshRenderer>().material.mainTexture = ResourceLoader.Load(path,typeof(Texture)) as Texture;
 						// In the tooltip layout the text width is not halved and no 0.2 gap is
 						// added, unlike the banner layout.
-						go.transform.localPosition = new Vector3(_helStrF.transform.localPosition.x + (_helStrF.Text.Length - t)*_helStrF.characterSize*_helStrF.characterSpacing + go.GetComponent<UIButton>().width/2.0f,_helStrF.transform.localPosition.y,_helStrF.transform.localPosition.z);
-						_helStrB.transform.localPosition = new Vector3(go.transform.localPosition.x + go.GetComponent<UIButton>().width/2.0f + 0.15f, _helStrB.transform.localPosition.y, _helStrB.transform.localPosition.z);
+						go.transform.localPosition = new Vector3(_helStrFT.transform.localPosition.x + (_helStrFT.Text.Length - t)*_helStrFT.characterSize*_helStrFT.characterSpacing + go.GetComponent<UIButton>().width/2.0f,_helStrFT.transform.localPosition.y,_helStrFT.transform.localPosition.z);
+						_helStrBT.transform.localPosition = new Vector3(go.transform.localPosition.x + go.GetComponent<UIButton>().width/2.0f + 0.15f, _helStrBT.transform.localPosition.y, _helStrBT.transform.localPosition.z);
 					}
 				}
 			}
@@ -349,7 +349,7 @@ public class HelpPlane : GUIBase
 	
 	public void TimeIsOver()
 	{
-		if(_helpPlaneBK.active)
+		if(_bHide && _helpPlaneBK.active)
 		{
 			_helpPlaneBK.active = false;
 		}
@@ -369,9 +369,9 @@ public class HelpPlane : GUIBase
 			
 			if(HelpBase._iId == 1000004)
 			{
-				_helpBack.GetComponent<MeshRenderer>().material.color = new Color(138.0f,138.0f,138.0f,138.0f);
-				_helStrB.GetComponent<MeshRenderer>().material.color = new Color(138.0f,138.0f,138.0f,138.0f);
-				_helStrF.GetComponent<MeshRenderer>().material.color = new Color(138.0f,138.0f,138.0f,138.0f);
+				_helpBack.GetComponent<MeshRenderer>().material.color = new Color32(138,138,138,138);
+				_helStrB.GetComponent<MeshRenderer>().material.color = new Color32(138,138,138,138);
+				_helStrF.GetComponent<MeshRenderer>().material.color = new Color32(138,138,138,138);
 				HelpBase._iId = 0;
 			}
 			if( Singleton<EZGUIManager>.GetInstance().GetGUI("SystemPlane") != null)
