@@ -145,6 +145,7 @@ public class HpCautionEffect : Singleton<HpCautionEffect>
                 // bStopFadeSnd selects a 2.2 second fade-out instead of an immediate stop; Check
                 // always passes true.
                 AudioManager.GetInstance().StopSound(sndData.soundIndex, bStopFadeSnd ? 2.2f : 0.0f);
+                sndData = null;
             }
         }
 
@@ -205,19 +206,19 @@ public class HpCautionEffect : Singleton<HpCautionEffect>
             float height = Screen.height;
             float width = Screen.width;
             float div = height / width;
-            if (div == (768 / 1024)) // 4:3(1024*768)
+            if (div == (768f / 1024f)) // 4:3(1024*768)
             {
                 v = new Vector3(12, 9, 0);
             }
-            else if (div == (720 / 960)) // 4:3(960*720)
+            else if (div == (720f / 960f)) // 4:3(960*720)
             {
                 v = new Vector3(13.5f, 9, 0);
             }
-            else if (div == (720 / 1280)) // 16:9(1280*720)
+            else if (div == (720f / 1280f)) // 16:9(1280*720)
             {
-                v = new Vector3(11.25f, 9, 0);
+                v = new Vector3(16, 9, 0);
             }
-            else if (div == (10 / 16)) // 16:10(1280*800)
+            else if (div == (10f / 16f)) // 16:10(1280*800)
             {
                 v = new Vector3(14.4f, 9, 0);
             }
@@ -231,7 +232,7 @@ public class HpCautionEffect : Singleton<HpCautionEffect>
     /// </summary>
     private void PlaySnd()
     {
-        if (!IsRender)
+        if (!IsRender || sndData != null)
         {
             return;
         }

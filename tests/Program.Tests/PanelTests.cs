@@ -219,5 +219,27 @@ namespace Program.Tests
             Assert.True(overlay == null);
             Assert.False(beat != null && beat.isPlaying);
         }
+
+        // HP dips to the warning, recovers and dips again within the two seconds: healed, no
+        // warning sound is left playing.
+        [Fact]
+        public void LowHealthTwiceWithinTwoSecondsLeavesNoWarningSoundOnceHealed()
+        {
+            Game.Start(3);
+            ModAttribute att = Player.Instance.m_cModAttribute;
+            HpCautionEffect caution = Singleton<HpCautionEffect>.GetInstance();
+            att.SetAttributeNum(ATTRIBUTE_TYPE.ATT_MAXHP, 1000f, true);
+            foreach (float hp in new[] { 300f, 1000f, 300f })
+            {
+                att.SetAttributeNum(ATTRIBUTE_TYPE.ATT_HP, hp, true);
+                caution.Check();
+                Game.Frames(10);
+            }
+            Game.Frames(70);
+            att.SetAttributeNum(ATTRIBUTE_TYPE.ATT_HP, 1000f, true);
+            caution.Check();
+            Game.Frames(80);
+            Assert.Null(System.Array.Find(Object.FindObjectsOfType<AudioSource>(), a => a.isPlaying && a.loop));
+        }
     }
 }
