@@ -11,6 +11,7 @@ public class HurtBody : HurtGameObject
     public int MaterialType;
 
     public int DieEffect;
+    bool dead;
 
     void Start()
     {
@@ -46,6 +47,9 @@ public class HurtBody : HurtGameObject
 
     void Die()
     {
+        if (dead)
+            return;
+        dead = true;
         GameObject.Destroy(gameObject);
         // Destroy takes effect at the end of the frame, so transform can still be read here.
         SingletonMono<EffectManager>.GetInstance().AddEffect(DieEffect, transform.position,Vector3.zero, transform.position, transform.rotation, null, false);
