@@ -10,7 +10,7 @@ public class HurtPart : HurtGameObject
 
     public override int GetOwnerID()
     {
-        return body.gameObject.GetInstanceID();
+        return body.GetOwnerID();
     }
 
     public override int GetBodyMaterialType()
