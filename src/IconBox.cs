@@ -138,6 +138,7 @@ public class IconBox:IEnumerable
         if (buttonCollection[x][y]!=null)
         {
             // Replacing a cell destroys the old button's GameObject.
+            m_button.Remove(buttonCollection[x][y]);
             MonoBehaviour.Destroy(buttonCollection[x][y].gameObject);
             buttonCollection[x][y] = null;
         }
@@ -501,6 +502,7 @@ public class IconBox:IEnumerable
         if (iconGather != null)
         {
             MonoBehaviour.Destroy(iconGather);
+            iconGather = null;
         }
         // Also drops the row lists, so later adds start again from an empty grid.
         buttonCollection.Clear();
