@@ -150,13 +150,14 @@ public class ItemBindContainer
 		if (ITEM_TEMP_PACKAGE.Count <= 0)
 			return false;
 		
-		foreach(ItemTempData data in ITEM_TEMP_PACKAGE.Values)
+		foreach(ItemTempData data in new List<ItemTempData>(ITEM_TEMP_PACKAGE.Values))
 		{
-			// CreateItem must not change ITEM_TEMP_PACKAGE while this loop runs, or the
-			// enumeration throws InvalidOperationException. On the first failure the method
-			// returns at once without Clear, so the map still holds every entry.
+			// The loop runs over a copy of the entries, so each created entry can be removed
+			// from ITEM_TEMP_PACKAGE as it goes. On the first failure the method
+			// returns at once without Clear, so the map still holds every entry not yet created.
 			if ( !GameData.Instance.ItemMan.CreateItem(data.DATA_ITEM_STATIC_ID, data.DATA_ITEM_COUNT, data.OWNER) )
 				return false;
+			ITEM_TEMP_PACKAGE.Remove(data.DATA_KEY);
 		}
 		
 		Clear();
