@@ -72,10 +72,9 @@ using System;
 			Hashtable hash = (Hashtable)languages[str];
 			
 			
-			// On an unknown key or language the previous result is returned unchanged, starting
-			// from the placeholder text.
+			// On an unknown key or language the placeholder text is returned.
 			if(hash != null && hash.Contains(Config.LANGUAGE)){
-				 languageString= (String)hash[Config.LANGUAGE];
+				 return (String)hash[Config.LANGUAGE];
 			}
 
 			return languageString;
