@@ -78,9 +78,10 @@ public class Logger : MonoBehaviour {
 		
 		
 		if (Config.DEBUG) {
-			// Replaces the buffer with only the newest message, unlike the static Log methods,
-			// which prepend.
-			msg = condition + "\n";
+			// Prepends the newest message, like the static Log methods, unless one of them has
+			// just put it there.
+			if (!msg.StartsWith(condition + "\n", StringComparison.Ordinal))
+				msg = condition + "\n" + msg;
 		}
 		
 	}
