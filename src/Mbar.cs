@@ -100,7 +100,7 @@ public class Mbar : MonoBehaviour {
 				{
 					aimCol[i * aimTex.width + j]=initColor;
 				}
-				else if(i > sy && i < sy+height && j > sx && j < sx+width)
+				else if(i >= sy && i < sy+height && j >= sx && j < sx+width)
 				{
 					aimCol[i * aimTex.width + j] = srcCol[(i + sy) * srcTex.width + sx + j];
 				}
