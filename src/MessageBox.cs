@@ -90,9 +90,9 @@ public class MessageBox : GUIBase
             ab.Text = str;
             ab.color = col;
         // Passing -1 asks for a generated id: Count plus 1000000, so with two messages pending the
-        // new id is 1000002. Any id already pending makes Add throw, so callers must not reuse
-        // one.
-        id = (id == -1)? _messageBox.Count + 1000000 : id;
+        // new id is 1000002, stepping past ids still pending. A given id already pending makes Add
+        // throw, so callers must not reuse one.
+        if (id == -1) { id = _messageBox.Count + 1000000; while (_messageBox.ContainsKey(id)) id++; }
         // Buttons answer only this most recent id, shared through the static field, so an earlier
         // pending message can only be closed through RemoveMessage.
         _id = id;
@@ -116,9 +116,11 @@ public class MessageBox : GUIBase
         if (false == _messageBox.ContainsKey(id))
             return;
 
-        Hide();
+        if (id == _id)
+            Hide();
         _messageBox.Remove(id);
         // After a reset to 0, button taps find no entry unless a caller registered id 0.
-        _id = 0;
+        if (id == _id)
+            _id = 0;
     }
 }
