@@ -220,7 +220,7 @@ public class MissionPlane : SynopsisChildBase
                     m_chapterList[curChapter].SetControlState(UIButton.CONTROL_STATE.ACTIVE);
                     m_chapterList[curChapter].controlIsEnabled = false;
                  }
-                else if (curChapter < curCount)
+                else if (curChapter > curCount)
                 {
                     m_chapterList[curCount].gameObject.active = true;
                     m_chapterList[curCount].controlIsEnabled  = true;
