@@ -168,9 +168,9 @@ public class MobAnimation : MonoBehaviour
 		{
 			return;
 		}
-		// The upper bound is inclusive, so with attackAniAmount 2, indices 350, 351 and 352 all
+		// The upper bound is exclusive, so with attackAniAmount 2, indices 350 and 351 both
 		// route to a random attack instead of their own clip.
-		if ((int)an >= 350 && (int)an <= 350 + this.attackAniAmount)
+		if ((int)an >= 350 && (int)an < 350 + this.attackAniAmount)
 		{
 			this.Attack();
 		}
