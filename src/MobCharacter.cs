@@ -520,6 +520,7 @@ public class MobCharacter : BaseRole
 	        bSelected = true;
 		}
 		
+		if(pm == null) return;
 		pm.CurrentMob = gameObject;
         pm.OnMouseClick(0);
     }
