@@ -426,8 +426,8 @@ public class ModMultiverseSpace : Module
                 sd.MapID = FantasyTools.Toolset.Get<int>(config[index++]);
                 sd.Price = FantasyTools.Toolset.Get<float>(config[index++]);
                 sd.ImagePath = FantasyTools.Toolset.Get<string>(config[index++]);
-                sd.Desc = FantasyTools.Toolset.Get<string>(config[index++]);
-                string mapProduct = FantasyTools.Toolset.Get<string>(config[index++]);
+                sd.Desc = index < config.Length ? FantasyTools.Toolset.Get<string>(config[index++]) : string.Empty;
+                string mapProduct = index < config.Length ? FantasyTools.Toolset.Get<string>(config[index++]) : string.Empty;
 
                 // Each product id must exist in the item table. Unknown ids are logged and
                 // dropped, so a row can end up with fewer products than the file lists.
