@@ -42,7 +42,7 @@ public class MoveBackForward : MoveBase
             if ((m_fDis != 0.0f) && (m_vecStartPos != Vector3.zero))
             {
                 float fRealDistance = (m_cRole.GetPos() - m_vecStartPos).magnitude;
-                if ((Mathf.Abs((GameTime.time - m_fTime) * m_fSpeed * GameTime.deltaTime) >= Mathf.Abs(m_fDis)) ||
+                if ((Mathf.Abs((GameTime.time - m_fTime) * m_fSpeed) >= Mathf.Abs(m_fDis)) ||
                     (fRealDistance>=Mathf.Abs(m_fDis)))
                 {
                     Stop();
