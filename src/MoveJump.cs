@@ -104,6 +104,8 @@ public class MoveJump : MoveBase
                     {
                         state = JUMP_STATE.END;
                         m_cAnimation.PlayAnimation((ACTION_INDEX)aniInex[JUMP_STATE.END], 1.0f, WrapMode.ClampForever, false, true);
+                        timeCount = 0;
+                        break;
                     }
                     timeCount += GameTime.deltaTime;
                     if (timeCount >= aniTime[JUMP_STATE.TURN])

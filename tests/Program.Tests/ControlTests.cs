@@ -556,7 +556,7 @@ namespace Program.Tests
             // The zone form (yaw and a scene object name): no such object, a jump along the yaw.
             start = p.GetPos();
             Assert.True(p.modMFS.ChangeState(new ControlEventJump(true, 90f, "NoSuchObject")));
-            for (int i = 0; i < 90 && p.modMFS.GetCurrentStateId() == CONTROL_STATE.JUMP; i++)
+            for (int i = 0; i < 120 && p.modMFS.GetCurrentStateId() == CONTROL_STATE.JUMP; i++)
                 Game.Frames(1);
             Assert.Equal(CONTROL_STATE.IDLE, p.modMFS.GetCurrentStateId());
             Assert.True(p.GetPos().x > start.x + 2f, "x " + p.GetPos().x);

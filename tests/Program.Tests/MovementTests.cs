@@ -107,13 +107,17 @@ namespace Program.Tests
             MoveJump jump = new MoveJump(p, p.roleGameObject.RoleController);
             jump.Reset(2f, 3f, Vector3.forward);
             float top = start.y;
-            int frames = 0;
+            int frames = 0, landing = 0;
             while (jump.Update() && frames++ < 150)
             {
                 Game.Frames(1);
                 top = Mathf.Max(top, p.GetPos().y);
+                if (p.roleGameObject.RoleAnimation.IsPlaying("JumpEnd"))
+                    landing++;
             }
             Assert.InRange(frames, 20, 149);
+            // The landing clip (1 s) plays whole, though the ground came during the turn.
+            Assert.True(landing >= 28, "landing for " + landing + " frames");
             Assert.InRange(top - start.y, 1.7f, 2.3f);
             Assert.InRange(p.GetPos().z - start.z, 2f, 3.5f);
             Assert.InRange(p.GetPos().y, start.y - 0.3f, start.y + 0.3f);
