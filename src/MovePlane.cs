@@ -24,8 +24,9 @@ public class MovePlane : MonoBehaviour
         Role role = RoleBaseFun.GetRoleScriptFromGo(other.gameObject);
         if (role != null)
         {
-            // Dictionary.Add throws if the same controller enters twice without exiting.
-            info.Add(role.roleGameObject.RoleController, role.GetTrans().parent);
+            // Keep the first saved parent if the same controller enters twice without exiting.
+            if (!info.ContainsKey(role.roleGameObject.RoleController))
+                info.Add(role.roleGameObject.RoleController, role.GetTrans().parent);
             role.roleGameObject.RoleTransform.parent = transform;
             enabled = true;
         }
