@@ -14,7 +14,7 @@ public class MoveTargetSmooth : MoveBase
     {
     }
 
-    public bool Update()
+    public override bool Update()
     {
         if (!base.Update())
         {
