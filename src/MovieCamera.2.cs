@@ -34,11 +34,16 @@ public class MovieCameraMove : MovieCombine
         {
             m_lstMoves[i].Write(cs);
         }
+        cs.Write(m_lstLookingMoves.Count);
+        for (int i = 0; i < m_lstLookingMoves.Count; ++i)
+        {
+            m_lstLookingMoves[i].Write(cs);
+        }
     }
 
     /// <summary>
     /// Binary layout read here is: base fields, move count, moves, look-move count, look moves.
-    /// Write emits only the first two parts, so data written here cannot be read back by Read.
+    /// Write emits the same layout, so data written here can be read back by Read.
     /// </summary>
     public override void Read(CSerializer cs)
     {
@@ -292,14 +297,16 @@ public class MovieCameraMoveEx : MovieCombine
     {
         if (!base.Update()) return false;
 
-        // The statics must already hold moves before the first running frame, since both are used
-        // without a null check here.
+        // The statics should already hold moves before the first running frame; a missing one is
+        // skipped.
         if (!m_bStart)
         {
             m_cLookingObj = new GameObject();
             m_cLookingObj.name = "CameraLookingObj";
-            m_cLastMove.SetMainObj(Singleton<ActorManager>.GetInstance().MainCamera);
-            m_cLastLookingMove.SetMainObj(m_cLookingObj);
+            if (m_cLastMove != null)
+                m_cLastMove.SetMainObj(Singleton<ActorManager>.GetInstance().MainCamera);
+            if (m_cLastLookingMove != null)
+                m_cLastLookingMove.SetMainObj(m_cLookingObj);
 
             m_bStart = true;
         }
@@ -335,8 +342,10 @@ public class MovieCameraMoveEx : MovieCombine
     public override void Destroy()
     {
         base.Destroy();
-        m_cLastMove.Destroy();
-        m_cLastLookingMove.Destroy();
+        if (m_cLastMove != null)
+            m_cLastMove.Destroy();
+        if (m_cLastLookingMove != null)
+            m_cLastLookingMove.Destroy();
         if (m_cLookingObj != null)
         {
             GameObject.Destroy(m_cLookingObj);
