@@ -169,7 +169,9 @@ public class MovieCameraFieldViewData : MovieDataBase {
         {
             m_bStartWorking = true;
             m_fStartWorkingTime = GameTime.time;
-            m_fStartFieldView = Camera.main.fieldOfView;
+            Camera startCamera = m_cCameraObj.GetComponent<Camera>();
+            if (startCamera)
+                m_fStartFieldView = startCamera.fieldOfView;
         }
 
         // A zero or negative cost time passes this test on the first working frame, so the target
@@ -177,7 +179,9 @@ public class MovieCameraFieldViewData : MovieDataBase {
         if (GameTime.time - m_fStartWorkingTime >= m_fCostTime)
         {
             this.m_bDone = true;
-            UnityEngine.Camera.main.fieldOfView = this.m_fFieldView;
+            Camera endCamera = m_cCameraObj.GetComponent<Camera>();
+            if (endCamera)
+                endCamera.fieldOfView = this.m_fFieldView;
             return false;
         }
 
