@@ -23,6 +23,8 @@ public class MovieCamera:MovieCombine {
         cs.Write(m_lstCameraActions.Count);
         for(int i=0;i<m_lstCameraActions.Count;++i)
         {
+            MovieCombine a = m_lstCameraActions[i];
+            cs.Write((short)(a is MovieCameraMove ? E_Movie_Camera_Events.MOVE : a is MovieCameraMoveEx ? E_Movie_Camera_Events.MOVEEX : a is MovieCameraRotate ? E_Movie_Camera_Events.ROTATE : E_Movie_Camera_Events.FILEDVIEW));
             m_lstCameraActions[i].Write(cs);
         }
     }

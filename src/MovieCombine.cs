@@ -102,7 +102,7 @@ public class MovieComplex : MovieCombine
     }
 
     /// <summary>
-    /// The event part is not written here although Read and TextRead load it.
+    /// The event part is written last, as Read and TextRead load it.
     /// </summary>
     public override void Write(CSerializer cs)
     {
@@ -112,6 +112,7 @@ public class MovieComplex : MovieCombine
         m_cEffect.Write(cs);
         m_cCamera.Write(cs);
         m_cSound.Write(cs);
+        m_cEvent.Write(cs);
     }
 
     /// <summary>
@@ -270,7 +271,12 @@ public class MovieContent
         cs.Write(m_lstFrames.Count);
         for (int i = 0; i < m_lstFrames.Count; ++i)
         {
-            m_lstFrames[i].Write(cs);
+            MovieFrameType eType = m_lstFrames[i] is MovieSample ? MovieFrameType.MFT_SAMPLE : (m_lstFrames[i] is MovieComplex ? MovieFrameType.MFT_COMPLEX : MovieFrameType.MFT_NONE);
+            cs.Write((short)eType);
+            if (eType != MovieFrameType.MFT_NONE)
+            {
+                m_lstFrames[i].Write(cs);
+            }
         }
         m_cEvent.Write(cs);
     }
@@ -377,11 +383,11 @@ public class MovieContent
         if (!m_lstFrames[m_iFrameIndex].Update())
         {
             m_iFrameIndex++;
-            if (m_iFrameIndex < m_lstFrames.Count)
+            while (m_iFrameIndex < m_lstFrames.Count && !m_lstFrames[m_iFrameIndex].Update())
             {
-                m_lstFrames[m_iFrameIndex].Update();
+                m_iFrameIndex++;
             }
-            else
+            if (m_iFrameIndex >= m_lstFrames.Count)
             {
                 // 过场演完，消除全屏画圈
                 Singleton<RoleAnimationManager>.GetInstance().DetachAnimation(RoleAnimationType.Movie, Player.Instance);
