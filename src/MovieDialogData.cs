@@ -83,11 +83,20 @@ public class MovieDialogData : MovieDataBase
     }
 
     /// <summary>
-    /// Only the camera prefab reference is dropped here; the object itself is destroyed in Update
-    /// or Destroy.
+    /// Drops the camera prefab and the message listener of a running dialog so the step can run
+    /// again.
     /// </summary>
     public override void Clear()
     {
+        if (m_bStart && !m_bDone)
+        {
+            Messenger<int, int>.RemoveListener("game movie", OnDialogOver);
+        }
+        if (m_cMainObj != null)
+        {
+            DetachMainCamera();
+            GameObject.Destroy(m_cMainObj);
+        }
 		base.Clear();
         m_cMainObj = null;
     }
@@ -119,6 +128,7 @@ public class MovieDialogData : MovieDataBase
                 m_cDialogCamera.SetStartAniTime(m_fStartAniTime);
                 m_cDialogCamera.SetEndAniTime(m_fEndAniTime);
                 m_cDialogCamera.SetStop(m_bStop);
+                m_cCameraParent = Singleton<ActorManager>.GetInstance().MainCamera.transform.parent;
                 m_cDialogCamera.SetMainObj(m_cMainObj);
             }
         }
@@ -135,6 +145,7 @@ public class MovieDialogData : MovieDataBase
             Messenger<int, int>.RemoveListener("game movie", OnDialogOver);
             if (m_cMainObj != null)
             {
+                DetachMainCamera();
                 GameObject.Destroy(m_cMainObj);
                 m_cMainObj = null;
             }
@@ -157,15 +168,32 @@ public class MovieDialogData : MovieDataBase
     /// </summary>
     public override void Destroy()
     {
+        if (m_bStart && !m_bDone)
+        {
+            Messenger<int, int>.RemoveListener("game movie", OnDialogOver);
+        }
 		base.Destroy();
         if (m_cMainObj != null)
         {
+            DetachMainCamera();
             GameObject.Destroy(m_cMainObj);
             m_cMainObj = null;
         }
     }
 
     GameObject m_cMainObj;
+    Transform m_cCameraParent;
+
+    private void DetachMainCamera()
+    {
+        GameObject cCamera = Singleton<ActorManager>.GetInstance().MainCamera;
+        if (cCamera != null && cCamera.transform.IsChildOf(m_cMainObj.transform))
+        {
+            cCamera.transform.parent = m_cCameraParent;
+            cCamera.transform.localPosition = Vector3.zero;
+            cCamera.transform.localRotation = Quaternion.identity;
+        }
+    }
 
     /// <summary>
     /// Drives the main camera along an animated rig, playing the clip between the start and end
