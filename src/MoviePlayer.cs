@@ -17,8 +17,8 @@ public class MoviePlayer : MovieCombine
     }
 
     /// <summary>
-    /// Each action's type tag is not written here, while Read expects an Int16 tag before every
-    /// action; a stream from this Write would not read back.
+    /// Each action is written after an Int16 type tag using the same tags that Read expects;
+    /// an action of an unknown type is written as tag 0 with no payload.
     /// </summary>
     public override void Write(CSerializer cs)
     {
@@ -28,7 +28,16 @@ public class MoviePlayer : MovieCombine
         cs.Write(m_lstPlayerActions.Count);
         foreach (MovieCombine data in m_lstPlayerActions)
         {
-            data.Write(cs);
+            short type = 0;
+            if (data is MoviePlayerAnimateBlend) type = 4;
+            else if (data is MoviePlayerAnimate) type = 3;
+            else if (data is MoviePlayerRotate) type = 2;
+            else if (data is MoviePlayerMove) type = 1;
+            cs.Write(type);
+            if (type != 0)
+            {
+                data.Write(cs);
+            }
         }
     }
 
