@@ -202,7 +202,7 @@ public class MoviePlayerAnimateBlendData : MovieDataBase
                         ani.PlayAnimation((ACTION_INDEX)m_sAnimate, 1.0f, wm, false, false, AnimationCullingType.BasedOnUserBounds, 0.0f);
                         cw = true;
                     }
-                    else if (GameTime.time - m_cParent.CreateTime >= m_fStartTime)
+                    else if (m_cParent != null && GameTime.time - m_cParent.CreateTime >= m_fStartTime)
                     {
                         WrapMode wm = WrapMode.Once;
                         ani.PlayAnimation((ACTION_INDEX)m_sAnimate, 1.0f, wm, true, false, AnimationCullingType.BasedOnUserBounds);
