@@ -500,8 +500,20 @@ public class MoviePlayerMove : MovieCombine
         cs.Write(m_lstMoves.Count);
         for (int i = 0; i < m_lstMoves.Count; i++)
         {
+            cs.Write(GetMoveType(m_lstMoves[i]));
             m_lstMoves[i].Write(cs);
         }
+    }
+
+    private static short GetMoveType(MovieDataBase md)
+    {
+        if (md is MoviePlayerMoveData) return (short)MOVIE_MOVE.MM_MOVE;
+        if (md is MoviePlayerFlyData) return (short)MOVIE_MOVE.MM_FLY;
+        if (md is MoviePlayerJumpData) return (short)MOVIE_MOVE.MM_JUMP;
+        if (md is MoviePlayerRunData) return (short)MOVIE_MOVE.MM_RUN;
+        if (md is MoviePlayerFlyExData) return (short)MOVIE_MOVE.MM_FLY_EX;
+        if (md is MoviePlayerTransmitData) return (short)MOVIE_MOVE.MM_TRANSMIT;
+        return -1;
     }
 
     public override void Read(CSerializer cs)
