@@ -117,12 +117,16 @@ public class MsgBoxs : Singleton<MsgBoxs>
 		// Keys are restored before the callback runs, so a callback that opens another box leaves
 		// the keys masked again.
 		KeyManager.KeyGroupMask = KeyManager.eKeyGroupMask.All;
+		int countBefore = _msgList.Count;
 		int res = _msgList[id].Key(id, reslut, taget);
+		bool openedNew = _msgList.Count > countBefore;
 		// Any other return value leaves the box open and registered.
 		if(res == 1)
 		{
 			RemoveMsgBox(id);
 		}
+		if(!openedNew)
+		{
              PlayerUIManager gui=Singleton<EZGUIManager>.GetInstance().GetGUI<PlayerUIManager>();
          if(gui!=null&&gui.pausePanelInstant!=null)
 		 {
@@ -140,12 +144,13 @@ public class MsgBoxs : Singleton<MsgBoxs>
         if (Singleton<EZGUIManager>.GetInstance().GetGUI("PlayerUIManager") != null)
         {
 			
-        	if(Singleton<EZGUIManager>.GetInstance().GetGUI<PlayerUIManager>().pausePanelInstant.active == false)
+        	if(Singleton<EZGUIManager>.GetInstance().GetGUI<PlayerUIManager>().pausePanelInstant == null || Singleton<EZGUIManager>.GetInstance().GetGUI<PlayerUIManager>().pausePanelInstant.active == false)
 			{
          		GameTime.Start();
          		KeyManager.hotKeyEnabled = true;
 			}
         }
+		}
 
         //加载最前面优先级鼠标打开
         PlayerUIManager._bIsUI = false;
