@@ -325,7 +325,11 @@ public class MultiverseSpacePlane : GUIBase
         }
         this.CurrentSpace = sPACE_LOCAT;
         this.ClearMapSpaceInfo();
-        // Unboxes the map id OnSelectChapter stored; a slot with no Data assigned throws here.
+        // Unboxes the map id OnSelectChapter stored; a slot with no Data assigned shows nothing.
+        if (this._SpaceGroups[sPACE_LOCAT].Data == null)
+        {
+            return;
+        }
         int num = (int)this._SpaceGroups[sPACE_LOCAT].Data;
         string text = this._ModMultiverse.GetDesc(this.CurrentChapterID, num);
         Transform transform = this.Plane.transform.FindChild("Desc");
@@ -449,6 +453,7 @@ public class MultiverseSpacePlane : GUIBase
         {
             UIRadioBtn value = current.Value;
             value.Value = false;
+            value.Data = null;
             Transform transform = value.transform.FindChild("Name");
             if (transform != null)
             {
@@ -522,6 +527,10 @@ public class MultiverseSpacePlane : GUIBase
         if (tex == null)
         {
             return false;
+        }
+        if (mat != null && mat.name.StartsWith("IMG_", StringComparison.Ordinal))
+        {
+            UnityEngine.Object.Destroy(mat);
         }
         mat = new Material(this.GetEZSharder());
         mat.name = "IMG_" + tex.name + "_MAT";

@@ -633,6 +633,18 @@ namespace Program.Tests
             Key(KeyCode.M);
             Assert.NotEqual(-1000f, UIFind("BigMap(Clone)").transform.position.y);
         }
+
+        // A soft space slot that the chapter leaves empty shows nothing; the filled one still shows.
+        [Fact]
+        public void MultiverseSpaceSlotLeftEmptyShowsNoSpace()
+        {
+            Start();
+            Assert.True(GameData.Instance.ScrMan.Exec(ScriptDataManager.SM_MULTIVERSE_SPACE, 0));
+            Click(UIFind("MultiverseSpace(Clone)/Space/2"));
+            Assert.Equal("", Text(UIRoot, "MultiverseSpace(Clone)/Desc"));
+            Click(UIFind("MultiverseSpace(Clone)/Space/1"));
+            Assert.Equal("A quiet valley for practice.", Text(UIRoot, "MultiverseSpace(Clone)/Desc"));
+        }
             [Fact]
         public void BrewingWithNothingPickedShowsTheHelpPageAndAClickClosesIt()
         {
