@@ -6,6 +6,8 @@ public class NineGridsMesh
 	public static float MINH = 6.0f;
 	static float PW = MINW*1.0f/3;
 	static float PH = MINH*1.0f/3;
+	static readonly float DEFW = MINW;
+	static readonly float DEFH = MINH;
 	
 	private float m_width;
 	private float m_height;
@@ -20,6 +22,10 @@ public class NineGridsMesh
 
 	public static GameObject CreateNineGrids(float width,float height,Transform trans,string path)
 	{
+		MINW= DEFW;
+		MINH= DEFH;
+		PW  = MINW*1.0f/3;
+		PH  = MINH*1.0f/3;
 		if(width<2*PW||height<2*PH)
 		{
 			Debug.LogWarning("Create nineGrids failed,size is too small!");
@@ -52,7 +58,12 @@ public class NineGridsMesh
 		{
 			Debug.Log("load mesh failed!");
 		}
-		return ngm.CreateGo(width,height,mat,trans);
+		GameObject go = ngm.CreateGo(width,height,mat,trans);
+		MINW= DEFW;
+		MINH= DEFH;
+		PW  = MINW*1.0f/3;
+		PH  = MINH*1.0f/3;
+		return go;
 	}
 	
 	GameObject CreateGo(float w,float h,Material mat,Transform trans)
