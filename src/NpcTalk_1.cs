@@ -132,7 +132,7 @@ public class NpcTalk_1
 
                 int nMissionType = linkData.LinkDataID;
 
-                Player pPlayer = SceneManager.RoleMan.GetRole(1) as Player;
+                Player pPlayer = SceneManager.RoleMan.GetRole(Player.currentPlayerId) as Player;
                 if (pPlayer == null || pPlayer.ModMis == null)
                 {
                     Logger.LogWarning("Can't find player or modMission!");
