@@ -58,7 +58,7 @@ public class NpcTalk_2
             Role Monster = SceneManager.RoleMan.GetRoleByType((ROLE_TYPE)data.Type, data.MonsterID);
             // A head path of "0" means the role has no portraits, so both portrait slots are
             // hidden. The "0" checks on PathNameLeft and PathNameRight use the same sentinel.
-            if (Monster.GetHeadPath() != "0")
+            if (Monster != null && Monster.GetHeadPath() != "0")
             {
                 // left role talkting
                 if (data.PathNameLeft != "0")
