@@ -46,7 +46,7 @@ public class NpcTalk_3 {
 			
 			NpcTalk_3_DataMan.Talk_3_Data data = GameData.Instance.NpcTalk3Data.GetDataByID(par);
 			Role Monster = SceneManager.RoleMan.GetRoleByType((ROLE_TYPE)data.Type, data.MonsterID);
-	        if(Monster.GetHeadPath() != "0"){
+	        if(Monster != null && Monster.GetHeadPath() != "0"){
 				if (data.PathNameLeft != "0"){
 					if(PanelManager.m_talkHeadLeft != null)
 						if(!PanelManager.m_talkHeadLeft.active)
