@@ -170,7 +170,7 @@ public class ObjectLinker<TKey>
         t = this[name].GetComponent(typeof(T).Name) as T;
         if (t == null)
         {
-            Debug.LogWarning(this.GetType().Name +" get "+ typeof(T).Name + ":" + name + " failed! At path = " + this[name].transform.parent.name +"/" + this[name].name);
+            Debug.LogWarning(this.GetType().Name +" get "+ typeof(T).Name + ":" + name + " failed! At path = " + (this[name].transform.parent != null ? this[name].transform.parent.name : "") +"/" + this[name].name);
         }
         return t;
     }
