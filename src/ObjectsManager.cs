@@ -119,6 +119,7 @@ public class ObjectsManager
 										if (item.State != CullState.NotCull) {
 												item.LogicEnable ();
 												item.State = CullState.NotCull;
+												item.lifeTime = 0;
 										}
 								} else {
 										if (item.State == CullState.NotCull && item.lifeTime == 0) {

@@ -300,6 +300,27 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AFarObjectSeenAgainWithinItsGraceTimeIsCulledWhenThePlayerLeavesAgain()
+        {
+            EngineHost.LevelLoading += LayLevel;
+            try
+            {
+                Game.StartAtOrigin();
+            }
+            finally
+            {
+                EngineHost.LevelLoading -= LayLevel;
+            }
+            Renderer tower = GameObject.Find("Tower").GetComponent<Renderer>();
+            Seconds(2f);
+            Player.Instance.SetPos(new Vector3(0f, 0f, 55f));
+            Seconds(2f);
+            Player.Instance.SetPos(Vector3.zero);
+            Seconds(9f);
+            Assert.False(tower.enabled);
+        }
+
+        [Fact]
         public void DecalsArePlacedOnAHitAndTimersCallBack()
         {
             Game.Start();
