@@ -212,6 +212,7 @@ public class OperableHerbal : OperableItemBase
 		animation.PlayAnimation(ACTION_INDEX.AN_COLLECTION, WrapMode.Once);
 
 		Effect.SetActiveRecursively(false);
+		Collection.SetActiveRecursively(true);
 
 		// The literal text "null" in the config means the herb has no animation of its own.
 		if (herbalInfo.AniName != "null")

@@ -53,6 +53,21 @@ namespace Program.Tests
             Assert.True(MovieManager.MovieMag.IsPlaying());
         }
 
+        // Job 105: a herb gathered from a step away shows its pickup flying to the player, where it
+        // goes.
+        [Fact]
+        public void GatheredHerbShowsItsPickupFlyingToThePlayer()
+        {
+            Player p = Game.StartOnGround();
+            Assert.True(GameData.Instance.ScrMan.Exec(12, 6));
+            OperableHerbal herb = Object.FindObjectOfType<OperableHerbal>();
+            UseAt(p, new Vector3(-5f, 0.1f, 0f));
+            Transform pickup = herb.transform.FindChild("Phy/Collection");
+            Assert.True(pickup.gameObject.activeSelf);
+            Game.Frames(60);
+            Assert.True(pickup == null);
+        }
+
         // Job 91: an upgrade chest (ChestType 0, spawn record 8) opens the upgrade screen in its
         // mode 1.5 s after F, and closes it again a few seconds later, used up.
         [Fact]
