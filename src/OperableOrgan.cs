@@ -181,7 +181,7 @@ public class OperableOrgan : OperableItemBase
 		{
 			_effect.gameObject.SetActiveRecursively(true);
 		}
-		Destroy(effectGo.gameObject);
+		if (effectGo != null) Destroy(effectGo.gameObject);
 
 	}
 
