@@ -251,9 +251,9 @@ public class PanelManager : GUIBase
         showTextTwo.Text = null;
         showTextThree.Text = null;
 
-        rightText = positionTextOne.GetComponent<SpriteText>();
-        rightTextTwo = positionTextTwo.GetComponent<SpriteText>();
-        rightTextThree = positionTextThree.GetComponent<SpriteText>();
+        rightText = positionRightOne.GetComponent<SpriteText>();
+        rightTextTwo = positionRightTwo.GetComponent<SpriteText>();
+        rightTextThree = positionRightThree.GetComponent<SpriteText>();
 
         rightText.Text = null;
         rightTextTwo.Text = null;
@@ -567,7 +567,10 @@ public class PanelManager : GUIBase
             {
                 ModAnimation modAni = r.GetModule(MODULE_TYPE.MT_MOTION) as ModAnimation;
 
-                modAni.PlayAnimation((ACTION_INDEX)A.EndFaceName, 1f, WrapMode.Loop, true, false);
+                if (A.EndFaceName != -1)
+                {
+                    modAni.PlayAnimation((ACTION_INDEX)A.EndFaceName, 1f, WrapMode.Loop, true, false);
+                }
 
                 if (A.EndAniID != -1)
                 {
@@ -581,7 +584,10 @@ public class PanelManager : GUIBase
             if (r2 != null)
             {
                 ModAnimation modAni = r2.GetModule(MODULE_TYPE.MT_MOTION) as ModAnimation;
-                modAni.PlayAnimation((ACTION_INDEX)A.EndFaceName, 1f, WrapMode.Loop, true, false);
+                if (A.EndFaceName != -1)
+                {
+                    modAni.PlayAnimation((ACTION_INDEX)A.EndFaceName, 1f, WrapMode.Loop, true, false);
+                }
                 if (A.EndAniID != -1)
                 {
                     modAni.PlayAnimation((ACTION_INDEX)A.EndAniID, 1f, WrapMode.Loop, false, false);
