@@ -29,6 +29,8 @@ public class ParticleTriggerExpand : MonoBehaviour
 	
 	void OnTriggerEnter(Collider other)
 	{
+		if (_Particle == null)
+			return;
 		_Particle.Simulate(0.0f);
 		// When IsLeaveStop is false an exit never stops the effect, so each entry clears and stops
 		// it first to restart from empty.
@@ -42,7 +44,7 @@ public class ParticleTriggerExpand : MonoBehaviour
 		
 	void  OnTriggerExit(Collider other)
 	{
-		if (IsLeaveStop)
+		if (IsLeaveStop && _Particle != null)
 		{
 			_Particle.Simulate(_Particle.time / 1000.0f);
 			_Particle.Clear(true);
