@@ -307,6 +307,7 @@ public void ShowRun(bool bIsShow)
                 }
             }
             m_mapItemInfo.Clear();
+            RefreshERCounts();
         }
         // The callback reads m_mapItemInfo, so it must run before Clear. After a pick-all close,
         // the map is already empty at this point.
@@ -316,6 +317,7 @@ public void ShowRun(bool bIsShow)
         // panel. IsShowing is reset here so the next ShowPlane(true) is accepted.
         m_PlaneObject.SetActiveRecursively(bIsShow);
         IsShowing = false;
+        IsDataAllPick = false;
 
         // Hints run in a fixed order: pill, herbal, clothes, weapon, aim weapon, magic weapon.
         // Each call clears its own first-pick flag, so every hint fires once per save.
@@ -676,12 +678,12 @@ public override int OnChildEZMessage(GUI_TYPE type, string strChildKey, POINTER_
                 else
                 {
                     // Removal from the data map happens at once, but the list row goes 0.6 s later
-                    // so the icon's reveal animation can play. Cntr.Index is captured now, so rows
-                    // removed in between can shift what that index points to.
+                    // so the icon's reveal animation can play. Cntr.Index is read when the removal
+                    // runs, so rows removed in between are accounted for.
                     m_mapItemInfo.Remove(itemid);
                     Item_List.Remove(pt.targetObj.transform.parent.name);
                     UIListItemContainer Cntr = pt.hitInfo.transform.parent.GetComponent<UIListItemContainer>();
-                    TimeOutManager.SetTimeOut(Main.Instance.transform, 0.6f, m_UIList.RemoveItem, Cntr.Index, true);
+                    TimeOutManager.SetTimeOut(Main.Instance.transform, 0.6f, () => m_UIList.RemoveItem(Cntr.Index, true));
                     Cntr.transform.FindChild("ItemICO").GetComponent<UIBistateInteractivePanel>().Reveal();
 
                     if (MainPlayer.m_RoleGrowDatas.bFirstPickPill == true && pill_id == 0 && itemid == 2010001)
@@ -794,10 +796,8 @@ private bool CheckLastRelease(POINTER_INFO.INPUT_EVENT eve)
 
 public void PlaneClose()
 {
-    ShowPlane(false);
-
-    // ShowPlane(false) is called twice here. Both calls schedule delayed closes, but only the one
-    // from PlaneCloseAndPickAll has IsDataAllPick set, so only that one grants the items.
+    // Closing goes through PlaneCloseAndPickAll, which schedules a single delayed close with
+    // IsDataAllPick set, so the items are granted once.
     PlaneCloseAndPickAll();
 }
 
@@ -826,6 +826,16 @@ private void Awake()
     RegisterGUI();
 }
 
+private void RefreshERCounts()
+{
+    SkillUIManager.m_AValue.Text = GameData.Instance.ItemMan.GetItemCount(Player.Instance.m_RoleGrowDatas.E);
+    PropsPlane.m_AValue.Text = GameData.Instance.ItemMan.GetItemCount(Player.Instance.m_RoleGrowDatas.E);
+    Player.Instance.m_RoleGrowDatas.m_proECount = GameData.Instance.ItemMan.GetItemCount(Player.Instance.m_RoleGrowDatas.E);
+    SkillUIManager.m_BValue.Text = GameData.Instance.ItemMan.GetItemCount(Player.Instance.m_RoleGrowDatas.R);
+    PropsPlane.m_BValue.Text = GameData.Instance.ItemMan.GetItemCount(Player.Instance.m_RoleGrowDatas.R);
+    Player.Instance.m_RoleGrowDatas.m_proRCount = GameData.Instance.ItemMan.GetItemCount(Player.Instance.m_RoleGrowDatas.R);
+}
+
 private void Update()
 {
     if (Input.GetKeyDown(KeyCode.Space))
@@ -834,16 +844,9 @@ private void Update()
         {
             if(m_PlaneObject.active)
             {
-                // Space takes everything while the panel is active, and then refreshes the E and R
-                // counters. Those read item counts right away, before the delayed close grants
-                // anything.
+                // Space takes everything while the panel is active. The E and R counters are
+                // refreshed once the delayed close has granted the items.
                 PlaneCloseAndPickAll();
-                SkillUIManager.m_AValue.Text = GameData.Instance.ItemMan.GetItemCount(Player.Instance.m_RoleGrowDatas.E);
-                PropsPlane.m_AValue.Text = GameData.Instance.ItemMan.GetItemCount(Player.Instance.m_RoleGrowDatas.E);
-                Player.Instance.m_RoleGrowDatas.m_proECount = GameData.Instance.ItemMan.GetItemCount(Player.Instance.m_RoleGrowDatas.E);
-                SkillUIManager.m_BValue.Text = GameData.Instance.ItemMan.GetItemCount(Player.Instance.m_RoleGrowDatas.R);
-                PropsPlane.m_BValue.Text = GameData.Instance.ItemMan.GetItemCount(Player.Instance.m_RoleGrowDatas.R);
-                Player.Instance.m_RoleGrowDatas.m_proRCount = GameData.Instance.ItemMan.GetItemCount(Player.Instance.m_RoleGrowDatas.R);
             }
         }
     }

@@ -601,6 +601,30 @@ namespace Program.Tests
             Assert.False(Shown(row));
             Assert.True(pick.m_PlaneObject.activeSelf);
         }
+        // Two rows taken one after the other, quicker than a row takes to go, both go and the
+        // rest stay.
+        [Fact]
+        public void LootRowsDoubleTappedInQuickSuccessionGoAndTheOthersStay()
+        {
+            Start();
+            PickPlane pick = PickPlane.m_Inst;
+            pick.Clear();
+            pick.AddData(2010001, 1);
+            pick.AddData(3010001, 1);
+            pick.AddData(1010001, 1);
+            pick.ShowPlane(true, 0f);
+            Game.Frames(2);
+            const string pill = "PickPlane(Clone)/PICK_LIST/2010001_Healing pill/";
+            const string fang = "PickPlane(Clone)/PICK_LIST/3010001_Wolf fang/";
+            Click(UIFind(pill + "ItemICO"));
+            Click(UIFind(pill + "ItemICO"));
+            Click(UIFind(fang + "ItemICO"));
+            Click(UIFind(fang + "ItemICO"));
+            Game.Frames(30);
+            Assert.False(Shown(pill));
+            Assert.False(Shown(fang));
+            Assert.True(Shown("PickPlane(Clone)/PICK_LIST/1010001_Iron sword"));
+        }
 
             [Fact]
         public void MultiverseSpaceChargesThePriceAndTravelsToTheChosenSpace()
