@@ -251,14 +251,15 @@ public class PlayRoleAnimationOnce : RoleBev
 					continue;
 				}
 
+				float eventProgress = progress;
 				if( eventBeforCheck[i] )
 				{
 					// Events flagged before-check look one frame ahead, so they fire on the frame
 					// just before their time is reached.
-					progress = ( ModAni.CurrentAniState.time + GameTime.deltaTime ) / ModAni.CurrentAniState.length;
+					eventProgress = ( ModAni.CurrentAniState.time + GameTime.deltaTime ) / ModAni.CurrentAniState.length;
 				}
 
-				if( progress >= eventTime[i] )
+				if( eventProgress >= eventTime[i] )
 				{
 					if( eventCall[i] != null )
 					{
