@@ -78,8 +78,8 @@ public class PlaySkillGUI : GUIBase
             int commonMP  = (int)(playModAttribute.GetAttributeValue(ATTRIBUTE_TYPE.ATT_MP));
             
 
-            // Same fraction for mana, e.g. 30 of 120 gives 0.25; nothing guards a zero maximum.
-            _pMP.Value = pMP / maxMP;
+            // Same fraction for mana, e.g. 30 of 120 gives 0.25; a zero maximum shows an empty bar.
+            _pMP.Value = maxMP > 0f ? pMP / maxMP : 0f;
          }
 	}
 	
