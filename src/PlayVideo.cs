@@ -73,6 +73,7 @@ public class PlayVideo : MonoBehaviour
 		{
 			Debug.Log(_Video.Path +" video is no find");
 			StopCoroutine("LoadMovie");
+			HideLoadUI();
 			Stop(true);
 			yield break;
 		}
@@ -83,6 +84,7 @@ public class PlayVideo : MonoBehaviour
 		{
 			Debug.Log(_Video.Path +" video is error");
 			StopCoroutine("LoadMovie");
+			HideLoadUI();
 			Stop(true);
 			yield break;
 		}
@@ -96,6 +98,7 @@ public class PlayVideo : MonoBehaviour
 		{
 			Debug.Log(_Video.Path +" video is error");
 			StopCoroutine("LoadMovie");
+			HideLoadUI();
 			Stop(true);
 			yield break;
 		}
@@ -105,6 +108,7 @@ public class PlayVideo : MonoBehaviour
 		{
 			Debug.Log(_Video.Path +" video is error");
 			StopCoroutine("LoadMovie");
+			HideLoadUI();
 			Stop(true);
 			yield break;
 		}
@@ -210,6 +214,18 @@ public class PlayVideo : MonoBehaviour
 
 		StartCoroutine(WaitingPlay());
 		
+	}
+
+	private void HideLoadUI()
+	{
+		if (_Video != null && _Video.bIsShowLoadUI)
+		{
+			LoadingMain main = Singleton<EZGUIManager>.GetInstance().GetGUI<LoadingMain>();
+			if ( main != null )
+			{
+				main.Hide();
+			}
+		}
 	}
 
 	IEnumerator WaitingPlay()

@@ -151,6 +151,21 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AVideoWhoseFileIsMissingEndsAndTakesDownItsLoadingScreen()
+        {
+            Game.Start();
+            PlayVideo video = new GameObject("7").AddComponent<PlayVideo>();
+            VideoManager.VideoConfig config = new VideoManager.VideoConfig();
+            config.ID = 7;
+            config.Path = "Video/none.ogv";
+            config.bIsShowLoadUI = true;
+            video.Play(config);
+            Assert.True(LoadingMain.loadingIsShow);
+            Seconds(1.2f);
+            Assert.False(LoadingMain.loadingIsShow);
+        }
+
+        [Fact]
         public void SoundsPlayLoopAndStop()
         {
             Game.Start();
