@@ -196,7 +196,9 @@ public class PlayerPushBox:UpdateBevBase
         Vector3 boxMoveDir = boxTrans.position - lastBocPos;
         if (boxMoveDir == Vector3.zero)
         {
-            return true;
+            Vector3 pushStep = pushTrans.position - lastPushPos;
+            pushStep.y = 0;
+            return pushStep == Vector3.zero;
         }
         Vector3 pushMoveDir = pushTrans.position - lastPushPos;
         if (pushMoveDir == Vector3.zero)

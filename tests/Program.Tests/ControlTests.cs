@@ -378,6 +378,16 @@ namespace Program.Tests
             Game.Frames(1);
             Assert.True(boxGo.transform.position.z > start.z + 1f, "box at " + boxGo.transform.position);
             Assert.True(p.GetPos().z > 18.2f + 1f, "player at " + p.GetPos());
+            // A wall stops the box: the player stays behind it instead of walking into it.
+            float gap = boxGo.transform.position.z - p.GetPos().z;
+            GameObject wall = new GameObject("Wall");
+            wall.transform.position = new Vector3(10, 1, boxGo.transform.position.z + 1f);
+            wall.AddComponent<BoxCollider>().size = new Vector3(6, 2, 1);
+            Input.HoldKey(KeyCode.W);
+            Game.Frames(30);
+            Input.ReleaseKey(KeyCode.W);
+            Game.Frames(1);
+            Assert.True(boxGo.transform.position.z - p.GetPos().z > gap - 0.1f, "player at " + p.GetPos() + ", box at " + boxGo.transform.position);
 
             Input.PressKey(KeyCode.F);
             Game.Frames(2);
