@@ -47,7 +47,7 @@ public class PopInfo
             data.PopString = Convert.ToString(astr[i]); i ++;
             data.AniIndex = Convert.ToInt32(astr[i]); i ++;
             data.ActiveType = (ACTIVE_TYPE)Convert.ToInt32(astr[i]); i ++;
-            data.Dist = Convert.ToInt32(astr[i]); i ++;
+            data.Dist = Convert.ToSingle(astr[i]); i ++;
             data.ModId = Convert.ToInt32(astr[i]); i ++;
             data.ScrId = Convert.ToInt32(astr[i]); i ++;
             data.ShowTime = Convert.ToSingle(astr[i]); i ++;
