@@ -26,6 +26,8 @@ public class PublishLog
 
     private static string tempInfo = string.Empty;
 
+    private static readonly object _Lock = new object();
+
     static private Level _Level = Level.Lower;
 
     static DES _des = new DES();
@@ -61,7 +63,10 @@ public class PublishLog
         Application.RegisterLogCallbackThreaded(null);
         try
         {
-            CloseFile();
+            lock (_Lock)
+            {
+                CloseFile();
+            }
         }
         catch (Exception)
         {
@@ -152,6 +157,8 @@ public class PublishLog
 
     public static void LogCallback(string condition, string stackTrace, LogType type)
     {
+        lock (_Lock)
+        {
         // Messages arriving while no file is open are dropped.
         if (_LogWriter == null || _LogFile == null)
             return;
@@ -203,9 +210,16 @@ public class PublishLog
             CloseFile();
             if (type == LogType.Exception)
             {
-                Process.Start(Application.dataPath + "/ImmortalBugReport.exe");
+                try
+                {
+                    Process.Start(Application.dataPath + "/ImmortalBugReport.exe");
+                }
+                catch (Exception)
+                {
+                }
             }
             PublishLog.Open(); 
+        }
         }
     }
 }

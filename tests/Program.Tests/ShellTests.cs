@@ -153,6 +153,7 @@ namespace Program.Tests
                 Debug.Log("plain line");
                 Debug.LogError("broken thing");
                 Debug.LogException(new InvalidOperationException("thrown thing"));
+                Debug.LogError("later thing");
                 Game.Frames(1);
 
                 string[] files = Directory.GetFiles(Path.Combine(data.Root, "Log"));
@@ -162,6 +163,7 @@ namespace Program.Tests
                 string text = File.ReadAllText(files[0]);
                 Assert.Contains("Error : broken thing", text);
                 Assert.Contains("Exception : InvalidOperationException: thrown thing", text);
+                Assert.Contains("Error : later thing", text);
                 Assert.DoesNotContain("plain line", text);
             }
         }
