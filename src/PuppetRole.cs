@@ -359,6 +359,7 @@ public class PuppetRole : Player
 			Debug.LogException(e);
 			// Debug.Break pauses the editor after the exception is logged.
 			Debug.Break();
+			return false;
 		}
 		return true;
 	}
@@ -489,7 +490,7 @@ public class PuppetRole : Player
         // layer.
         foreach (Transform t in root)
         {
-            Transform childTransform = root.FindChild(t.name);
+            Transform childTransform = t;
             if (childTransform != null) ModifyTagAndLayer(childTransform, strTagName, strLayName);
         }
     }
