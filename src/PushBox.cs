@@ -54,6 +54,7 @@ public class PushBox : PlayerMutualObject
         // If the control state change failed, stay armed for another first press.
         if (!isPushing)
         {
+            SingletonMono<ButtonEventManager>.GetInstance().StartButtonEvent(CreatButtonEvent(FirstClick));
             return;
         }
         QuickEventButton.Instance.HideOnceKey();
