@@ -245,6 +245,10 @@ public class QTEAutoStage : QTEBase
                 if (!BevStage[i].Init(this))
                 {
                     BevStage.RemoveAt(i);
+                    if (i < m_cBevNodes.Count)
+                    {
+                        m_cBevNodes.RemoveAt(i);
+                    }
                 }
             }
         }
