@@ -506,8 +506,11 @@ public class QTEGameObjPrelude : QTEBase
             return;
         }
 
-        // Does not check for null, so it throws when GetQTE returned null for this object.
-        targetQTE[index].Quit();
+        // The entry is null when GetQTE returned null for this object.
+        if (targetQTE[index] != null)
+        {
+            targetQTE[index].Quit();
+        }
 
         targetQTE.RemoveAt(index);
         targetGameObjList.RemoveAt(index);
@@ -652,7 +655,10 @@ public class QTEGameObjPrelude : QTEBase
         {
             foreach (var qte in targetQTE)
             {
-                qte.Quit();
+                if (qte != null)
+                {
+                    qte.Quit();
+                }
             }
         }
 
