@@ -95,15 +95,12 @@ public class QTERole : QTEAutoStage
     {
         ModControlMFS control = null;
 
-        // Returning early here leaves the target role in its QTE state when the player is already
-        // gone.
-        if (m_cPlayer == null)
+        // The target role is switched back to idle even when the player is already gone.
+        if (m_cPlayer != null)
         {
-            return;
+            control = m_cPlayer.GetModule(MODULE_TYPE.MT_CONTROL_MFS) as ModControlMFS;
+            control.ChangeState(new ControlEventIdle(true));
         }
-
-        control = m_cPlayer.GetModule(MODULE_TYPE.MT_CONTROL_MFS) as ModControlMFS;
-        control.ChangeState(new ControlEventIdle(true));
 
         if (m_cTargetRole != null)
         {
