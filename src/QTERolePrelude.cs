@@ -166,7 +166,10 @@ public class QTERolePrelude : QTEBase
             return;
         }
 
-        targetQTE[index].Quit();
+        if (targetQTE[index] != null)
+        {
+            targetQTE[index].Quit();
+        }
         targetQTE.RemoveAt(index);
 
         targetRoleList.RemoveAt(index);
@@ -297,7 +300,7 @@ public class QTERolePrelude : QTEBase
         {
             // 保证拒绝QTE只有一个
             int index = targetRoleList.IndexOf(target, 0);
-            if (index >= 0 && index < targetRoleList.Count)
+            if (index >= 0 && index < targetRoleList.Count && targetQTE[index] != null)
             {
                 // Clears the role from its per-target QTE before that QTE is quit and removed
                 // below.
@@ -317,7 +320,10 @@ public class QTERolePrelude : QTEBase
         {
             foreach (QTEBase qte in targetQTE)
             {
-                qte.Quit();
+                if (qte != null)
+                {
+                    qte.Quit();
+                }
             }
         }
 
