@@ -248,8 +248,14 @@ public class RadioMessageManager
 
     public void ClearRadioQueue()
     {
+        foreach (FloatRadioShow Show in _MessageQueue.Values)
+        {
+            if (Show._RadioObject != null)
+                MonoBehaviour.DestroyImmediate(Show._RadioObject, true);
+        }
         lstKey.Clear();
         _MessageQueue.Clear();
+        _IsWait = false;
     }
 
     public void OnRadioEndMsg(string strKey)
@@ -261,10 +267,8 @@ public class RadioMessageManager
             return;
 
         Transform pTrans = RadioCenter.transform.FindChild(strKey);
-        if (pTrans==null)
-            return;
-
-        MonoBehaviour.DestroyImmediate(pTrans.gameObject, true);
+        if (pTrans!=null)
+            MonoBehaviour.DestroyImmediate(pTrans.gameObject, true);
 
         if (_MessageQueue.ContainsKey(strKey))
         {
@@ -272,11 +276,11 @@ public class RadioMessageManager
                 lstKey.Remove(strKey);
 
             _MessageQueue.Remove(strKey);
-        }
 
-        // Clearing _IsWait before NextRadioMsg lets the next queued message start at once.
-        _IsWait = false;
-        NextRadioMsg();
+            // Clearing _IsWait before NextRadioMsg lets the next queued message start at once.
+            _IsWait = false;
+            NextRadioMsg();
+        }
     }
 
     void NextRadioMsg()
