@@ -17,7 +17,7 @@ public class ReadTextInfo : MonoBehaviour
 		{
 			string[] strs = str.Split(CacheData.separator);
 			TextInfo ti = new TextInfo();
-			if(strs.Length < 3) continue;
+			if(strs.Length < 7) continue;
 			//id
 			int i = (int)0;
 			ti._textID = Convert.ToInt32(strs[i]);
