@@ -114,8 +114,11 @@ public class RenderTrigger : GameTrigger
 			case FogMode.Linear:
 				RenderManager.LinearFogStartSettings (linearFogStart);
 				RenderManager.LinearFogEndSettings (linearFogEnd);
+				RenderManager.FogColorSettings (fogColor);
 				break;
 			case FogMode.Exponential:
+				RenderManager.FogColorSettings (fogColor);
+				RenderManager.FogDensitySettings (fogDensity);
 				break;
 			case FogMode.ExponentialSquared:
 				// Any nonzero lastTime starts the fade in Update. The fade begins from the current
