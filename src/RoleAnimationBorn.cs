@@ -139,6 +139,7 @@ public class RoleAnimationBorn : RoleBornBev
     {
         base.Reset();
         play.Reset();
+        timeEvent = new TimeLineEvent();
         hasShow = false;
     }
 
