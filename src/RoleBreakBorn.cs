@@ -43,7 +43,7 @@ public class RoleBreakBorn : RoleBornBev
         this.frozenAniIndex = clone.frozenAniIndex;
         this.breakAniIndex = clone.breakAniIndex;
         this.breakEffect = clone.breakEffect;
-        // effectPoint is not copied, so a clone keeps Vector3.zero until ReadData sets it.
+        this.effectPoint = clone.effectPoint;
         this.pieceLife = clone.pieceLife;
     }
 
@@ -174,7 +174,7 @@ public class RoleBreakBorn : RoleBornBev
     public override void Quit()
     {
         base.Quit();
-        if (frozenBody != null)
+        if (frozenBody != null && state == State.FROZEN)
         {
             AddForce();
             GameObjectLife.AddLife(frozenBody, this.pieceLife);
