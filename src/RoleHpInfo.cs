@@ -77,8 +77,10 @@ public class RoleHpInfo : MonoBehaviour {
             return;
 
         Vector3 worldPos = Camera.main.WorldToScreenPoint(role.GetPos() + new Vector3(0, 1.8f, 0));
+        if (worldPos.z < 0)
+            return;
         // Screen space has y up from the bottom while GUI space has y down from the top, so y is
-        // flipped; z is dropped, so characters behind the camera still get a box.
+        // flipped; characters behind the camera were skipped above.
         worldPos = new Vector3(worldPos.x, Screen.height - worldPos.y);
 
         float width = 0.1f * Screen.width;
