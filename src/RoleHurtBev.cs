@@ -272,6 +272,11 @@ public class RoleHurtFallBack : RoleHurtBev
         if (!isStarted)
         {
             play.AniINdex = fallAniIndex;
+            if (play.AniInfoNode == null)
+            {
+                this.Enable = false;
+                return false;
+            }
              
             // Only clips that carry root movement turn the role toward the source. The role's own
             // height keeps the turn horizontal, and a zero source point skips the turn.
