@@ -158,6 +158,7 @@ public class RotateToTarget:TransBevBase
                                 {
                                     speed = Vector3.Angle(Trans.forward,follow) / day1;
                                 }
+                                rotateCostTime = Mathf.Min(rotateCostTime + GameTime.deltaTime, day);
                             }
 							else
 							{
