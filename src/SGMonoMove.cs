@@ -18,6 +18,7 @@ public class SGMonoMove : StageGateMonoBase
     private float m_fStartTime;
     private bool m_bEnable;
     private float m_fDelayStartTime;
+    private float m_fProgress;
 
     public override void Reset()
     {
@@ -103,14 +104,14 @@ public class SGMonoMove : StageGateMonoBase
         {
             offsetPos = this.m_vecStartPos - this.m_vecEndPos;
         }
-        // The role's start and end are captured once per trip, on the first frame after the delay,
-        // so the player moves by the same offset as the platform.
+        // The role's start and end are captured when a trip starts or resumes, on the first frame
+        // after the delay, so the player moves by the same offset as the platform.
         if (!this.m_bStart)
         {
             this.m_bStart = true;
-            this.m_vecRoleStart = this.m_cRole.GetPos();
+            this.m_vecRoleStart = this.m_cRole.GetPos() - offsetPos * this.m_fProgress;
             this.m_vecRoleEnd = this.m_vecRoleStart + offsetPos;
-            this.m_fStartTime = GameTime.time;
+            this.m_fStartTime = GameTime.time - this.m_fProgress * this.m_fCostTime;
         }
         Vector3 startPos = Vector3.zero;
         Vector3 endPos = Vector3.zero;
@@ -144,6 +145,7 @@ public class SGMonoMove : StageGateMonoBase
         if (lerpTime >= 1.0f)
         {
             this.m_bEnable = false;
+            this.m_fProgress = 0f;
             transform.position = endPos;
             this.m_cRole.GetTrans().position = roleEndPos;
             // Direction flips only when a trip completes, so the next start goes back the other
@@ -154,6 +156,7 @@ public class SGMonoMove : StageGateMonoBase
         {
             Vector3 pos = Vector3.Lerp(startPos, endPos, lerpTime);
             Vector3 rpos = Vector3.Lerp(roleStartPos, roleEndPos, lerpTime);
+            this.m_fProgress = lerpTime;
             transform.position = pos;
             this.m_cRole.GetTrans().position = rpos;
         }
