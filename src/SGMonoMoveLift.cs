@@ -157,6 +157,10 @@ public class SGMonoMoveLift : StageGateMonoBase
         {
             return;
         }
+        if (GameTime.time - this.m_fDelayStartTime < this.m_ftimedelay)
+        {
+            return;
+        }
 
         // Only the moving states do work; on arrival the door at that stop is hidden and the
         // component disables itself again.
