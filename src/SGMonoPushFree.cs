@@ -30,9 +30,9 @@ public class SGMonoPushFree : SGMonoPush
     {
         if (m_bEnable && GetEnable())
         {
-            // Draws a 35 by 35 prompt just up and left of screen centre while the player is in
+            // Draws a 35 by 35 prompt centred on the screen while the player is in
             // range.
-            GUI.DrawTexture(new Rect(Screen.width / 2f - 35f, Screen.height / 2f - 35f, 35f, 35f), m_cTexture);
+            GUI.DrawTexture(new Rect(Screen.width / 2f - 17.5f, Screen.height / 2f - 17.5f, 35f, 35f), m_cTexture);
         }
     }
 

@@ -55,7 +55,7 @@ public class SGMonoPushTrack : SGMonoPush
     {
         if (m_bEnable && GetEnable())
         {
-            GUI.DrawTexture(new Rect(Screen.width / 2f - 35f, Screen.height / 2f - 35f, 35f, 35f), m_cTexture);
+            GUI.DrawTexture(new Rect(Screen.width / 2f - 17.5f, Screen.height / 2f - 17.5f, 35f, 35f), m_cTexture);
         }
     }
 

@@ -30,7 +30,7 @@ public class SGMonoPushTrackEx : SGMonoPush
         }
         m_bMove = true;
         m_vecLocalPos = m_cRole.GetPos() - transform.position;
-        m_fAniTime += m_fPower;
+        m_fAniTime = Mathf.Min(m_fAniTime + m_fPower, m_cAnimation[m_strAniName].length);
         m_cAnimation.CrossFade(m_strAniName);
         m_cAnimation[m_strAniName].time = m_fAniTime;
         return true;
@@ -50,7 +50,7 @@ public class SGMonoPushTrackEx : SGMonoPush
     {
         if (m_bEnable && GetEnable())
         {
-            GUI.DrawTexture(new Rect(Screen.width / 2f - 35f, Screen.height / 2f - 35f, 35f, 35f), m_cTexture);
+            GUI.DrawTexture(new Rect(Screen.width / 2f - 17.5f, Screen.height / 2f - 17.5f, 35f, 35f), m_cTexture);
         }
     }
 
@@ -74,7 +74,7 @@ public class SGMonoPushTrackEx : SGMonoPush
                  m_vecLocalPos = m_cRole.GetPos() - transform.position;
                 // Each idle frame winds the time back; with power 0.05, one second at 60 frames
                 // takes 3 seconds off.
-                m_fAniTime -= m_fPower;
+                m_fAniTime = Mathf.Max(m_fAniTime - m_fPower, 0f);
                 m_cAnimation.CrossFade(m_strAniName);
                 m_cAnimation[m_strAniName].time = m_fAniTime;
                 m_bMove = false;
