@@ -94,6 +94,9 @@ public class SGMonoRotate : StageGateMonoBase
 
     void OnTriggerExit(Collider other)
     {       
-        m_bRoleMove = false; 
+        if (other != null && other.GetComponent<BindRole>() != null && other.GetComponent<BindRole>().TheRole._roleType == ROLE_TYPE.RT_PLAYER)
+        {
+            m_bRoleMove = false;
+        }
     }
 }
