@@ -93,9 +93,9 @@ public class SGMonoTriggerKey : SGMonoTrigger
 
     void Update()
     {
-        // GetKey is held-down rather than pressed, so the events repeat every frame the key is
-        // held, until the run limit disables the gate.
-        if (m_bCanKey && Input.GetKey(KeyCode.F))
+        // GetKeyDown is true only on the frame the key is pressed, so the events run once per
+        // press.
+        if (m_bCanKey && Input.GetKeyDown(KeyCode.F))
         {
 			Excute();
         }
