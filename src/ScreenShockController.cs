@@ -67,6 +67,10 @@ public class ScreenShockController : SingletonMono<ScreenShockController>
 			return;
 		}
 
+		if(isShocking && data.Priority < this.currentShockPriority){
+			return;
+		}
+
 		this.Shock (data.Range, data.Time, (SHAKE_TYPE)data.ShakeType, data.Priority, data.EnableFade);
 		// This is set after the inner call because that call resets the ID to 0. This way
 		// StopShock(id) matches only shakes started from a preset.
