@@ -367,8 +367,9 @@ public class ShopBuyPlane : GUIBase
 
     /// <summary>
     /// Picks the first present category in the same priority order that CreateGoodsTagBtn used.
-    /// This way the button at index 0 belongs to the selected tag, and that button is the one shown
-    /// as active. With no goods categories present, the buy-back tag is selected.
+    /// This way, when a goods category is present, the button at index 0 belongs to the selected
+    /// tag, and that button is the one shown as active. With no goods categories present, the
+    /// buy-back tag is selected, and its button is the last one.
     /// </summary>
     private void SelectDefaultTag()
     {
@@ -412,7 +413,7 @@ public class ShopBuyPlane : GUIBase
                 UIButton btn = btnTransform.GetComponent<UIButton>();
                 if (btn != null)
                 {
-                    if (i == 0)
+                    if (i == (curTag == ItemTradeTag.ITEM_TAG_BUYBACK ? itemTagScrollList.Count - 1 : 0))
                     {
                         btn.SetControlState(UIButton.CONTROL_STATE.ACTIVE);
                         // The active tag is disabled so tapping it again does not rebuild the
@@ -459,9 +460,9 @@ public class ShopBuyPlane : GUIBase
                         ItemPropertyConfig itemConfig = null;
                         if (!GameData.Instance.ItemStaticMan.TryGetItemInfoByID(itemInfo.itemStaticID, out itemConfig))
                         {
-                            // An item with no static config ends the whole rebuild here, so items
-                            // after it in the list are not shown.
-                            return;
+                            // An item with no static config is skipped, and the items after it
+                            // are still shown.
+                            continue;
                         }
 
                         IUIListObject item = shopBuyScrollList.CreateItem(itemParentPrefab, itemConfig.ITEM_CHILDTYPE_NAME);
@@ -943,7 +944,7 @@ public class ShopBuyPlane : GUIBase
                 attCount[num] += colonInto;
 
                 float equipAtt = config.ITEM_ATTRIBUTES_MAP[iter.Key];
-                attCount[num] += equipAtt > 0 ? "+" : "-";
+                attCount[num] += equipAtt > 0 ? "+" : "";
                 attCount[num] += equipAtt.ToString();
                 strList.Add(attCount[num]);
 
@@ -973,7 +974,7 @@ public class ShopBuyPlane : GUIBase
                 textCount[num] += colonInto;
 
                 float equipAtt = config.ITEM_ADDATTRIBUTES_MAP[iter.Key];
-                textCount[num] += equipAtt > 0 ? "+" : "-";
+                textCount[num] += equipAtt > 0 ? "+" : "";
 
                 // A non-empty suffix marks a ratio value, which is shown as a percentage. Example:
                 // 0.15 is shown as "+15" followed by the suffix.
@@ -1119,9 +1120,9 @@ public class ShopBuyPlane : GUIBase
                 if (itemInfo.buyCount > 0 && itemInfo.ownedCount > 0)
                 {
                     itemInfo.ownedCount--;
-                    // A finite stock is given back but never shown above 99. An unlimited stock
+                    // A finite stock is given back. An unlimited stock
                     // (-1) stays -1.
-                    if (itemInfo.storeCount != -1 && itemInfo.storeCount < 99)
+                    if (itemInfo.storeCount != -1)
                     {
                         itemInfo.storeCount++;
                     }
@@ -1131,7 +1132,7 @@ public class ShopBuyPlane : GUIBase
                     // colour that ItemBuySuccess uses.
                     if (itemInfo.buyCount == 0)
                     {
-                        Color color = new Color(199.0f, 255.0f, 0.0f, 255.0f);
+                        Color color = new Color(199.0f / 255.0f, 1.0f, 0.0f, 1.0f);
                         ownedCountSpriteText.Color = color;
                         if (itemInfo.storeCount != -1)
                         {
@@ -1323,6 +1324,7 @@ public class ShopBuyPlane : GUIBase
                             if (!_shopProp.BuyItemByID(_shopProp.preBuyItemInfoList[i].itemStaticID, _shopProp.preBuyItemInfoList[i].buyCount, ItemOwner.ITO_HEROFOLDER))
                             {
                                 Debug.Log("Item Buy Error By ID : " + _shopProp.preBuyItemInfoList[i].itemStaticID + " break!");
+                                Player.Instance.m_cModAttribute.UpdateAttributeNum(ATTRIBUTE_TYPE.ATT_MONEY, _shopProp.preBuyItemInfoList[i].buyCount * _shopProp.preBuyItemInfoList[i].itemPrice, true);
                                 ItemBuyFailed();
                                 break;
                             }
@@ -1332,6 +1334,7 @@ public class ShopBuyPlane : GUIBase
                             if (!_shopProp.BuyBackItemByID(_shopProp.preBuyItemInfoList[i].itemStaticID, _shopProp.preBuyItemInfoList[i].buyCount, ItemOwner.ITO_HEROFOLDER))
                             {
                                 Debug.Log("Item Buy Back Error By ID : " + _shopProp.preBuyItemInfoList[i].itemStaticID + " break!");
+                                Player.Instance.m_cModAttribute.UpdateAttributeNum(ATTRIBUTE_TYPE.ATT_MONEY, _shopProp.preBuyItemInfoList[i].buyCount * _shopProp.preBuyItemInfoList[i].itemPrice, true);
                                 ItemBuyFailed();
                                 break;
                             }
@@ -1454,7 +1457,7 @@ public class ShopBuyPlane : GUIBase
                 SpriteText ownedCountSpriteText = ownedCount.GetComponent<SpriteText>();
                 if (buyCountSpriteText != null && storeCountSpriteText != null && ownedCountSpriteText != null)
                 {
-                    Color color = new Color(199.0f, 255.0f, 0.0f, 255.0f);
+                    Color color = new Color(199.0f / 255.0f, 1.0f, 0.0f, 1.0f);
                     buyCountSpriteText.Text = (_shopProp.preBuyItemInfoList[i].buyCount).ToString();
                     storeCountSpriteText.Color = color;
                     ownedCountSpriteText.Color = color;

@@ -1119,7 +1119,7 @@ public class ShopSellPlane : GUIBase
                                 leftNum--;
                                 if (leftNum == 0)
                                 {
-                                    Color color = new Color(199, 255, 0, 255);
+                                    Color color = new Color(199.0f / 255.0f, 1.0f, 0.0f, 1.0f);
                                     ownedCount.Color = color;
                                 }
                                 ownedCount.Text = _shopProp.preSellOwnedInfo[itemCID].ToString();
