@@ -169,9 +169,9 @@ public class ShopPlane : GUIBase
         {
             case POINTER_INFO.INPUT_EVENT.PRESS:
                 planeObj.transform.GetComponent<UIBistateInteractivePanel>().Hide();
-                // Defers base.Hide by 0.4 seconds so the panel's hide animation can play first;
-                // base.Hide runs the GUIBase version, not this class's Hide override.
-                TimeOutManager.SetTimeOut(Main.Instance.transform, 0.4f, base.Hide);
+                // Defers Hide by 0.4 seconds so the panel's hide animation can play first;
+                // Hide runs this class's Hide override.
+                TimeOutManager.SetTimeOut(Main.Instance.transform, 0.4f, Hide);
                 EZGUIManager.SetSoundEx(5026, EZGUIManager._aPickAllPick);
                 break;
             default:
