@@ -587,7 +587,7 @@ public class ShopProp
         {
             Logger.Log("Item Name : " + itemInfo.itemName);
             Logger.Log("Buy Price : " + itemInfo.itemPrice);
-            Logger.Log("Item Owned : " + ownedData[itemInfo.itemStaticID].Count);
+            Logger.Log("Item Owned : " + (ownedData.ContainsKey(itemInfo.itemStaticID) ? ownedData[itemInfo.itemStaticID].Count : 0));
             Logger.Log("Buy Count : " + itemInfo.buyCount);
             // A store count of -1 is printed as infinite stock.
             if (itemInfo.storeCount != -1)
