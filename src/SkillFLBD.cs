@@ -182,6 +182,11 @@ public class SkillFLBD : CSkillBase
         {
             cProperty.Stop();
         }
+        EffectBase cEffect = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffectId);
+        if (cEffect != null)
+        {
+            cEffect.ColliderProperty.Stop();
+        }
         base.Destory();
 	}
 	
