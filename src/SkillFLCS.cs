@@ -34,6 +34,10 @@ public class SkillFLCS : CSkillBase
     /// Makes sure the light hit is dealt only once per cast.
     /// </summary>
     private bool IsHit;
+    /// <summary>
+    /// Foes already marked in this cast.
+    /// </summary>
+    private List<Role> m_lstMarked = new List<Role>();
 	 
     public SkillFLCS()
     {
@@ -84,6 +88,7 @@ public class SkillFLCS : CSkillBase
 		base.Init(sourceRole, targetRole, targetPos);
         i = 0;
         IsHit = false;
+        m_lstMarked.Clear();
 	}
     public override void Write(UnityUtility.CSerializer cs)
     {
@@ -154,16 +159,17 @@ public class SkillFLCS : CSkillBase
                 break;
             //持续发光
             case SKILL_STATUS_SHOOT_MIDDLE:
-                // Runs every frame while the animation plays, so the same nearest foe can be
-                // marked and buffed again on later frames until the count is used up.
+                // Runs every frame while the animation plays; a foe already marked in this cast
+                // is skipped.
                 Role role = SceneManager.RoleMan.GetNearestEnmity(m_cSourceRole);
                 if (role != null)
                 {
                     Monster monster = role as Monster;
                     // Boss and Elite foes are skipped; the count only limits how many buffs are
                     // given, not which foes receive them.
-                    if (monster.Identity() != IdentityType.Boss && monster.Identity() != IdentityType.Elite && i < m_iMonsterCount)
+                    if (monster.Identity() != IdentityType.Boss && monster.Identity() != IdentityType.Elite && i < m_iMonsterCount && !m_lstMarked.Contains(role))
                     {
+                        m_lstMarked.Add(role);
                         Transform tran = role.GetTrans().FindChild(m_strEffectPart);
                         if (tran != null)
                         {
