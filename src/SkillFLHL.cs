@@ -148,6 +148,7 @@ public class SkillFLHL : CSkillBase
         {
             colliderProperty.Stop();
         }
+        SingletonMono<EffectManager>.GetInstance().Delete(m_iNowEffectId);
         base.Destory();
     }
     // 每一帧调用
@@ -233,10 +234,10 @@ public class SkillFLHL : CSkillBase
                         m_lstIsHit = true;
                     }
                 }
-                else if (fNowAnimationTime > 0.25f && m_lstIsHit)
+                else if (fNowAnimationTime >= 0.25f)
                 {
                     EffectBase pEffectBase = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffectId);
-                    if (pEffectBase != null)
+                    if (pEffectBase != null && m_lstIsHit)
                     {
                         pEffectBase.ColliderProperty.Stop();
                     }
