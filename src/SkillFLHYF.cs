@@ -27,6 +27,8 @@ public class SkillFLHYF : SkillPlayer
     private float m_fBloodpercent;
     private int m_iBuffId;
     private int m_iNowEffectId;
+    private Collider m_cIgnoredTarget;
+    private Collider m_cIgnoredSource;
     //-------------------------------------------------------------
     public SkillFLHYF()
     {
@@ -168,6 +170,8 @@ public class SkillFLHYF : SkillPlayer
                     if (m_cSourceRole.GetTrans().GetComponent<Collider>() != null && m_cSourceRole.GetTrans().GetComponent<Collider>().enabled && m_cSourceRole.GetTrans().gameObject.activeSelf == true)
                     {
                         Physics.IgnoreCollision(targetCollider, m_cSourceRole.GetTrans().GetComponent<Collider>());
+                        m_cIgnoredTarget = targetCollider;
+                        m_cIgnoredSource = m_cSourceRole.GetTrans().GetComponent<Collider>();
                     }
                 }
 
@@ -213,6 +217,7 @@ public class SkillFLHYF : SkillPlayer
                 break;
             case SKILL_STATUS_END:
                 //技能结束
+                RestoreCollision();
                 return false;
         }
         return true;
@@ -223,7 +228,23 @@ public class SkillFLHYF : SkillPlayer
     /// </summary>
     public override void Destory()
     {
+        RestoreCollision();
+        EffectBase mCurEfc = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffectId);
+        if (mCurEfc != null)
+        {
+            mCurEfc.ColliderProperty.Stop();
+        }
         base.Destory();
+    }
+
+    private void RestoreCollision()
+    {
+        if (m_cIgnoredTarget != null && m_cIgnoredSource != null)
+        {
+            Physics.IgnoreCollision(m_cIgnoredTarget, m_cIgnoredSource, false);
+        }
+        m_cIgnoredTarget = null;
+        m_cIgnoredSource = null;
     }
     
     /// <summary>

@@ -166,6 +166,8 @@ public class SkillUpdateWCHDYJ : CSkillBase
         ModColliderProperty mcp = m_cSourceRole.GetModule(MODULE_TYPE.MT_COLLIDER) as ModColliderProperty;
         if (mcp != null)
             mcp.Stop();
+        if (m_cTargetRole != null)
+            Physics.IgnoreCollision(m_cSourceRole.roleGameObject.RoleController, m_cTargetRole.roleGameObject.RoleController,false);
 
         base.Destory();
     }
