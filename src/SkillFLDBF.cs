@@ -194,6 +194,7 @@ public class SkillFLDBF : CSkillBase
 
     public override void Destory()
     {
+        SingletonMono<EffectManager>.GetInstance().Delete(m_iSFEffId);
         base.Destory();
     }
 }

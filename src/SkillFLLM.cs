@@ -193,6 +193,7 @@ public class SkillFLLM : SkillPlayer
                 {
                     EffectManager.GetInstance().AddEffectFixure(662, m_cSourceRole.GetPos(), m_cSourceRole.GetTrans().rotation);
                     EffectManager.GetInstance().Delete(m_iNowEffectId);
+                    m_iNowEffectId = 0;
                     animation.PlayAnimation((ACTION_INDEX)(819));
                     ++m_sUpdateStatus;
                 }
@@ -213,6 +214,11 @@ public class SkillFLLM : SkillPlayer
 
     public override void Destory()
     {
+        if (m_iNowEffectId != 0)
+        {
+            EffectManager.GetInstance().Delete(m_iNowEffectId);
+            m_iNowEffectId = 0;
+        }
         base.Destory();
     }
 
