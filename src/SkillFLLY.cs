@@ -211,6 +211,9 @@ public class SkillFLLY : CSkillBase
         {
             pModCollider.Stop();
         }
+        EffectBase effectBase = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffectId);
+        if (effectBase != null)
+            effectBase.ColliderProperty.Stop();
         base.Destory();
     }
     public override bool Update()
@@ -285,7 +288,8 @@ public class SkillFLLY : CSkillBase
                                     else
                                         effectBase.ColliderProperty.Start(fightInfo, (int)ATTACK_INDEX.ST_IE_COMMON_ATTACK_BEGIN);
                                     m_lstIsHit[i] = true;
-                                    Player.Instance.m_cModCamera.ShakeCameraPosition(m_vecSCPosition, m_fSCTime);
+                                    if (m_bIsShakeCamera)
+                                        Player.Instance.m_cModCamera.ShakeCameraPosition(m_vecSCPosition, m_fSCTime);
                                 }
                             }
                         }
@@ -297,7 +301,6 @@ public class SkillFLLY : CSkillBase
                                 effectBase.ColliderProperty.Stop();
                             }
                             m_lstIsHit[i] = false;
-                            m_bIsShakeCamera = true;
                         }
                     }
                     // Leaves the shoot phase 0.1s after the last hit's end; this requires
