@@ -93,7 +93,7 @@ public class SkillFLMD : CSkillBase
         for (int i = 0; i < SKILL_VALUE_COUNT; ++i)
         {
             cs.Write(m_lstValueScope[i]);
-            string strV = UnityUtility.UtilityFunction.AnalyticalIntValue(m_lstValue[i]);
+            string strV = i < m_lstValue.Count ? UnityUtility.UtilityFunction.AnalyticalIntValue(m_lstValue[i]) : "";
             cs.Write(strV);
         }
         cs.Write(m_iAnimation);
@@ -267,6 +267,8 @@ public class SkillFLMD : CSkillBase
     }
     public override void Destory()
     {
+        if (m_sUpdateStatus == SKILL_STATUS_SHOOT_MIDDLE)
+            SingletonMono<EffectManager>.GetInstance().Delete(m_iSFId);
         base.Destory();
     }
     /// <summary>
