@@ -216,6 +216,10 @@ public class SkillFLPJ : CSkillBase
 		{
 			modColliderProperty.Stop();
 		}
+		if (this.m_collider != null && SingletonMono<EffectManager>.GetInstance().GetEffectById(this.m_iNowEffectId) != null)
+		{
+			this.m_collider.CloseCheck();
+		}
 		base.Destory();
 	}
 
@@ -233,7 +237,7 @@ public class SkillFLPJ : CSkillBase
 			break;
 		case 2:
 			modAnimation.PlayAnimation((ACTION_INDEX)this.m_iAnimation, this.m_fAnimationSpeed);
-			// With id 0 no collider is found, and the hit step then fails when it uses it.
+			// With id 0 no collider is found, and the hit step then skips its collider work.
 			if (this.m_iReadyEffectId != 0)
 			{
 				this.m_iNowEffectId = SingletonMono<EffectManager>.GetInstance().AddEffectFixure(this.m_iReadyEffectId, this.m_cSourceRole.GetPos(), this.m_cSourceRole.GetTrans().rotation);
@@ -252,7 +256,7 @@ public class SkillFLPJ : CSkillBase
 			for (int i = 0; i < this.m_iHitCount; i++)
 			{
 				float num = GameTime.time - this.m_fCreateTime;
-				if (num >= this.m_lstHitTime[i] && num < this.m_lstEndTime[i])
+				if (this.m_collider != null && num >= this.m_lstHitTime[i] && num < this.m_lstEndTime[i])
 				{
 					if (i == 0)
 					{
@@ -270,7 +274,7 @@ public class SkillFLPJ : CSkillBase
 					this.m_collider.OpenCheck();
 					this.m_lstIsHit[i] = true;
 				}
-				else if (num > this.m_lstEndTime[i] && this.m_lstIsHit[i])
+				else if (this.m_collider != null && num > this.m_lstEndTime[i] && this.m_lstIsHit[i])
 				{
 					this.m_collider.CloseCheck();
 					this.m_lstIsHit[i] = false;
