@@ -268,6 +268,11 @@ public class SkillFLXL : SkillPlayer
         {
             modCollider.Stop();
         }
+        EffectBase eb = EffectManager.GetInstance().GetEffectById(m_iNowEffectId);
+        if(eb != null)
+        {
+            eb.ColliderProperty.Stop();
+        }
 
         base.Destory();
     }
@@ -365,8 +370,8 @@ public class SkillFLXL : SkillPlayer
                         }
                     }
 
-                    // The shake fires at most once per cast because the flag is cleared. That also
-                    // clears it on this instance, so later casts of the same instance never shake.
+                    // The shake fires at most once per cast because the flag is cleared. Each cast
+                    // runs on its own copy of the skill, so later casts still shake.
                     if(GameTime.time - m_fSCCreateTime > m_fBreakTime && m_bIsShakeCamera)
                     {
                         m_bIsShakeCamera = false;
@@ -413,9 +418,17 @@ public class SkillFLXL : SkillPlayer
             ModFight cTargetFight = (ModFight)target.GetModule(MODULE_TYPE.MT_FIGHT);
             FightInfo fi = new FightInfo();
             fi._role = m_cSourceRole;
-            // Every window deals the first hurt value, negated into a damage amount. For example,
-            // a hurt value of 50 becomes -50.
-            fi._damage = m_lstHurtValue[0] * -1.0f;
+            // The latest window with its collider started deals its hurt value, negated into a
+            // damage amount. For example, a hurt value of 50 becomes -50.
+            int hitIndex = 0;
+            for (int i = 0; i < m_lstIsHit.Count; ++i)
+            {
+                if (m_lstIsHit[i])
+                {
+                    hitIndex = i;
+                }
+            }
+            fi._damage = m_lstHurtValue[hitIndex] * -1.0f;
             fi._fightType = (FightInfo.FightType)m_sDamageType;
                 
             fi.attackPoint = m_cSourceRole.GetPos();
