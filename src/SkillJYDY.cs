@@ -89,7 +89,7 @@ public class SkillJYDY: CSkillBase
         for (int i = 0; i < SKILL_VALUE_COUNT; i++)
         {
             cs.Write(m_lstValueScope[i]);
-            string str = UtilityFunction.AnalyticalIntValue(m_lstValue[i]);
+            string str = i < m_lstValue.Count ? UtilityFunction.AnalyticalIntValue(m_lstValue[i]) : string.Empty;
             cs.Write(str);
         }
         cs.Write(m_iAnimation);
@@ -155,6 +155,13 @@ public class SkillJYDY: CSkillBase
             mcp.Stop();
         }
 
+        // Removes the effect if the skill ends before its total time has passed.
+        if (m_iNowEffectId != 0)
+        {
+            SingletonMono<EffectManager>.GetInstance().Delete(m_iNowEffectId);
+            m_iNowEffectId = 0;
+        }
+
         base.Destory();
     }
 
@@ -200,6 +207,7 @@ public class SkillJYDY: CSkillBase
                 if (GameTime.time - m_fCreateTime > m_fTotalHitTime)
                 {
                     SingletonMono<EffectManager>.GetInstance().Delete(m_iNowEffectId);
+                    m_iNowEffectId = 0;
                     m_sUpdateStatus++;
                 }
                 // When the animation finishes before the damage ends, the skill's stop state
