@@ -104,7 +104,7 @@ public class SkillJYJT: CSkillBase
         m_fStartTime = cs.ReadFloat();
         m_fStopTime = cs.ReadFloat();
         m_iHitAni = cs.ReadInt32();
-        m_fHateValue = cs.ReadFloat();
+        m_fHurtValue = cs.ReadFloat();
     }
 
     public override void TextRead(List<string> infoList, ref int index)
@@ -117,7 +117,7 @@ public class SkillJYJT: CSkillBase
         m_fStartTime = System.Convert.ToSingle(infoList[index++]);
         m_fStopTime = System.Convert.ToSingle(infoList[index++]); 
         m_iHitAni = System.Convert.ToInt32(infoList[index++]);
-        m_fHateValue= System.Convert.ToSingle(infoList[index++]);
+        m_fHurtValue= System.Convert.ToSingle(infoList[index++]);
     }
 
     //技能销毁接口
@@ -128,7 +128,11 @@ public class SkillJYJT: CSkillBase
         {
             mcp.Stop();
         }
-
+        EffectBase effect = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffectId);
+        if (effect != null)
+        {
+            effect.ColliderProperty.Stop();
+        }
 
         base.Destory();
     }
