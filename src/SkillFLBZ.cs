@@ -273,6 +273,14 @@ public class SkillFLBZ : SkillPlayer
 
     public override void Destory()
     {
+        for (int i = 0; lstEffectID != null && i < lstEffectID.Length; i++)
+        {
+            EffectBase effLiziE = SingletonMono<EffectManager>.GetInstance().GetEffectById(lstEffectID[i]);
+            if (effLiziE != null)
+            {
+                effLiziE.ColliderProperty.Stop();
+            }
+        }
         base.Destory();
     }
 

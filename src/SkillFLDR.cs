@@ -205,6 +205,11 @@ public class SkillFLDR : CSkillBase
         {
             colliderProperty.Stop();
         }
+        EffectBase pEffectBase = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffectId);
+        if (pEffectBase != null)
+        {
+            pEffectBase.ColliderProperty.Stop();
+        }
         base.Destory();
     }
     // 每一帧调用

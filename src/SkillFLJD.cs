@@ -126,6 +126,9 @@ public class SkillFLJD : CSkillBase
         ModColliderProperty mod_collider = m_cSourceRole.GetModule(MODULE_TYPE.MT_COLLIDER) as ModColliderProperty;
         if (null != mod_collider)
             mod_collider.Stop();
+        EffectBase mCurEfc = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffectId);
+        if (null != mCurEfc)
+            mCurEfc.ColliderProperty.Stop();
         base.Destory();
     }
 

@@ -212,6 +212,11 @@ public class SkillFLJY : CSkillBase
         {
             modCollider.Stop();
         }
+        EffectBase pEff = EffectManager.GetInstance().GetEffectById(m_iNowEffectId);
+        if (pEff != null)
+        {
+            pEff.ColliderProperty.Stop();
+        }
         base.Destory();
     }
 

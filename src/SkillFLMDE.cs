@@ -182,6 +182,10 @@ public class SkillFLMDE : SkillPlayer
 
 	public override void Destory()
 	{
+		if (this.scco != null && SingletonMono<EffectManager>.GetInstance().GetEffectById(this.m_iNowEffectId) != null)
+		{
+			this.scco.CloseCheck();
+		}
 		base.Destory();
 	}
 

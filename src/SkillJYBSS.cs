@@ -253,6 +253,14 @@ public class SkillJYBSS: CSkillBase
     //技能销毁接口
     public override void Destory()
     {
+        for (int i = 0; i < m_lstNowEffectId.Count; i++)
+        {
+            EffectBase effect = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_lstNowEffectId[i]);
+            if (effect != null)
+            {
+                effect.ColliderProperty.Stop();
+            }
+        }
         base.Destory();
     }
     #endregion

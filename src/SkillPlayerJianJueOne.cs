@@ -241,6 +241,11 @@ public class SkillPlayerJianJueOne : SkillPlayer
         {
             ZPC.Stop();
         }
+        EffectBase effect = EffectManager.GetInstance().GetEffectById(m_iNowEffectId);
+        if (effect != null)
+        {
+            effect.ColliderProperty.Stop();
+        }
         base.Destory();
     }
 

@@ -236,6 +236,10 @@ public class SkillUpdateHLLYYS : SkillPlayer
         {
             mh.Stop();
         }
+        if (m_collider != null && SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffectId) != null)
+        {
+            m_collider.CloseCheck();
+        }
         base.Destory();
     }
 

@@ -201,8 +201,8 @@ public class SkillUpdateBYLQ : CSkillBase
 	}
 
 	/// <summary>
-	/// Stops the caster's collider module before base cleanup so no damage window stays active
-	/// after the skill is removed.
+	/// Stops the caster's collider module and the effects' colliders before base cleanup so no
+	/// damage window stays active after the skill is removed.
 	/// </summary>
 	public override void Destory()
 	{
@@ -210,6 +210,14 @@ public class SkillUpdateBYLQ : CSkillBase
 		if (mcp != null)
 		{
 			mcp.Stop();
+		}
+		for (int j = 0; j < m_lisNowEffectId.Count; j++)
+		{
+			EffectBase eb = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_lisNowEffectId[j]);
+			if (eb != null)
+			{
+				eb.ColliderProperty.Stop();
+			}
 		}
 		base.Destory();
 	}
@@ -606,6 +614,11 @@ public class SkillUpdateBYXY : CSkillBase
         if (mcp != null)
         {
             mcp.Stop();
+        }
+        EffectBase eb = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffectId);
+        if (eb != null)
+        {
+            eb.ColliderProperty.Stop();
         }
         base.Destory();
     }

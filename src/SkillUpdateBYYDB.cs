@@ -237,6 +237,8 @@ public class SkillUpdateBYYDB : CSkillBase
     {
         ModColliderProperty Collider = m_cSourceRole.GetModule(MODULE_TYPE.MT_COLLIDER) as ModColliderProperty;
         if (Collider != null) { Collider.Stop(); }
+        EffectBase eb = EffectManager.Instance.GetEffectById(m_iNowEffectId);
+        if (eb != null) { eb.ColliderProperty.Stop(); }
         base.Destory();
     }
 

@@ -257,6 +257,14 @@ public class SkillUpdateCQQFTW : CSkillBase
         {
             mod.Stop();
         }
+        if (m_lstIsHit.Contains(true))
+        {
+            m_collider.CloseCheck();
+        }
+        if (m_Scollider != null)
+        {
+            m_Scollider.CloseCheck();
+        }
         
         base.Destory();
     }

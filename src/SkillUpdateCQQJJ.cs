@@ -267,6 +267,11 @@ public class SkillUpdateCQQJJ : CSkillBase
 
     override public void Destory()
     {
+        EffectBase effBase = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffectId);
+        if (effBase != null)
+        {
+            effBase.ColliderProperty.Stop();
+        }
         base.Destory();
     }
 }

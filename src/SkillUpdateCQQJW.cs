@@ -280,12 +280,17 @@ public class SkillUpdateCQQJW : CSkillBase
     /// </summary>
     public override void Destory()
     {
-        // Stops the caster's collider module on teardown so a hit window that is still open cannot
-        // outlive the skill.
+        // Stops the caster's collider module and the effect's collider on teardown so a hit window
+        // that is still open cannot outlive the skill.
         ModColliderProperty mc = m_cSourceRole.GetModule(MODULE_TYPE.MT_COLLIDER) as ModColliderProperty;
         if (mc != null)
         {
             mc.Stop();
+        }
+        EffectBase effBase = EffectManager.GetInstance().GetEffectById(m_iNowEffectId);
+        if (effBase != null)
+        {
+            effBase.ColliderProperty.Stop();
         }
         base.Destory();
     }

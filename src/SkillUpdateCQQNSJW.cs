@@ -325,6 +325,10 @@ public class SkillUpdateCQQNSJW : CSkillBase
         {
             mc.Stop();
         }
+        if (m_lstIsHit.Contains(true))
+        {
+            m_collider.CloseCheck();
+        }
         base.Destory();
     }
 

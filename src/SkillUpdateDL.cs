@@ -161,6 +161,9 @@ public class SkillUpdateDL : CSkillBase
         ModColliderProperty mbp = m_cSourceRole.GetModule(MODULE_TYPE.MT_COLLIDER) as ModColliderProperty;
         if (mbp != null)
             mbp.Stop();
+        EffectBase effect = EffectManager.GetInstance().GetEffectById(m_iNowEffectId);
+        if (effect != null)
+            effect.ColliderProperty.Stop();
 
         base.Destory();
     }

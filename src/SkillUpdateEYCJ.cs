@@ -265,6 +265,11 @@ public class SkillUpdateEYCJ : CSkillBase
 
     public override void Destory()
     {
+        EffectBase eb = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffectId);
+        if (eb != null)
+        {
+            eb.ColliderProperty.Stop();
+        }
         base.Destory();
     }
 

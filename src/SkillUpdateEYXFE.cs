@@ -361,6 +361,19 @@ public class SkillUpdateEYXFE : CSkillBase
 
     public override void Destory ()
     {
+        EffectBase p = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffectId);
+        if (p != null)
+        {
+            p.ColliderProperty.Stop();
+        }
+        for (int i = 0; i < m_lstEffId.Count; i++)
+        {
+            EffectBase q = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_lstEffId[i]);
+            if (q != null)
+            {
+                q.ColliderProperty.Stop();
+            }
+        }
         base.Destory();
 	}
 }

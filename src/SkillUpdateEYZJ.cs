@@ -231,12 +231,17 @@ public class SkillUpdateEYZJ : CSkillBase
     // override method
     public override void Destory()
     { 
-        // The caster's collider is stopped on teardown so that no hit stays active after the skill
-        // ends.
+        // The caster's collider and the current part's effect collider are stopped on teardown so
+        // that an open hit window of the current part does not stay active after the skill ends.
         ModColliderProperty modSourceColldiderProperty = (m_cSourceRole.GetModule(MODULE_TYPE.MT_COLLIDER) as ModColliderProperty);
         if (modSourceColldiderProperty != null)
         {
             modSourceColldiderProperty.Stop();
+        }
+        EffectBase effBase = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffectId);
+        if (effBase != null)
+        {
+            effBase.ColliderProperty.Stop();
         }
         base.Destory();
     }

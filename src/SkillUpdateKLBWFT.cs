@@ -272,8 +272,8 @@ public class SkillUpdateKLBWFT : CSkillBase
     }
 
     /// <summary>
-    /// Stops the source role's collider module so any damage window still open ends when the skill
-    /// is torn down early.
+    /// Stops the source role's collider module and the newest blast's collider so a damage window
+    /// still open on it ends when the skill is torn down early.
     /// </summary>
     public override void Destory()
     {
@@ -281,6 +281,11 @@ public class SkillUpdateKLBWFT : CSkillBase
         if (colliderModule != null)
         {
             colliderModule.Stop();
+        }
+        EffectBase effBase = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffectId);
+        if (effBase != null)
+        {
+            effBase.ColliderProperty.Stop();
         }
         base.Destory();
     }

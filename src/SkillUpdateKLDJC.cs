@@ -247,6 +247,14 @@ public class SkillUpdateKLDJC : CSkillBase
         {
             collider.Stop();
         }
+        for (int i = 0; i < m_lisNowEffectId.Count; i++)
+        {
+            EffectBase effect = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_lisNowEffectId[i]);
+            if (effect != null)
+            {
+                effect.ColliderProperty.Stop();
+            }
+        }
         base.Destory();
     }
 

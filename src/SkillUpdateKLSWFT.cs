@@ -257,6 +257,14 @@ public class SkillUpdateKLSWFT : CSkillBase
         {
             mc.Stop();
         }
+        for (int a = 0; a < m_lisNowEffectId.Count; a++)
+        {
+            EffectBase roleEb = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_lisNowEffectId[a]);
+            if (roleEb != null)
+            {
+                roleEb.ColliderProperty.Stop();
+            }
+        }
 
         base.Destory();
     }

@@ -232,6 +232,11 @@ public class SkillUpdateKLSZ : CSkillBase
 		{
 			colliderMod.Stop();
 		}
+		EffectBase m_cEffect = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffectId);
+		if (m_cEffect != null)
+		{
+			m_cEffect.ColliderProperty.Stop();
+		}
 
 		base.Destory();
 	}

@@ -433,6 +433,19 @@ public class SkillUpdateLFYFQ : CSkillBase
     }
     public override void Destory()
     {
+        for (int i = 0; i < m_iFId.Count; i++)
+        {
+            EffectBase fEffect = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iFId[i]);
+            if (fEffect != null)
+            {
+                fEffect.ColliderProperty.Stop();
+            }
+            EffectBase bEffect = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iBId[i]);
+            if (bEffect != null)
+            {
+                bEffect.ColliderProperty.Stop();
+            }
+        }
         base.Destory();
     }
     /// <summary>

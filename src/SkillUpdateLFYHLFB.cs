@@ -410,6 +410,24 @@ public class SkillUpdateLFYHLFB : CSkillBase
     }
     public override void Destory()
     {
+        for (int i = 0; i < m_iFId.Count; i++)
+        {
+            EffectBase fEffect = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iFId[i]);
+            if (fEffect != null)
+            {
+                fEffect.ColliderProperty.Stop();
+            }
+            EffectBase bEffect = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iBId[i]);
+            if (bEffect != null)
+            {
+                bEffect.ColliderProperty.Stop();
+            }
+            EffectBase effect = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iId[i]);
+            if (effect != null)
+            {
+                effect.ColliderProperty.Stop();
+            }
+        }
         base.Destory();
     }
 

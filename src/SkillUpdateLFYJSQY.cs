@@ -175,6 +175,11 @@ public class SkillUpdateLFYJSQY : CSkillBase
         {
             pro.Stop();
         }
+        EffectBase ef = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffectId);
+        if (ef != null)
+        {
+            ef.ColliderProperty.Stop();
+        }
 
         base.Destory();
     }

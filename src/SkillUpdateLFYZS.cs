@@ -235,6 +235,14 @@ public class SkillUpdateLFYZS : CSkillBase
         {
             mCol.Stop();
         }
+        for (int i = 0; i < m_lisNowEffectId.Count; i++)
+        {
+            EffectBase effectObj = EffectManager.GetInstance().GetEffectById(m_lisNowEffectId[i]);
+            if (null != effectObj)
+            {
+                effectObj.ColliderProperty.Stop();
+            }
+        }
         base.Destory();
     }
 

@@ -123,6 +123,11 @@ public class SkillUpdateLTHF : CSkillBase
         {
             modCollider.Stop();
         }
+        EffectBase effectBase = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffectId);
+        if (effectBase != null)
+        {
+            effectBase.ColliderProperty.Stop();
+        }
         base.Destory();
     }	
 

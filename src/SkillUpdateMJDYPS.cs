@@ -280,6 +280,11 @@ public class SkillUpdateMJDYPS : CSkillBase
     }
     public override void Destory()
     {
+        EffectBase eb = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffectID);
+        if (eb != null)
+        {
+            eb.ColliderProperty.Stop();
+        }
         base.Destory();
     }
 }

@@ -405,6 +405,11 @@ public class SkillUpdateNYLOVE : CSkillBase
 
     public override void Destory()
     {
+        EffectBase effectBase = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffectId);
+        if (effectBase != null)
+        {
+            effectBase.ColliderProperty.Stop();
+        }
         base.Destory();
     }
 

@@ -216,6 +216,11 @@ public class SkillUpdateSGMXHX : CSkillBase
         {
             colliderProperty.Stop();
         }
+        EffectBase effect = SingletonMono<EffectManager>.GetInstance().GetEffectById(this.m_iNowEffectId);
+        if (effect != null)
+        {
+            effect.ColliderProperty.Stop();
+        }
 
         base.Destory();
     }

@@ -185,6 +185,11 @@ public class SkillUpdateSanXiaoCao : CSkillBase
         {
             property.Stop();
         }
+        EffectBase effect = EffectManager.GetInstance().GetEffectById(m_iNowEffectId);
+        if (effect != null)
+        {
+            effect.ColliderProperty.Stop();
+        }
         base.Destory();
     }
 

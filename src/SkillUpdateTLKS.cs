@@ -283,6 +283,11 @@ public class SkillUpdateTLKS : CSkillBase
         {
             cp.Stop();
         }
+        EffectBase eb = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffectId);
+        if (eb != null)
+        {
+            eb.ColliderProperty.Stop();
+        }
         base.Destory();
     }
     /// <summary>

@@ -413,6 +413,11 @@ public class SkillUpdateXZLBANANA : CSkillBase
 
     override public void Destory()
     {
+        EffectBase cEffect = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffectId);
+        if (cEffect != null)
+        {
+            cEffect.ColliderProperty.Stop();
+        }
         base.Destory();
     }
 }

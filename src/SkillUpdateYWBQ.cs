@@ -355,6 +355,20 @@ public class SkillUpdateYWBQ : CSkillBase
             modCollider.Stop();
         }
 
+        for (int i = 0; m_lstEffectBoomId != null && i < m_lstEffectBoomId.Length; i++)
+        {
+            EffectBase effBase = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_lstEffectBoomId[i]);
+            if (effBase != null)
+            {
+                effBase.ColliderProperty.Stop();
+            }
+            effBase = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_lstEffectBoomBoomId[i]);
+            if (effBase != null)
+            {
+                effBase.ColliderProperty.Stop();
+            }
+        }
+
         base.Destory();
     }
 

@@ -305,6 +305,29 @@ public class SkillUpdateYWBQD : CSkillBase
         {
             mod_col.Stop();
         }
+        for (int Index = 0; m_lstEffectBoomId != null && Index < m_lstEffectBoomId.Length; ++Index)
+        {
+            EffectBase Effect = EffectManager.GetInstance().GetEffectById(m_lstEffectBoomId[Index]);
+            if (Effect != null)
+            {
+                Effect.ColliderProperty.Stop();
+            }
+            Effect = EffectManager.GetInstance().GetEffectById(m_lstEffectBoomIdD[Index]);
+            if (Effect != null)
+            {
+                Effect.ColliderProperty.Stop();
+            }
+            Effect = EffectManager.GetInstance().GetEffectById(m_lstEffectBoomBoomId[Index]);
+            if (Effect != null)
+            {
+                Effect.ColliderProperty.Stop();
+            }
+            Effect = EffectManager.GetInstance().GetEffectById(m_lstEffectBoomBoomIdD[Index]);
+            if (Effect != null)
+            {
+                Effect.ColliderProperty.Stop();
+            }
+        }
         base.Destory();
     }
 

@@ -340,12 +340,16 @@ public class SkillUpdateYWD : CSkillBase
 
     #region
     /// <summary>
-    /// Stops the caster's collider module before the base teardown runs.
+    /// Stops the caster's collider module and both effects' colliders before the base teardown.
     /// </summary>
     public override void Destory()
     {
         ModColliderProperty modCollider = m_cSourceRole.GetModule(MODULE_TYPE.MT_COLLIDER) as ModColliderProperty;
         if (modCollider != null) modCollider.Stop();
+        EffectBase eb = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffectId);
+        if (eb != null) eb.ColliderProperty.Stop();
+        eb = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffectIdT);
+        if (eb != null) eb.ColliderProperty.Stop();
 
         base.Destory();
     }

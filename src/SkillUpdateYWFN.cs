@@ -305,6 +305,10 @@ public class SkillUpdateYWFN : CSkillBase {
         if (ccp != null) {
             ccp.Stop();
         }
+        EffectBase ebtemp = EffectManager.GetInstance().GetEffectById(m_iNowEffectId);
+        if (ebtemp != null) {
+            ebtemp.ColliderProperty.Stop();
+        }
         base.Destory();
     }
 
@@ -458,8 +462,8 @@ public class SkillUpdateYWFN : CSkillBase {
 
                     // This stage ends only after both m_fEffBreakTime and m_fBreakTime have
                     // passed, so the larger of the two sets the length. Waves whose windows end
-                    // later than that never get their Stop call here. Destory stops the caster's
-                    // own collider module.
+                    // later than that never get their Stop call here. Destory stops the effect's
+                    // collider and the caster's own collider module.
                     if (GameTime.time - m_fCreateTime > m_fEffBreakTime&& GameTime.time - m_fCreateTime > m_fBreakTime) {
                         anima.PlayAnimation((ACTION_INDEX)m_iSkillAni, 1, WrapMode.Once, false, true);//重复播放闪现动画
                         //添加身体部位特效

@@ -370,6 +370,19 @@ public class SkillUpdateYWJS : CSkillBase
         {
             _modCollider.Stop();
         }
+        for (int i = 0; m_lstEffectBoomId != null && i < m_lstEffectBoomId.Length; ++i)
+        {
+            EffectBase eb = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_lstEffectBoomId[i]);
+            if (eb != null)
+            {
+                eb.ColliderProperty.Stop();
+            }
+            eb = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_lstEffectBoomBoomId[i]);
+            if (eb != null)
+            {
+                eb.ColliderProperty.Stop();
+            }
+        }
         base.Destory();
     }
     public override bool Update()

@@ -160,13 +160,19 @@ public class SkillUpdateZMFS : CSkillBase
     public override void Destory()
     {
 
-        // The source collider module is stopped on teardown so no hit window stays armed if the
-        // skill ends early.
+        // The source collider module and the summoned effect's collider are stopped on teardown
+        // so no hit window stays armed if the skill ends early.
         ModColliderProperty modCollider =
             m_cSourceRole.GetModule(MODULE_TYPE.MT_COLLIDER) as ModColliderProperty;
         if (modCollider != null)
         {
             modCollider.Stop();
+        }
+        EffectBase effType =
+               SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffectId);
+        if(effType != null)
+        {
+            effType.ColliderProperty.Stop();
         }
 
         base.Destory();

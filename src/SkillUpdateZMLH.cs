@@ -193,13 +193,16 @@ public class SkillUpdateZMLH : CSkillBase
 
     public override void Destory()
     {
-        // Stops the caster's collider module on teardown, even when the skill ends before its
-        // windows close.
+        // Stops the caster's collider module and the effect's collider on teardown, even when
+        // the skill ends before its windows close.
         ModColliderProperty cp = m_cSourceRole.GetModule(MODULE_TYPE.MT_COLLIDER) as ModColliderProperty;
         if (cp != null)
         {
             cp.Stop();
         }
+        EffectBase thiseffect = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffectId);
+        if (thiseffect != null)
+            thiseffect.ColliderProperty.Stop();
         
         base.Destory();
     }

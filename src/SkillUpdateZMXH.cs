@@ -381,6 +381,11 @@ public class SkillUpdateZMXH : CSkillBase
 
     public override void Destory()
     {
+        EffectBase eb = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffectId);
+        if (eb != null)
+        {
+            eb.ColliderProperty.Stop();
+        }
         base.Destory();
     }
 

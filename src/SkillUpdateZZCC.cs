@@ -438,6 +438,14 @@ public class SkillUpdateZZCC : CSkillBase
 
     public override void Destory()
     {
+        for (int i = 0; i < m_lstNowEffectId.Count; i++)
+        {
+            EffectBase tmp = EffectManager.GetInstance().GetEffectById(m_lstNowEffectId[i]);
+            if (tmp != null)
+            {
+                tmp.ColliderProperty.Stop();
+            }
+        }
         base.Destory();
     }
 }
