@@ -333,12 +333,11 @@ public class SkillUpdateHLLYYS : SkillPlayer
                     
                 }
 
-                // count goes up once per opened hit window, so the fifth window moves the skill
-                // toward the end. If the window closes in the same frame that count reaches 5, the
-                // decrement above and this increment cancel and the state stays here.
-                if (count >=5)
+                // count goes up once per opened hit window, so once the fifth window has closed the
+                // skill moves to the end instead of going back for another strike.
+                if (count >=5 && m_sUpdateStatus == SKILL_STATUS_SHOOT_BEGIN_WARNING)
                 {
-                    m_sUpdateStatus++;
+                    m_sUpdateStatus = SKILL_STATUS_SHOOT_END;
                 }
                 break;
             case SKILL_STATUS_SHOOT_END:
@@ -541,10 +540,9 @@ public class SkillUpdateHLRH : SkillPlayer
             m_lstValueScope.Add(cs.ReadFloat());
             string s = cs.ReadStr();
             List<List<int>> lstSub = UtilityFunction.AnalyticalStringValue(s);
-            // An entry whose string parses to nothing is skipped, so m_lstValue can be shorter
-            // than m_lstValueScope and its indexes no longer line up with the scopes.
-            if (lstSub.Count > 0)
-                m_lstValue.Add(lstSub);
+            // Every entry is kept, even one whose string parses to nothing, so m_lstValue stays
+            // as long as m_lstValueScope and its indexes line up with the scopes.
+            m_lstValue.Add(lstSub);
         }
         m_iAnimation = cs.ReadInt32();
         m_fBreakTime = cs.ReadFloat();
@@ -731,6 +729,11 @@ public class SkillUpdateHLRH : SkillPlayer
                             // 状态转换
                             m_sUpdateStatus++;
                         }
+                    }
+                    else
+                    {
+                        // The projectile was already removed by EffCollisionEnter, so the skill moves on.
+                        m_sUpdateStatus++;
                     }
 
                 }
