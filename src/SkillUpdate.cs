@@ -685,7 +685,7 @@ public class SkillUpdateBYXY : CSkillBase
                     // m_bIsEffect keeps it from spawning again on later frames or loop passes.
                     if (GameTime.time - m_fCreateTime > m_fEffBreakTime && !m_bIsEffect)
                     {
-                        if (m_iEffectId != 0)
+                        if (m_iEffectId != 0 && m_cTargetRole != null)
                         {
                             m_bIsEffect = true;
                             // Placed at the target's position, raised 0.1 units, facing the
