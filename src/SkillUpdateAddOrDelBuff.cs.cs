@@ -156,14 +156,13 @@ public class SkillUpdateAddOrDelBuff : CSkillBase
                     if ((GameTime.time - m_fCreateTime) > m_fBreakTime)
                     {
                         ModBuffProperty modBuff = (ModBuffProperty)m_cSourceRole.GetModule(MODULE_TYPE.MT_BUFF);
-                        // Zero means there is no buff to add. Both child paths must exist under
-                        // the role's transform, because FindChild returns null when a path is
-                        // missing and the access that follows would then throw.
+                        // Zero means there is no buff to add. The configured children are looked
+                        // up under the configured father, and one that cannot be found is skipped.
                         if (m_iAddBuffId != 0)
                         {
                             modBuff.AddBuff(m_iAddBuffId);
-                            this.m_cSourceRole.GetTrans().FindChild("MobMesh/Map0022_TKuloutou_001_frag_006/honglingjineng_kulou_wudixiaoshishifa").gameObject.active = false;
-                            this.m_cSourceRole.GetTrans().FindChild("MobMesh/Map0022_TKuloutou_001_frag_006/honglingjineng_kulou_wudishifa").gameObject.active = true;
+                            SetChildActive(m_strCloseGoName, false);
+                            SetChildActive(m_strOpenGoName, true);
                         }
                         // Runs after the add, so if both ids are the same and the add makes
                         // ContainBuff true, the buff is removed at once and the two objects end in
@@ -171,8 +170,8 @@ public class SkillUpdateAddOrDelBuff : CSkillBase
                         if (modBuff.ContainBuff(m_iDelBuffId))
                         {
                             modBuff.DelBuff(m_iDelBuffId);
-                            this.m_cSourceRole.GetTrans().FindChild("MobMesh/Map0022_TKuloutou_001_frag_006/honglingjineng_kulou_wudishifa").gameObject.active = false;
-                            this.m_cSourceRole.GetTrans().FindChild("MobMesh/Map0022_TKuloutou_001_frag_006/honglingjineng_kulou_wudixiaoshishifa").gameObject.active = true;
+                            SetChildActive(m_strOpenGoName, false);
+                            SetChildActive(m_strCloseGoName, true);
                         }
                         // The status advances even when neither branch ran, so the buff change is
                         // tried only once.
@@ -201,6 +200,20 @@ public class SkillUpdateAddOrDelBuff : CSkillBase
         }
 
         return true;
+    }
+
+    private void SetChildActive(string strGoName, bool bActive)
+    {
+        Transform father = this.m_cSourceRole.GetTrans().FindChild(m_strFatherGoName);
+        if (father == null)
+        {
+            return;
+        }
+        Transform child = father.FindChild(strGoName);
+        if (child != null)
+        {
+            child.gameObject.active = bActive;
+        }
     }
 
     public override void Destory()
