@@ -136,7 +136,7 @@ public class SkillUpdateBYBC : CSkillBase
 		{
 			cs.Write(m_lstValueScope[i]);
 			
-			String str = UtilityFunction.AnalyticalIntValue(m_lstValue[i]);
+			String str = i < m_lstValue.Count ? UtilityFunction.AnalyticalIntValue(m_lstValue[i]) : UtilityFunction.AnalyticalIntValue(new List<List<int>>());
 			cs.Write(str);			
 		}
 		
@@ -409,7 +409,6 @@ public class SkillUpdateBYBC : CSkillBase
 					{					
 						Vector3 forward =  m_vecShootTarget - vecFromPos ;
 						m_iNowEffectId = SingletonMono<EffectManager>.GetInstance().AddEffectRay(m_iShootEffect,vecFromPos, Quaternion.LookRotation(forward),Vector3.forward * m_fSpeed);
-					}
 					Singleton<ActorManager>.GetInstance().GetObject(m_iNowEffectId).GetComponent<EffectRadial>().SetCallBackFun(EffCollisionEnter);
                     Collider EffectCollider = Singleton<ActorManager>.GetInstance().GetObject(m_iNowEffectId).GetComponent<Collider>();
                     List<Role> LstAllY = SceneManager.RoleMan.GetAllyRole(m_cSourceRole);
@@ -429,6 +428,7 @@ public class SkillUpdateBYBC : CSkillBase
                             }
                         }
                     }
+					}
                 }
 				else
 				{
