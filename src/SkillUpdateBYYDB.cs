@@ -169,10 +169,6 @@ public class SkillUpdateBYYDB : CSkillBase
         m_iEffectId = cs.ReadInt32();
         m_fEffBreakTime = cs.ReadFloat();
         m_strEffectPart = cs.ReadStr();
-        // Binary order differs from Write: the hit count is read here, before the shake fields,
-        // while Write emits it after m_iHitAnimation; both sides must agree or every later field
-        // is misread.
-        m_iHitCount = cs.ReadInt32();
 
         m_bIsShakeCamera = cs.ReadBool();
         m_vecSCPosition = cs.ReadVector3();
@@ -180,6 +176,7 @@ public class SkillUpdateBYYDB : CSkillBase
         m_fBreakTime = cs.ReadFloat();
 
         m_iHitAnimation = cs.ReadInt32();
+        m_iHitCount = cs.ReadInt32();
         m_lstHitTime.Clear();
         m_lstEndTime.Clear();
         m_lstHurtValue.Clear();

@@ -132,14 +132,14 @@ public class SkillUpdateBigBang : CSkillBase
         m_fAnimationSpeed = cs.ReadFloat();
         m_iEffectId = cs.ReadInt32();
         m_strEffectPart = cs.ReadStr();
-        // As in the other skill, the binary reader takes the hit count before the shake fields,
-        // while Write puts it after m_fBreakTime; keep both orders identical.
-        m_iHitCount = cs.ReadInt32();
+        // The binary reader takes the hit count after m_fBreakTime,
+        // as Write puts it; keep both orders identical.
 
         m_bIsShakeCamera = cs.ReadBool();
         m_vecSCPosition = cs.ReadVector3();
         m_fSCTime = cs.ReadFloat();
         m_fBreakTime = cs.ReadFloat();
+        m_iHitCount = cs.ReadInt32();
 
         m_lstHitTime.Clear();
         m_lstEndTime.Clear();
@@ -249,7 +249,7 @@ public class SkillUpdateBigBang : CSkillBase
                     }
                     else if (time > m_lstEndTime[i])
                     {
-                        Collider.Stop();
+                        if (Collider != null) { Collider.Stop(); }
                     }
 
                     // Shake fires once, measured from shoot start; clearing the config flag means

@@ -151,10 +151,8 @@ public class SkillUpdateKLLQ : CSkillBase
         m_iReadyEffectId = cs.ReadInt32();
         m_iEffectId = cs.ReadInt32();
         m_fEffBreakTime = cs.ReadFloat();
-        // m_iCount is read before m_strEffectPart, while Write emits them the other way round, so
-        // the two orders do not mirror each other at this point.
-        m_iCount = cs.ReadInt32();
         m_strEffectPart = cs.ReadStr();
+        m_iCount = cs.ReadInt32();
         m_vecPos = cs.ReadVector3();
         m_iHitCount = cs.ReadInt32();
         m_lstHitTime.Clear();

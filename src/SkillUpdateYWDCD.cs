@@ -347,13 +347,13 @@ public class SkillUpdateYWDCD : CSkillBase
         m_strEffectPart = cs.ReadStr();
         m_fEffRot = cs.ReadFloat();
 
-        m_iHitCount = cs.ReadInt32();
         m_bIsShakeCamera = cs.ReadBool();
         m_vecSCPosition = cs.ReadVector3();
         m_fSCTime = cs.ReadFloat();
         m_fBreakTime = cs.ReadFloat();
 
         m_iHitAnimation = cs.ReadInt32();
+        m_iHitCount = cs.ReadInt32();
         m_lstHitTime.Clear();
         m_lstEndTime.Clear();
         m_lstHurtValue.Clear();
@@ -370,13 +370,13 @@ public class SkillUpdateYWDCD : CSkillBase
         m_strEffectPartD = cs.ReadStr();
         m_fEffRotD = cs.ReadFloat();
 
-        m_iHitCountD = cs.ReadInt32();
         m_bIsShakeCameraD = cs.ReadBool();
         m_vecSCPositionD = cs.ReadVector3();
         m_fSCTimeD = cs.ReadFloat();
         m_fBreakTimeD = cs.ReadFloat();
 
         m_iHitAnimationD = cs.ReadInt32();
+        m_iHitCountD = cs.ReadInt32();
         m_lstHitTimeD.Clear();
         m_lstEndTimeD.Clear();
         m_lstHurtValueD.Clear();
