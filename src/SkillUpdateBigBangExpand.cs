@@ -185,7 +185,8 @@ public class SkillUpdateBigBangExpand : CSkillBase
                     //关掉攻击判定
                     else if ((GameTime.time - m_fCreateTime) > m_lstEndTime[i])
                     {
-                        prop.Stop();
+                        if (prop != null)
+                            prop.Stop();
                     }
                 }
 
