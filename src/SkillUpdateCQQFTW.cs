@@ -337,8 +337,8 @@ public class SkillUpdateCQQFTW : CSkillBase
                 //检测技能释放时间
 		        if (GameTime.time - m_fCreateTime > 5.0f)
                 {
-                    ModBuffProperty mbp = m_cTargetRole.GetModule(MODULE_TYPE.MT_BUFF) as ModBuffProperty;
-                    if (mbp.ContainBuff(278))
+                    ModBuffProperty mbp = m_cTargetRole != null ? m_cTargetRole.GetModule(MODULE_TYPE.MT_BUFF) as ModBuffProperty : null;
+                    if (mbp != null && mbp.ContainBuff(278))
                     {
                         mbp.DelBuff(278);
                     }
@@ -393,8 +393,8 @@ public class SkillUpdateCQQFTW : CSkillBase
                         Vector3 eventPos = GetMeshPosByBone(m_cSourceRole, "MobMesh/Bip001/Bip001 Pelvis/Bip001 Spine/Bip001 Spine1/Bip001 Spine2/Bip001 Neck/Bip001 L Clavicle/Bip001 L UpperArm/Bip001 L Forearm/Bip001 L Hand");
 
 						// Aims at a point 0.8 units above the target's position, starting from the
-						// caster's left hand bone.
-						Vector3 rotateDir = m_cTargetRole.GetPos() + new Vector3(0, 0.8f, 0) - eventPos;
+						// caster's left hand bone; without a target it flies along the caster's facing.
+						Vector3 rotateDir = m_cTargetRole != null ? m_cTargetRole.GetPos() + new Vector3(0, 0.8f, 0) - eventPos : m_cSourceRole.GetTrans().forward;
 
                         m_iNowEffectId = SingletonMono<EffectManager>.GetInstance().AddEffectRay(689, eventPos, Quaternion.LookRotation(rotateDir), Vector3.forward * m_fFJSpeed);
 
