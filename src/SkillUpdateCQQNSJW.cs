@@ -420,9 +420,11 @@ public class SkillUpdateCQQNSJW : CSkillBase
                     {
                         m_bIsShakeCamera = false;
                         Vector3 startpos = GetMeshPosByBone(m_cSourceRole, "MobMesh/Bip001/Bip001 Pelvis/Bip001 Spine/Bip001 Spine1/Bip001 Spine2/Bip001 Neck/Bip001 L Clavicle/Bip001 L UpperArm/Bip001 L Forearm/Bip001 L Hand");
-                        // Aims from the left hand to a point 0.8 above the target's position. This
-                        // dereferences m_cTargetRole without a null check.
-                        Vector3 targetRay = m_cTargetRole.GetPos() + new Vector3(0f, 0.8f, 0f) - startpos;
+                        // Aims from the left hand to a point 0.8 above the target's position, or
+                        // along the caster's facing when there is no target.
+                        Vector3 targetRay = m_cTargetRole != null
+                            ? m_cTargetRole.GetPos() + new Vector3(0f, 0.8f, 0f) - startpos
+                            : m_cSourceRole.GetTrans().forward;
                         // m_iNowEffectId now points at the sword, not the bound strike effect. The
                         // strike effect's components are already cached above.
                         m_iNowEffectId = EffectManager.GetInstance().AddEffectRay(689,
@@ -480,7 +482,7 @@ public class SkillUpdateCQQNSJW : CSkillBase
     {
 
         // Applies to any role whose type differs from the caster's. Every such strike uses the
-        // first hit's damage as magic damage with hurtBev 2, whatever window is open.
+        // damage of the latest window that has opened, as magic damage with hurtBev 2.
         Collider col = hea.collider;
         Role role = RoleBaseFun.GetRoleScriptFromGo(col.gameObject);
         if (role != null && role._roleType != m_cSourceRole._roleType)
@@ -489,7 +491,16 @@ public class SkillUpdateCQQNSJW : CSkillBase
             ModFight fight = role.GetModule(MODULE_TYPE.MT_FIGHT) as ModFight;
             FightInfo fightInfo1 = new FightInfo();
             fightInfo1._role = m_cSourceRole;
-            fightInfo1._damage = m_lstHurtValue[0] * -1;
+            int hurtIndex = 0;
+            float now = GameTime.time - m_fCreateTime;
+            for (int i = 0; i < m_iHitCount; i++)
+            {
+                if (now >= m_lstHitTime[i])
+                {
+                    hurtIndex = i;
+                }
+            }
+            fightInfo1._damage = m_lstHurtValue[hurtIndex] * -1;
             fightInfo1._fightType = FightInfo.FightType.FT_MAG;
             fightInfo1.hurtBev = 2;
             fightInfo1.attackPoint = m_cSourceRole.GetPos();
