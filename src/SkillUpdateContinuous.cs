@@ -160,11 +160,15 @@ public class SkillUpdateContinuous : CSkillBase
             m_lstValueScope.Add(cs.ReadFloat());
             string strValue = cs.ReadStr();
             List<List<int>> analyticalValue = UtilityFunction.AnalyticalStringValue(strValue);
-            // An empty parse adds nothing, so m_lstValue can end up shorter than m_lstValueScope,
-            // and Write then indexes m_lstValue[0].
+            // An empty parse adds an empty entry, so m_lstValue stays as long as m_lstValueScope
+            // and Write can index m_lstValue[0].
             if (analyticalValue.Count > 0)
             {
                 m_lstValue.Add(analyticalValue);
+            }
+            else
+            {
+                m_lstValue.Add(new List<List<int>>());
             }
         }
 
@@ -199,6 +203,10 @@ public class SkillUpdateContinuous : CSkillBase
             if (analyticalValue.Count > 0)
             {
                 m_lstValue.Add(analyticalValue);
+            }
+            else
+            {
+                m_lstValue.Add(new List<List<int>>());
             }
         }
         // After the value block the text rows hold seven cells in this order; index is left just
