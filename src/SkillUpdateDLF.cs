@@ -24,6 +24,8 @@ public class SkillUpdateDLF: CSkillBase
     private float   m_fTime;
     private bool    m_bIsLeft = false;
     private bool    m_bIsRight = false;
+    private int     m_iLeftEffectId;
+    private bool    m_bLeftHooked = false;
     /// <summary>
     /// Default target is a single enemy; the skill stops when the source enters the die animation.
     /// </summary>
@@ -86,6 +88,7 @@ public class SkillUpdateDLF: CSkillBase
         base.Init(sourceRole,targetRole,targetPos);
         m_bIsLeft = false;
         m_bIsRight = false;
+        m_bLeftHooked = false;
     }
 
     /// <summary>
@@ -164,18 +167,21 @@ public class SkillUpdateDLF: CSkillBase
                     // every later frame.
                     if (GameTime.time - m_fCreateTime > 2.0f && !m_bIsLeft)
                     {
-                        int tmpid = SingletonMono<EffectManager>.GetInstance().AddEffectFixure(484, m_cSourceRole.GetPos(), m_cSourceRole.GetTrans().rotation);
-                        EffectBase tmpEb = SingletonMono<EffectManager>.GetInstance().GetEffectById(tmpid);
-                        if (tmpEb != null)
-                        {
-                            // Effect 484 is tested for a collision callback only when
-                            // GetEffectById still finds it; if not, the flag is set anyway and no
-                            // buff is added.
-                            tmpEb.ColliderProperty.SetCallBack(new EffectColliderProperty.ColliderCallBack(EffectCallBack));
-                            tmpEb.ColliderProperty.Start(null, 0);
-                        }
+                        m_iLeftEffectId = SingletonMono<EffectManager>.GetInstance().AddEffectFixure(484, m_cSourceRole.GetPos(), m_cSourceRole.GetTrans().rotation);
                         m_bIsLeft = true;
 
+                    }
+                    if (m_bIsLeft && !m_bLeftHooked)
+                    {
+                        EffectBase tmpEb = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iLeftEffectId);
+                        if (tmpEb != null)
+                        {
+                            // Effect 484 gets its collision callback on the first frame that
+                            // GetEffectById finds it.
+                            tmpEb.ColliderProperty.SetCallBack(new EffectColliderProperty.ColliderCallBack(EffectCallBack));
+                            tmpEb.ColliderProperty.Start(null, 0);
+                            m_bLeftHooked = true;
+                        }
                     }
                     if (GameTime.time - m_fCreateTime > 3.0f && !m_bIsRight)
                     {
