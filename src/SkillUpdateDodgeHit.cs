@@ -244,7 +244,7 @@ public class SkillUpdateDodgeHit : CSkillBase
                     // not count as a wall hit.
                     if (cc.collisionFlags == CollisionFlags.Sides)
                     {
-                        // With a target in front, the next state runs the hits; otherwise += 2
+                        // With a target in front, the next state runs the hits; otherwise += 3
                         // goes to SHOOT_END2 and finishes without hitting.
                         Role targetRole = SceneManager.RoleMan.GetNearestDirEnemy(m_cSourceRole, TargetQuadrant.FIRST);
                         if (targetRole != null)
@@ -256,7 +256,7 @@ public class SkillUpdateDodgeHit : CSkillBase
                         }
                         else
                         {
-                            m_sUpdateStatus += 2;
+                            m_sUpdateStatus += 3;
                         }
                     }
                     else if ((m_cSourceRole.GetPos() - m_vecStartPos).magnitude >= m_fMaxDis)
@@ -269,7 +269,7 @@ public class SkillUpdateDodgeHit : CSkillBase
                         }
                         else
                         {
-                            m_sUpdateStatus += 2;
+                            m_sUpdateStatus += 3;
                         }
                     }
                     break;
