@@ -74,7 +74,7 @@ public class SkillUpdateEYXFE : CSkillBase
 
 
     /// <summary>
-    /// Collects the effect resources this skill spawns (560, 561, 562) on top of the base
+    /// Collects the effect resources this skill spawns (559, 560, 561, 562) on top of the base
     /// resources, so they can be loaded before use.
     /// </summary>
     public override KeyValuePair<string, System.Type>[] GetRes()
@@ -83,6 +83,11 @@ public class SkillUpdateEYXFE : CSkillBase
         if (base.GetRes() != null)
         {
             listRes.AddRange(base.GetRes());
+        }
+        KeyValuePair<string, System.Type>[] kvpBegin = UtilityRoleResource.GetEffectResPath(559);
+        if (kvpBegin != null)
+        {
+            listRes.AddRange(kvpBegin);
         }
         //技能特效少女吞完雨伞给伞为
         KeyValuePair<string, System.Type>[] kvpEnd = UtilityRoleResource.GetEffectResPath(560);
@@ -323,11 +328,21 @@ public class SkillUpdateEYXFE : CSkillBase
                 }
                 
                 // Total duration counts from the moment swallowing started, not from the last hit
-                // cycle. When it expires, the skill can leave this state while the colliders of an
-                // open window have not been stopped.
+                // cycle. When it expires, the colliders are stopped and the fixed effects removed
+                // before the skill leaves this state.
                 if (GameTime.time - m_fCreateTime > m_fHitTime)
                 {
                     SingletonMono<EffectManager>.GetInstance().Delete(m_iNowEffectId);
+                    for (int i = 0; i < m_iCount; i++)
+                    {
+                        EffectBase q = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_lstEffId[i]);
+                        if (q != null)
+                        {
+                            q.ColliderProperty.Stop();
+                        }
+                        SingletonMono<EffectManager>.GetInstance().Delete(m_lstEffId[i]);
+                    }
+                    m_bIsHit = false;
                     SingletonMono<EffectManager>.GetInstance().AddEffectFixure(561, m_cSourceRole.GetPos(),Quaternion.identity);
                     
                     m_fCreateTime = GameTime.time;
