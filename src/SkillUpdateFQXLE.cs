@@ -300,7 +300,7 @@ public class SkillUpdateFQXLE : SkillPlayer
 				m_bIsEffect = true;
 				if(m_cTargetRole != null)
 				{	
-					m_iNowEffectId = SingletonMono<EffectManager>.GetInstance().AddEffectFixure(m_iEffectId, new Vector3(m_cTargetRole.GetPos().x, m_cSourceRole.GetPos().y,m_cTargetRole.GetPos().z), Quaternion.identity);	
+					m_iNowEffectId = SingletonMono<EffectManager>.GetInstance().AddEffectFixure(m_iEffectId, new Vector3(mrole.GetPos().x, m_cSourceRole.GetPos().y,mrole.GetPos().z), Quaternion.identity);	
 				}
 				else
 				{
@@ -323,7 +323,7 @@ public class SkillUpdateFQXLE : SkillPlayer
 				fif._damage = m_lstHurtValue*-1;
 				if(m_cTargetRole != null)
 				{
-					fif.attackPoint = m_cTargetRole.GetPos();					
+					fif.attackPoint = mrole.GetPos();					
 				}
 	
 				// The last strike uses the next hurt behaviour, e.g. m_iHitAnimation 2 gives 3 on
