@@ -128,12 +128,12 @@ public class SkillUpdateFYHC : CSkillBase
 	public override void Write(CSerializer cs)
 	{
 		base.Write(cs);
-		// Only the first entry of m_lstValue and m_lstValueScope is written, so both must hold at
-		// least one entry.
+		// Only the first entry of m_lstValue and m_lstValueScope is written. m_lstValueScope must
+		// hold at least one entry; a missing value entry is written as an empty value.
 		for( int i = 0; i < SKILL_VALUE_COUNT; ++i )
 		{
 			cs.Write(m_lstValueScope[i]);
-			string strValue = UtilityFunction.AnalyticalIntValue( m_lstValue[i] );
+			string strValue = UtilityFunction.AnalyticalIntValue( i < m_lstValue.Count ? m_lstValue[i] : new List<List<int>>() );
 			cs.Write(strValue);
 		}
 		cs.Write(m_fIntervalHitTime);
@@ -170,7 +170,7 @@ public class SkillUpdateFYHC : CSkillBase
 			string strTemp = cs.ReadStr();
 			List<List<int>> liTemp = UtilityFunction.AnalyticalStringValue(strTemp);
 			// An empty parse adds no value. m_lstValue can then be shorter than m_lstValueScope,
-			// and Write would then index past its end.
+			// and Write then writes an empty value for the missing entry.
 			if(liTemp.Count > 0)
 			{
 				m_lstValue.Add(liTemp);
@@ -327,7 +327,7 @@ public class SkillUpdateFYHC : CSkillBase
 				if( fTimeDis >= m_lstHitTime[i] && fTimeDis < m_lstEndTime[i] )
 				{
 					
-					if(mcp != null)
+					if(mcp != null && m_collider != null)
 					{
 						EffectBase eb = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffectId);
 						m_collider.OnHitEnter = new ColliderCheckHandle(HitEnter);
@@ -342,20 +342,31 @@ public class SkillUpdateFYHC : CSkillBase
 				{
 					// m_fCreateTime is restarted here, so m_fTotalHitTime counts from the end of
 					// the window and not from the cast.
-					m_collider.CloseCheck();
+					if( m_collider != null )
+					{
+						m_collider.CloseCheck();
+					}
 					m_sUpdateStatus++;
 					m_fHitStartTime = GameTime.time;
 					m_fCreateTime = GameTime.time;
 				}
 
-				// Shakes once after m_fBreakTime seconds, then clears the flag. The shake only
-				// fires while this state runs.
-				if( ( GameTime.time - m_fSCCreateTime ) > m_fBreakTime && m_bIsShakeCamera )
-				{
-					m_bIsShakeCamera = false;
-					Player.Instance.m_cModCamera.ShakeCameraPosition( m_vecSCPosition, m_fSCTime );
-				}
+			}
 
+			// Shakes once after m_fBreakTime seconds, then clears the flag. The shake only fires
+			// while this state runs.
+			if( ( GameTime.time - m_fSCCreateTime ) > m_fBreakTime && m_bIsShakeCamera )
+			{
+				m_bIsShakeCamera = false;
+				Player.Instance.m_cModCamera.ShakeCameraPosition( m_vecSCPosition, m_fSCTime );
+			}
+
+			// With no hit windows the state moves on once any shake is done.
+			if( m_iHitCount <= 0 && !m_bIsShakeCamera )
+			{
+				m_sUpdateStatus++;
+				m_fHitStartTime = GameTime.time;
+				m_fCreateTime = GameTime.time;
 			}
 			break;
 		case SKILL_STATUS_SHOOT_MIDDLE_END:
