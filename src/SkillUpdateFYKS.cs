@@ -303,19 +303,19 @@ public class SkillUpdateFYKS : CSkillBase
 						EffectBase eb = SingletonMono<EffectManager>.GetInstance().GetEffectById( m_iNowEffectId );
 						// The checks are not exclusive, so the latest passed threshold wins. With
 						// start 1.0 and dt 1.3, the blast sits at point 2, which is index 1.
-						if (dt >= m_lstHitTime[i] + 0.1f){
+						if (eb != null && listEffPos.Count > 3 && dt >= m_lstHitTime[i] + 0.1f){
 							eb.transform.position = listEffPos[0];
 						}
 						
-						if (dt >= m_lstHitTime[i] + 0.25f){
+						if (eb != null && listEffPos.Count > 3 && dt >= m_lstHitTime[i] + 0.25f){
 							eb.transform.position = listEffPos[1];
 						}
 						
-						if (dt >= m_lstHitTime[i] + 0.4f){
+						if (eb != null && listEffPos.Count > 3 && dt >= m_lstHitTime[i] + 0.4f){
 							eb.transform.position = listEffPos[2];
 						}
 						
-						if (dt >= m_lstHitTime[i] + 0.6f){
+						if (eb != null && listEffPos.Count > 3 && dt >= m_lstHitTime[i] + 0.6f){
 							eb.transform.position = listEffPos[3];
 						}
 						
