@@ -280,7 +280,7 @@ public class SkillUpdateFYSL : CSkillBase
 				                                                                           vecS3,
 				                                                                           rotation3,
 				                                                                           GameObjSpawn.SpawnType.MONSTER,
-				                                                                           ORG_TYPE.OT_PLAYER, m_cSourceRole.SpawnInfo.areaName, m_cSourceRole);
+				                                                                           ORG_TYPE.OT_MONSTER, m_cSourceRole.SpawnInfo.areaName, m_cSourceRole);
 				GameData.Instance.ScrMan.Exec((int)SD_MODULE_TYPE.SDMT_SPAWN_MONSTER, sdata3);
 				
 				m_sUpdateStatus ++;
