@@ -187,7 +187,7 @@ public class SkillUpdateFYWY : CSkillBase
         case SKILL_STATUS_BEGIN:
           {
             //准备
-            Vector3 pos = m_cTargetRole.GetPos();
+            Vector3 pos = m_cTargetRole != null ? m_cTargetRole.GetPos() : m_vecTargetPos;
             // The target's height is replaced with the caster's, so LookAt only turns the caster
             // and never tilts it.
             Vector3 targetPos = new Vector3(pos.x, m_cSourceRole.GetPos().y, pos.z);
@@ -240,11 +240,10 @@ public class SkillUpdateFYWY : CSkillBase
               mCharController.Move(m_cSourceRole.GetTrans().forward * m_fSpeed * GameTime.deltaTime);
               Vector3 center = mCharController.transform.position + mCharController.center;
               //假胶囊碰撞体两个相距高度
-              Vector3 up = center + mCharController.transform.up * (mCharController.height * 0.5f);
-              // The cast starts at the centre and reaches half the height up and down, covering
-              // the controller's full height. A height of 2 gives points 1 unit above and below
-              // the centre.
-              Vector3 down = center + mCharController.transform.up * (mCharController.height * -0.5f);
+              Vector3 up = center + mCharController.transform.up * (mCharController.height * 0.5f - mCharController.radius);
+              // The cast points sit half the height minus the radius above and below the centre,
+              // so the capsule covers the controller's full height and no more.
+              Vector3 down = center + mCharController.transform.up * (mCharController.height * -0.5f + mCharController.radius);
               //获取碰撞到的所有物体
               RaycastHit[] hits = Physics.CapsuleCastAll(up, down, mCharController.radius, mCharController.transform.forward, 0.0f);
               foreach (RaycastHit hit in hits)
@@ -279,9 +278,8 @@ public class SkillUpdateFYWY : CSkillBase
                   break;
                 }
               }
-              // This check also runs in a frame where a collision already advanced the state, so
-              // the state can go up by more than one step in a single frame.
-              if ((m_cSourceRole.GetPos() - m_vecStartPos).magnitude >= m_fDistence)
+              // This check only runs when no collision has already advanced the state this frame.
+              if (m_sUpdateStatus == SKILL_STATUS_SHOOT_MIDDLE && (m_cSourceRole.GetPos() - m_vecStartPos).magnitude >= m_fDistence)
               {
                 //如果目标为带Role脚本的
                 if (m_cTargetRole != null)
@@ -293,7 +291,7 @@ public class SkillUpdateFYWY : CSkillBase
             }
             // When the animation has finished, the dash ends even if it is still moving and has
             // not hit anything.
-            if (!modAni.IsPlaying((ACTION_INDEX)m_iAnimation))
+            if (m_sUpdateStatus == SKILL_STATUS_SHOOT_MIDDLE && !modAni.IsPlaying((ACTION_INDEX)m_iAnimation))
             {
               m_sUpdateStatus++;
             }
