@@ -167,7 +167,7 @@ public class SkillFLCS : CSkillBase
                     Monster monster = role as Monster;
                     // Boss and Elite foes are skipped; the count only limits how many buffs are
                     // given, not which foes receive them.
-                    if (monster.Identity() != IdentityType.Boss && monster.Identity() != IdentityType.Elite && i < m_iMonsterCount && !m_lstMarked.Contains(role))
+                    if ((monster == null || (monster.Identity() != IdentityType.Boss && monster.Identity() != IdentityType.Elite)) && i < m_iMonsterCount && !m_lstMarked.Contains(role))
                     {
                         m_lstMarked.Add(role);
                         Transform tran = role.GetTrans().FindChild(m_strEffectPart);

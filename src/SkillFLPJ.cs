@@ -335,8 +335,8 @@ public class SkillFLPJ : CSkillBase
 					modFight.Hurt(fightInfo, ACTION_INDEX.AN_NONE);
 					Monster monster = roleScriptFromGo as Monster;
 					// Bosses and elites take damage but never receive the buff, so they can be hit
-					// again by later stages; the target is assumed to be a Monster.
-					if (monster.Identity() != IdentityType.Boss && monster.Identity() != IdentityType.Elite && modBuffProperty != null)
+					// again by later stages; a target that is not a Monster counts as ordinary.
+					if ((monster == null || (monster.Identity() != IdentityType.Boss && monster.Identity() != IdentityType.Elite)) && modBuffProperty != null)
 					{
 						modBuffProperty.AddBuff(this.m_iBuffId);
 					}

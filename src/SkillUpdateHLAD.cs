@@ -333,11 +333,11 @@ public class SkillUpdateHLAD : SkillPlayer
         if (other != null)
         {
             CalculationValue(0, m_cSourceRole, other, contactPoints[0].point);
-            // The cast result is dereferenced without a null check, so a hit Role that is not a
-            // Monster would throw here.
+            // The cast result is null when the hit Role is not a Monster; such roles have no
+            // identity rank and are treated like ordinary units.
             Monster otherMonster = other as Monster;
             // Bosses and elites take the damage but are excluded from the stun buff.
-            if (otherMonster.Identity() != IdentityType.Boss && otherMonster.Identity() != IdentityType.Elite)
+            if (otherMonster == null || (otherMonster.Identity() != IdentityType.Boss && otherMonster.Identity() != IdentityType.Elite))
             {
                 ModBuffProperty modBuff = other.GetModule(MODULE_TYPE.MT_BUFF) as ModBuffProperty;
                 if (modBuff != null)
