@@ -258,9 +258,9 @@ public class SkillUpdateHLJZB : CSkillBase
 			}
 			modAnimation.PlayAnimation((ACTION_INDEX)m_iAnimation, m_fAnimationSpeed);
 			Vector3 vector;
-			// When m_bIsTarget is true the target role is read directly, so a target is required
-			// in that case.
-			if (!m_bIsTarget)
+			// When m_bIsTarget is true and a target exists, the effect is placed on the target
+			// role; otherwise a random position near the caster is used.
+			if (!m_bIsTarget || m_cTargetRole == null)
 			{
 				vector = RoleBaseFun.GetRandomPosOnAngleRadius(m_cSourceRole.GetPos(), 4f, m_cSourceRole);
 			}
