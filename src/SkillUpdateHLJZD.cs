@@ -370,6 +370,10 @@ public class SkillUpdateHLJZD : SkillPlayer
             case SKILL_STATUS_SHOOT_END:
                 {
                     EffectManager.GetInstance().Delete(m_iFazhenId);
+                    for (int i = count; i < m_lstJianId.Count; i++)
+                    {
+                        EffectManager.GetInstance().Delete(m_lstJianId[i]);
+                    }
                     EffectManager.GetInstance().AddEffectFixure(681, m_vecHitPos, Quaternion.identity);
                     m_sUpdateStatus++;
                 }
