@@ -427,6 +427,7 @@ public class SkillUpdateHLXLBS : SkillPlayer
             case SKILL_STATUS_END:
                 // Only the object lists are cleared here; the target and id lists are cleared in
                 // the next Init.
+                DeleteLinkEffects();
                 lstGo.Clear();
                 lstEffectGo.Clear();
 
@@ -438,6 +439,18 @@ public class SkillUpdateHLXLBS : SkillPlayer
 
     public override void Destory()
     {
+        DeleteLinkEffects();
         base.Destory();
+    }
+
+    private void DeleteLinkEffects()
+    {
+        for (int i = 0; i < lstNowEffectId.Count && i < lstEffectGo.Count; i++)
+        {
+            if (lstEffectGo[i] != null)
+            {
+                EffectManager.GetInstance().Delete(lstNowEffectId[i]);
+            }
+        }
     }
 }
