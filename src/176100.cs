@@ -390,9 +390,7 @@ public class SkillUpdateEYCall : CSkillBase
 				// stopped and the timer resets. At exactly 0.6 neither branch runs, so the switch
 				// waits one more frame.
 				float fe = GameTime.time - m_fCreateTimehit;
-				// The collider is only started when the source role has a collider module. If it
-				// has none, m_bIsHit stays false and the stop-and-reset branch never runs, so no
-				// further hits start.
+				// The collider is only started when the source role has a collider module.
 				if (fe >= 0.4f && fe < 0.6f)
 				{
 					if (coll != null)
@@ -414,7 +412,7 @@ public class SkillUpdateEYCall : CSkillBase
 						m_bIsHit = true;
 					}
 				}
-				else if (fe > 0.6f && m_bIsHit)
+				else if (fe > 0.6f)
 				{
 					EffectBase ef = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffId);
 					if (ef != null)
@@ -740,7 +738,7 @@ public class SkillUpdateEYXF : CSkillBase
 						m_bIsHit = true;
 					}
 				}
-				else if (fe > 0.7f && m_bIsHit)
+				else if (fe > 0.7f)
 				{
 					EffectBase ef = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffectId);
 					if (ef != null)

@@ -179,7 +179,7 @@ public class SkillFLJD : CSkillBase
                         m_bIsHit = true;
                     }
                 }
-                else if (nHurtTime > 0.9f && m_bIsHit)
+                else if (nHurtTime > 0.9f)
                 {
                     EffectBase mCurEfc = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffectId);
 

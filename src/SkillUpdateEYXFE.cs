@@ -308,7 +308,7 @@ public class SkillUpdateEYXFE : CSkillBase
                         m_bIsHit = true;
                     }
                 }
-                else if (dt > 0.7f && m_bIsHit == true)
+                else if (dt > 0.7f)
                 {
                     EffectBase p = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffectId);
                     if (p != null)

@@ -270,8 +270,8 @@ public class SkillUpdateHLYDS : SkillPlayer
                         {
                             m_lstcollider[0].CloseCheck();
                             m_bIsHit = false;
-                            m_fCreateTimehit = GameTime.time;
                         }
+                        m_fCreateTimehit = GameTime.time;
                     }
                 }
 
@@ -280,7 +280,7 @@ public class SkillUpdateHLYDS : SkillPlayer
                 {
                     // After more than seven seconds since the spawn, the status moves to SHOOT_END
                     // and then to END, where Update returns false.
-                    SingletonMono<EffectManager>.GetInstance().Delete(m_iDeleteEffectId);
+                    SingletonMono<EffectManager>.GetInstance().Delete(m_iNowEffectId);
                     m_sUpdateStatus++;
                 }
 
