@@ -74,6 +74,10 @@ public class SkillUpdateHealingExpand : CSkillBase
     /// 上次触发时间
     /// </summary>
     float m_fCallTime;
+    /// <summary>
+    /// 已执行次数
+    /// </summary>
+    int m_iCallCount;
 
     public SkillUpdateHealingExpand() :base()
     {
@@ -216,6 +220,7 @@ public class SkillUpdateHealingExpand : CSkillBase
                         // first tick interval count from the same moment.
                         m_fCreateTime = GameTime.time;
                         m_fCallTime = GameTime.time;
+                        m_iCallCount = 0;
                         m_sUpdateStatus++;
                        
                     }
@@ -240,8 +245,9 @@ public class SkillUpdateHealingExpand : CSkillBase
                             // The comparison is strict. With an interval of 0.5 and the loop
                             // starting at 10.0, the first tick needs a time above 10.5, so nothing
                             // fires on the starting frame.
-                            if (GameTime.time - m_fCallTime > m_fTimeInterval)
+                            if (m_iCallCount < m_iCount && GameTime.time - m_fCallTime > m_fTimeInterval)
                             {
+                                m_iCallCount++;
                                 m_fCallTime = GameTime.time;
                                 CalculationValue(0, m_cSourceRole, m_cTargetRole, m_vecTargetPos);
                             }
@@ -251,9 +257,10 @@ public class SkillUpdateHealingExpand : CSkillBase
                 break;
             
             #region 结束补动作
-            // This state does no work and only hands over to SKILL_STATUS_END on the next frame.
+            // This state plays the end animation and hands over to SKILL_STATUS_END on the next frame.
             case SKILL_STATUS_SHOOT_END:
                 {
+                    animation.PlayAnimation((ACTION_INDEX)m_iAnimationEnd, WrapMode.Once);
                     m_sUpdateStatus++;
                 }
                 break;
