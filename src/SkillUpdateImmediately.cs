@@ -112,7 +112,7 @@ public class SkillUpdateImmediately : CSkillBase
         for (int i = 0; i < SKILL_VALUE_COUNT; i++)
         {
             cs.Write(m_lstValueScope[i]);
-            string str = UnityUtility.UtilityFunction.AnalyticalIntValue(m_lstValue[i]);
+            string str = UnityUtility.UtilityFunction.AnalyticalIntValue(i < m_lstValue.Count ? m_lstValue[i] : new List<List<int>>());
             cs.Write(str);
         }
         cs.Write(m_iAnimation);
