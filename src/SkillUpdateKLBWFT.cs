@@ -282,6 +282,23 @@ public class SkillUpdateKLBWFT : CSkillBase
         {
             colliderModule.Stop();
         }
+        if (m_sUpdateStatus >= SKILL_STATUS_SHOOT_BEGIN && m_sUpdateStatus <= SKILL_STATUS_SHOOT_END)
+        {
+            List<Role> l_lisParty = SceneManager.RoleMan.GetNearestParty(m_cSourceRole, m_vecPos, 20);
+            foreach (Role role in l_lisParty)
+            {
+                ModBuffProperty roleBuff = (ModBuffProperty)role.GetModule(MODULE_TYPE.MT_BUFF);
+                if (!roleBuff.ContainBuff(202))
+                {
+                    roleBuff.AddBuff(202);
+                }
+            }
+            if (fca != null)
+            {
+                fca.ApplyFeature(m_iInitalId);
+            }
+            m_sUpdateStatus = SKILL_STATUS_END;
+        }
         EffectBase effBase = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffectId);
         if (effBase != null)
         {
