@@ -70,7 +70,7 @@ public class SkillUpdateKLCJ : CSkillBase
         for (int i = 0; i < SKILL_VALUE_COUNT; ++i)
         {
             cs.Write(m_lstValueScope[i]);
-            string l_str = UtilityFunction.AnalyticalIntValue(m_lstValue[i]);
+            string l_str = i < m_lstValue.Count ? UtilityFunction.AnalyticalIntValue(m_lstValue[i]) : string.Empty;
             cs.Write(l_str);
         }
         cs.Write(m_iAnimation);
@@ -200,6 +200,11 @@ public class SkillUpdateKLCJ : CSkillBase
     }
     public override void Destory()
     {
+        if (m_sUpdateStatus >= SKILL_STATUS_SHOOT_MIDDLE && m_sUpdateStatus <= SKILL_STATUS_SHOOT_END)
+        {
+            SingletonMono<EffectManager>.GetInstance().Delete(m_iNowEffectId);
+            m_iNowEffectId = 0;
+        }
         base.Destory();
     }
 }
