@@ -70,13 +70,13 @@ public class SkillUpdateKLDB : CSkillBase
     {
         base.Write(cs);
 
-        // Write indexes m_lstValue[i] directly, so it needs at least SKILL_VALUE_COUNT entries
-        // there, while Read skips entries that parse to nothing.
+        // Write falls back to an empty value when m_lstValue has fewer than SKILL_VALUE_COUNT
+        // entries, since Read skips entries that parse to nothing.
         for (int i = 0; i < SKILL_VALUE_COUNT; i++)
         {
             cs.Write(m_lstValueScope[i]);
 
-            string str = UtilityFunction.AnalyticalIntValue(m_lstValue[i]);
+            string str = UtilityFunction.AnalyticalIntValue(i < m_lstValue.Count ? m_lstValue[i] : new List<List<int>>());
 
             cs.Write(str);
         }
