@@ -379,13 +379,13 @@ public class SkillUpdateKLDJC : CSkillBase
                     }
 
                     // Either the elapsed duration or the external stop flag moves on to SHOOT_END;
-                    // if both are true on one frame the state advances twice.
+                    // if both are true on one frame the state still advances only once.
                     if (GameTime.time - m_fCreateTime > m_fContiueTime)
                     {
                         m_sUpdateStatus++;
                     }
 
-                    if(SkillUpdateKLDJC.BossStopLoop)
+                    else if(SkillUpdateKLDJC.BossStopLoop)
                     {
                         m_sUpdateStatus++;
                     }
