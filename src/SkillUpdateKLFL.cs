@@ -112,9 +112,9 @@ public class SkillUpdateKLFL : CSkillBase
             m_lstValueScope.Add(cs.ReadFloat());
             string strSkillInfo = cs.ReadStr();
             List<List<int>> skillInfo = UnityUtility.UtilityFunction.AnalyticalStringValue(strSkillInfo);
-            // An empty parse adds nothing, so m_lstValue can end up shorter than m_lstValueScope.
-            // Write indexes both by i and would then fail.
-            if (skillInfo.Count > 0)
+            // An empty parse is still added, so m_lstValue stays as long as m_lstValueScope.
+            // Write indexes both by i.
+            if (skillInfo != null)
             {
                 m_lstValue.Add(skillInfo);
             }
@@ -135,7 +135,7 @@ public class SkillUpdateKLFL : CSkillBase
             m_lstValueScope.Add(Convert.ToSingle(infoList[index++]));
             string strSkillInfo = infoList[index++];
             List<List<int>> skillInfo = UnityUtility.UtilityFunction.AnalyticalStringValue(strSkillInfo);
-            if (skillInfo.Count > 0)
+            if (skillInfo != null)
             {
                 m_lstValue.Add(skillInfo);
             }
