@@ -221,9 +221,10 @@ public class SkillUpdateKLHY : CSkillBase
                 break;
             case SKILL_STATUS_SHOOT_END:
                 {
-                    // The aura is deleted here. That only happens if the state machine reaches
+                    // The aura is deleted here, or in Destory if the state machine never reaches
                     // SHOOT_END.
                     EffectManager.GetInstance().Delete(m_iNowEffectId);
+                    m_iNowEffectId = 0;
                     m_sUpdateStatus++;
                 }
                 break;
@@ -236,6 +237,11 @@ public class SkillUpdateKLHY : CSkillBase
     }
     public override void Destory()
     {
+        if (m_iNowEffectId != 0)
+        {
+            EffectManager.GetInstance().Delete(m_iNowEffectId);
+            m_iNowEffectId = 0;
+        }
         base.Destory();
     }
     #endregion
