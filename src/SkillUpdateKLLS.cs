@@ -98,7 +98,7 @@ public class SkillUpdateKLLS : CSkillBase
         for (int i = 0; i < SKILL_VALUE_COUNT; i++)
         {
             cs.Write(m_lstValueScope[i]);
-            string strValueInfo = UnityUtility.UtilityFunction.AnalyticalIntValue(m_lstValue[i]);
+            string strValueInfo = i < m_lstValue.Count ? UnityUtility.UtilityFunction.AnalyticalIntValue(m_lstValue[i]) : string.Empty;
             cs.Write(strValueInfo);
         }
         cs.Write(m_iAnimation);
@@ -276,10 +276,11 @@ public class SkillUpdateKLLS : CSkillBase
                         CEffectData shootEffectData = Singleton<EffectTableManager>.GetInstance().GetEffectInfo(m_iShootEffect);
                         if (shootEffectData != null && shootEffectData.Type == (int)EffectTableManager.EFFECT_TYPE.RAY)
                         {
-                            // Targets are aimed at individually only while m_cTargetRole is set.
-                            // Otherwise every projectile flies along the source's facing.
+                            // Each projectile is aimed at its recorded target point. A point left at
+                            // the world origin by a null entry uses the source's facing unless
+                            // m_cTargetRole is set.
                             Role target = m_cTargetRole;
-                            if (target != null)
+                            if (target != null || m_lstShootTarget[i] != Vector3.zero)
                             {
                                 // Two projectiles share one shooting point. If a target point
                                 // coincides with it, shootDir is zero, and LookRotation then has
@@ -299,21 +300,21 @@ public class SkillUpdateKLLS : CSkillBase
                                 .SetCallBackFun(EffCollisionEnter);
                             Collider effCol = ActorManager.GetInstance().GetObject(m_iNowEffectId).GetComponent<Collider>();
                              List<Role> AllyRole = SceneManager.RoleMan.GetAllyRole(m_cSourceRole);
-                            // The projectile is told to ignore the caster's and allies' colliders
-                            // only when the caster's own collider is present, enabled and active.
-                            // Otherwise allies can be hit too.
+                            // The projectile is told to ignore the caster's collider when it is
+                            // present, enabled and active, and each ally's collider under the same
+                            // conditions.
                             if (m_cSourceRole.GetTrans().GetComponent<Collider>() != null &&
                                 m_cSourceRole.GetTrans().GetComponent<Collider>().enabled &&
                                 m_cSourceRole.GetTrans().gameObject.activeSelf)
                             {
                                 Physics.IgnoreCollision(effCol, m_cSourceRole.GetTrans().GetComponent<Collider>());
-                                foreach (Role role in AllyRole)
+                            }
+                            foreach (Role role in AllyRole)
+                            {
+                                Collider colRole = role.GetTrans().GetComponent<Collider>();
+                                if (colRole != null && colRole.enabled && role.GetTrans().gameObject.activeSelf)
                                 {
-                                    Collider colRole = role.GetTrans().GetComponent<Collider>();
-                                    if (colRole != null && colRole.enabled && role.GetTrans().gameObject.activeSelf)
-                                    {
-                                        Physics.IgnoreCollision(effCol, colRole);
-                                    }
+                                    Physics.IgnoreCollision(effCol, colRole);
                                 }
                             }
                        }
