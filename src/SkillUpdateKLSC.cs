@@ -87,7 +87,7 @@ public class SkillUpdateKLSC : CSkillBase
     for (int index = 0; index < SKILL_VALUE_COUNT; index++)
     {
       cs.Write(m_lstValueScope[index]);
-      string strInfo = UnityUtility.UtilityFunction.AnalyticalIntValue(m_lstValue[index]);
+      string strInfo = index < m_lstValue.Count ? UnityUtility.UtilityFunction.AnalyticalIntValue(m_lstValue[index]) : string.Empty;
       cs.Write(strInfo);
     }
 
