@@ -89,7 +89,13 @@ public class SkillUpdateKLSDL : CSkillBase
       reslist.AddRange(base.GetRes());
     }
 
-    // Preloads two fixed effect ids whatever is configured in m_iEffectId.
+    // Preloads the effect configured in m_iEffectId and two fixed effect ids.
+    KeyValuePair<string, Type>[] effectCfg = UtilityRoleResource.GetEffectResPath(m_iEffectId);
+    if (effectCfg != null)
+    {
+      reslist.AddRange(effectCfg);
+    }
+
     KeyValuePair<string, Type>[] effect219 = UtilityRoleResource.GetEffectResPath(279);
     if (effect219 != null)
     {
@@ -167,6 +173,14 @@ public class SkillUpdateKLSDL : CSkillBase
 
   public override void Destory()
   {
+    if (m_bIsBreak && m_iNowEffectId != 0 && m_sUpdateStatus <= SKILL_STATUS_SHOOT_END)
+    {
+      SingletonMono<EffectManager>.GetInstance().Delete(m_iNowEffectId);
+    }
+    if (fca != null && m_sUpdateStatus > SKILL_STATUS_BEGIN && m_sUpdateStatus < SKILL_STATUS_END)
+    {
+      fca.ApplyFeature(m_iInitalId, null);
+    }
     base.Destory();
   }
 
@@ -219,7 +233,7 @@ public class SkillUpdateKLSDL : CSkillBase
           m_bIsBreak = true;
 
           m_iNowEffectId = SingletonMono<EffectManager>.GetInstance().AddEffectFixure(
-               776,
+               m_iEffectId,
                m_cSourceRole.GetPos(),
                m_cSourceRole.GetTrans().rotation);
           var lightCombine = Singleton<ActorManager>.GetInstance().GetObject(m_iNowEffectId).GetComponent<LightingCombine>();
