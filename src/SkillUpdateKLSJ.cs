@@ -240,7 +240,7 @@ public class SkillUpdateKLSJ : CSkillBase
           SingletonMono<EffectManager>.GetInstance().Delete(m_iNowEffectId);
 
           ModBuffProperty modBuff = m_cTargetRole.GetModule(MODULE_TYPE.MT_BUFF) as ModBuffProperty;
-          if (modBuff.ContainBuff(m_iBuffId))
+          if (modBuff != null && modBuff.ContainBuff(m_iBuffId))
           {
             modBuff.DelBuff(m_iBuffId);
           }
