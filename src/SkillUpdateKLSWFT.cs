@@ -20,7 +20,7 @@ public class SkillUpdateKLSWFT : CSkillBase
     const short SKILL_STATUS_SHOOT_BEGIN_WARNING_THREE = 7;
     const short SKILL_STATUS_SHOOT_MIDDLE_THREE = 8;
     const short SKILL_STATUS_SHOOT_END = 9;
-    const short SKILL_STATUS_END = 16;
+    const short SKILL_STATUS_END = 10;
 
     int m_iAnimation = 0;
 
@@ -442,6 +442,7 @@ public class SkillUpdateKLSWFT : CSkillBase
                 {
 
                     SingletonMono<EffectManager>.GetInstance().Delete(m_iNowEffectId);
+                    m_lisNowEffectId.Clear();
                     for (int a = 0; a < m_iCount; a++)
                     {
                         m_lisNowEffectId.Add(SingletonMono<EffectManager>.GetInstance().AddEffectFixure(m_iEffectId, m_lisLQPos[a], Quaternion.identity));
@@ -518,6 +519,7 @@ public class SkillUpdateKLSWFT : CSkillBase
                     if (GameTime.time - m_fCreateTime > 0.6f)
                     {
                         SingletonMono<EffectManager>.GetInstance().Delete(m_iNowEffectId);
+                        m_lisNowEffectId.Clear();
                         for (int a = 0; a < m_iCount; a++)
                         {
                             m_lisNowEffectId.Add(SingletonMono<EffectManager>.GetInstance().AddEffectFixure(m_iEffectId, m_lisLQPos[a], Quaternion.identity));
