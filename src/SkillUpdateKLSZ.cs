@@ -36,6 +36,7 @@ public class SkillUpdateKLSZ : CSkillBase
 	int m_iHitCount;
 	int m_iBuffId;
 	int m_iNowEffectId;
+	int m_iNowHitIndex;
 	bool m_bIsEffect;
 	float m_fSCCreateTime = 0f;
 	List<bool> m_lstIsHit = new List<bool>();
@@ -315,6 +316,7 @@ public class SkillUpdateKLSZ : CSkillBase
 								m_cEffect.ColliderProperty.Start();
 							}
 							m_lstIsHit[i] = true;
+							m_iNowHitIndex = i;
 						}
 					}
 					else if (nowTime > m_lstEndTime[i] && m_lstIsHit[i])
@@ -364,14 +366,13 @@ public class SkillUpdateKLSZ : CSkillBase
 				ModFight modFight = role.GetModule(MODULE_TYPE.MT_FIGHT) as ModFight;
 				FightInfo fightInfo = new FightInfo();
 				fightInfo._role = m_cSourceRole;
-				// Every contact uses the first hurt value, whatever window is open.
-				fightInfo._damage = m_lstHurtValue[0] * -1f;
+				// Each contact uses the hurt value of the most recently opened window.
+				fightInfo._damage = m_lstHurtValue[m_iNowHitIndex] * -1f;
 				fightInfo._fightType = (FightInfo.FightType)m_sDamageType;
 				modFight.Hurt(fightInfo, (ACTION_INDEX)385);
 				ModBuffProperty modBuff = role.GetModule(MODULE_TYPE.MT_BUFF) as ModBuffProperty;
 				if (modBuff != null)
 				{
-					modBuff.AddBuff(m_iBuffId);
 					//ÄÚ¹¦ÏÞÖÆ
 					if (m_iBuffId != 0)
 					{
