@@ -293,7 +293,7 @@ public class SkillUpdateKLZB : CSkillBase
                         }
                     }
                     SceneManager.RoleMan.DelRole(Target);
-                    m_sUpdateStatus = (short)(m_sUpdateStatus + 1);
+                    m_sUpdateStatus = SKILL_STATUS_END;
                 }
                 
                 break;
