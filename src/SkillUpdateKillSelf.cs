@@ -219,7 +219,7 @@ public class SkillUpdateKillSelf : CSkillBase
                             break;
                         }
                     }
-                    else if(time > m_lstEndTime[i])
+                    else if(time > m_lstEndTime[i] && pColliderModule != null)
                     {
                         pColliderModule.Stop();
                     }
