@@ -68,6 +68,7 @@ public class SkillUpdateLFYFQ : CSkillBase
         m_iReadyEffectId = sufq.m_iReadyEffectId;
         m_fAngleSpeed = sufq.m_fAngleSpeed;
         m_fContinueTime = sufq.m_fContinueTime;
+        m_fHurtValue = sufq.m_fHurtValue;
         m_vecPos = sufq.m_vecPos;
         m_iAreaId = sufq.m_iAreaId;
         m_iFaetureId = sufq.m_iFaetureId;
@@ -391,7 +392,7 @@ public class SkillUpdateLFYFQ : CSkillBase
                 // The flag is shared by all skills, which is why Init clears it.
                 if (CSkillBase.BossStopLoop == true)
                 {
-                    m_sUpdateStatus++;
+                    m_sUpdateStatus = SKILL_STATUS_SHOOT_END;
                 }
 
 
@@ -450,16 +451,16 @@ public class SkillUpdateLFYFQ : CSkillBase
     }
     /// <summary>
     /// Only players start the hit timers. Touching another role type leaves the state unchanged,
-    /// but role is still overwritten.
+    /// including role.
     /// </summary>
     private void EffectCallBack(object arg, object arg1)
     {
         Collider _otherCollider = arg1 as Collider;
-        role = NS_RoleBaseFun.RoleBaseFun.GetRoleScriptFromGo(_otherCollider.gameObject);
+        Role hitRole = NS_RoleBaseFun.RoleBaseFun.GetRoleScriptFromGo(_otherCollider.gameObject);
 
-        if (role._roleType == ROLE_TYPE.RT_PLAYER)
+        if (hitRole != null && hitRole._roleType == ROLE_TYPE.RT_PLAYER)
         {
-
+            role = hitRole;
             m_bIsHit = true;
             m_fTime = GameTime.time;
             m_fHitStartTime = GameTime.time;
