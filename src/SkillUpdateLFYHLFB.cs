@@ -83,12 +83,16 @@ public class SkillUpdateLFYHLFB : CSkillBase
         base.Init(sourceRole, targetRole, targetPos);
         m_lstFPos.Clear();
         m_lstBPos.Clear();
+        m_lstPos.Clear();
         m_iFId.Clear();
         m_iBId.Clear();
+        m_iId.Clear();
         lstFGo.Clear();
         lstBGo.Clear();
+        lstGo.Clear();
         Fef.Clear();
         Bef.Clear();
+        ef.Clear();
         CSkillBase.BossStopLoop = false;
         m_bIsHit = false;
         m_bIsStart = false;
@@ -181,9 +185,8 @@ public class SkillUpdateLFYHLFB : CSkillBase
                         // states use only the first six, index 0 to 5.
                         m_lstFPos.Add(RoleBaseFun.GetRandomPosOnAngleRadius(m_cSourceRole.GetPos(), 2.6f + i * 2.8f, m_cSourceRole, 60.0f, 60.0f));
                         m_lstBPos.Add(RoleBaseFun.GetRandomPosOnAngleRadius(m_cSourceRole.GetPos(), 2.6f + i * 2.8f, m_cSourceRole, -60.0f, -60.0f));
-                        // m_lstPos is not cleared in Init, so on a reused instance these entries
-                        // are appended after the earlier cast's and indices 0 to 5 still point at
-                        // the first cast's positions.
+                        // m_lstPos is cleared in Init, so indices 0 to 5 hold this cast's
+                        // positions.
                         m_lstPos.Add(RoleBaseFun.GetRandomPosOnAngleRadius(m_cSourceRole.GetPos(), 2.6f + i * 2.8f, m_cSourceRole, 180.0f, 180.0f));
                     }
                     base.m_sUpdateStatus++;
@@ -462,9 +465,10 @@ public class SkillUpdateLFYHLFB : CSkillBase
         Collider collider = arg1 as Collider;
 
 
-        role = RoleBaseFun.GetRoleScriptFromGo(collider.gameObject);
-        if (role._roleType == ROLE_TYPE.RT_PLAYER)
+        Role hitRole = RoleBaseFun.GetRoleScriptFromGo(collider.gameObject);
+        if (hitRole != null && hitRole._roleType == ROLE_TYPE.RT_PLAYER)
         {
+            role = hitRole;
             m_bIsHit = true;
             m_fTime = GameTime.time;
             m_fHitStartTime = GameTime.time;
