@@ -41,6 +41,7 @@ public class SkillFLDR : CSkillBase
     private int m_iBuffIdi; // buff ID
 
     private int m_iNowEffectId; //当前播放特效编号
+    private int m_iNowHitIndex;
     private Vector3 m_vecPos;
 
     private bool m_bIsEffect;
@@ -263,7 +264,7 @@ public class SkillFLDR : CSkillBase
                             {
                                 pEffectBase.ColliderProperty.SetCallBack(EffectCallBack);
                                 pEffectBase.ColliderProperty.Start(null, 0);
-                                
+                                m_iNowHitIndex = i;
                             }
                             break;
                         }
@@ -322,9 +323,8 @@ public class SkillFLDR : CSkillBase
                 ModFight eFight = (ModFight)hitedRole.GetModule(MODULE_TYPE.MT_FIGHT);
                 FightInfo fi = new FightInfo();
                 fi._role = m_cSourceRole; //战斗来源
-                // Every contact uses the first damage value, so the data must define at least one
-                // hit window, or this index fails.
-                fi._damage = m_lstHurtValue[0] * -1; //战斗数值
+                // Every contact uses the damage value of the most recently opened hit window.
+                fi._damage = m_lstHurtValue[m_iNowHitIndex] * -1; //战斗数值
                 fi._fightType = (FightInfo.FightType)m_sDamageType; //战斗类型
                 // Values passed through to Hurt; the existing comments describe them as hurt
                 // factor 3, screen shake 1 and time scale 1.

@@ -37,6 +37,7 @@ public class SkillFLJY : CSkillBase
     private int m_iBuffId;          //受击方获得的BUFF
     private int m_iBuffIdi;          //受击方获得的BUFF
     private int m_iNowEffectId = 0;     //当前特效id
+    private int m_iNowHitIndex;
     private Vector3 m_vecPos;           //出现位置
 
     private bool m_bIsEffect = false;       //是否播放间插特效
@@ -271,6 +272,7 @@ public class SkillFLJY : CSkillBase
 
                                 pEff.ColliderProperty.SetCallBack(EffectCallBack);
                                 pEff.ColliderProperty.Start();
+                                m_iNowHitIndex = i;
                             }
                         }
                     }
@@ -329,9 +331,8 @@ public class SkillFLJY : CSkillBase
                 ModFight fight = (ModFight)role.GetModule(MODULE_TYPE.MT_FIGHT);
                 FightInfo fightInfo = new FightInfo();
                 fightInfo._role = m_cSourceRole;
-                // Damage always comes from the first hit entry, whichever window triggered the
-                // collider.
-                fightInfo._damage = m_lstHurtValue[0] * (-1.0f);
+                // Damage comes from the hit entry of the most recently opened window.
+                fightInfo._damage = m_lstHurtValue[m_iNowHitIndex] * (-1.0f);
                 fightInfo._fightType = (FightInfo.FightType)m_sDamageType;
                 fightInfo.attackPoint = m_cSourceRole.GetPos();
                 fightInfo.hurtBev = 3;

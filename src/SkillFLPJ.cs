@@ -52,6 +52,8 @@ public class SkillFLPJ : CSkillBase
 
 	private int m_iNowEffectId;
 
+	private int m_iNowHitIndex;
+
 	private float m_fSCCreateTime;
 
 	private List<bool> m_lstIsHit = new List<bool>();
@@ -273,6 +275,7 @@ public class SkillFLPJ : CSkillBase
 					this.m_collider.OnHitEnter = new ColliderCheckHandle(this.HitEnter);
 					this.m_collider.OpenCheck();
 					this.m_lstIsHit[i] = true;
+					this.m_iNowHitIndex = i;
 				}
 				else if (this.m_collider != null && num > this.m_lstEndTime[i] && this.m_lstIsHit[i])
 				{
@@ -325,8 +328,8 @@ public class SkillFLPJ : CSkillBase
 					ModFight modFight = (ModFight)roleScriptFromGo.GetModule(MODULE_TYPE.MT_FIGHT);
 					FightInfo fightInfo = new FightInfo();
 					fightInfo._role = this.m_cSourceRole;
-					// Damage always uses the first stage's hurt value, whichever stage hit.
-					fightInfo._damage = this.m_lstHurtValue[0] * -1f;
+					// Damage uses the hurt value of the most recently opened stage.
+					fightInfo._damage = this.m_lstHurtValue[this.m_iNowHitIndex] * -1f;
 					fightInfo._fightType = FightInfo.FightType.FT_MAG;
 					fightInfo.hurtBev = this.SkillHitID;
 					fightInfo.attackPoint = this.m_cSourceRole.GetPos();

@@ -426,6 +426,7 @@ public class SkillUpdateBYXY : CSkillBase
     private int m_iFaetureId;
     private int m_iInitalId;
     private int m_iNowEffectId;
+    private int m_iNowHitIndex;
     private bool m_bIsEffect;
     private List<bool> m_lstIsHit=new List<bool>();
     private float m_fSCCreateTime;
@@ -710,6 +711,7 @@ public class SkillUpdateBYXY : CSkillBase
                                // Records that this window started so the collider is stopped only
                                // for windows that actually opened.
                                m_lstIsHit[i]=true;
+                               m_iNowHitIndex = i;
                            }
                         }
                     }
@@ -764,7 +766,7 @@ public class SkillUpdateBYXY : CSkillBase
     }
     /// <summary>
     /// Collider hit callback. Only roles of a different role type than the caster are hurt. Every
-    /// hit uses the first hurt value and also adds a buff.
+    /// hit uses the hurt value of the most recently opened window and also adds a buff.
     /// </summary>
     private void EffectCallBack(object arg, object arg1)
     {
@@ -775,9 +777,7 @@ public class SkillUpdateBYXY : CSkillBase
             ModFight mf = (ModFight)entity.GetModule(MODULE_TYPE.MT_FIGHT);
             FightInfo ffi = new FightInfo();
             ffi._role = m_cSourceRole;
-            // Only m_lstHurtValue[0] is used, whatever window is open, so m_iHitCount must be at
-            // least 1.
-            ffi._damage = m_lstHurtValue[0] * -1;
+            ffi._damage = m_lstHurtValue[m_iNowHitIndex] * -1;
             ffi._fightType = (FightInfo.FightType)m_sDamageType;
 			ffi.hurtBev = SkillHitID;
             mf.Hurt(ffi, (ACTION_INDEX)385);

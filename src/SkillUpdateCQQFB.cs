@@ -36,6 +36,7 @@ public class SkillUpdateCQQFB : CSkillBase
 	private Int32 m_iBuffId;
 	private Int32 m_iBuffIdi;
 	private Int32 m_iNowEffectId;
+	private Int32 m_iNowHitIndex;
 
 	private Vector3 m_vecPos;
 	private bool m_bIsEffect;
@@ -257,6 +258,7 @@ public class SkillUpdateCQQFB : CSkillBase
                           // always points at the current effect.
                           effectBase.ColliderProperty.SetCallBack(EffectCallBack);
                           effectBase.ColliderProperty.Start(null, 0);
+                          m_iNowHitIndex = i;
                       }
 
                       // Only the first open window in list order is handled per update.
@@ -316,9 +318,8 @@ public class SkillUpdateCQQFB : CSkillBase
             ModFight rolefight = (ModFight)fightRole.GetModule(MODULE_TYPE.MT_FIGHT);
             FightInfo info = new FightInfo();
             info._role = m_cSourceRole;
-            // Always uses the first hurt value, whichever window is open; this needs at least one
-            // hit entry or indexing throws.
-            info._damage = m_lstHurtValue[0] * -1;
+            // Uses the hurt value of the most recently opened window.
+            info._damage = m_lstHurtValue[m_iNowHitIndex] * -1;
             info._fightType = (FightInfo.FightType)m_sDamageType;
             info.hurtBev = 3;
             info.attackPoint = m_cSourceRole.GetPos();

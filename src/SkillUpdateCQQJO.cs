@@ -41,6 +41,7 @@ public class SkillUpdateCQQJO : CSkillBase
     #endregion
 
     int m_iNowEffectId;
+    int m_iNowHitIndex;
     ColliderCheckObject m_collider;
     ColliderCheckColumnRay cccr;
     Rotate rotate;
@@ -280,6 +281,7 @@ public class SkillUpdateCQQJO : CSkillBase
                                 m_collider.OnHitEnter = new ColliderCheckHandle(HitEnter);
                                 m_collider.OpenCheck();
                                 m_lstIsHit[i] = true;
+                                m_iNowHitIndex = i;
                             }
                         }
                         else if (timeMathMT > m_lstEndTime[i] && m_lstIsHit[i] == true)
@@ -324,9 +326,9 @@ public class SkillUpdateCQQJO : CSkillBase
                 ModFight attackee = (ModFight)hitter.GetModule(MODULE_TYPE.MT_FIGHT);
                 FightInfo fInfo = new FightInfo();
                 fInfo._role = m_cSourceRole;
-                // Every window uses the first damage value; the value is negated when passed as
+                // Each window uses its own damage value; the value is negated when passed as
                 // damage, so it is configured as a positive number.
-                fInfo._damage = m_lstHurtValue[0] * -1;
+                fInfo._damage = m_lstHurtValue[m_iNowHitIndex] * -1;
                 fInfo._fightType = FightInfo.FightType.FT_MAG;
                 fInfo.hurtBev = m_iHitId;
                 fInfo.attackPoint = m_cSourceRole.GetPos();

@@ -37,6 +37,7 @@ public class SkillUpdateCQQJT : CSkillBase
     #endregion
 
     int m_iNowEffectId;
+    int m_iNowHitIndex;
     /// <summary>
     /// True once the delayed strike effect has spawned; it stops the turning and gates the hit
     /// windows.
@@ -293,6 +294,7 @@ public class SkillUpdateCQQJT : CSkillBase
                                     m_collider.OnHitEnter = new ColliderCheckHandle(HitEnter);
                                     m_collider.OpenCheck();
                                     m_lstIsHit[i] = true;
+                                    m_iNowHitIndex = i;
                                 }
                             }
                             else if (timeMathMT > m_lstEndTime[i] && m_lstIsHit[i] == true)
@@ -336,9 +338,8 @@ public class SkillUpdateCQQJT : CSkillBase
                 ModFight attackee = (ModFight)hitter.GetModule(MODULE_TYPE.MT_FIGHT);
                 FightInfo fInfo = new FightInfo();
                 fInfo._role = m_cSourceRole;
-                // Only the first damage value is used for every window, negated when passed as
-                // damage.
-                fInfo._damage = m_lstHurtValue[0] * -1;
+                // Each window uses its own damage value, negated when passed as damage.
+                fInfo._damage = m_lstHurtValue[m_iNowHitIndex] * -1;
                 fInfo._fightType = FightInfo.FightType.FT_MAG;
                 fInfo.hurtBev = m_iHitId;
                 fInfo.attackPoint = m_cSourceRole.GetPos();

@@ -37,6 +37,7 @@ public class SkillUpdateFYHC : CSkillBase
 	private float	m_fBreakTime;
 	private int		m_iHitCount;
 	private int		m_iNowEffectId;
+	private int		m_iNowHitIndex;
 	private List<float>	m_lstHitTime	= new List<float>();
 	private List<float>	m_lstEndTime	= new List<float>();
 	private List<float>	m_lstHurtValue	= new List<float>();
@@ -332,6 +333,7 @@ public class SkillUpdateFYHC : CSkillBase
 						EffectBase eb = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffectId);
 						m_collider.OnHitEnter = new ColliderCheckHandle(HitEnter);
 						m_collider.OpenCheck();
+						m_iNowHitIndex = i;
 
 						// Remembers where the effect's collider sits. CalculationValue later uses
 						// it as the damage position.
@@ -423,8 +425,8 @@ public class SkillUpdateFYHC : CSkillBase
 			ModFight mcf = (ModFight)role.GetModule( MODULE_TYPE.MT_FIGHT );
 			FightInfo fight = new FightInfo();
 			fight._role = m_cSourceRole;
-			// Always uses the first hurt value, whichever window opened the collider.
-			fight._damage = m_lstHurtValue[0] * -1;
+			// Uses the hurt value of the most recently opened window.
+			fight._damage = m_lstHurtValue[m_iNowHitIndex] * -1;
 			fight._fightType = (FightInfo.FightType)m_sDamageType;
 			fight.hurtBev = 2;
 			fight.attackPoint = m_cSourceRole.GetPos();

@@ -35,6 +35,7 @@ public class SkillUpdateLFYLB : CSkillBase
     private List<float> m_lstEndTime = new List<float>();
     private List<float> m_lstHurtValue = new List<float>();
     private int m_iNowEffectId;
+    private int m_iNowHitIndex;
     private List<bool> m_lstIsHit = new List<bool>();
     private float m_fHitStartTime;
     /// <summary>
@@ -279,6 +280,7 @@ public class SkillUpdateLFYLB : CSkillBase
                                 // on entry.
                                 Player.Instance.m_cModCamera.ShakeCameraPosition(new Vector3(0, 1.2f, 0), 0.2f);
                                 m_lstIsHit[i] = true;
+                                m_iNowHitIndex = i;
                             }
                             // Leaves the loop on the first open window, so at most one window is
                             // started per frame; later windows are only checked once earlier ones
@@ -327,9 +329,9 @@ public class SkillUpdateLFYLB : CSkillBase
                 ModFight modFight = (ModFight)iRole.GetModule(MODULE_TYPE.MT_FIGHT);
                 FightInfo fightInfo = new FightInfo();
                 fightInfo._role = m_cSourceRole;
-                // Always uses the first window's damage, whichever window is open; damage is
+                // Uses the damage of the most recently opened window; damage is
                 // negated before being passed to Hurt, so a value of 50 becomes -50.
-                fightInfo._damage = m_lstHurtValue[0] * -1;
+                fightInfo._damage = m_lstHurtValue[m_iNowHitIndex] * -1;
                 fightInfo._fightType = (FightInfo.FightType)m_sDamageType;
                 fightInfo.hurtBev = SkillHitID;
                 fightInfo.attackPoint = m_cSourceRole.GetPos();

@@ -33,7 +33,7 @@ public class SkillUpdatePT : CSkillBase
 	/// <summary>
 	/// These are parallel lists: entry i is when window i opens, in seconds after the shoot began;
 	/// m_lstEndTime holds when it closes (exclusive), and m_lstHurtValue its damage. The callback
-	/// reads only the first damage value.
+	/// reads the damage of the most recently opened window.
 	/// </summary>
 	private List<float> m_lstHitTime = new List<float>();
 	private List<float> m_lstEndTime = new List<float>();
@@ -49,6 +49,7 @@ public class SkillUpdatePT : CSkillBase
 	/// shoot begins and is used to find that effect each frame.
 	/// </summary>
 	private int m_iNowEffectId;
+	private int m_iNowHitIndex;
 	private float m_fSCCreateTime;
 
 	public SkillUpdatePT()
@@ -268,6 +269,7 @@ public class SkillUpdatePT : CSkillBase
 						{
 							effectFather.ColliderProperty.SetCallBack(EffectCallBack);
 							effectFather.ColliderProperty.Start(null, 0);
+							m_iNowHitIndex = i;
 						}	
 						// The loop is left only when the caster has a collider module, so later
 						// windows and the shake check are skipped on this frame.
@@ -309,7 +311,7 @@ public class SkillUpdatePT : CSkillBase
 
 	/// <summary>
 	/// arg1 is the collider the effect touched. A nonzero buff id adds only the buff; otherwise the
-	/// first hurt value is negated (50 becomes -50) and applied with the fall-down hurt action.
+	/// open window's hurt value is negated (50 becomes -50) and applied with the fall-down hurt action.
 	/// </summary>
 	private void EffectCallBack(object arg, object arg1)
 	{
@@ -331,7 +333,7 @@ public class SkillUpdatePT : CSkillBase
                 ModFight modFight = (ModFight)role.GetModule(MODULE_TYPE.MT_FIGHT);
                 FightInfo info = new FightInfo();
                 info._role = m_cSourceRole;
-                info._damage = m_lstHurtValue[0] * (-1);
+                info._damage = m_lstHurtValue[m_iNowHitIndex] * (-1);
                 info._fightType = (FightInfo.FightType)m_sDamageType;
                 info.hurtBev = SkillHitID;
                 modFight.Hurt(info, ACTION_INDEX.HURT_FALLDOWN);

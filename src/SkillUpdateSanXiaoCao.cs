@@ -34,6 +34,7 @@ public class SkillUpdateSanXiaoCao : CSkillBase
     int m_iCount;
     int m_iMonsterId;
     int m_iNowEffectId;
+    int m_iNowHitIndex;
     Vector3 m_vecPos;
 
     List<Role> m_lstRoles = new List<Role>();
@@ -246,6 +247,7 @@ public class SkillUpdateSanXiaoCao : CSkillBase
                                 {
                                     effect.ColliderProperty.SetCallBack(EffectCallBack);
                                     effect.ColliderProperty.Start();
+                                    m_iNowHitIndex = i;
                                 }
                             }
                         }
@@ -303,8 +305,8 @@ public class SkillUpdateSanXiaoCao : CSkillBase
     }
 
     /// <summary>
-    /// Collider hit callback. Damage always uses the first window's value, whichever window is
-    /// open. Players take damage credited to the source role. Monsters take damage credited to
+    /// Collider hit callback. Damage uses the value of the most recently opened window. Players
+    /// take damage credited to the source role. Monsters take damage credited to
     /// m_cTargetRole. Both use hurt behaviour 9001 and screen-shake and time-scale id 1.
     /// </summary>
     void EffectCallBack(object arg, object arg1)
@@ -316,7 +318,7 @@ public class SkillUpdateSanXiaoCao : CSkillBase
         {
             FightInfo fightInfo = new FightInfo();
             fightInfo._role = m_cSourceRole;
-            fightInfo._damage = (float)(m_lstHurtValue[0]) * -1;
+            fightInfo._damage = (float)(m_lstHurtValue[m_iNowHitIndex]) * -1;
             fightInfo._fightType = (FightInfo.FightType)(m_sDamageType);
             fightInfo.attackPoint = m_cSourceRole.GetPos();
             fightInfo.hurtBev = 9001;
@@ -329,7 +331,7 @@ public class SkillUpdateSanXiaoCao : CSkillBase
         {
             FightInfo fightInfo = new FightInfo();
             fightInfo._role = m_cTargetRole;
-            fightInfo._damage = (float)(m_lstHurtValue[0]) * -1;
+            fightInfo._damage = (float)(m_lstHurtValue[m_iNowHitIndex]) * -1;
             fightInfo._fightType = (FightInfo.FightType)(m_sDamageType);
             fightInfo.attackPoint = m_cSourceRole.GetPos();
             fightInfo.hurtBev = 9001;
