@@ -236,11 +236,14 @@ public class SkillUpdateLFYPT : CSkillBase
 
 
                 }
-                if (GameTime.time - m_fCreateTime > this.m_fColTime && !m_bIsColl)
+                if (GameTime.time - m_fCreateTime > this.m_fColTime && !m_bIsColl && (m_bEff || m_iEffID == 0))
                 {
                     this.m_bIsColl = true;
-                    m_collider.OnHitEnter = HitEnter;
-                    m_collider.OpenCheck();
+                    if (m_collider != null)
+                    {
+                        m_collider.OnHitEnter = HitEnter;
+                        m_collider.OpenCheck();
+                    }
                     // Restarts the clock so m_fEndTime counts from collision start.
                     this.m_fCreateTime = GameTime.time;
                     m_sUpdateStatus++;
@@ -270,6 +273,9 @@ public class SkillUpdateLFYPT : CSkillBase
 
                 break;
             case SKILL_STATUS_SHOOT_MIDDLE:
+                this.m_sUpdateStatus ++;
+                break;
+            case SKILL_STATUS_SHOOT_END:
                 this.m_sUpdateStatus ++;
                 break;
             case SKILL_STATUS_END:
