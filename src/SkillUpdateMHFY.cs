@@ -94,7 +94,7 @@ public class SkillUpdateMHFY : CSkillBase
         for (int iCount = 0; iCount < SKILL_VALUE_COUNT; ++iCount)
         {
             cs.Write(m_lstValueScope[iCount]);
-            string strValue = UnityUtility.UtilityFunction.AnalyticalIntValue(m_lstValue[iCount]);
+            string strValue = iCount < m_lstValue.Count ? UnityUtility.UtilityFunction.AnalyticalIntValue(m_lstValue[iCount]) : string.Empty;
             cs.Write(strValue);
         }
 
@@ -227,9 +227,11 @@ public class SkillUpdateMHFY : CSkillBase
                     //移动过程中....
                     float move = m_fSpeed * GameTime.deltaTime;                    
                     GameObject go = Singleton<ActorManager>.GetInstance().GetObject(m_iNowEffectId);
-                    // The target transform is read before the null check below, so this state
-                    // needs m_cTargetRole to be set.
-                    go.transform.LookAt(m_cTargetRole.GetTrans());
+                    // The vortex turns toward the target role only while one is set.
+                    if (m_cTargetRole != null)
+                    {
+                        go.transform.LookAt(m_cTargetRole.GetTrans());
+                    }
                     // Translate with the default Space.Self moves along the new facing, so the
                     // vortex closes m_fSpeed units per second on the target.
                     go.transform.Translate(Vector3.forward * move);
