@@ -134,7 +134,7 @@ public class SkillUpdateMJBT : CSkillBase
         for (int i = 0; i < SKILL_VALUE_COUNT; i++)
         {
             cs.Write(m_lstValueScope[i]);
-            string strvlaue = UtilityFunction.AnalyticalIntValue(m_lstValue[i]);
+            string strvlaue = i < m_lstValue.Count ? UtilityFunction.AnalyticalIntValue(m_lstValue[i]) : string.Empty;
             cs.Write(strvlaue);
         }
         cs.Write(m_iAnimation);
