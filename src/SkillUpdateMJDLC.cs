@@ -127,15 +127,14 @@ public class SkillUpdateMJDLC : CSkillBase
         m_fIsEffect = false;
 
         FightInfo fight = new FightInfo();
-        fight._role = m_cSourceRole;
+        fight._role = sourceRole;
         // The harm info takes the negated m_fHateValue as its damage. m_fHurtValue is read from
         // the table but is not used here.
         fight._damage = m_fHateValue * (-1);
         fight.hurtBev = (int)RoleHurtBevType.NORMAL;
         fight._fightType = (FightInfo.FightType)m_sDamageType;
         m_harm.SetHarmInfo(fight);
-        // base.Init runs last, so the FightInfo above takes m_cSourceRole as it stood before this
-        // call.
+        // base.Init runs last, so the FightInfo above takes the sourceRole passed to this call.
         base.Init(sourceRole, targetRole, targetPos);
     }
 
@@ -305,10 +304,9 @@ public class SkillUpdateMJDLC : CSkillBase
                             m_collider.CloseCheck();
                         }
                     }
-                    // This condition is not guarded by m_bIsBreak. If m_fStartTime is below
-                    // m_fBreakTime, m_collider is still null here. The handler is reassigned on
-                    // every frame of the window.
-                    if ((GameTime.time - m_fShootTime > m_fStartTime) && (GameTime.time - m_fShootTime < m_fEndTime))
+                    // This condition is guarded by m_bIsBreak, so the check opens only once the mist
+                    // has spawned. The handler is reassigned on every frame of the window.
+                    if (m_bIsBreak && (GameTime.time - m_fShootTime > m_fStartTime) && (GameTime.time - m_fShootTime < m_fEndTime))
                     {
                         m_collider.OnHitEnter = HitEnter;
                         m_collider.OpenCheck();
@@ -316,7 +314,7 @@ public class SkillUpdateMJDLC : CSkillBase
                     
                     // After m_fEndTime this closes the check on every frame until the animation
                     // ends.
-                    if (GameTime.time - m_fShootTime > m_fEndTime)
+                    if (m_bIsBreak && (GameTime.time - m_fShootTime > m_fEndTime))
                     {
                         m_collider.CloseCheck();
                     }

@@ -121,7 +121,7 @@ public class SkillUpdateMJDLCN : CSkillBase
         m_fIsEffect = false;
 
         FightInfo fight = new FightInfo();
-        fight._role = m_cSourceRole;
+        fight._role = sourceRole;
         // Damage comes from the negated m_fHateValue. m_fHurtValue is not used.
         fight._damage = m_fHateValue * (-1);
         fight.hurtBev = (int)RoleHurtBevType.NORMAL;
