@@ -109,7 +109,7 @@ public class SkillUpdateMJJDD : CSkillBase
         for (int i = 0; i < SKILL_VALUE_COUNT; i++)
         {
             cs.Write(m_lstValueScope[i]);
-            string strValue = UtilityFunction.AnalyticalIntValue(m_lstValue[i]);
+            string strValue = i < m_lstValue.Count ? UtilityFunction.AnalyticalIntValue(m_lstValue[i]) : "";
             cs.Write(strValue);
         }
         cs.Write(m_iAnimation);
@@ -380,7 +380,7 @@ public class SkillUpdateMJJDD : CSkillBase
         SingletonMono<EffectManager>.GetInstance().AddEffectFixure(
             m_iBoomEffect,
             new Vector3
-            (contactPoints[0].point.x, m_cTargetRole.GetPos().y, contactPoints[0].point.z),
+            (contactPoints[0].point.x, (m_cTargetRole != null ? m_cTargetRole : m_cSourceRole).GetPos().y, contactPoints[0].point.z),
             Quaternion.identity);
         Role role = NS_RoleBaseFun.RoleBaseFun.GetRoleScriptFromGo(go);
         CalculationValue(0, m_cSourceRole, role, contactPoints[0].point);
