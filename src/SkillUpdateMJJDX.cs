@@ -469,6 +469,7 @@ public class SkillUpdateMJJDX : CSkillBase
         // attack point, replacing the info set in Init.
         fif._damage = -m_fHarm;
         fif._role = this.m_cSourceRole;
+        fif._fightType = (FightInfo.FightType)this.m_sDamageType;
         fif.screenShakeID = 7;
        
         m_harm.SetHarmInfo(fif);

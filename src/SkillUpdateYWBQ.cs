@@ -581,6 +581,7 @@ public class SkillUpdateYWBQ : CSkillBase
                                     // the first hit entry, so at least one hit entry is expected.
                                     tempFinght._damage = -1 * m_lstHurtValue[0];
                                     tempFinght._role = m_cSourceRole;
+                                    tempFinght._fightType = (FightInfo.FightType)m_sDamageType;
                                     tempFinght.hurtBev = 2;
 
                                     //power随便写的

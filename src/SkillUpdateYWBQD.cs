@@ -401,6 +401,7 @@ public class SkillUpdateYWBQD : CSkillBase
                             // lowers HP. The remaining entries of the hit lists are not read here.
                             fi._damage = -1 * m_lstHurtValue[0];
                             fi._role = m_cSourceRole;
+                            fi._fightType = (FightInfo.FightType)m_sDamageType;
                             fi.hurtBev = RoleHurtBevType.FLY;
                             Effect.ColliderProperty.Start(fi, (int)eRoleAttr.HP);
                             // The bomb and its warning are removed as soon as the blast collider
@@ -700,6 +701,7 @@ public class SkillUpdateYWBQD : CSkillBase
                                     // volley, but a different hurt type.
                                     fi._damage = -1 * m_lstHurtValue[0];
                                     fi._role = m_cSourceRole;
+                                    fi._fightType = (FightInfo.FightType)m_sDamageType;
                                     fi.hurtBev = RoleHurtBevType.BACK;
                                     Effect.ColliderProperty.Start(fi, (int)eRoleAttr.HP);
                                     EffectManager.GetInstance().Delete(m_lstEffectBoomIdD[Index]);

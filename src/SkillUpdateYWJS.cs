@@ -689,6 +689,7 @@ public class SkillUpdateYWJS : CSkillBase
                                 // damage is passed as a negative change.
                                 fightInfo._damage = -1 * m_lstHurtValue[0];
                                 fightInfo._role = m_cSourceRole;
+                                fightInfo._fightType = (FightInfo.FightType)m_sDamageType;
                                 fightInfo.hurtBev = SkillHitID;
                                 // This starts the explosion collider with the hurt data. The bomb
                                 // and warning effects are then removed, and the explosion replaces
