@@ -117,7 +117,7 @@ public class SkillUpdateMJJDZ : CSkillBase
         for (int i = 0; i < SKILL_VALUE_COUNT; ++i)
         {
             cs.Write(m_lstValueScope[i]);
-            string strValue = UnityUtility.UtilityFunction.AnalyticalIntValue(m_lstValue[i]);
+            string strValue = i < m_lstValue.Count ? UnityUtility.UtilityFunction.AnalyticalIntValue(m_lstValue[i]) : string.Empty;
             cs.Write(strValue);
         }
 
