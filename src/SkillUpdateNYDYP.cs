@@ -123,7 +123,7 @@ public class SkillUpdateNYDYP : CSkillBase
         for (int i = 0; i < SKILL_VALUE_COUNT; i++)
         {
             cs.Write(m_lstValueScope[i]);
-            string strValue = UnityUtility.UtilityFunction.AnalyticalIntValue(m_lstValue[i]);
+            string strValue = i < m_lstValue.Count ? UnityUtility.UtilityFunction.AnalyticalIntValue(m_lstValue[i]) : string.Empty;
             cs.Write(strValue);
         }
         cs.Write(m_iAnimation);
@@ -294,7 +294,6 @@ public class SkillUpdateNYDYP : CSkillBase
                     
                     if (HitCount >= 1)
                     {
-                        m_fHitStartTime = GameTime.time;
                         if (GameTime.time - m_fHitStartTime >= 1.5f)
                         {
                             m_fHitStartTime = GameTime.time;
@@ -365,6 +364,10 @@ public class SkillUpdateNYDYP : CSkillBase
             SingletonMono<EffectManager>.GetInstance().AddEffectFixure(578,contactPoints[0].point,Quaternion.identity);
         }
         // Counted for every contact, including same-type roles that are neither hurt nor removed.
+        if (HitCount == 0)
+        {
+            m_fHitStartTime = GameTime.time;
+        }
         HitCount++;
     }
 }
