@@ -393,12 +393,6 @@ public class SkillUpdateNYLOVE : CSkillBase
                 m_bIsLove = true;
             }
         }
-        // A collider with no role clears the flag, so a later non-role contact in the same window
-        // can undo an earlier hit.
-        if (dynamicRole == null)
-        {
-            m_bIsLove = false;
-        }
        
 
     }
