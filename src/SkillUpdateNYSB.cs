@@ -206,12 +206,12 @@ public class SkillUpdateNYSB : CSkillBase
                      }
                      // Flattening dir keeps the move on the ground plane.
                      dir.y = 0;
+                     // Collision checking opens before the move, and HitEnter closes it again.
+                     m_cSourceRole.roleGameObject.RoleColliderCheck.OpenCheck();
                      // The whole offset is applied in a single Move call, not spread over several
                      // frames.
                      cc.Move(dir);
-                     // Collision checking opens only after the move, and HitEnter closes it again.
-                     m_cSourceRole.roleGameObject.RoleColliderCheck.OpenCheck();
-                     m_sUpdateStatus++;
+                     m_sUpdateStatus = SKILL_STATUS_SHOOT_END;
                 }
                 break;
             case SKILL_STATUS_SHOOT_END:
@@ -242,8 +242,8 @@ public class SkillUpdateNYSB : CSkillBase
     Vector3 dir;
     private void HitEnter(object sender, HitEventArgs hea)
     {
-        // A collider named "Terrain" is ignored. Any other collider advances the state by one
-        // step.
+        // A collider named "Terrain" is ignored. Any other collider during the dash advances the
+        // state by one step.
         if (hea.collider.name != "Terrain")
         {
             if (m_cTargetRole != null)
@@ -254,9 +254,12 @@ public class SkillUpdateNYSB : CSkillBase
             SingletonMono<EffectManager>.GetInstance().AddEffectBind(147, hitEffectTrans);
 
             m_cSourceRole.roleGameObject.RoleColliderCheck.CloseCheck();
-            // HitEnter and Update both advance the state, so a hit during SHOOT_END can skip
-            // straight to SHOOT_END's successor without the camera feature being restored.
-            m_sUpdateStatus++;
+            // Only a hit during SHOOT_MIDDLE advances the state, so SHOOT_END always restores the
+            // camera feature.
+            if (m_sUpdateStatus == SKILL_STATUS_SHOOT_MIDDLE)
+            {
+                m_sUpdateStatus++;
+            }
         }
     }
 
