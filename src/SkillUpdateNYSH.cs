@@ -104,7 +104,7 @@ public class SkillUpdateNYSH : CSkillBase
         for (int i = 0; i < SKILL_VALUE_COUNT; i++)
         {
             cs.Write(m_lstValueScope[i]);
-            string strValue = UnityUtility.UtilityFunction.AnalyticalIntValue(m_lstValue[i]);
+            string strValue = i < m_lstValue.Count ? UnityUtility.UtilityFunction.AnalyticalIntValue(m_lstValue[i]) : "";
             cs.Write(strValue);
         }
 
@@ -280,7 +280,7 @@ public class SkillUpdateNYSH : CSkillBase
                 // Aim is locked 0.5 s after the charge starts, not at cast time, so the shot
                 // follows a target that moved during the charge. The 0.6 raises the aim point
                 // above the target's root position.
-                if (GameTime.time - m_fCreateTime > 0.5f && !IsPos)
+                if (GameTime.time - m_fCreateTime > 0.5f && !IsPos && m_cTargetRole != null)
                 {
                     IsPos = true;
                     m_vecShootTarget = m_cTargetRole.GetPos() + new Vector3(0, 0.6f, 0);
@@ -303,10 +303,8 @@ public class SkillUpdateNYSH : CSkillBase
                         {
                             Vector3 pos1 = m_vecShootTarget - pos;
                             m_iNowEffectId = SingletonMono<EffectManager>.GetInstance().AddEffectRay(m_iShootEffect, pos, Quaternion.LookRotation(pos1), Vector3.forward * m_fSpeed);
-                        }
                         // The hit callback is attached to the newly spawned projectile. Without a
-                        // target, m_iNowEffectId keeps the previous shot's id, or 0 on the first
-                        // shot.
+                        // target, no projectile is spawned and nothing is attached.
                         Singleton<ActorManager>.GetInstance().GetObject(m_iNowEffectId).GetComponent<EffectRadial>().SetCallBackFun(EffCollisionEnter);
                         Collider cl = Singleton<ActorManager>.GetInstance().GetObject(m_iNowEffectId).GetComponent<Collider>();
                         List<Role> ally = SceneManager.RoleMan.GetAllyRole(m_cSourceRole);
@@ -325,6 +323,7 @@ public class SkillUpdateNYSH : CSkillBase
                                     Physics.IgnoreCollision(cl, tempco);
                                 }
                             }
+                        }
                         }
                     }
                     else
