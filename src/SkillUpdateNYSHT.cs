@@ -173,10 +173,6 @@ public class SkillUpdateNYSHT : CSkillBase
         m_iAreaId = cs.ReadInt32();
         m_iFaetureId = cs.ReadInt32();
         m_iInitalId = cs.ReadInt32();
-		
-        m_iAreaId = cs.ReadInt32();
-        m_iFaetureId = cs.ReadInt32();
-        m_iInitalId = cs.ReadInt32();
     }
 
     /// <summary>
@@ -300,7 +296,10 @@ public class SkillUpdateNYSHT : CSkillBase
                     }
                     // The first aim point is 1.6 above the target's position. The 0.5 s step in
                     // the next state lowers it.
-                    m_vecShootTarget = m_cTargetRole.GetPos() + new Vector3(0, 1.6f, 0); 
+                    if (m_cTargetRole != null)
+                    {
+                        m_vecShootTarget = m_cTargetRole.GetPos() + new Vector3(0, 1.6f, 0); 
+                    }
                     // m_fCreateTime times the aim update and m_fBTime times the shot delay. Both
                     // restart with every cycle.
                     m_fCreateTime = GameTime.time;
@@ -313,7 +312,7 @@ public class SkillUpdateNYSHT : CSkillBase
 					// 0.5 s into each cycle the aim point drops from 1.6 to 0.6 above the target's
 					// position and the boss turns to face it again on the horizontal plane. A shot
 					// fired after this uses the lower, refreshed point.
-					if(GameTime.time -m_fCreateTime > 0.5f && !IsPos)
+					if(GameTime.time -m_fCreateTime > 0.5f && !IsPos && m_cTargetRole != null)
 					{
 						IsPos = true;
 						m_vecShootTarget = m_cTargetRole.GetPos() + new Vector3(0, 0.6f, 0); 
@@ -344,7 +343,7 @@ public class SkillUpdateNYSHT : CSkillBase
                                 // cycle it fires.
                                 Vector3 targetdir = m_vecShootTarget - ShootStartPos;
                                 m_iNowEffectId = SingletonMono<EffectManager>.GetInstance().AddEffectRay(m_iShootEffect, ShootStartPos, Quaternion.LookRotation(targetdir), Vector3.forward * m_fSpeed);
-                            }
+                            // Without a target no projectile is spawned and nothing is attached.
                             Singleton<ActorManager>.GetInstance().GetObject(m_iNowEffectId).GetComponent<EffectRadial>().SetCallBackFun(EffCollisionEnter);
                             Collider effectCollider = Singleton<ActorManager>.GetInstance().GetObject(m_iNowEffectId).GetComponent<Collider>();
                             List<Role> allyRoleList = SceneManager.RoleMan.GetAllyRole(m_cSourceRole);
@@ -363,6 +362,7 @@ public class SkillUpdateNYSHT : CSkillBase
                                         Physics.IgnoreCollision(effectCollider, temp);
                                     }
                                 }
+                            }
                             }
                         }
                         else
@@ -395,7 +395,10 @@ public class SkillUpdateNYSHT : CSkillBase
                 // animation.
                 modAnimation.PlayAnimation((ACTION_INDEX)m_iAnimation, m_fAnimationSpeed);
 				SingletonMono<EffectManager>.GetInstance().AddEffectBind(m_iReadyEffect, m_cSourceRole.GetTrans().gameObject);
-                m_vecShootTarget = m_cTargetRole.GetPos() + new Vector3(0, 1.6f, 0); 
+                if (m_cTargetRole != null)
+                {
+                    m_vecShootTarget = m_cTargetRole.GetPos() + new Vector3(0, 1.6f, 0); 
+                }
                 m_fCreateTime = GameTime.time;
 				m_fBTime = GameTime.time;
                 ++m_sUpdateStatus;
@@ -403,7 +406,7 @@ public class SkillUpdateNYSHT : CSkillBase
 			
 			case 5: 
 					
-					if(GameTime.time -m_fCreateTime > 0.5f && !IsPos)
+					if(GameTime.time -m_fCreateTime > 0.5f && !IsPos && m_cTargetRole != null)
 					{
 						IsPos = true;
 						m_vecShootTarget = m_cTargetRole.GetPos() + new Vector3(0, 0.6f, 0); 
@@ -423,7 +426,6 @@ public class SkillUpdateNYSHT : CSkillBase
                             {
                                 Vector3 targetdir = m_vecShootTarget - ShootStartPos;
                                 m_iNowEffectId = SingletonMono<EffectManager>.GetInstance().AddEffectRay(m_iShootEffect, ShootStartPos, Quaternion.LookRotation(targetdir), Vector3.forward * m_fSpeed);
-                            }
                             // The last shot uses a different hit callback from the first five, so
                             // its explosion and the status it applies differ from the earlier
                             // shots.
@@ -441,6 +443,7 @@ public class SkillUpdateNYSHT : CSkillBase
                                         Physics.IgnoreCollision(effectCollider, temp);
                                     }
                                 }
+                            }
                             }
                         }
                         else
