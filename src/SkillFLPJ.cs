@@ -282,13 +282,13 @@ public class SkillFLPJ : CSkillBase
 					this.m_collider.CloseCheck();
 					this.m_lstIsHit[i] = false;
 				}
-				// The shake flag is cleared after shaking, so the camera shakes at most once per
-				// cast, after m_fBreakTime.
-				if (GameTime.time - this.m_fSCCreateTime > this.m_fBreakTime && this.m_bIsShakeCamera)
-				{
-					this.m_bIsShakeCamera = false;
-					Player.Instance.m_cModCamera.ShakeCameraPosition(this.m_vecSCPosition, this.m_fSCTime);
-				}
+			}
+			// The shake flag is cleared after shaking, so the camera shakes at most once per
+			// cast, after m_fBreakTime.
+			if (GameTime.time - this.m_fSCCreateTime > this.m_fBreakTime && this.m_bIsShakeCamera)
+			{
+				this.m_bIsShakeCamera = false;
+				Player.Instance.m_cModCamera.ShakeCameraPosition(this.m_vecSCPosition, this.m_fSCTime);
 			}
 			if (!modAnimation.IsPlaying((ACTION_INDEX)this.m_iAnimation))
 			{

@@ -369,15 +369,15 @@ public class SkillFLXL : SkillPlayer
                             m_lstIsHit[i] = false;
                         }
                     }
+                }
 
-                    // The shake fires at most once per cast because the flag is cleared. Each cast
-                    // runs on its own copy of the skill, so later casts still shake.
-                    if(GameTime.time - m_fSCCreateTime > m_fBreakTime && m_bIsShakeCamera)
-                    {
-                        m_bIsShakeCamera = false;
-                        
-                        Player.Instance.m_cModCamera.ShakeCameraPosition(m_vecSCPosition,m_fSCTime);
-                    }
+                // The shake fires at most once per cast because the flag is cleared. Each cast
+                // runs on its own copy of the skill, so later casts still shake.
+                if(GameTime.time - m_fSCCreateTime > m_fBreakTime && m_bIsShakeCamera)
+                {
+                    m_bIsShakeCamera = false;
+                    
+                    Player.Instance.m_cModCamera.ShakeCameraPosition(m_vecSCPosition,m_fSCTime);
                 }
 
                 // The middle phase always lasts just over 3 seconds, whatever the hit windows say.

@@ -729,13 +729,13 @@ public class SkillUpdateBYXY : CSkillBase
                             m_lstIsHit[i]=false;
                         }
                     }
-                    // Clearing m_bIsShakeCamera makes the shake fire only once, m_fBreakTime
-                    // seconds after the animation starts.
-                    if (GameTime.time - m_fSCCreateTime > m_fBreakTime && m_bIsShakeCamera)
-                    {
-                        m_bIsShakeCamera = false;
-                        Player.Instance.m_cModCamera.ShakeCameraPosition(m_vecSCPosition, m_fSCTime);
-                    }
+                }
+                // Clearing m_bIsShakeCamera makes the shake fire only once, m_fBreakTime
+                // seconds after the animation starts.
+                if (GameTime.time - m_fSCCreateTime > m_fBreakTime && m_bIsShakeCamera)
+                {
+                    m_bIsShakeCamera = false;
+                    Player.Instance.m_cModCamera.ShakeCameraPosition(m_vecSCPosition, m_fSCTime);
                 }
 
                 // This state ends when the animation stops, not at a fixed time. Hit windows that

@@ -300,9 +300,8 @@ public class SkillUpdateBYYDB : CSkillBase
                 ++m_sUpdateStatus;
                 break;
             case SKILL_STATUS_SHOOT_MIDDLE:
-                // Each pass checks one hit window; the effect spawn and shake checks sit inside
-                // the loop, so with m_iHitCount of 0 neither the effect nor the shake ever
-                // happens.
+                // Each pass checks one hit window; the effect spawn check sits inside the loop,
+                // so with m_iHitCount of 0 the effect never spawns.
                 for (int i = 0; i < m_iHitCount; ++i)
                 {
                     if (GameTime.time - m_fCreateTime > m_fEffBreakTime)
@@ -377,14 +376,14 @@ public class SkillUpdateBYYDB : CSkillBase
                         }
                         m_lstIsHit[i] = false;
                     }
+                }
 
-                    // One-shot: clearing the flag prevents repeat shakes, but it is a config
-                    // field, so on this instance the shake will not fire on a later cast.
-                    if (GameTime.time - m_fSCCreateTime > m_fBreakTime && m_bIsShakeCamera)
-                    {
-                        m_bIsShakeCamera = false;
-                        Player.Instance.m_cModCamera.ShakeCameraPosition(m_vecSCPosition, m_fSCTime);
-                    }
+                // One-shot: clearing the flag prevents repeat shakes, but it is a config
+                // field, so on this instance the shake will not fire on a later cast.
+                if (GameTime.time - m_fSCCreateTime > m_fBreakTime && m_bIsShakeCamera)
+                {
+                    m_bIsShakeCamera = false;
+                    Player.Instance.m_cModCamera.ShakeCameraPosition(m_vecSCPosition, m_fSCTime);
                 }
                 if (false == Action.IsPlaying((ACTION_INDEX)m_iAnimation))
                 {

@@ -242,8 +242,8 @@ public class SkillUpdateBigBang : CSkillBase
                                                                (int)SKILL_HIT_ID.SHI_BOSS,
                                                                (int)SKILL_HIT_ID.SHI_BOX,
                                                                (int)SKILL_HIT_ID.SHI_EXAMINE});
-                            // Leaves the loop once a window is active, so later windows and the
-                            // shake check are skipped for that frame.
+                            // Leaves the loop once a window is active, so later windows are
+                            // skipped for that frame.
                             break;
                         }
                     }
@@ -251,14 +251,14 @@ public class SkillUpdateBigBang : CSkillBase
                     {
                         if (Collider != null) { Collider.Stop(); }
                     }
+                }
 
-                    // Shake fires once, measured from shoot start; clearing the config flag means
-                    // this instance will not shake on later casts.
-                    if (GameTime.time - m_fSCCreateTime > m_fBreakTime && m_bIsShakeCamera)
-                    {
-                        m_bIsShakeCamera = false;
-                        Player.Instance.m_cModCamera.ShakeCameraPosition(m_vecSCPosition, m_fSCTime);
-                    }
+                // Shake fires once, measured from shoot start; clearing the config flag means
+                // this instance will not shake on later casts.
+                if (GameTime.time - m_fSCCreateTime > m_fBreakTime && m_bIsShakeCamera)
+                {
+                    m_bIsShakeCamera = false;
+                    Player.Instance.m_cModCamera.ShakeCameraPosition(m_vecSCPosition, m_fSCTime);
                 }
                 if (false == Action.IsPlaying((ACTION_INDEX)m_iAnimation))
                 {

@@ -385,14 +385,13 @@ public class SkillUpdateCQQJW : CSkillBase
                             }
                             m_lstIsHit[i] = false;
                         }
-                        // This check runs inside the hit loop, but the flag turns itself off, so
-                        // the shake fires once per cast after m_fBreakTime. If m_iHitCount is
-                        // zero, it never fires.
-                        if (GameTime.time - m_fSCCreateTime > m_fBreakTime && m_bIsShakeCamera)
-                        {
-                            m_bIsShakeCamera = false;
-                            Player.Instance.m_cModCamera.ShakeCameraPosition(m_vecSCPosition, m_fSCTime);
-                        }
+                    }
+                    // The flag turns itself off, so the shake fires once per cast after
+                    // m_fBreakTime.
+                    if (GameTime.time - m_fSCCreateTime > m_fBreakTime && m_bIsShakeCamera)
+                    {
+                        m_bIsShakeCamera = false;
+                        Player.Instance.m_cModCamera.ShakeCameraPosition(m_vecSCPosition, m_fSCTime);
                     }
 
                     // The stage ends when the animation stops, whatever state the hit windows are

@@ -304,9 +304,8 @@ public class SkillUpdateEffectCollider : CSkillBase
 			m_sUpdateStatus++;
 			break;
 		case SKILL_STATUS_SHOOT_MIDDLE:
-			// Runs every frame until the animation stops. The effect spawn and the shake are
-			// guarded by one-shot flags, so they fire once per cast even though they sit inside
-			// the loop.
+			// Runs every frame until the animation stops. The effect spawn is guarded by a
+			// one-shot flag, so it fires once per cast even though it sits inside the loop.
 			for (int index = 0; index < m_iHitCount; index++) {
 				if (GameTime.time - m_fCreateTime > m_fEffBreakTime && !m_bIsEffect && m_iEffectId != 0) {
 					m_bIsEffect = true;
@@ -362,13 +361,13 @@ public class SkillUpdateEffectCollider : CSkillBase
 						list_Eff.ColliderProperty.Stop();
 					m_lstIsHit[index] = false;
 				}
+			}
 
-				// Clearing the flag makes the shake one-shot. It is a copied setting, so Clone
-				// restores it for a fresh instance.
-				if (GameTime.time - m_fSCCreateTime > m_fBreakTime && m_bIsShakeCamera) {
-					m_bIsShakeCamera = false;
-					Player.Instance.m_cModCamera.ShakeCameraPosition(m_vecSCPosition, m_fSCTime);
-				}
+			// Clearing the flag makes the shake one-shot. It is a copied setting, so Clone
+			// restores it for a fresh instance.
+			if (GameTime.time - m_fSCCreateTime > m_fBreakTime && m_bIsShakeCamera) {
+				m_bIsShakeCamera = false;
+				Player.Instance.m_cModCamera.ShakeCameraPosition(m_vecSCPosition, m_fSCTime);
 			}
 			// The state ends when the animation stops, not when the hit windows close. Windows
 			// past the animation length never fire.

@@ -347,8 +347,7 @@ public class SkillUpdateFYKS : CSkillBase
 									eb1.ColliderProperty.Start(fight, 380);
 								}
 							}
-							// Only the first active hit is processed per frame. Breaking also
-							// skips the camera-shake check for that frame.
+							// Only the first active hit is processed per frame.
 							break;
 						}
 					}
@@ -360,14 +359,14 @@ public class SkillUpdateFYKS : CSkillBase
 							eb.ColliderProperty.Stop();
 						}
 					}
+				}
 
-					// The shake fires once per cast because the flag is cleared. Clone copies the
-					// configured value back for the next cast.
-					if (((GameTime.time - m_fSCCreateTime) > m_fBreakTime) && m_bIsShakeCamera) 
-					{
-						m_bIsShakeCamera = false;
-						Player.Instance.m_cModCamera.ShakeCameraPosition (m_vecSCPosition, m_fSCTime);
-					}
+				// The shake fires once per cast because the flag is cleared. Clone copies the
+				// configured value back for the next cast.
+				if (((GameTime.time - m_fSCCreateTime) > m_fBreakTime) && m_bIsShakeCamera) 
+				{
+					m_bIsShakeCamera = false;
+					Player.Instance.m_cModCamera.ShakeCameraPosition (m_vecSCPosition, m_fSCTime);
 				}
 
 				//结束动作

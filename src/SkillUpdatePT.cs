@@ -272,7 +272,7 @@ public class SkillUpdatePT : CSkillBase
 							m_iNowHitIndex = i;
 						}	
 						// The loop is left only when the caster has a collider module, so later
-						// windows and the shake check are skipped on this frame.
+						// windows are skipped on this frame.
 						break;
 					}
 				}
@@ -285,12 +285,12 @@ public class SkillUpdatePT : CSkillBase
 					}
 				}
 	
-				if(GameTime.time - m_fSCCreateTime > m_fBreakTime && m_bIsShakeCamera)
-				{
-					// Clearing the flag makes the shake fire only once per instance.
-					m_bIsShakeCamera = false;
-					Player.Instance.m_cModCamera.ShakeCameraPosition(m_vecSCPosition, m_fSCTime);
-				}
+			}
+			if(GameTime.time - m_fSCCreateTime > m_fBreakTime && m_bIsShakeCamera)
+			{
+				// Clearing the flag makes the shake fire only once per cast.
+				m_bIsShakeCamera = false;
+				Player.Instance.m_cModCamera.ShakeCameraPosition(m_vecSCPosition, m_fSCTime);
 			}
 			// The status stays here until the animation stops, however many windows remain.
 			if(!ma.IsPlaying((ACTION_INDEX)m_iAnimation))

@@ -427,15 +427,15 @@ public class SkillUpdateTLKS : CSkillBase
                                 eb.ColliderProperty.Stop();
                             }
                         }
+                    }
 
-                        // Shake fires once, after m_fBreakTime from the start of the first pass,
-                        // and the flag is then cleared.
-                        if (GameTime.time - m_fSCCreateTime > m_fBreakTime && m_bIsShakeCamera)
-                        {
-                            m_bIsShakeCamera = false;
-                            //摇晃镜头
-                            Player.Instance.m_cModCamera.ShakeCameraPosition(m_vecSCPosition, m_fSCTime);
-                        }
+                    // Shake fires once, after m_fBreakTime from the start of the first pass,
+                    // and the flag is then cleared.
+                    if (GameTime.time - m_fSCCreateTime > m_fBreakTime && m_bIsShakeCamera)
+                    {
+                        m_bIsShakeCamera = false;
+                        //摇晃镜头
+                        Player.Instance.m_cModCamera.ShakeCameraPosition(m_vecSCPosition, m_fSCTime);
                     }
                     // When the animation ends, the moving effect is deleted. For count 1 to 3 the
                     // skill replays from SHOOT_BEGIN, so the animation plays four times before the
