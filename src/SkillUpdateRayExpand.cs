@@ -162,13 +162,13 @@ public class SkillUpdateRayExpand:CSkillBase
     public override void Write(CSerializer cs)
     {
         base.Write(cs);
-        // Only index 0 of the value lists is written; Write assumes at least SKILL_VALUE_COUNT
-        // entries in both lists.
+        // Only index 0 of the value lists is written; a missing value entry is written as an
+        // empty string.
         for (int i = 0; i < SKILL_VALUE_COUNT; i++)
         {
             cs.Write(m_lstValueScope[i]);
 
-            string str = UtilityFunction.AnalyticalIntValue(m_lstValue[i]);
+            string str = i < m_lstValue.Count ? UtilityFunction.AnalyticalIntValue(m_lstValue[i]) : string.Empty;
             cs.Write(str);
         }
         // This field order must match Read and TextRead exactly; the stream carries no field tags.
