@@ -116,7 +116,7 @@ public class SkillUpdateRoute : CSkillBase
 
             // Each value slot is a nested int list, which is flattened to a string so that Read
             // can parse it back.
-            string strValue = UtilityFunction.AnalyticalIntValue(m_lstValue[iIndex]);
+            string strValue = UtilityFunction.AnalyticalIntValue(iIndex < m_lstValue.Count ? m_lstValue[iIndex] : new List<List<int>>());
             cs.Write(strValue);
         }
 
