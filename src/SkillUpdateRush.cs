@@ -270,11 +270,11 @@ public class SkillUpdateRush : CSkillBase
                         characterController.Move(m_cSourceRole.GetTrans().forward * m_fSpeed * GameTime.deltaTime);
                     }
 
-                    // The capsule matches the controller, from center plus half the height down to
-                    // center minus half the height, and is swept forward by value scope 0.
+                    // The capsule matches the controller, with its end sphere centres half the height
+                    // less the radius above and below center, and is swept forward by value scope 0.
                     Vector3 p1 = characterController.transform.position + characterController.center;
-                    Vector3 p2 = p1 + characterController.transform.up * characterController.height * 0.5f;
-                    Vector3 p3 = p1 + characterController.transform.up * characterController.height * -0.5f; 
+                    Vector3 p2 = p1 + characterController.transform.up * (characterController.height * 0.5f - characterController.radius);
+                    Vector3 p3 = p1 + characterController.transform.up * -(characterController.height * 0.5f - characterController.radius); 
 
                     RaycastHit[] hits = Physics.CapsuleCastAll(p2, p3, characterController.radius, characterController.transform.forward, GetScope(0));
 
