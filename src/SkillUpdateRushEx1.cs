@@ -381,9 +381,9 @@ public class SkillUpdateRushEx1 : CSkillBase
                 break;
             case SKILL_STATUS_SHOOT_END1:
                 {
-                    // This state does not advance by itself, so the fail branch stays here and
-                    // replays the fail animation every frame.
+                    // This state plays the fail animation once and then moves on.
                     modAnim.PlayAnimation((ACTION_INDEX)m_iAnimationFail);
+                    m_sUpdateStatus++;
                 }
                 break;
             case SKILL_STATUS_SHOOT_END2:
