@@ -134,8 +134,8 @@ public class SkillUpdateSGMXCall : CSkillBase
             lkp.AddRange(res1);
         }
 
-        // Fixed effects used by Update are preloaded here: 544 marks a ring position, 147 is bound
-        // to the caster, 543 plays when a monster appears.
+        // Effects used by Update are preloaded here: 544 marks a ring position, 147 is bound
+        // to the caster, the configured appear effect plays when a monster appears.
         KeyValuePair<string, Type>[] res2 = UtilityRoleResource.GetEffectResPath(544);
         if (res2 != null)
         {
@@ -148,7 +148,7 @@ public class SkillUpdateSGMXCall : CSkillBase
             lkp.AddRange(res3);
         }
 
-        KeyValuePair<string, Type>[] res4 = UtilityRoleResource.GetEffectResPath(543);
+        KeyValuePair<string, Type>[] res4 = UtilityRoleResource.GetEffectResPath(m_iMonsterAppearEff);
         if (res4 != null)
         {
             lkp.AddRange(res4);
@@ -328,10 +328,15 @@ public class SkillUpdateSGMXCall : CSkillBase
                             m_cSourceRole);
 
                         GameData.Instance.ScrMan.Exec((int)SD_MODULE_TYPE.SDMT_SPAWN_MONSTER, spawnMonster);
-                        SingletonMono<EffectManager>.GetInstance().AddEffectFixure(543, m_lisPos[num], m_cSourceRole.GetTrans().rotation);
+                        SingletonMono<EffectManager>.GetInstance().AddEffectFixure(m_iMonsterAppearEff, m_lisPos[num], m_cSourceRole.GetTrans().rotation);
                         SingletonMono<EffectManager>.GetInstance().Delete(m_lstEffId[num]);
                         m_fCreateTime = GameTime.time;
                         m_sUpdateStatus++;
+                        if (m_iCount == 1)
+                        {
+                            modAnim.PlayAnimation(ACTION_INDEX.AN_SKILL_ICE_CIRCLE);
+                            m_sUpdateStatus++;
+                        }
                     }
 
                 }
@@ -357,7 +362,7 @@ public class SkillUpdateSGMXCall : CSkillBase
                             m_cSourceRole);
 
                         GameData.Instance.ScrMan.Exec((int)SD_MODULE_TYPE.SDMT_SPAWN_MONSTER, spawnMonster);
-                        SingletonMono<EffectManager>.GetInstance().AddEffectFixure(543, m_lisPos[num + 1], m_cSourceRole.GetTrans().rotation);
+                        SingletonMono<EffectManager>.GetInstance().AddEffectFixure(m_iMonsterAppearEff, m_lisPos[num + 1], m_cSourceRole.GetTrans().rotation);
                         SingletonMono<EffectManager>.GetInstance().Delete(m_lstEffId[num + 1]);
 
                         num++;
