@@ -331,9 +331,12 @@ public class SkillUpdateSGMXHX : CSkillBase
                         // After each wave ends, the three child colliders widen by 1.5 on x and z
                         // and keep their height. This makes each following wave cover a larger
                         // ring.
-                        go.transform.FindChild("ColliderBehaviour01").localScale += new Vector3(1.5f, 0f, 1.5f);
-                        go.transform.FindChild("ColliderBehaviour02").localScale += new Vector3(1.5f, 0f, 1.5f);
-                        go.transform.FindChild("ColliderBehaviour03").localScale += new Vector3(1.5f, 0f, 1.5f);
+                        if (go != null)
+                        {
+                            go.transform.FindChild("ColliderBehaviour01").localScale += new Vector3(1.5f, 0f, 1.5f);
+                            go.transform.FindChild("ColliderBehaviour02").localScale += new Vector3(1.5f, 0f, 1.5f);
+                            go.transform.FindChild("ColliderBehaviour03").localScale += new Vector3(1.5f, 0f, 1.5f);
+                        }
                         m_lstIsHit[i] = false;
 
                     }
