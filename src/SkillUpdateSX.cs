@@ -181,10 +181,10 @@ public class SkillUpdateSX : CSkillBase
 					//检测是否有可攻击目标
 					Vector3  worldpos = cc.transform.position + cc.center;
 					
-					// These are the end points of the controller's capsule in world space, one at
-					// the top and one at the bottom.
-					Vector3 p1 =  worldpos + cc.transform.up * cc.height * 0.5f;
-					Vector3 p2 = worldpos + cc.transform.up * cc.height * - 0.5f;
+					// These are the centers of the controller's capsule end spheres in world space,
+					// one at the top and one at the bottom.
+					Vector3 p1 =  worldpos + cc.transform.up * (cc.height * 0.5f - cc.radius);
+					Vector3 p2 = worldpos + cc.transform.up * -(cc.height * 0.5f - cc.radius);
 					
 					// A cast of distance 0 only returns colliders already touching the capsule, so
 					// contact is tested at the current position.
@@ -214,8 +214,8 @@ public class SkillUpdateSX : CSkillBase
 									}
 									this.m_sUpdateStatus++;
 									// This break leaves the foreach loop, not the switch. The
-									// distance check below still runs and can advance the status a
-									// second time in the same frame.
+									// distance check below only runs if the status has not
+									// advanced yet.
 									break;
 								}
 							}
@@ -229,7 +229,7 @@ public class SkillUpdateSX : CSkillBase
 						
 					} 
 					//判断当前位置是否与人物在设置范围内，是 跳出 
-					if((m_cSourceRole.GetPos() - m_vecStartPos).magnitude >= m_fDistence)
+					if(this.m_sUpdateStatus == SKILL_STATUS_SHOOT_MIDDLE && (m_cSourceRole.GetPos() - m_vecStartPos).magnitude >= m_fDistence)
 					{
 						if (this.m_cTargetRole != null)
 						{
