@@ -90,11 +90,15 @@ public class SkillUpdateShield : CSkillBase
             m_lstValueScope.Add(cs.ReadFloat());
             string strValue = cs.ReadStr();
             List<List<int>> values = UnityUtility.UtilityFunction.AnalyticalStringValue(strValue);
-            // A string that parses to no values is skipped, so m_lstValue can end up shorter than
-            // m_lstValueScope, and index 0 may be missing when CalculationValue runs.
+            // A string that parses to no values is stored as an empty list, so m_lstValue keeps
+            // the same length as m_lstValueScope.
             if (values.Count > 0)
             {
                 m_lstValue.Add(values);
+            }
+            else
+            {
+                m_lstValue.Add(new List<List<int>>());
             }
         }
         m_iAnimation = cs.ReadInt32();
@@ -116,6 +120,10 @@ public class SkillUpdateShield : CSkillBase
             if (values.Count > 0)
             {
                 m_lstValue.Add(values);
+            }
+            else
+            {
+                m_lstValue.Add(new List<List<int>>());
             }
         }
         m_iAnimation = System.Convert.ToInt32(infoList[index++]);
