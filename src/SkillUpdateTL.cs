@@ -91,8 +91,8 @@ public class SkillUpdateTL : CSkillBase
     /// <returns></returns>
     override public System.Collections.Generic.KeyValuePair<string, System.Type>[] GetRes()
     {
-        // Preloads the base resources plus the fixed dash-trail (607), the fixed ice-circle (575)
-        // and the impact (147) effects. A null result from any lookup is skipped.
+        // Preloads the base resources plus the fixed dash-trail (607), the fixed ice-circle (575),
+        // the impact (147) and the blast (495) effects. A null result from any lookup is skipped.
         List<KeyValuePair<string, System.Type>> lstRes = new List<KeyValuePair<string, System.Type>>();
 
         if (base.GetRes() != null)
@@ -114,6 +114,11 @@ public class SkillUpdateTL : CSkillBase
         if (results2 != null)
         {
             lstRes.AddRange(results2);
+        }
+        KeyValuePair<string, System.Type>[] results3 = UtilityRoleResource.GetEffectResPath(495);
+        if (results3 != null)
+        {
+            lstRes.AddRange(results3);
         }
         return lstRes.ToArray();
     }
@@ -247,7 +252,7 @@ public class SkillUpdateTL : CSkillBase
                     // Destination is a random point 8 units from the target.
                     pos = NS_RoleBaseFun.RoleBaseFun.GetRandomPosOnRadius(m_cTargetRole.GetPos(), 8);
                     // dir is not normalized, so dash speed is proportional to distance. A 6-unit
-                    // gap moves 6*10 = 60 units per second, and a 12-unit gap moves 120.
+                    // gap moves 6*5 = 30 units per second, and a 12-unit gap moves 60.
                     dir = pos - m_vecStartPos;
                     // Only x and z are taken from the destination, so the caster turns without
                     // tilting.
@@ -269,7 +274,7 @@ public class SkillUpdateTL : CSkillBase
                             SingletonMono<EffectManager>.GetInstance().AddEffectBind(607, m_cSourceRole.GetTrans().gameObject);
                         }
                         CharacterController cc = m_cSourceRole.GetTrans().GetComponent<CharacterController>();
-                        cc.Move(dir * 10 * (GameTime.deltaTime));
+                        cc.Move(dir * 5 * (GameTime.deltaTime));
                     }
 
                     // Once 2.7 s have passed, one blast is left at the caster's position and this
@@ -311,8 +316,8 @@ public class SkillUpdateTL : CSkillBase
                 {
 
                     // Repeating dash: the caster moves only between 0.35 s and 0.55 s after its
-                    // stage start. The collider check is reopened on every frame of that window.
-                    if (GameTime.time - CTime > 0.35f && GameTime.time - CTime < 0.55f)
+                    // stage start. The collider check is reopened on every frame until the blast.
+                    if (GameTime.time - CTime > 0.35f)
                     {
                         CharacterController cc = m_cSourceRole.GetTrans().GetComponent<CharacterController>();
                         if (!m_bIsEffect)
@@ -320,18 +325,19 @@ public class SkillUpdateTL : CSkillBase
                             m_bIsEffect = true;
                             SingletonMono<EffectManager>.GetInstance().AddEffectBind(607, m_cSourceRole.GetTrans().gameObject);
                         }
-                        cc.Move(dir * 10 * (GameTime.deltaTime));
+                        if (GameTime.time - CTime < 0.55f)
+                            cc.Move(dir * 10 * (GameTime.deltaTime));
                         m_cSourceRole.roleGameObject.RoleColliderCheck.OpenCheck();
                         // Dash ends after 10 units of travel or within 2 units of the destination.
-                        // A dash that meets neither before 0.55 s leaves no blast and stays in
-                        // this stage.
-                        if ((m_cSourceRole.GetPos() - m_vecStartPos).magnitude >= 10 || (m_cSourceRole.GetPos() - pos).magnitude <= 2)
+                        // A dash that meets neither before 0.55 s places its blast at 0.55 s.
+                        if ((m_cSourceRole.GetPos() - m_vecStartPos).magnitude >= 10 || (m_cSourceRole.GetPos() - pos).magnitude <= 2 || GameTime.time - CTime >= 0.55f)
                         {
                             // m_bIsBomb limits each dash to one blast, even though the condition
                             // can hold on several frames.
                             if (!m_bIsBomb)
                             {
                                 m_bIsBomb = true;
+                                m_cSourceRole.roleGameObject.RoleColliderCheck.CloseCheck();
                                 m_iNowEffectId = SingletonMono<EffectManager>.GetInstance().AddEffectFixure((int)495, m_cSourceRole.GetPos(), Quaternion.identity);
                                 SkillAutoOpenCheck sso = Singleton<ActorManager>.GetInstance().GetObject(m_iNowEffectId).AddComponent<SkillAutoOpenCheck>();
                                 sso.Init(GameTime.time, 3, m_cSourceRole, m_fHitValue, m_iHitAni);
@@ -395,6 +401,7 @@ public class SkillUpdateTL : CSkillBase
                     if (GameTime.time - CTime >= 0.4f)
                     {
                         m_bIsBomb = true;
+                        m_cSourceRole.roleGameObject.RoleColliderCheck.CloseCheck();
                         m_iNowEffectId = SingletonMono<EffectManager>.GetInstance().AddEffectFixure((int)495, m_cSourceRole.GetPos(), Quaternion.identity);
                         SkillAutoOpenCheck sso = Singleton<ActorManager>.GetInstance().GetObject(m_iNowEffectId).AddComponent<SkillAutoOpenCheck>();
                         sso.Init(GameTime.time, 3, m_cSourceRole, m_fHitValue, m_iHitAni);
