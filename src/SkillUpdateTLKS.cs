@@ -277,7 +277,8 @@ public class SkillUpdateTLKS : CSkillBase
     /// <returns></returns>
     override public void Destory()
     {
-        // Stops the caster's collider damage, so an aborted cast leaves no active damage.
+        // Stops the caster's and the moving effect's collider damage and deletes that effect, so an
+        // aborted cast leaves no active damage.
         ModColliderProperty cp = m_cSourceRole.GetModule(MODULE_TYPE.MT_COLLIDER) as ModColliderProperty;
         if (cp != null)
         {
@@ -287,6 +288,7 @@ public class SkillUpdateTLKS : CSkillBase
         if (eb != null)
         {
             eb.ColliderProperty.Stop();
+            SingletonMono<EffectManager>.GetInstance().Delete(m_iNowEffectId);
         }
         base.Destory();
     }
@@ -371,19 +373,20 @@ public class SkillUpdateTLKS : CSkillBase
                             // Within a hit window the moving effect jumps to the points at +0.1,
                             // +0.25, +0.4 and +0.6 s. With a hit at 1.0 s, at 1.3 s it sits on
                             // point 2.
-                            if (time >= m_lstHitTime[i]+0.1f)
+                            bool canMove = sda != null;
+                            if (canMove && time >= m_lstHitTime[i]+0.1f)
                             {
                                 sda.transform.position = listEffPos[0];
                             }
-                            if (time >= m_lstHitTime[i]+0.25f)
+                            if (canMove && time >= m_lstHitTime[i]+0.25f)
                             {
                                 sda.transform.position = listEffPos[1];
                             }
-                            if (time >= m_lstHitTime[i] + 0.4f)
+                            if (canMove && time >= m_lstHitTime[i] + 0.4f)
                             {
                                 sda.transform.position = listEffPos[2];
                             }
-                            if (time >= m_lstHitTime[i] + 0.6f)
+                            if (canMove && time >= m_lstHitTime[i] + 0.6f)
                             {
                                 sda.transform.position = listEffPos[3];
                             }
