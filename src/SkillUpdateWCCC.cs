@@ -132,6 +132,12 @@ public class SkillUpdateWCCC : CSkillBase
         if (mcp != null)
             mcp.Stop();
 
+        if (m_iNowEffectId != 0)
+        {
+            SingletonMono<EffectManager>.GetInstance().Delete(m_iNowEffectId);
+            m_iNowEffectId = 0;
+        }
+
         base.Destory();
     }
 
@@ -187,6 +193,7 @@ public class SkillUpdateWCCC : CSkillBase
                 if (GameTime.time - m_fCreateTime >= 1.9f || (m_cSourceRole.GetPos() - pos).magnitude < 1.5f)
                 {
                     SingletonMono<EffectManager>.GetInstance().Delete(m_iNowEffectId);
+                    m_iNowEffectId = 0;
                     m_sUpdateStatus++;
                 }
                 break;
