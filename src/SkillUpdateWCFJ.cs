@@ -247,7 +247,7 @@ public class SkillUpdateWCFJ : CSkillBase
                 }
                 
                 // An effect id of 0 skips the effect; the collider is then never created, and the
-                // hit stage below needs it.
+                // hit stage below waits for it.
                 if (GameTime.time - m_fCreateTime > m_fEffBreakTime && !m_bIsEffect && m_iEffectId != 0)
                 {
                     m_bIsEffect = true;
@@ -263,7 +263,7 @@ public class SkillUpdateWCFJ : CSkillBase
                 }
                 // The handler is attached once, with the check opened in the same step, so each
                 // hit is passed to m_harm.
-                if (GameTime.time - m_fCreateTime > m_lstHitTime && !m_bIsColl)
+                if (GameTime.time - m_fCreateTime > m_lstHitTime && !m_bIsColl && m_collider != null)
                 {
                     m_collider.OnHitEnter = new ColliderCheckHandle(HitEnter);
                     m_collider.OpenCheck();
@@ -271,7 +271,7 @@ public class SkillUpdateWCFJ : CSkillBase
                 }
                 // Runs every frame once past m_lstEndTime; closing an already closed check repeats
                 // harmlessly in the shown flow.
-                if (GameTime.time - m_fCreateTime > m_lstEndTime)
+                if (GameTime.time - m_fCreateTime > m_lstEndTime && m_collider != null)
                 {
                     m_collider.CloseCheck();
                 }
