@@ -242,9 +242,9 @@ public class SkillUpdateWCHDYJ : CSkillBase
                     // pass through it; they are turned back on at the end.
                     Physics.IgnoreCollision(m_cSourceRole.roleGameObject.RoleController, m_cTargetRole.roleGameObject.RoleController);
                 }
-                // Ends on the 3 s limit or within 3.6 units of the stop point; since that point is
+                // Ends on the 3 s limit or, once the charge has begun, within 3.6 units of the stop point; since that point is
                 // only 1.2 units from the target, this can end the charge before reaching it.
-                if (GameTime.time - m_fCreateTime >= 3.0f || (m_cSourceRole.GetPos() - pos).magnitude < 3.6f)
+                if (GameTime.time - m_fCreateTime >= 3.0f || (m_bIsEffect && (m_cSourceRole.GetPos() - pos).magnitude < 3.6f))
                 {
                     SingletonMono<EffectManager>.GetInstance().AddEffectFixure(591, m_cSourceRole.GetPos() + new Vector3(0, 0.1f, 0), Quaternion.identity);
                     m_sUpdateStatus++;
