@@ -154,6 +154,8 @@ public class SkillUpdateWCXX : CSkillBase
         ModColliderProperty col = m_cSourceRole.GetModule(MODULE_TYPE.MT_COLLIDER) as ModColliderProperty;
         if (col != null)
             col.Stop();
+        if (m_bIsEffect && m_sUpdateStatus == SKILL_STATUS_SHOOT_MIDDLE)
+            EffectManager.GetInstance().Delete(m_iNowEffectId);
         base.Destory();
     }
 
@@ -216,7 +218,7 @@ public class SkillUpdateWCXX : CSkillBase
                         combo.Move(Vector3.up * -1f);
                         combo.Move(dir * m_fSpeed * GameTime.deltaTime);
                     }
-                    else
+                    else if ((m_cSourceRole.GetPos() - m_cTargetRole.GetPos()).magnitude >= 2f)
                     {
                         EffectManager.GetInstance().Delete(m_iNowEffectId);
                         rvGaSAnim.PlayAnimation((ACTION_INDEX)809);
@@ -224,7 +226,7 @@ public class SkillUpdateWCXX : CSkillBase
 
                     }
                     // This check runs after the timeout branch; in a frame where both hold, the
-                    // catch wins, overriding animation 809 with 808 and jumping two stages to the
+                    // timeout branch is skipped and the catch wins, jumping two stages to the
                     // hit stage.
                     if ((m_cSourceRole.GetPos() - m_cTargetRole.GetPos()).magnitude < 2f)
                     {
