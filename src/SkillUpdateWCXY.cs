@@ -136,7 +136,7 @@ public class SkillUpdateWCXY : CSkillBase
 		for(int i=0; i<SKILL_VALUE_COUNT; i++)
 		{
 			cs.Write(m_lstValueScope[i]);
-			string str = UnityUtility.UtilityFunction.AnalyticalIntValue(m_lstValue[i]);
+			string str = UnityUtility.UtilityFunction.AnalyticalIntValue(i < m_lstValue.Count ? m_lstValue[i] : new List<List<int>>());
 			cs.Write(str);
 		}
 			
@@ -254,6 +254,10 @@ public class SkillUpdateWCXY : CSkillBase
 		// stopped whichever state the skill was in when destroyed.
 		ModColliderProperty mcp = (m_cSourceRole.GetModule(MODULE_TYPE.MT_COLLIDER)) as ModColliderProperty;
 		if(null != mcp) mcp.Stop();
+		if (m_sUpdateStatus == SKILL_STATUS_SHOOT_MIDDLE || m_sUpdateStatus == SKILL_STATUS_SHOOT_MIDDLE_END)
+			EffectManager.GetInstance().Delete(m_iNowEffectId);
+		if (fca != null && m_sUpdateStatus >= SKILL_STATUS_SHOOT_BEGIN && m_sUpdateStatus < SKILL_STATUS_SHOOT_END)
+			fca.ApplyFeature(m_iInitalId, null);
 		
 		base.Destory();		
 	}
@@ -309,9 +313,8 @@ public class SkillUpdateWCXY : CSkillBase
                 mbpzhz.AddBuff(270);
                 m_sUpdateStatus = SKILL_STATUS_SHOOT_MIDDLE;
             break;
-            // Both checks below run in the same frame. If buff 270 is gone and the animation has
-            // also ended, both increments apply (+2 then +1) and the status lands on SHOOT_END
-            // with the bound effect just created.
+            // The animation check below is skipped in a frame where buff 270 is found gone, so
+            // only the +2 applies and no bound effect is created.
             case SKILL_STATUS_SHOOT_MIDDLE:
                 ModBuffProperty mbpzh = m_cSourceRole.GetModule(MODULE_TYPE.MT_BUFF) as ModBuffProperty;
                 if (!mbpzh.ContainBuff(270))
@@ -327,7 +330,7 @@ public class SkillUpdateWCXY : CSkillBase
 
                 // The channel starts only after the cast animation has stopped. Until then this
                 // state repeats every frame.
-                if (!ma.IsPlaying((ACTION_INDEX)m_iAnimation))
+                else if (!ma.IsPlaying((ACTION_INDEX)m_iAnimation))
                 {
                     m_iNowEffectId = EffectManager.GetInstance().AddEffectBind(m_iEffectId, m_cSourceRole.GetTrans().gameObject);
                
@@ -710,7 +713,7 @@ public class SkillUpdateWCZP : CSkillBase
                 break;
             case SKILL_STATUS_SHOOT_MIDDLE:
                 // Closing the collider and ending the animation are separate. If the animation
-                // ends first, the state moves on and this close is never reached.
+                // ends first, the collider is closed there as the state moves on.
                 if (GameTime.time - m_fCreateTime > m_fEndTime && m_bIsColl)
                 {
                     m_bIsColl = false;
@@ -731,6 +734,9 @@ public class SkillUpdateWCZP : CSkillBase
                     {
                         Debug.LogWarning("** FightCameraArea  is  Null**");
                     }
+                    if (m_bIsColl && m_collider != null)
+                        m_collider.CloseCheck();
+                    m_bIsColl = false;
                     m_sUpdateStatus = SKILL_STATUS_SHOOT_END;
                 }
                 break;
