@@ -62,8 +62,8 @@ public class SkillUpdateXMDB : CSkillBase
             res.AddRange(base.GetRes());
         }
         // Effects 589, 590 and 591 are spawned in Update, and 147 in HitEnter. Effect 495, which
-        // Update also spawns, is not preloaded here.
-        KeyValuePair<string, System.Type>[] killres = UtilityRoleResource.GetEffectResPath(575);
+        // Update also spawns, is preloaded here too.
+        KeyValuePair<string, System.Type>[] killres = UtilityRoleResource.GetEffectResPath(495);
         if (killres != null) res.AddRange(killres);
         KeyValuePair<string, System.Type>[] temp = UtilityRoleResource.GetEffectResPath(589);
         if (temp != null) res.AddRange(temp);
@@ -168,9 +168,8 @@ public class SkillUpdateXMDB : CSkillBase
                 }
                 mod.PlayAnimation((ACTION_INDEX)m_iAnimation);
 
-                // m_cTargetRole is dereferenced here without the null check used just above, so
-                // this state needs a target.
-                pos = NS_RoleBaseFun.RoleBaseFun.GetRandomPosOnRadius(m_cTargetRole.GetPos(), 8);
+                // Without a target the dash point lies 8 units from the caster instead.
+                pos = NS_RoleBaseFun.RoleBaseFun.GetRandomPosOnRadius(m_cTargetRole != null ? m_cTargetRole.GetPos() : m_cSourceRole.GetPos(), 8);
                 dir = pos - m_cSourceRole.GetPos();
                 SingletonMono<EffectManager>.GetInstance().AddEffectFixure(589, m_cSourceRole.GetPos() + new Vector3(0, 0.1f, 0), Quaternion.identity);
                 // Restarting the timer on every loop gives each dash its own 0.8 second window.
