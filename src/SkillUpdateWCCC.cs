@@ -167,8 +167,8 @@ public class SkillUpdateWCCC : CSkillBase
                     m_cSourceRole.GetTrans().LookAt(new Vector3(m_cTargetRole.GetPos().x, m_cSourceRole.GetPos().y, m_cTargetRole.GetPos().z));
                 mma.PlayAnimation((ACTION_INDEX)m_iAnimation);
                 // The dash aims at a random point on a 3-unit circle round the target, not at the
-                // target itself; unlike the LookAt above, this line needs a target.
-                pos = NS_RoleBaseFun.RoleBaseFun.GetRandomPosOnRadius(m_cTargetRole.GetPos(), 3.0f);
+                // target itself; with no target it dashes in place.
+                pos = m_cTargetRole != null ? NS_RoleBaseFun.RoleBaseFun.GetRandomPosOnRadius(m_cTargetRole.GetPos(), 3.0f) : m_cSourceRole.GetPos();
                 // dir is not normalised, so dash speed grows with the starting distance: 6 units
                 // away at m_fSpeed 2 moves about 12 units per second.
                 dir = pos - m_cSourceRole.GetPos();

@@ -178,9 +178,8 @@ public class SkillUpdateXMHR : CSkillBase
                     m_cSourceRole.GetTrans().LookAt(new Vector3(m_cTargetRole.GetPos().x, m_cSourceRole.GetPos().y, m_cTargetRole.GetPos().z));
                 }
                 mod.PlayAnimation((ACTION_INDEX)m_iAnimation);
-                // GetRandomPosOnRadius is called without a null check on m_cTargetRole, unlike the
-                // LookAt above.
-                pos = NS_RoleBaseFun.RoleBaseFun.GetRandomPosOnRadius(m_cTargetRole.GetPos(), 8);
+                // With no target the boss dashes in place.
+                pos = m_cTargetRole != null ? NS_RoleBaseFun.RoleBaseFun.GetRandomPosOnRadius(m_cTargetRole.GetPos(), 8) : m_cSourceRole.GetPos();
                 dir = pos - m_cSourceRole.GetPos();
                 m_fCreateTime = GameTime.time;
                 m_sUpdateStatus++;
@@ -223,8 +222,9 @@ public class SkillUpdateXMHR : CSkillBase
                     m_bIsEffect = true;
                     Transform t = m_cSourceRole.GetTrans().FindChild("MobMesh/Bip01");
                     Vector3 start = t.position;
-                    // The ray aims 1.5 units above the target's position, not at its feet.
-                    Vector3 end = m_cTargetRole.GetPos() + new Vector3(0, 1.5f, 0);
+                    // The ray aims 1.5 units above the target's position, not at its feet; with no
+                    // target it fires straight ahead.
+                    Vector3 end = m_cTargetRole != null ? m_cTargetRole.GetPos() + new Vector3(0, 1.5f, 0) : start + m_cSourceRole.GetTrans().forward;
                     Vector3 rayDir = end - start;
                     m_iNowEffectId = SingletonMono<EffectManager>.GetInstance().AddEffectRay(241, start, Quaternion.LookRotation(rayDir), Vector3.forward * 5f);
                     EffectBase es = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffectId);

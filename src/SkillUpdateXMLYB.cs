@@ -142,16 +142,19 @@ public class SkillUpdateXMLYB : CSkillBase
                 mod.PlayAnimation((ACTION_INDEX)m_iAnimation);
                 // A boss closer than 3 lands 15 away from the target, and one 15 or more away
                 // lands 3 away. Any distance in between gives 8. At exactly 3 none of the checks
-                // apply and pos keeps its previous value, which is zero on the first use.
-                if ((m_cSourceRole.GetPos() - m_cTargetRole.GetPos()).magnitude < 3f)
+                // apply and pos keeps its previous value, which is zero on the first use. With no
+                // target the boss leaps in place.
+                if (m_cTargetRole == null)
+                    pos = m_cSourceRole.GetPos();
+                if (m_cTargetRole != null && (m_cSourceRole.GetPos() - m_cTargetRole.GetPos()).magnitude < 3f)
                 {
                     pos = NS_RoleBaseFun.RoleBaseFun.GetRandomPosOnRadius(m_cTargetRole.GetPos(), 15);
                 }
-                if ((m_cSourceRole.GetPos() - m_cTargetRole.GetPos()).magnitude >= 15f)
+                if (m_cTargetRole != null && (m_cSourceRole.GetPos() - m_cTargetRole.GetPos()).magnitude >= 15f)
                 {
                     pos = NS_RoleBaseFun.RoleBaseFun.GetRandomPosOnRadius(m_cTargetRole.GetPos(), 3);
                 }
-                if ((m_cSourceRole.GetPos() - m_cTargetRole.GetPos()).magnitude > 3f)
+                if (m_cTargetRole != null && (m_cSourceRole.GetPos() - m_cTargetRole.GetPos()).magnitude > 3f)
                 {
                     if ((m_cSourceRole.GetPos() - m_cTargetRole.GetPos()).magnitude < 15f)
                     {
