@@ -177,7 +177,7 @@ public class SkillUpdateXMLYBE : CSkillBase
 			
 			// The destination is a random point 3 units from the target, and dir spans the whole
 			// gap, so a farther target gives a faster dash.
-			pos = NS_RoleBaseFun.RoleBaseFun.GetRandomPosOnRadius(m_cTargetRole.GetPos(), 3f);
+			pos = NS_RoleBaseFun.RoleBaseFun.GetRandomPosOnRadius(m_cTargetRole != null ? m_cTargetRole.GetPos() : m_cSourceRole.GetPos(), 3f);
 			dir = pos - m_cSourceRole.GetPos();
 			m_fCreateTime = GameTime.time;
 			m_sUpdateStatus++;
