@@ -85,7 +85,8 @@ public class SkillUpdateXMRH : CSkillBase
 			// Each entry is written as its scope float followed by the value table encoded as a
 			// string, which Read decodes again.
 			cs.Write(m_lstValueScope[i]);
-			string strParam = UnityUtility.UtilityFunction.AnalyticalIntValue(m_lstValue[i]);
+			List<List<int>> value = i < m_lstValue.Count ? m_lstValue[i] : new List<List<int>>();
+			string strParam = UnityUtility.UtilityFunction.AnalyticalIntValue(value);
 			cs.Write(strParam);
 		}
 
