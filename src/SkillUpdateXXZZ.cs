@@ -166,9 +166,9 @@ public class SkillUpdateXXZZ : CSkillBase
 		switch(m_sUpdateStatus)
 		{
 		case SKILL_STATUS_BEGIN:
-			// The integer overload of Random.Range excludes the upper bound, so indices run from 1
-			// to m_iCount minus 1 and index 0 is never chosen; m_iCount of 3 gives 1 or 2.
-			rand = Random.Range(1,m_iCount);
+			// The integer overload of Random.Range excludes the upper bound, so indices run from 0
+			// to m_iCount minus 1; m_iCount of 3 gives 0, 1 or 2.
+			rand = Random.Range(0,m_iCount);
 			m_iNowEffectId = SingletonMono<EffectManager>.GetInstance().AddEffectFixure(m_iEffectId, m_lisPos[rand], Quaternion.identity);
 			m_fCreateTime = GameTime.time;
 			m_sUpdateStatus++;
@@ -220,7 +220,11 @@ public class SkillUpdateXXZZ : CSkillBase
 
 	public override void Destory()
 	{
-		
+		if(m_iNowEffectId != 0 && m_sUpdateStatus < SKILL_STATUS_END)
+		{
+			SingletonMono<EffectManager>.GetInstance().Delete(m_iNowEffectId);
+			m_iNowEffectId = 0;
+		}
 		base.Destory();
 	}
 }
