@@ -55,21 +55,13 @@ public class SkillUpdateXXZZSJ : CSkillBase
         {
             lisTemp.AddRange(base.GetRes());
         }
-        // Indexes 0 to 2 are read without checking m_iCount, so fewer than three entries throws
-        // here; entries past the third get no resources preloaded.
-        if (UtilityRoleResource.GetMonsterRes(m_lisId[0]) != null)
+        // Resources are gathered for every configured summon id.
+        for (int i = 0; i < m_iCount; ++i)
         {
-            lisTemp.AddRange(UtilityRoleResource.GetMonsterRes(m_lisId[0]));
-        }
-
-        if (UtilityRoleResource.GetMonsterRes(m_lisId[1]) != null)
-        {
-            lisTemp.AddRange(UtilityRoleResource.GetMonsterRes(m_lisId[1]));
-        }
-
-        if (UtilityRoleResource.GetMonsterRes(m_lisId[2]) != null)
-        {
-            lisTemp.AddRange(UtilityRoleResource.GetMonsterRes(m_lisId[2]));
+            if (UtilityRoleResource.GetMonsterRes(m_lisId[i]) != null)
+            {
+                lisTemp.AddRange(UtilityRoleResource.GetMonsterRes(m_lisId[i]));
+            }
         }
 
 
