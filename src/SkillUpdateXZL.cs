@@ -85,23 +85,23 @@ public class SkillUpdateXZL : CSkillBase
         {
             lisTemp.AddRange(base.GetRes());
         }
-        // Indexes 0 to 3 are read without checking m_iMonsterCount, so fewer than four ids throws
-        // here.
-        if (UtilityRoleResource.GetMonsterRes(m_lisMonsterId[0]) != null)
+        // Indexes 0 to 3 are read only when the id list holds them, so fewer than four ids is
+        // allowed here.
+        if (m_lisMonsterId.Count > 0 && UtilityRoleResource.GetMonsterRes(m_lisMonsterId[0]) != null)
         {
             lisTemp.AddRange(UtilityRoleResource.GetMonsterRes(m_lisMonsterId[0]));
         }
 
-        if (UtilityRoleResource.GetMonsterRes(m_lisMonsterId[1]) != null)
+        if (m_lisMonsterId.Count > 1 && UtilityRoleResource.GetMonsterRes(m_lisMonsterId[1]) != null)
         {
             lisTemp.AddRange(UtilityRoleResource.GetMonsterRes(m_lisMonsterId[1]));
         }
 
-        if (UtilityRoleResource.GetMonsterRes(m_lisMonsterId[2]) != null)
+        if (m_lisMonsterId.Count > 2 && UtilityRoleResource.GetMonsterRes(m_lisMonsterId[2]) != null)
         {
             lisTemp.AddRange(UtilityRoleResource.GetMonsterRes(m_lisMonsterId[2]));
         }
-        if (UtilityRoleResource.GetMonsterRes(m_lisMonsterId[3]) != null)
+        if (m_lisMonsterId.Count > 3 && UtilityRoleResource.GetMonsterRes(m_lisMonsterId[3]) != null)
         {
             lisTemp.AddRange(UtilityRoleResource.GetMonsterRes(m_lisMonsterId[3]));
         }
