@@ -126,7 +126,7 @@ public class SkillUpdateXZLBANANA : CSkillBase
         for (int i = 0; i < SKILL_VALUE_COUNT; ++i)
         {
             cs.Write(m_lstValueScope[i]);
-            string strValue = UnityUtility.UtilityFunction.AnalyticalIntValue(m_lstValue[i]);
+            string strValue = i < m_lstValue.Count ? UnityUtility.UtilityFunction.AnalyticalIntValue(m_lstValue[i]) : "";
             cs.Write(strValue);
         }
         cs.Write(this.m_iAnimation);
@@ -333,8 +333,13 @@ public class SkillUpdateXZLBANANA : CSkillBase
             case (int)SKILL_STATUS.SKILL_STATUS_SHOOT_MIDDLE_END:
                 // Reached after EffCollisionEnter advanced the status; this registers the boom
                 // effect's collider callback and starts it, and it runs again every frame until
-                // EffectCallBack advances.
+                // EffectCallBack advances or the boom effect is gone.
                 EffectBase cEffect = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffectId);
+                if (cEffect == null)
+                {
+                    m_sUpdateStatus++;
+                    break;
+                }
                 cEffect.ColliderProperty.SetCallBack(EffectCallBack);
                 cEffect.ColliderProperty.Start(null, 0);
                 break;
