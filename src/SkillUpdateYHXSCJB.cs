@@ -215,6 +215,11 @@ public class SkillUpdateYHXSCJB : CSkillBase
 		{
 			colliderModule.Stop();
 		}
+		if (m_collider != null)
+		{
+			m_collider.CloseCheck();
+			m_collider.OnHitEnter = null;
+		}
 		base.Destory();
     }
 	
