@@ -102,6 +102,7 @@ public class SkillUpdateYHXXPF : CSkillBase
 
         m_bIsEffect = false;
         m_bIsColl = false;
+        m_colliders = new ColliderCheckObject[0];
         this.listEffPos.Clear();
 
         FightInfo m_info = new FightInfo();
@@ -254,7 +255,7 @@ public class SkillUpdateYHXXPF : CSkillBase
                     }
                     
                 }
-                if (GameTime.time - this.m_fCreateTime > this.m_lstHitTime && !m_bIsColl)  
+                if (GameTime.time - this.m_fCreateTime > this.m_lstHitTime && !m_bIsColl && (m_bIsEffect || this.m_iEffectId == 0))  
                 {
                     foreach (ColliderCheckObject col in m_colliders)
                     {
