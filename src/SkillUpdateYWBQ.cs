@@ -603,9 +603,9 @@ public class SkillUpdateYWBQ : CSkillBase
                             {
                                 EffectBase effBoom = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_lstEffectBoomBoomId[i]);
 
+                                m_lstEffectBoomBoomed[i] = true;
                                 if (effBoom != null)
                                 {
-                                    m_lstEffectBoomBoomed[i] = true;
                                     effBoom.ColliderProperty.Stop();
                                 }
                             }
