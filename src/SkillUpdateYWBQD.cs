@@ -645,8 +645,8 @@ public class SkillUpdateYWBQD : CSkillBase
                         ScreenShockController.GetInstance().Shock(m_iShakeId);
                     }
                     // The state advances when the one-shot animation stops reporting that it is
-                    // playing.
-                    if (!m_AnimationOnce.Update())
+                    // playing and the second volley has been fired.
+                    if (!m_AnimationOnce.Update() && m_bEffD)
                     {
                         //开始检测爆射状态
                         m_sUpdateStatus++;
@@ -657,8 +657,7 @@ public class SkillUpdateYWBQD : CSkillBase
             case SKILL_STATUS_SHOOT_MIDDLE_FOUR:
                 {
                     // The skill moves on only once all ten second-volley slots have finished. A
-                    // slot whose bomb never landed never finishes, and the skill then stays in
-                    // this state.
+                    // slot whose bomb never landed counts as finished once its timer runs out.
                     bool BoonedBool = true;
                     for (int Index = 0; Index < m_lstEffectBoomBoomedD.Length; ++Index)
                     {
@@ -708,6 +707,10 @@ public class SkillUpdateYWBQD : CSkillBase
                                     EffectManager.GetInstance().Delete(m_lstEffectBoomWarningIdD[Index]);
                                     m_lstEffectBoomBoomTimeD[Index] = GameTime.time;
 
+                                }
+                                else
+                                {
+                                    m_lstEffectBoomBoomedD[Index] = true;
                                 }
                             }
                         }
