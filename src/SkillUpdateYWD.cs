@@ -479,6 +479,7 @@ public class SkillUpdateYWD : CSkillBase
                     m_bTime = false;
                     m_sUpdateStatus++;
                     m_bIsEffect = false;
+                    m_bShake = false;
                     // m_fHitTime starts here, so second-wave hit windows have a base even before
                     // the second effect spawns.
                     m_fHitTime = GameTime.time;
@@ -565,7 +566,11 @@ public class SkillUpdateYWD : CSkillBase
                 }
                 if (!modAnimation.IsPlaying((ACTION_INDEX)m_iSkillAniMiddle))
                 {
-                    SingletonMono<ScreenShockController>.GetInstance().Shock(m_iShakeId);
+                    if (m_bShake == false)
+                    {
+                        SingletonMono<ScreenShockController>.GetInstance().Shock(m_iShakeId);
+                        m_bShake = true;
+                    }
 
                     // After the middle animation stops, the phase only moves on once
                     // m_fMiddleAniBreakTime plus 0.6 seconds have passed since the last clock
@@ -576,6 +581,7 @@ public class SkillUpdateYWD : CSkillBase
 
                         m_sUpdateStatus++;
                         m_bIsEffect = false;
+                        m_bShake = false;
                     }
                 }
                 break;
@@ -619,7 +625,7 @@ public class SkillUpdateYWD : CSkillBase
                     {
                         Debug.LogWarning("** FightCameraArea  is  Null**");
                     }
-                    m_sUpdateStatus++;
+                    m_sUpdateStatus = SKILL_STATUS_END;
                 }
                 break;
             case SKILL_STATUS_END:
