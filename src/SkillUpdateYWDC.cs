@@ -411,17 +411,17 @@ public class SkillUpdateYWDC : CSkillBase
                 }
             case SKILL_STATUS_SHOOT_END:
                 {
-                     // With m_iWarnEff equal to 0 this condition is never true, so the skill stays
-                     // in this state and never reaches the shockwaves.
-                     if (GameTime.time - m_fCreateTime > m_fWarnEffTime && m_iWarnEff != 0)
+                     // With m_iWarnEff equal to 0 no warning effect is placed, but the skill still
+                     // moves on to the shockwaves.
+                     if (GameTime.time - m_fCreateTime > m_fWarnEffTime)
                     {
                         // The warning effect is placed at the caster, rotated around the vertical
                         // axis by m_fWarnRot degrees relative to the caster's facing.
-                        if (m_fWarnRot!=0)
+                        if (m_fWarnRot!=0 && m_iWarnEff != 0)
                         {
                             m_iNowEffectId = SingletonMono<EffectManager>.GetInstance().AddEffectFixure(m_iWarnEff, m_cSourceRole.GetPos(), Quaternion.Euler(m_cSourceRole.GetTrans().localEulerAngles.x, m_cSourceRole.GetTrans().localEulerAngles.y + m_fWarnRot, m_cSourceRole.GetTrans().localEulerAngles.z));
                         }
-                        else
+                        else if (m_iWarnEff != 0)
                         {
                             m_iNowEffectId = SingletonMono<EffectManager>.GetInstance().AddEffectFixure(m_iWarnEff, m_cSourceRole.GetPos(), Quaternion.Euler(m_cSourceRole.GetTrans().localEulerAngles.x, m_cSourceRole.GetTrans().localEulerAngles.y, m_cSourceRole.GetTrans().localEulerAngles.z));
                         }
@@ -457,12 +457,12 @@ public class SkillUpdateYWDC : CSkillBase
                             {
                                 m_iNowEffectId = SingletonMono<EffectManager>.GetInstance().AddEffectFixure(m_iDCEffectId, m_cSourceRole.GetPos(), Quaternion.Euler(m_cSourceRole.GetTrans().localEulerAngles.x, m_cSourceRole.GetTrans().localEulerAngles.y + m_fEffRot + 90 * i, m_cSourceRole.GetTrans().localEulerAngles.z));
                                 // If the spawned effect has no ColliderCheckObject this adds null,
-                                // and the loops below skip null entries; the call on the next line
-                                // still dereferences it.
+                                // and null entries are skipped here and in the loops below.
                                 m_lstCollider.Add(Singleton<ActorManager>.GetInstance().GetObject(m_iNowEffectId).GetComponentInChildren<ColliderCheckObject>());
                                 // Each collider starts closed so nothing is hit before the first
                                 // damage window opens.
-                                m_lstCollider[i].CloseCheck();
+                                if (m_lstCollider[i] != null)
+                                    m_lstCollider[i].CloseCheck();
                             }
                         }
 
