@@ -62,6 +62,7 @@ public class SkillUpdateYWJS : CSkillBase
     private float m_fSpeed;//速度，过渡技能返回时用的到
     private bool m_bIsOffsetTime;//是否被偏移
     private bool m_bIsBreak;//石头特效是否碎掉
+    private bool m_bIsBurst;//本次施放是否已发射
 
     private Vector3 m_vecShootTarget;//射击目标点
 
@@ -163,6 +164,10 @@ public class SkillUpdateYWJS : CSkillBase
         if (vs7 != null)
             pairs.AddRange(vs7);
 
+        KeyValuePair<string, Type>[] vs8 = UtilityRoleResource.GetEffectResPath(m_iBoomEffect);
+        if (vs8 != null)
+            pairs.AddRange(vs8);
+
         return pairs.ToArray(); 
 
     }
@@ -184,6 +189,7 @@ public class SkillUpdateYWJS : CSkillBase
         m_fSpeed = 0;
         m_bIsOffsetTime = false;
         m_bIsBreak = false;
+        m_bIsBurst = false;
     }
     /// <summary>
     /// The field order here must match Read exactly. Hit entries are written as time, end and hurt
@@ -414,14 +420,14 @@ public class SkillUpdateYWJS : CSkillBase
                 m_sUpdateStatus++;
                 break;
             case SKILL_STATUS_SHOOT_MIDDLE:
-                // The shake flag is config copied by the copy constructor. Clearing it on this
-                // instance lets the burst fire only once per cast, because this state stays active
-                // until the animation ends.
-                if (GameTime.time - m_fSCCreateTime > m_fBreakTime && m_bIsShakeCamera)
+                // The burst gate is reset in Init, so the burst fires only once per cast, because
+                // this state stays active until the animation ends.
+                if (GameTime.time - m_fSCCreateTime > m_fBreakTime && !m_bIsBurst)
                 {
-                    m_bIsShakeCamera = false;
+                    m_bIsBurst = true;
                     m_lstNowEffectId.Clear();
-                    Player.Instance.m_cModCamera.ShakeCameraPosition(m_vecSCPosition, m_fSCTime);
+                    if (m_bIsShakeCamera)
+                        Player.Instance.m_cModCamera.ShakeCameraPosition(m_vecSCPosition, m_fSCTime);
                     for (int i = 0; i < m_lstEffectBoomed.Length;i++)
                     {
                         m_lstEffectBoomTime[i] = GameTime.time;
@@ -654,8 +660,8 @@ public class SkillUpdateYWJS : CSkillBase
                 bool isBoomed = true;
                 for (int i = 0; i < m_lstEffectBoomBoomed.Length; ++i)
                 {
-                    // A slot whose projectile never landed has no bomb marker, so its flag never
-                    // turns true and the skill stays in this state.
+                    // A slot whose projectile never landed has no bomb marker, so its flag is set
+                    // when the slot is marked as exploded.
                     if (!m_lstEffectBoomBoomed[i])
                     {
                         isBoomed = false;
@@ -663,7 +669,7 @@ public class SkillUpdateYWJS : CSkillBase
                 }
                 if (isBoomed)
                 {
-                    m_sUpdateStatus++;
+                    m_sUpdateStatus = SKILL_STATUS_SHOOT_MIDDLE_TWO;
                 }
                 for(int i = 0; i < m_lstEffectBoomed.Length; ++i)
                 {
@@ -699,6 +705,10 @@ public class SkillUpdateYWJS : CSkillBase
                                 SingletonMono<EffectManager>.GetInstance().Delete(m_lstEffectBoomId[i]);
                                 SingletonMono<EffectManager>.GetInstance().Delete(m_lstEffectBoomWarningId[i]);
                                 m_lstEffectBoomBoomTime[i] = GameTime.time;
+                            }
+                            else
+                            {
+                                m_lstEffectBoomBoomed[i] = true;
                             }
                         }
                     }
