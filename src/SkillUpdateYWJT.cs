@@ -71,6 +71,8 @@ public class SkillUpdateYWJT : CSkillBase
 
 	private float                   m_fSpeed;
 
+	private bool                    m_bHitDone;
+
 
 
 
@@ -186,6 +188,8 @@ public class SkillUpdateYWJT : CSkillBase
 		m_fSCCreateTime = 0.0f;
 
 		m_fSpeed = 0.0f;
+
+		m_bHitDone = false;
 	}
 
 
@@ -390,6 +394,8 @@ public class SkillUpdateYWJT : CSkillBase
 
 			// Speed is chosen so the run covers the current distance in m_fJumpTime seconds, e.g.
 			// 10 units over 2 s gives 5 units per second.
+			m_fSCCreateTime = GameTime.time;
+
 			m_fSpeed =  (m_cSourceRole.GetPos() - m_vecJumpPos).magnitude / m_fJumpTime;
 
 			modAnim.PlayAnimation((ACTION_INDEX)m_iJumpAnimation);
@@ -406,9 +412,9 @@ public class SkillUpdateYWJT : CSkillBase
 
 				// The run ends within 2 units of the jump point instead of at exactly zero
 				// distance, so a frame step that overshoots still finishes the move.
-				float dis = UnityEngine.Vector3.Distance (m_cSourceRole.GetPos (), m_vecJumpPos);
+				float dis = UnityEngine.Vector3.Distance (new Vector3 (m_cSourceRole.GetPos ().x, m_vecJumpPos.y, m_cSourceRole.GetPos ().z), m_vecJumpPos);
 
-				if (dis > 2.0f) {
+				if (dis > 2.0f && GameTime.time - m_fSCCreateTime < m_fJumpTime) {
 
 					// A fixed downward move each frame keeps the controller pressed to the ground
 					// while it runs.
@@ -420,7 +426,7 @@ public class SkillUpdateYWJT : CSkillBase
 					// the caster's own height.
 					m_cSourceRole.GetTrans().LookAt (new Vector3 (m_vecJumpPos.x, m_cSourceRole.GetPos ().y, m_vecJumpPos.z));
 
-				} else if (dis <= 2.0f) {
+				} else {
 
 					m_sUpdateStatus++;
 
@@ -467,19 +473,23 @@ public class SkillUpdateYWJT : CSkillBase
 
 				System.Collections.Generic.List<Role> roleLst2 =SceneManager.RoleMan.GetNearestEnmitys(m_cSourceRole);
 
-				// Clearing m_bIsShakeCamera makes the shake and the hit happen only once per cast,
+				// Setting m_bHitDone makes the shake and the hit happen only once per cast,
 				// after m_fBreakTime has passed since the skill animation started.
-				if(GameTime.time - m_fSCCreateTime > m_fBreakTime && m_bIsShakeCamera)
+				if(GameTime.time - m_fSCCreateTime > m_fBreakTime && !m_bHitDone)
 
 				{
 
 
 
-					m_bIsShakeCamera = false;
+					m_bHitDone = true;
 
 					//震屏效果
 
-					Player.Instance.m_cModCamera.ShakeCameraPosition (m_vecSCPosition, m_fSCTime);
+					if(m_bIsShakeCamera)
+					{
+						m_bIsShakeCamera = false;
+						Player.Instance.m_cModCamera.ShakeCameraPosition (m_vecSCPosition, m_fSCTime);
+					}
 
 					//对敌人产生伤害
 
