@@ -223,7 +223,7 @@ public class SkillUpdateYYBJ : CSkillBase
 
 			cs.Write(m_lstValueScope [i]);
 
-			string str = UtilityFunction.AnalyticalIntValue(m_lstValue [i]); 
+			string str = i < m_lstValue.Count ? UtilityFunction.AnalyticalIntValue(m_lstValue [i]) : ""; 
 
 			cs.Write(str);
 
@@ -395,6 +395,16 @@ public class SkillUpdateYYBJ : CSkillBase
 	public override void Destory()
 
 	{
+
+		if (m_iNowEffect != 0)
+
+		{
+
+			EffectManager.GetInstance().Delete(m_iNowEffect);
+
+			m_iNowEffect = 0;
+
+		}
 
 
 
@@ -590,6 +600,8 @@ public class SkillUpdateYYBJ : CSkillBase
 			// The bound effect lasts for the whole firing window and is removed only when the
 			// skill ends.
 			EffectManager.GetInstance().Delete(m_iNowEffect);
+
+			m_iNowEffect = 0;
 
 			return false;
 
