@@ -311,7 +311,7 @@ public class SkillUpdateYYC : CSkillBase
 
 
 
-			if (!modAnim.IsPlaying((ACTION_INDEX)m_iAnimation))
+			if (m_bIsCall && !modAnim.IsPlaying((ACTION_INDEX)m_iAnimation))
 
 			{
 
