@@ -422,7 +422,7 @@ public class SkillUpdateZMFL : CSkillBase
                         }
                         // This block reads m_iNowEffectId, which is set only when a target exists;
                         // without one it still holds the ready effect id or 0.
-                        if (m_fAnimationSpeed == 1)
+                        if (m_fAnimationSpeed == 1 && tempRole != null)
                         {
                             Singleton<ActorManager>.GetInstance().GetObject(m_iNowEffectId).GetComponent<EffectRadial>().SetCallBackFun(EffCollisionEnter);
 
@@ -455,7 +455,7 @@ public class SkillUpdateZMFL : CSkillBase
                         // The loop reads indexes 0 to 2 of m_lstNowEffectId, which are filled only
                         // when a target exists, and Init clears the list so each cast starts at
                         // index 0.
-                        if (m_fAnimationSpeed == 3.0f)
+                        if (m_fAnimationSpeed == 3.0f && tempRole != null)
                         {
                             for (int i = 0; i < 3; i++)
                             {
@@ -543,13 +543,12 @@ public class SkillUpdateZMFL : CSkillBase
         SingletonMono<EffectManager>.GetInstance().Delete(id);
 
         // A contact above the target's origin places the explosion at the target's position, and
-        // one below places it at the contact point. When both heights are equal, neither branch
-        // runs and effid keeps its value from an earlier hit or 0.
+        // one at or below places it at the contact point.
         if (contactPoints[0].point.y > m_cTargetRole.GetPos().y)
         {
             effid = SingletonMono<EffectManager>.GetInstance().AddEffectFixure(m_iBoomEffect, m_cTargetRole.GetPos(), m_cSourceRole.GetTrans().rotation);
         }
-        if (contactPoints[0].point.y < m_cTargetRole.GetPos().y)
+        if (contactPoints[0].point.y <= m_cTargetRole.GetPos().y)
         {
             effid = SingletonMono<EffectManager>.GetInstance().AddEffectFixure(m_iBoomEffect, contactPoints[0].point, m_cSourceRole.GetTrans().rotation);
         }
