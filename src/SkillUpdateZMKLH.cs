@@ -66,7 +66,7 @@ public class SkillUpdateZMKLH : CSkillBase
         for (int i = 0; i < 1; ++i)
         {
             cs.Write(m_lstValueScope[i]);
-            string valueStr = UnityUtility.UtilityFunction.AnalyticalIntValue(m_lstValue[i]);
+            string valueStr = i < m_lstValue.Count ? UnityUtility.UtilityFunction.AnalyticalIntValue(m_lstValue[i]) : string.Empty;
             cs.Write(valueStr);
         }
 
