@@ -321,7 +321,7 @@ public class SkillUpdateZMMD : CSkillBase
         SingletonMono<EffectManager>.GetInstance().Delete(id);
 
         Role role = RoleBaseFun.GetRoleScriptFromGo(go);
-        if (role != null)
+        if (role == null)
         {
         }
         else
