@@ -8,7 +8,7 @@ public class SkillUpdateZMXH : CSkillBase
 {
     /// <summary>
     /// The status values below are stepped through in order by Update; SHOOT_MIDDLE jumps by two to
-    /// SHOOT_MIDDLE_TWO and SHOOT_MIDDLE_ONE jumps by three to SHOOT_END, so renumbering any of
+    /// SHOOT_MIDDLE_TWO and SHOOT_MIDDLE_ONE jumps by two to SHOOT_END, so renumbering any of
     /// them breaks those jumps.
     /// </summary>
     private const Int16 SKILL_VALUE_COUNT = 1;
@@ -339,7 +339,7 @@ public class SkillUpdateZMXH : CSkillBase
                 {
                     // Skips SHOOT_MIDDLE_TWO, which belongs only to the path where the shield
                     // broke early, and goes to SHOOT_END.
-                    m_sUpdateStatus += 3;
+                    m_sUpdateStatus += 2;
                 }
 
                 break;
