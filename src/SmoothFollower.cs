@@ -45,7 +45,7 @@ public class SmoothFollower
         // equal the full gap when a frame outlasts the smoothing time.
         float accelerationBlend = Mathf.Min(1.0f, deltaTime / smoothingTime);
         velocity = velocity * (1 - accelerationBlend) + (targetPosition + targetMovement * prediction - position) * accelerationBlend;
-        position += velocity * Time.deltaTime;
+        position += velocity * deltaTime;
 
         return position;
     }
