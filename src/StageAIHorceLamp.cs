@@ -151,7 +151,7 @@ public class StageAIHorceLamp : StageState
                 if (m_IsFirst)
                 {
                     // If m_Items has a single item equal to m_FirtNotIndex this loop never ends;
-                    // EachDiff likewise loops forever on one item.
+                    // EachDiff repeats the only item when there is one.
                     do
                     {
                         sel = UnityEngine.Random.Range(0, m_Items.Length);
@@ -167,7 +167,7 @@ public class StageAIHorceLamp : StageState
                 {
                     sel = UnityEngine.Random.Range(0, m_Items.Length);
                 }
-                while (m_LastSelect == sel);
+                while (m_LastSelect == sel && m_Items.Length > 1);
                 m_LastSelect = sel;
             }
             else if (m_Type == Type.Both)
@@ -188,7 +188,7 @@ public class StageAIHorceLamp : StageState
                     {
                         sel = UnityEngine.Random.Range(0, m_Items.Length);
                     }
-                    while (m_LastSelect == sel);
+                    while (m_LastSelect == sel && m_Items.Length > 1);
                     m_LastSelect = sel;
                 }
             }
