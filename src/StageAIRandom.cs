@@ -113,16 +113,16 @@ public class StageAIRandom : StageState
                 int srcIndex;
                 if (m_Type == Type.FirstNot)
                 {
-                    // m_State is never changed from 0 here, so FirstNot applies on every
-                    // activation, not just the first.
-                    if (m_State == 0)
+                    // m_State is set to 1 after the first activation, so FirstNot applies
+                    // only to the first activation.
+                    if (m_State != 1)
                     {
                         do
                         {
                             sel = UnityEngine.Random.Range(0, saveList.Count);
                             srcIndex = srcList.IndexOf(saveList[sel]);
                         }
-                        while (srcIndex == m_FirtNotIndex);
+                        while (srcIndex == m_FirtNotIndex && saveList.Count > 1);
                         m_State = 0;
                     }
 
@@ -135,19 +135,19 @@ public class StageAIRandom : StageState
                         sel = UnityEngine.Random.Range(0, saveList.Count);
                         srcIndex = srcList.IndexOf(saveList[sel]);
                     }
-                    while (m_LastSelect == srcIndex);
+                    while (m_LastSelect == srcIndex && saveList.Count > 1);
                     m_LastSelect = srcIndex;
                 }
                 else if (m_Type == Type.Both)
                 {
-                    if (m_State == 0)
+                    if (m_State != 1)
                     {
                         do
                         {
                             sel = UnityEngine.Random.Range(0, saveList.Count);
                             srcIndex = srcList.IndexOf(saveList[sel]);
                         }
-                        while (m_LastSelect == srcIndex || srcIndex == m_FirtNotIndex);
+                        while ((m_LastSelect == srcIndex || srcIndex == m_FirtNotIndex) && saveList.Count > 1);
                         m_LastSelect = srcIndex;
                         m_State = 0;
                     }
@@ -158,13 +158,17 @@ public class StageAIRandom : StageState
                             sel = UnityEngine.Random.Range(0, saveList.Count);
                             srcIndex = srcList.IndexOf(saveList[sel]);
                         }
-                        while (m_LastSelect == srcIndex);
+                        while (m_LastSelect == srcIndex && saveList.Count > 1);
                         m_LastSelect = srcIndex;
                     }
                 }
                 StageExParam.ExParam(saveList[sel].OnAction);
                 // Removing the pick keeps the picks within one activation distinct.
                 saveList.RemoveAt(sel);
+            }
+            if (m_Type == Type.FirstNot || m_Type == Type.Both)
+            {
+                m_State = 1;
             }
 
             //全部激活
