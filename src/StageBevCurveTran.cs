@@ -116,8 +116,8 @@ public class StageBevCurveTran : UpdateBevBase
         }
 
         // Each note's callback fires when time first reaches that note. The last note stops
-        // movement at B. Time does not advance while the index is 0, so that first pass only moves
-        // the index to 1.
+        // movement at B. Time also advances while the index is 0, until the first note is reached
+        // and the index moves to 1.
         if (m_MoveType == MoveType.AtoB)
         {
             if (m_Time >= m_Notes[m_CurIndex].m_Time)
@@ -138,7 +138,7 @@ public class StageBevCurveTran : UpdateBevBase
                     m_CurIndex++;
                 }
             }
-            if (m_CurIndex != 0)
+            if (m_CurIndex != 0 || m_Time < m_Notes[0].m_Time)
             {
                 m_Time += GameTime.deltaTime;
             }
@@ -147,11 +147,16 @@ public class StageBevCurveTran : UpdateBevBase
 
         if (m_MoveType == MoveType.BtoA)
         {
-            // Reads note m_CurIndex - 1, so entering BtoA with index 0 throws. The index is never
-            // lowered here, so this only ends when the index is 0.
+            // Reads note m_CurIndex - 1; at index 0 the target is at A, so the first pass ends
+            // there. The index drops by one at each note passed, and this ends when it reaches 0.
+            if (m_CurIndex == 0)
+            {
+                m_CurIndex = 1;
+            }
             if (m_Time <= m_Notes[m_CurIndex - 1].m_Time)
             {
                 EventUtility.SafeDo(m_Notes[m_CurIndex - 1].m_CallBack);
+                m_CurIndex--;
                 if (m_CurIndex <= 0)
                 {
                     m_MoveType = MoveType.A;
@@ -161,8 +166,8 @@ public class StageBevCurveTran : UpdateBevBase
                     return false;
                 }
             }
-            // Time stays put while the index is at the last note.
-            if (m_CurIndex != m_Notes.Length - 1)
+            // Time also drops while the index is at the last note, until the note below it is reached.
+            if (m_CurIndex != m_Notes.Length - 1 || m_Time > m_Notes[m_CurIndex - 1].m_Time)
             {
                 m_Time -= GameTime.deltaTime;
             }
