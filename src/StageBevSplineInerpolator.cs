@@ -52,6 +52,7 @@ public class StageBevSplineInerpolator : UpdateBevBase
 	{
 		Reset ();
 		this.m_Target = target;
+		this.m_MoveType = movetype;
 		// The backward run plays at this multiple of the forward rate, e.g. atob 2 s and btoa 1 s
 		// gives speed 2, so the same time scale is covered twice as fast.
 		this.m_BtoASpeed = atobtime / btoatime;
@@ -79,7 +80,7 @@ public class StageBevSplineInerpolator : UpdateBevBase
 					if (i != tranNodes.Length - 1) {
 						rot = Quaternion.LookRotation (poslist[i + 1] - poslist[i],tranNodes[i].up);
 					} else {
-						rot = rotlist [i - 1];
+						rot = mNodes [i - 1].Rot;
 					} 
 					AddPoint (poslist [i], rot, singletime * i, new Vector2 (0.0f, 1.0f));
 				}
