@@ -58,14 +58,14 @@ public class StageBevTranByRigidbody : UpdateBevBase {
 			if (m_TranType == TranType.Pos||m_TranType == TranType.Both)
 			{
 			
-					// The speed is added, not set, so calling ChangeBev twice with the same
-					// direction adds the speed twice.
-					Singleton< StageManagerRot >.GetInstance().AddVelPos(m_Target,m_IsLocal, m_PosSpeed*dir);
+					// The speed is set, not added, so calling ChangeBev twice with the same
+					// direction keeps the same speed.
+					Singleton< StageManagerRot >.GetInstance().SetVelPos(m_Target,m_IsLocal, m_PosSpeed*dir);
 			}
 			if (m_TranType == TranType.Rot||m_TranType == TranType.Both)
 			{
 			
-					Singleton< StageManagerRot >.GetInstance().AddVelRots(m_Target,m_IsLocal, m_RotSpeed*dir);
+					Singleton< StageManagerRot >.GetInstance().SetVelRot(m_Target,m_IsLocal, m_RotSpeed*dir);
 			}
 		}else{
 			// NONE sets the stored velocities back to zero instead of adding to them.
