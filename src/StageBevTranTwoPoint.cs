@@ -216,7 +216,7 @@ public class StageBevTranTwoPoint : UpdateBevBase
 		{
 			// A zero time gives a step that covers the whole distance in the current frame, so the
 			// target reaches the end point on the next update.
-			return (targetPos - srPos) * timelevel / (GameTime.deltaTime * timelevel);
+			return (targetPos - srPos) / (GameTime.deltaTime * timelevel);
 		}
 
 		// Lerp from zero by 1/(time*timelevel) gives the offset per scaled unit; for example, an
