@@ -262,12 +262,12 @@ using System.Linq;
 		{
 			if (m_State == StateActive)
 			{
-				// A stay timer that stops updating ends the wait; when the last index has been
-				// reached, the sequence goes to C instead of starting another spline.
+				// A stay timer that stops updating ends the wait; when the index is past the
+				// last item, the sequence goes to C instead of starting another spline.
 				if ( m_BevAfterAWhile != null && !m_BevAfterAWhile.Update())
 				{
 					StageExParam.ExParam(m_Items[m_CurIndex].OnBTimeEnd);
-					if (m_CurIndex >= (m_Items.Length - 1))
+					if (m_CurIndex >= m_Items.Length)
 						To(StateC);
 					else
 					{
@@ -276,19 +276,25 @@ using System.Linq;
 						{
 							StageExParam.ExParam(m_Items[m_CurIndex].OnB);
 							m_CurIndex++;
-							ResetStayTime();
+							if (m_CurIndex >= m_Items.Length)
+								To(StateC);
+							else
+								ResetStayTime();
 						}
 					}
 				}
 				if (m_BevSpline != null)
 				{
-					// A finished spline moves to the next item's stay time. The index can then
-					// point past the last item, and the check above catches that.
+					// A finished spline moves to the next item's stay time, or to C after the
+					// last item.
 					if(!m_BevSpline.Update())
 					{
 						StageExParam.ExParam(m_Items[m_CurIndex].OnB);
 						m_CurIndex++;
-						ResetStayTime();
+						if (m_CurIndex >= m_Items.Length)
+							To(StateC);
+						else
+							ResetStayTime();
 					}
 				}
 				// Editor-only shortcut: Ctrl+Q skips the sequence, unlocks the camera and fires
