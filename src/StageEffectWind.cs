@@ -191,7 +191,7 @@ public class StageEffectWind : StageState {
 	
 	void OnTriggerEnter(UnityEngine.Collider other)
 	{
-		if(other.gameObject.layer > layer.value) return;
+		if((layer.value & (1 << other.gameObject.layer)) == 0) return;
 		
 		var role = NS_RoleBaseFun.RoleBaseFun.GetRoleScriptFromGo(other.gameObject);
 		if(role != null)
@@ -204,7 +204,7 @@ public class StageEffectWind : StageState {
 	
 	void OnTriggerExit(UnityEngine.Collider other)
 	{
-		if(other.gameObject.layer > layer.value) return;
+		if((layer.value & (1 << other.gameObject.layer)) == 0) return;
 		
 		var role = NS_RoleBaseFun.RoleBaseFun.GetRoleScriptFromGo(other.gameObject);
 		if(role != null)
