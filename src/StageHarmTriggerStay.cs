@@ -1,9 +1,9 @@
 /*
  * Hurts qualifying characters at once on entry and then again and again while they stay, throttled
  * by one timer shared by every collider in the zone. OnTriggerEnter hits and restarts the timer.
- * Update advances the timer with GameTime and zeroes it once it reaches m_DeltaTime. OnTriggerStay
- * hits only while the timer is at or above that interval, that is, between the Update that crosses
- * it and the next Update.
+ * Update advances the timer with GameTime; FixedUpdate zeroes it once it reaches m_DeltaTime and
+ * opens a window for that one physics step. OnTriggerStay hits only inside that window, so each
+ * staying character is hurt once per interval.
  */
 using UnityEngine;
 
@@ -46,6 +46,10 @@ public class StageHarmTriggerStay : StageState
     /// interval for all.
     /// </summary>
     private float m_Time;
+    /// <summary>
+    /// True during the one physics step in which staying characters are hurt.
+    /// </summary>
+    private bool m_StayHit;
 
     public override void Reset()
     {
@@ -122,8 +126,8 @@ public class StageHarmTriggerStay : StageState
         }
 
         // With m_DeltaTime at 1.5, stay hits are blocked until Update has summed at least 1.5
-        // seconds of frame time.
-        if (m_Time < m_DeltaTime)
+        // seconds of frame time and FixedUpdate has opened the window.
+        if (!m_StayHit)
         {
             return;
         }
@@ -157,14 +161,18 @@ public class StageHarmTriggerStay : StageState
 
     void Update()
     {
-        // The timer is zeroed on the frame after the threshold is reached, not in OnTriggerStay,
-        // which leaves a one-frame window in which staying characters are hurt.
-        if(m_Time >= m_DeltaTime)
+        // The timer is zeroed in FixedUpdate, which leaves a one-physics-step window in which
+        // staying characters are hurt.
+        m_Time += GameTime.deltaTime;
+    }
+
+    void FixedUpdate()
+    {
+        m_StayHit = m_Time >= m_DeltaTime;
+        if (m_StayHit)
         {
             m_Time = 0;
-            return;
         }
-        m_Time += GameTime.deltaTime;
     }
 
 }
