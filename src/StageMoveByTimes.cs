@@ -107,6 +107,11 @@ public class StageMoveByTimes : StageState {
 
     protected void To(int state)
     {
+		if (m_BevBy == null)
+		{
+			UnityEngine.Debug.LogWarning(DU.Warning("NO such obj"));
+			return;
+		}
 
 		// && binds tighter than ||, so this reads StatePositive || (StateRevert && currently
 		// Dispositive); a revert from any other state falls to the next branch.
@@ -224,8 +229,8 @@ public class StageMoveByTimes : StageState {
 	}
 
     /// <summary>
-    /// m_BevBy is only created when a target exists; with no target, Update logs a warning instead
-    /// of moving.
+    /// m_BevBy is only created when a target exists; with no target, a command logs a warning
+    /// instead of moving.
     /// </summary>
     public override void Reset()
     {
