@@ -117,7 +117,10 @@ public class StagePushBoxByCharacterController : StageState
             args.State = StateActive;
         }
         else if (args.State == StateActive)
-            return false;
+        {
+            CheckCollide();
+            return true;
+        }
 
         if (args.State == StateActive && m_State != StateActive)
         {
@@ -175,11 +178,12 @@ public class StagePushBoxByCharacterController : StageState
             CallButtonUp(m_CodeD);
 
             CallButtonHook(m_CodeAct, false);
+            m_BevButtonHook.Reset();
         }
     }
 
     /// <summary>
-    /// Rays go forward, right, down and left from the box, in that order. The first one that hits
+    /// Rays go forward, right, back and left from the box, in that order. The first one that hits
     /// the player fires Excute with 100 + the ray's index and stops. If no ray hits, the box is
     /// deactivated.
     /// </summary>
@@ -205,7 +209,7 @@ public class StagePushBoxByCharacterController : StageState
                 return;
             }
         }
-        hits = Physics.RaycastAll(m_TranXiangzi.transform.position, Vector3.down, m_CastDistance);
+        hits = Physics.RaycastAll(m_TranXiangzi.transform.position, Vector3.back, m_CastDistance);
         foreach (RaycastHit h in hits)
         {
             if (StageTriggerCollider.IsPlayer(h.collider.gameObject))

@@ -408,5 +408,47 @@ namespace Program.Tests
             Game.Frames(2);
             Assert.Equal(CONTROL_STATE.IDLE, p.modMFS.GetCurrentStateId());
         }
+
+        [Fact]
+        public void PushBoxActivatedByItsCommandGrabsThePlayerOnHisSideAndOnePressRegrabsAfterABreak()
+        {
+            Game.Start();
+            Player p = Player.Instance;
+            p.SetPos(new Vector3(-20f, 0.2f, -22f));
+            Game.Frames(5);
+            GameObject boxGo = new GameObject("Crate");
+            boxGo.SetActive(false);
+            boxGo.transform.position = new Vector3(-20f, 0.5f, -20f);
+            CharacterController cc = boxGo.AddComponent<CharacterController>();
+            cc.height = 1f;
+            cc.radius = 0.5f;
+            Vector3[] sides = { Vector3.forward, Vector3.right, Vector3.back, Vector3.left };
+            Transform[] points = new Transform[4];
+            for (int i = 0; i < 4; i++)
+            {
+                points[i] = new GameObject("Point" + i).transform;
+                points[i].parent = boxGo.transform;
+                points[i].localPosition = sides[i] * 1.5f + new Vector3(0f, -0.4f, 0f);
+            }
+            StagePushBoxByCharacterController push = boxGo.AddComponent<StagePushBoxByCharacterController>();
+            push.m_TranXiangzi = cc;
+            push.m_TranPoints = points;
+            boxGo.SetActive(true);
+            Game.Frames(1);
+
+            // The player stands behind the crate (-z): its 激活 command finds him there, at point 2.
+            push.SendCmd(StagePushBoxByCharacterController.StateActive);
+            Assert.Equal(StagePushBoxByCharacterController.StateActive, push.State);
+            Input.PressKey(KeyCode.F);
+            Game.Frames(2);
+            Assert.Equal(StagePushBoxByCharacterController.StateHook, push.State);
+            Assert.Equal(points[2].position.z, p.GetPos().z, 2);
+
+            push.SendCmd(StagePushBoxByCharacterController.StateBreak);
+            Assert.Equal(StagePushBoxByCharacterController.StateUnhook, push.State);
+            Input.PressKey(KeyCode.F);
+            Game.Frames(2);
+            Assert.Equal(StagePushBoxByCharacterController.StateHook, push.State);
+        }
     }
 }
