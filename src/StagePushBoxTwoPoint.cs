@@ -212,6 +212,7 @@ public class StagePushBoxTwoPoint : StageState
             CallButtonUp(m_KeycodeAtoB);
             CallButtonUp(m_KeycodeBtoA);
             CallButtonHook(m_ActCode, false);
+            m_BevButtonHook.Reset();
         }
     }
 
