@@ -140,6 +140,8 @@ public class StageQTEAnimateCtrl : StageState
                 {
                     m_State = StateEnd;
 
+                    StageRoleCtl.QTEToMFS ();
+
                     StageExParam.ExParam (OnEnd);
                 }
             }
