@@ -281,10 +281,10 @@ public class StageQTECurveAbsolute : StageState {
             if (StageRoleCtl.MFSToQTE(null, OnHurt))
             {
                 m_State = StateBtoA;
-                m_BevCurvePlayer.ChangeBev(StageBevCurveTran.MoveType.AtoB);
+                m_BevCurvePlayer.ChangeBev(StageBevCurveTran.MoveType.BtoA);
                 if (m_CameraType == CameraType.Curve)
                 {
-                    m_BevCurveCamera.ChangeBev(StageBevCurveTran.MoveType.AtoB);
+                    m_BevCurveCamera.ChangeBev(StageBevCurveTran.MoveType.BtoA);
                 }
                 else
                 {

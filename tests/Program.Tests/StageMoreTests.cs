@@ -450,5 +450,33 @@ namespace Program.Tests
             Game.Frames(2);
             Assert.Equal(StagePushBoxByCharacterController.StateHook, push.State);
         }
+
+        [Fact]
+        public void CurveMoveSentBackFromBCarriesThePlayerBackToA()
+        {
+            Player p = Game.StartOnGround();
+            GameObject go = new GameObject("Slide");
+            go.SetActive(false);
+            Transform a = new GameObject("WayA").transform, b = new GameObject("WayB").transform;
+            a.position = new Vector3(0f, 0f, 0f);
+            b.position = new Vector3(0f, 0f, 6f);
+            StageQTECurveAbsolute curve = go.AddComponent<StageQTECurveAbsolute>();
+            StageQTECurveAbsolute.PlayerSubNote na = new StageQTECurveAbsolute.PlayerSubNote(), nb = new StageQTECurveAbsolute.PlayerSubNote();
+            na.m_Tran = a;
+            nb.m_Tran = b;
+            nb.m_Time = 0.5f;
+            curve.m_PlayerSubNotes = new StageQTECurveAbsolute.PlayerSubNote[] { na, nb };
+            curve.m_IsLocal = false;
+            go.SetActive(true);
+            Game.Frames(1);
+            curve.SendCmd(StageQTECurveAbsolute.StateB);
+            Assert.Equal(6f, p.GetPos().z, 1);
+            curve.SendCmd(StageQTECurveAbsolute.StateBtoA);
+            Game.Frames(10);
+            Assert.InRange(p.GetPos().z, 0.5f, 5.5f);
+            Game.Frames(40);
+            Assert.Equal(StageQTECurveAbsolute.StateA, curve.State);
+            Assert.Equal(0f, p.GetPos().z, 1);
+        }
     }
 }
