@@ -551,6 +551,7 @@ public class StageQTEPushHolder : StageState
 
     void MoveOutPoint()
     {
+        StageRoleCtl.GetModAnim().SetCurSpeed (1.0f);
         StageRoleCtl.QTEToMFS();
     }
 
