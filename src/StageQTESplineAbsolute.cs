@@ -202,6 +202,10 @@ public class StageQTESplineAbsolute : StageState
         }
         else if ((state == StateAtoB) || ((state == StateRevert) && (m_State == StateA || m_State == StateBtoA)))
         {
+            if (m_State == StateAtoB)
+            {
+                ResetPlayerStart();
+            }
             m_State = StateAtoB;
             // Switch to scripted control before moving the player, so normal movement does not
             // fight the spline.
@@ -240,14 +244,20 @@ public class StageQTESplineAbsolute : StageState
         }
         else if (state == StateStop)
         {
-            // Stop uses m_BevSplinePlayer without a null check, so it throws if no forward move
-            // has run since the component loaded.
+            // Stop skips the interpolators if no forward move has run since the component loaded.
+            bool wasMoving = (m_State == StateAtoB);
             m_State = StateStop;
             StageRoleCtl.QTEToMFS();
-            ResetPlayerStart();
+            if (wasMoving)
+            {
+                ResetPlayerStart();
+            }
 
-            m_BevSplinePlayer.ChangeBev(StageBevSplineInerpolator.MoveType.NONE);
-            if (m_CameraType == CameraType.Curve)
+            if (m_BevSplinePlayer != null)
+            {
+                m_BevSplinePlayer.ChangeBev(StageBevSplineInerpolator.MoveType.NONE);
+            }
+            if (m_CameraType == CameraType.Curve && m_BevSplineCamera != null)
             {
                 m_BevSplineCamera.ChangeBev(StageBevSplineInerpolator.MoveType.NONE);
             }
