@@ -162,7 +162,9 @@ public class StageRotateArmBy : StageState
             if (m_State != StageRotateArmBy.StateBreak)
             {
                 m_BevAudioPush.ChangeBev(StageBevAudioAttach.BevType.Stop);
+                // To releases the keys and the lever, so it can be grabbed again after a break.
                 To(StageRotateArmBy.StateBreak);
+                StageExParam.ExParam(OnBreak);
 
             }
         }
@@ -177,6 +179,7 @@ public class StageRotateArmBy : StageState
             CallButtonUp(m_KeycodePositive);
             CallButtonUp(m_keycodeDispositive);
             CallButtonHook(m_ActCode, false);
+            m_BevButtonHook.Reset();
         }
     }
 
