@@ -193,6 +193,7 @@ public class StageRotateArmTwoPoint : StageState
             CallButtonUp(m_KeycodeAtoB);
             CallButtonUp(m_KeycodeBtoA);
             CallButtonHook(m_ActCode, false);
+            m_BevButtonHook.Reset();
         }
 
     }
@@ -200,7 +201,7 @@ public class StageRotateArmTwoPoint : StageState
     protected void Update()
     {
         // The hook key is polled only when the lever can be grabbed or is already held.
-        if (m_State == StateActive || m_State == StateHook)
+        if (m_State == StateActive || m_State == StateHook || m_State == StateAtoBBack || m_State == StateBtoABack)
         {
             if (m_BevButtonHook != null)
                 m_BevButtonHook.Update();
@@ -324,6 +325,8 @@ public class StageRotateArmTwoPoint : StageState
                     StageRoleCtl.QTEToMFS();
                     m_BevBack.ChangeBev(StageBevTranTwoPoint.MoveType.BtoA);
                     m_State = StateAtoBBack;
+                    // The player let go here, so the next hook key press grabs again.
+                    m_BevButtonHook.Reset();
                     m_BevAudioPush.ChangeBev(StageBevAudioAttach.BevType.Stop);
                     StageExParam.ExParam(OnAtoBBack);
                 }
@@ -347,6 +350,7 @@ public class StageRotateArmTwoPoint : StageState
                     StageRoleCtl.QTEToMFS();
                     m_BevBack.ChangeBev(StageBevTranTwoPoint.MoveType.AtoB);
                     m_State = StateBtoABack;
+                    m_BevButtonHook.Reset();
                     m_BevAudioPush.ChangeBev(StageBevAudioAttach.BevType.Stop);
                     StageExParam.ExParam(OnBtoABack);
                 }

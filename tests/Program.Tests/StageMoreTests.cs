@@ -151,6 +151,12 @@ namespace Program.Tests
             Input.PressKey(KeyCode.F);
             Game.Frames(2);
             Assert.Same(pivot, p.GetTrans().parent);
+            // A break lets go of the lever, and one press of F grabs it again.
+            lever.SendCmd(StageRotateArmTwoPoint.StateBreak);
+            Assert.Null(p.GetTrans().parent);
+            Input.PressKey(KeyCode.F);
+            Game.Frames(2);
+            Assert.Same(pivot, p.GetTrans().parent);
             Input.HoldKey(KeyCode.W);
             Game.Frames(3);
             Assert.True(p.roleGameObject.RoleAnimation.IsPlaying("PushForward"));
