@@ -146,9 +146,9 @@ public class StageSpawnInterval : StageState
     {
         if (m_State == StateActive)
         {
-            if (m_Time <= 0)
+            if (m_Time <= 0 && m_Index < m_Items.Count)
             {
-                // An empty m_Items throws here on the first active frame.
+                // An empty m_Items spawns nothing and goes straight to the end check below.
                 StageSpawnItem item = m_Items[m_Index];
                 // The index advances before spawning, so the end check below sees the last item
                 // once it has been released.
