@@ -211,8 +211,12 @@ public class StageSpawnWave : StageState
             {
                 this.m_Index = 1;
             }
-            StageSpawnItem item = this.m_Items[this.m_Index];
-            m_BevUpdateAfterAWhile = new BevUpdateAfterAWhile(item.m_AfterAWhile);
+            // With only the opening item there is nothing to loop, so no further wave is timed.
+            if (m_Index < m_Items.Count)
+            {
+                StageSpawnItem item = this.m_Items[this.m_Index];
+                m_BevUpdateAfterAWhile = new BevUpdateAfterAWhile(item.m_AfterAWhile);
+            }
         }
         else if (m_Type == TYPE.WAVE)
         {

@@ -318,5 +318,42 @@ namespace Program.Tests
             Game.Frames(3);
             Assert.True(leaf.IsPlaying("Open"));
         }
+    
+
+        [Fact]
+        public void BossSpawnerWithOnlyItsOpeningWaveWaitsForTheBossWithoutSpawningMore()
+        {
+            Game.StartOnGround();
+            GameObject waveGo = new GameObject("BossWave");
+            foreach (string name in new[] { "P1", "P2" })
+            {
+                GameObject point = new GameObject(name);
+                point.transform.parent = waveGo.transform;
+                point.transform.localPosition = new Vector3(name == "P1" ? -8 : 8, 0.1f, 0);
+            }
+            StageSpawnWave wave = waveGo.AddComponent<StageSpawnWave>();
+            wave.m_Type = StageSpawnWave.TYPE.BOSS;
+            wave.m_BossID = 77;
+            StageSpawnPoint boss = new StageSpawnPoint(), minion = new StageSpawnPoint();
+            boss.m_Count = 1; boss.m_TranName = "P1"; boss.ObjectType = 101; boss.ID = 77;
+            minion.m_Count = 1; minion.m_TranName = "P2"; minion.ObjectType = 101; minion.ID = 78;
+            StageSpawnWave.StageSpawnItem item = new StageSpawnWave.StageSpawnItem();
+            item.m_Value = new List<StageSpawnPoint> { boss, minion };
+            wave.m_Items.Add(item);
+            Game.Frames(1);
+            wave.SendCmd(0);
+            Game.Frames(2);
+            List<Role> spawned = SceneManager.RoleMan.GetAllMonsters(ROLE_TYPE.RT_MONSTER).FindAll(r => r.SpawnInfo.ID == 77 || r.SpawnInfo.ID == 78);
+            Assert.Equal(2, spawned.Count);
+
+            StageSpawnWave.Kill(spawned.Find(r => r.SpawnInfo.ID == 78));
+            Game.Frames(200);   // the body lies a while before the role counts as dead
+            Assert.Empty(EngineHost.Exceptions);
+            Assert.Single(SceneManager.RoleMan.GetAllMonsters(ROLE_TYPE.RT_MONSTER).FindAll(r => (r.SpawnInfo.ID == 77 || r.SpawnInfo.ID == 78) && r.isAlive()));
+
+            StageSpawnWave.Kill(spawned.Find(r => r.SpawnInfo.ID == 77));
+            Game.Frames(200);
+            Assert.Equal(1, wave.State);   // the spawner's Disactive once all have died
+        }
     }
 }
