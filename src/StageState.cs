@@ -31,7 +31,7 @@ public class StageState : MonoBehaviour
     {
         bool bActive = obj.gameObject.activeSelf;
         obj.SetActive(true);
-        StageState[] states = obj.GetComponentsInChildren<StageState>();
+        StageState[] states = obj.GetComponentsInChildren<StageState>(true);
         foreach (StageState item in states)
         {
             item.m_IsDynamic = bo;
