@@ -117,7 +117,7 @@ public class StageTake : StageState
 
     void OnTriggerExit(Collider other)
     {
-        if (!GetEnable())
+        if (!GetEnable() && !m_Info.ContainsKey(other.transform))
         {
             return;
         }

@@ -355,5 +355,26 @@ namespace Program.Tests
             Game.Frames(200);
             Assert.Equal(1, wave.State);   // the spawner's Disactive once all have died
         }
+
+        [Fact]
+        public void TakingZoneSwitchedOffStillLetsThePlayerGoWhenHeLeaves()
+        {
+            Player p = Game.StartAtOrigin();
+            Transform parent = p.GetTrans().parent;
+            GameObject raft = new GameObject("Raft");
+            raft.transform.position = new Vector3(-12, 1, 8);
+            raft.AddComponent<BoxCollider>().size = new Vector3(4, 2, 4);
+            StageTake take = raft.AddComponent<StageTake>();
+            take.m_TakeType = StageTake.TakeType.Role;
+            Game.Frames(2);
+            p.SetPos(new Vector3(-12, 0.1f, 8));
+            Game.Frames(3);
+            Assert.Same(raft.transform, p.GetTrans().parent);
+
+            take.SendCmd(StageState.StateDisable);
+            p.SetPos(Vector3.zero);
+            Game.Frames(3);
+            Assert.Same(parent, p.GetTrans().parent);
+        }
     }
 }
