@@ -80,6 +80,7 @@ public class StageTriggerColliderObj : StageState
         else if (args.State == StateDisactive && m_State != StateDisactive)
         {
             m_State = StateDisactive;
+            m_Target = null;
             StageExParam.ExParam(OnDisactive);
         }
         return true;
@@ -216,9 +217,9 @@ public class StageTriggerColliderObj : StageState
             {
                 if ((object)role == (object)Player.Instance)
                 {
-                    // Exit passes the collider's transform, while enter passes role.GetTrans(); in
-                    // OnlyOne mode these must be the same transform or the exit is ignored.
-                    To(StateExit, other.transform);
+                    // Exit passes role.GetTrans(), as enter does; in OnlyOne mode these must be
+                    // the same transform or the exit is ignored.
+                    To(StateExit, role.GetTrans());
                     return;
                 }
             }

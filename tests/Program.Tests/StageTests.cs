@@ -357,6 +357,31 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void OnlyOneZoneSwitchedOffWhileThePlayerIsInsideSeesHimEnterAgainOnceBackOn()
+        {
+            Player p = Game.StartAtOrigin();
+            GameObject zone = new GameObject("ObjZone");
+            zone.transform.position = new Vector3(-12, 1, 8);
+            zone.AddComponent<BoxCollider>().size = new Vector3(4, 2, 4);
+            StageTriggerColliderObj trigger = zone.AddComponent<StageTriggerColliderObj>();
+            trigger.m_Type = StageTriggerColliderObj.Type.Player;
+            int enters = 0;
+            trigger.EventOnEnters += () => enters++;
+            Game.Frames(2);
+            p.SetPos(new Vector3(-12, 0.1f, 8));
+            Game.Frames(3);
+            Assert.Equal(1, enters);
+
+            trigger.SendCmd(StageTriggerColliderObj.StateDisactive);
+            p.SetPos(Vector3.zero);
+            Game.Frames(3);
+            trigger.SendCmd(StageTriggerColliderObj.StateActive);
+            p.SetPos(new Vector3(-12, 0.1f, 8));
+            Game.Frames(3);
+            Assert.Equal(2, enters);
+        }
+
+        [Fact]
         public void TakingZoneSwitchedOffStillLetsThePlayerGoWhenHeLeaves()
         {
             Player p = Game.StartAtOrigin();
