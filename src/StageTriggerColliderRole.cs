@@ -92,6 +92,8 @@ public class StageTriggerColliderRole : StageState
                 // callbacks still work because only Disactive blocks them.
                 m_State = StateEnter;
                 StageExParam.ExParam(OnEnters, role);
+                if (EventOnEnters != null)
+                    EventOnEnters();
             }
             if (state == StateStay)
             {
@@ -106,6 +108,8 @@ public class StageTriggerColliderRole : StageState
 
                 m_State = StateExit;
                 StageExParam.ExParam(OnExits, role);
+                if (EventOnExits != null)
+                    EventOnExits();
             }
         }
     }
