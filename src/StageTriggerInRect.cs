@@ -137,9 +137,9 @@ public class StageTriggerInRect : StageState
                     // Snaps first so a stiff-pull target already sits at the centre before its
                     // tween would get there.
                     pair.Key.transform.position = new Vector3(m_Rect.center.x, pair.Key.transform.position.y, m_Rect.center.y);
+                    // Unlike the Update path, this forces an enter even for targets already inside.
+                    To(StateEnter, pair.Key);
                 }
-                // Unlike the Update path, this forces an enter even for targets already inside.
-                To(StateEnter, pair.Key);
             }
         }
         return true;
@@ -184,14 +184,14 @@ public class StageTriggerInRect : StageState
     public void Update()
     {
 
-        if (m_State == StateActive)
+        if (m_State == StateActive || m_State == StateEnter || m_State == StateExit)
         {
             // Copy again, since To changes m_Targets inside the loop.
             Dictionary<GameObject, bool> fake = new Dictionary<GameObject, bool>(m_Targets);
             foreach (KeyValuePair<GameObject, bool> pair in fake)
             {
                 // A target without a collider is never tested and never enters on its own.
-                if (pair.Key.collider != null)
+                if (pair.Key != null && pair.Key.collider != null)
                 {
                     if (TransformUtility.IsRectInRect(TransformUtility.GetXZFromBound(pair.Key.collider.bounds), m_Rect))
                     {
@@ -228,7 +228,7 @@ public class StageTriggerInRect : StageState
                 }
                 
                 //防止不再update
-                if(m_TargetsInto[key])
+                if(m_TargetsInto[key] && key != null)
                 {
                     key.transform.position = new Vector3(m_Rect.center.x, key.transform.position.y, m_Rect.center.y);
                 }
