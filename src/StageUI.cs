@@ -130,7 +130,10 @@ public class StageUI : GUIBase {
                 {
                     isStart = false;
                     this.enabled = false;
-                    _stageUIStage.Hide(true);
+                    if (_stageUIStage != null)
+                    {
+                        _stageUIStage.Hide(true);
+                    }
                     this.HideOnceKey();
                 }
                 else
