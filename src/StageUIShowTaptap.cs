@@ -68,7 +68,10 @@ public class StageUIShowTaptap : StageState
         }
         else if (args.State == StateDisactive && m_State != StateDisactive)
         {
-            // Reset drops the interval, ending the flips, but does not hide the UI.
+            // A blink left in its shown phase is hidden; Reset then drops the interval, ending the
+            // flips.
+            if (m_Show)
+                ShowF(false);
             Reset();
             m_State = StateDisactive;
         }
