@@ -437,8 +437,8 @@ public class SystemPlane : GUIBase
 	/// </summary>
 	private static List<UnityEngine.Resolution> m_resolutions = new List<UnityEngine.Resolution>();
 	/// <summary>
-	/// Wires the controls of the resolution, sound, save, load and exit panels. Show calls it only
-	/// while the static m_bAddInput is true, so it runs once per process, not once per instance.
+	/// Wires the controls of the resolution, sound, save, load and exit panels. Show calls it once
+	/// per instance, while this instance's controls are not yet wired.
 	/// </summary>
 	private void AddInput()
 	{
@@ -2846,7 +2846,7 @@ public class SystemPlane : GUIBase
 		{
 			m_systemObject.SetActive(true);
 		}
-		if (m_bAddInput == true)
+		if (m_bAddInput == true || m_resMessageBox == null)
 		{
 			AddInput();
 			m_bAddInput = false;
@@ -2869,7 +2869,8 @@ public class SystemPlane : GUIBase
 		{
 			if(m_buttonList.TryGetValue(SystemTag.SOUND, out button))
 			{
-				button.SetControlState(UIButton.CONTROL_STATE.DISABLED);
+				button.SetControlState(UIButton.CONTROL_STATE.ACTIVE);
+				button.controlIsEnabled = false;
 			}
 			CheckDrillState();
 		}

@@ -29,8 +29,6 @@ namespace Program.Tests
             PlayerUIManager.pauseIsHide = false;
             PlayerUIManager._bDis = false;
             PlayerUIManager._sCurName = string.Empty;
-            // The settings page wires its controls once a process (a static flag); each test's game has a new page.
-            typeof(SystemPlane).GetField("m_bAddInput", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, true);
         }
 
         static void Click(GameObject go)
@@ -716,6 +714,20 @@ namespace Program.Tests
             Assert.Equal("The wolf king", Text(UIRoot, "CulturePLane(Clone)/Middle/Content/Title"));
             // The row's button label (its Text child) carries the culture's name.
             Assert.Equal("The wolf king", Text(UIRoot, "CulturePLane(Clone)/Left/ScrollList/ListItem(Clone)/Back/Text"));
+        }
+
+        // The settings page of a second game (a new page) wires its own controls when Esc shows it.
+        [Fact]
+        public void SettingsPageOfANewGameWiresItsControls()
+        {
+            Start();
+            Key(KeyCode.Escape);
+            Key(KeyCode.Escape);
+            Game.Start(3);
+            Key(KeyCode.Escape);
+            Click(UIFind("SystemPanel(Clone)/Left/Resolving"));
+            Assert.True(Shown("SystemPanel(Clone)/Right/system_ResolviOption/Save"));
+            Assert.Empty(EngineHost.Exceptions);
         }
     }
 }
