@@ -73,11 +73,16 @@ public class TempConsoleWindow : MonoBehaviour
             // on top.
             strhead = "\n" + strOutputString;
         }
-		// Each element overwrites the result with the same head, so Put("a", "b") leaves only "b"
-		// above the old text; a null element throws on ToString.
+		// The elements are joined in order and put above the old text, so Put("a", "b") adds "ab";
+		// a null element throws on ToString.
+		string strbody = string.Empty;
 		foreach(object o in message)
 		{
-            strOutputString = o.ToString() + strhead;
+            strbody += o.ToString();
+        }
+        if (message.Length > 0)
+        {
+            strOutputString = strbody + strhead;
         }
         if (mode == TCWMODE.LOG)
         {
