@@ -89,8 +89,9 @@ public class TestWidget : CFantasyWidget
         {
             return;
         }
-        // Rewinds the animation to its start instead of calling Play again.
+        // Rewinds the animation to its start and plays it again.
         ani.Rewind();
+        ani.Play();
     }
 
     // Use this for initialization
