@@ -107,7 +107,7 @@ public class TextPlan
 		int textnumber = 0;
 		int chease1 = System.Convert.ToInt32("4e00",16); //中文范围起点 
 		int chease2 = System.Convert.ToInt32("9fff",16); //中文范围终点 
-		textnumber = char.ConvertToUtf32(str,idx);
+		textnumber = str[idx];
 		
 		if(textnumber>= chease1 && textnumber <= chease2 || char.IsPunctuation(str,idx))
 			return true;
