@@ -161,9 +161,9 @@ public class ThunderboltsAreaWidget : CFantasyWidget
         {
             return;
         }
-        // Random.Range(0, ThunderCount - 1) yields 0 to 6, so the strike index is drawn from the
-        // first seven slots.
-        OnThunder(UnityEngine.Random.Range(0, ThunderCount - 1));
+        // Random.Range(0, ThunderCount) yields 0 to 7, so the strike index is drawn from all
+        // eight slots.
+        OnThunder(UnityEngine.Random.Range(0, ThunderCount));
     }
 
     public void OnThunder1()
@@ -172,7 +172,7 @@ public class ThunderboltsAreaWidget : CFantasyWidget
         {
             return;
         }
-        OnThunder(UnityEngine.Random.Range(0, ThunderCount - 1));
+        OnThunder(UnityEngine.Random.Range(0, ThunderCount));
     }
 
     public void OnThunder2()
@@ -181,7 +181,7 @@ public class ThunderboltsAreaWidget : CFantasyWidget
         {
             return;
         }
-        OnThunder(UnityEngine.Random.Range(0, ThunderCount - 1));
+        OnThunder(UnityEngine.Random.Range(0, ThunderCount));
     }
 
     public void OnThunder3()
@@ -190,7 +190,7 @@ public class ThunderboltsAreaWidget : CFantasyWidget
         {
             return;
         }
-        OnThunder(UnityEngine.Random.Range(0, ThunderCount - 1));
+        OnThunder(UnityEngine.Random.Range(0, ThunderCount));
     }
 
     public void OnThunder4()
@@ -199,7 +199,7 @@ public class ThunderboltsAreaWidget : CFantasyWidget
         {
             return;
         }
-        OnThunder(UnityEngine.Random.Range(0, ThunderCount - 1));
+        OnThunder(UnityEngine.Random.Range(0, ThunderCount));
     }
 
     public void OnThunder5()
@@ -208,7 +208,7 @@ public class ThunderboltsAreaWidget : CFantasyWidget
         {
             return;
         }
-        OnThunder(UnityEngine.Random.Range(0, ThunderCount - 1));
+        OnThunder(UnityEngine.Random.Range(0, ThunderCount));
     }
 
     public void OnThunder6()
@@ -217,7 +217,7 @@ public class ThunderboltsAreaWidget : CFantasyWidget
         {
             return;
         }
-        OnThunder(UnityEngine.Random.Range(0, ThunderCount - 1));
+        OnThunder(UnityEngine.Random.Range(0, ThunderCount));
     }
 
     /// <summary>
