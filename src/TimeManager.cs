@@ -32,13 +32,16 @@ public class TimeManager : MonoBehaviour
         instance = go.AddComponent<TimeManager>();
     }
 
+    int requestId;
+
     void Init(float toTimeScale, float delayTime)
     {
         Time.timeScale = toTimeScale;
+        int id = ++requestId;
 
         // The delay is multiplied by the new scale. For example, TimeScale(0.5f, 2f) schedules a
         // timeout of 1.
-        TimeOutManager.SetTimeOut(this.transform, delayTime * Time.timeScale, new Callback(DestroyTimeScale));
+        TimeOutManager.SetTimeOut(this.transform, delayTime * Time.timeScale, new Callback(() => { if (id == requestId) DestroyTimeScale(); }));
     } 
 
     void DestroyTimeScale()
