@@ -5,6 +5,7 @@
  * transition, and a slightly later one calls Hide to deactivate it.
  */
 using UnityEngine;
+using System.Collections.Generic;
 
 public class Tipplane : GUIBase 
 {
@@ -13,6 +14,7 @@ public class Tipplane : GUIBase
   public SpriteText _textT;
   public string KEY_TEST_PLANE = "EZGUI/Tipplane";
   private TimeOutManager m_TimeoutManager = null;
+  private List<TimeOutManager> m_SaveTimeouts = new List<TimeOutManager>();
 
   void Awake()
   {
@@ -50,11 +52,19 @@ public class Tipplane : GUIBase
       // The transition starts at 3 seconds and the deactivation follows at 3.5, leaving half a
       // second for the transition. SaveTip never checks m_TimeoutManager, so each call adds a
       // fresh pair of timers.
-      TimeOutManager.SetTimeOut(Main.Instance.transform, 3f, _JuQPlane.transform.GetComponent<UIBistateInteractivePanel>().Hide);
-      TimeOutManager.SetTimeOut(Main.Instance.transform, 3.5f, this.Hide);
+      m_SaveTimeouts.Add(TimeOutManager.SetTimeOut(Main.Instance.transform, 3f, _JuQPlane.transform.GetComponent<UIBistateInteractivePanel>().Hide));
+      m_SaveTimeouts.Add(TimeOutManager.SetTimeOut(Main.Instance.transform, 3.5f, this.Hide));
   }
   public void JQTip()
   {
+      foreach (TimeOutManager t in m_SaveTimeouts)
+      {
+          if (t != null)
+          {
+              Destroy(t);
+          }
+      }
+      m_SaveTimeouts.Clear();
       Show();
       _text.Text = "按【ESC】退出剧情。";
       _textT.Text = string.Empty;
