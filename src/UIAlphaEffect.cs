@@ -122,7 +122,8 @@ public class UIAlphaEffect : MonoBehaviour
         if (!IsStart) return;
         if (sprite == null)
         {
-            StopPlay();
+            IsStart = false;
+            End();
             return;
         }
 		if(IsPause) return;
