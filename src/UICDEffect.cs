@@ -143,7 +143,8 @@ public class UICDEffect : MonoBehaviour
         End();
 
         // Size zero hides the overlay after NotifyEnd has run.
-        sprite.SetSize(0f, 0f);
+        if (null != sprite)
+            sprite.SetSize(0f, 0f);
     }
 
     private void End()
