@@ -219,15 +219,13 @@ public class UISimpleMenu
         if (menuitem.GetComponent<UIButton>() == null)
         {
             Debug.LogError("UISimpleMenu Error : menuitem is no associated UIButton Component!");
-            // Destroys the object returned by the loader, not an instance of it.
-            GameObject.DestroyImmediate(menuitem);
+            // The object returned by the loader is left to the loader.
             return false;
         }
 
         if (menuitem.GetComponent<UIButton>().spriteText == null)
         {
             Debug.LogError("UISimpleMenu Error : menuitem is no associated SpriteText Object!");
-            GameObject.DestroyImmediate(menuitem);
             return false;
         }
 
@@ -422,7 +420,7 @@ public class UISimpleMenu
 
         }
         // After a close without destroy the pooled buttons are reused, but no rebuild is forced.
-        this._bIsLastDestroy = bIsDestroy;
+        this._bIsLastDestroy = this._bIsLastDestroy || bIsDestroy;
         _IsRender = false;
     }
 
@@ -541,6 +539,7 @@ public class UISimpleMenu
             msgdata.msgCall = _MenuMsg;
 
         //UI关联消息回调接口
+        button.RemoveInputDelegate(msgdata.OnCallBackMethod);
         button.AddInputDelegate(msgdata.OnCallBackMethod);
         if (bInstanceMsg)
         {

@@ -68,6 +68,11 @@ public class AutoSpriteControlBase : SpriteRoot, IUIObject, IEZDragDrop
 		m_inputDelegate += del;
 	}
 
+	public void RemoveInputDelegate(EZInputDelegate del)
+	{
+		m_inputDelegate -= del;
+	}
+
 	public void SetInputDelegate(EZInputDelegate del)
 	{
 		m_inputDelegate = del;
