@@ -80,7 +80,7 @@ namespace UnityUtility
 
         public List<string> ReadTextAll()
         {
-            string[] datas = File.ReadAllLines(m_strPath, Encoding.Default);
+            string[] datas = File.ReadAllLines(m_strPath, Encoding.UTF8);
             List<string> strs = new List<string>();
             foreach (string s in datas)
             {
