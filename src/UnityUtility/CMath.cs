@@ -237,6 +237,7 @@ namespace UnityUtility
             // The lines are treated as the same line when p3 and p4 both lie on the line through
             // p1 and p2, tested with exact float equality.
             if (vectorX1 * vectorY2 == vectorY1 * vectorX2
+                && vectorX1 * vectorZ2 == vectorZ1 * vectorX2
                 && vectorX1 * vectorY3 == vectorY1 * vectorX3
                 && vectorX1 * vectorZ3 == vectorZ1 * vectorX3)
             {
@@ -255,12 +256,13 @@ namespace UnityUtility
             }
             else
             {
-                // The intersection parameter along line 1 is solved from the x and y components
-                // only, with the same denominator on every axis; if the lines are coplanar but
-                // their xy projections are parallel, that denominator is zero.
-                crossLinePoint.x = (vectorX1 * vectorX3 * vectorY2 - vectorX1 * vectorX2 * vectorY3) / (vectorY1 * vectorX3 + vectorY2 * vectorX1 - vectorY3 * vectorX1 - vectorX2 * vectorY1) + p1.x;
-                crossLinePoint.y = (vectorY1 * vectorX3 * vectorY2 - vectorY1 * vectorX2 * vectorY3) / (vectorY1 * vectorX3 + vectorY2 * vectorX1 - vectorY3 * vectorX1 - vectorX2 * vectorY1) + p1.y;
-                crossLinePoint.z = (vectorZ1 * vectorX3 * vectorY2 - vectorZ1 * vectorX2 * vectorY3) / (vectorY1 * vectorX3 + vectorY2 * vectorX1 - vectorY3 * vectorX1 - vectorX2 * vectorY1) + p1.z;
+                // The intersection parameter along line 1 is solved with cross products in the
+                // plane of both lines, so it works for any orientation of that plane.
+                Vector3 dir1 = new Vector3(vectorX1, vectorY1, vectorZ1);
+                Vector3 dir2 = new Vector3(vectorX3 - vectorX2, vectorY3 - vectorY2, vectorZ3 - vectorZ2);
+                Vector3 normal = Vector3.Cross(dir1, dir2);
+                float s = Vector3.Dot(Vector3.Cross(new Vector3(vectorX2, vectorY2, vectorZ2), dir2), normal) / normal.sqrMagnitude;
+                crossLinePoint = p1 + dir1 * s;
             }
 
             return crossLinePoint;
