@@ -339,7 +339,7 @@ public class UpgradePlane : GUIBase
 				btn4.transform.localScale = new Vector3(1f, 1f, 1f);
 				btn5.transform.localScale = new Vector3(1f, 1f, 1f);
 				btn4.transform.localPosition = new Vector3(-0.15f, 3.6f, -0.315918f);
-				btn5.transform.localPosition = new Vector3(-0.15f, 0f, -0.315918f);
+				btn5.transform.localPosition = new Vector3(-4.579529f, -2.900002f, -0.315918f);
 				TimeOutManager.SetTimeOut(base.transform.parent, 0.8f, new Callback<int, AudioSource>(EZGUIManager.SetSoundEx), 5036, EZGUIManager._aLianShen);
 			}
 			else
@@ -355,8 +355,7 @@ public class UpgradePlane : GUIBase
 				btn6.transform.localScale = new Vector3(1f, 1f, 1f);
 				btn7.transform.localScale = new Vector3(1f, 1f, 1f);
 				btn6.transform.localPosition = new Vector3(-0.15f, 3.6f, -0.315918f);
-				// The second TI slot is placed differently from the second SHEN slot, which sits
-				// at the centre.
+				// The second TI slot is placed away from the centre, like the second SHEN slot.
 				btn7.transform.localPosition = new Vector3(-4.579529f, -2.900002f, -0.315918f);
 				TimeOutManager.SetTimeOut(base.transform.parent, 0.8f, new Callback<int, AudioSource>(EZGUIManager.SetSoundEx), 5037, EZGUIManager._aLianTi);
 			}
