@@ -129,8 +129,8 @@ public class WeaponInfo
             if (str.Length == 0)
                 continue;
             string[] itemlist = str.Split(CacheData.separator);
-            // Lines with fewer than 16 fields are logged together with their text and skipped.
-            if (itemlist.Length < 16)
+            // Lines with fewer than 32 fields are logged together with their text and skipped.
+            if (itemlist.Length < 32)
             {
                 Logger.LogWarning("This line: \"" + str + "\" has some error format!");
                 continue;
