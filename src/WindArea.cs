@@ -129,8 +129,8 @@ public class WindArea : StageGateMonoBase
 
     private void OnTriggerEnter(Collider other)
     {
-        // Compares the layer index against the raw mask value rather than testing a mask bit.
-        if (other.gameObject.layer > layer.value)
+        // Ignores objects whose layer bit is not set in the mask.
+        if ((layer.value & (1 << other.gameObject.layer)) == 0)
         {
             return;
         }
@@ -145,7 +145,7 @@ public class WindArea : StageGateMonoBase
 
     private void OnTriggerExit(Collider other)
     {
-        if (other.gameObject.layer > layer.value)
+        if ((layer.value & (1 << other.gameObject.layer)) == 0)
         {
             return;
         }

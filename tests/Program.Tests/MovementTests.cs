@@ -97,6 +97,26 @@ namespace Program.Tests
             Assert.Equal(x2, p.GetPos().x, 2);
         }
 
+        // Job 30: a wind area whose mask leaves out the player's layer does not push the player.
+        [Fact]
+        public void WindAreaLeavesRolesOfLayersOutsideItsMask()
+        {
+            Player p = Game.StartOnGround();
+            GameObject go = new GameObject("Wind");
+            go.AddComponent<BoxCollider>().size = new Vector3(30, 4, 30);
+            go.GetComponent<BoxCollider>().isTrigger = true;
+            WindArea wind = go.AddComponent<WindArea>();
+            wind.layer = 1 << (p.roleGameObject.RoleBody.layer + 1);
+            wind.windSpeed = 3f;
+            wind.windTime = 1f;
+            wind.windFrequency = 1f;
+            Game.Frames(2);
+            float z0 = p.GetPos().z;
+            Assert.True(wind.Excute());
+            Game.Frames(30);
+            Assert.Equal(z0, p.GetPos().z, 2);
+        }
+
         // Job 22: the jump mover rises to the height it was given, carries the role forward and lands.
         [Fact]
         public void JumpMoverRisesToItsHeightMovesAheadAndLands()
