@@ -600,10 +600,9 @@ public class SkillUpdateYWDCD : CSkillBase
 
                         }
 
-                        m_fCreateTime = GameTime.time;
-                        m_sUpdateStatus++;
                     }
-
+                    m_fCreateTime = GameTime.time;
+                    m_sUpdateStatus++;
                 }
                 break;
             case SKILL_STATUS_SHOOT_END1:
@@ -632,7 +631,8 @@ public class SkillUpdateYWDCD : CSkillBase
 
                             // Each collider starts closed and is only opened inside the hit window
                             // below.
-                            m_lstCollider[j].CloseCheck();
+                            if (m_lstCollider[j] != null)
+                                m_lstCollider[j].CloseCheck();
                         }
                     }
                 }
@@ -677,7 +677,7 @@ public class SkillUpdateYWDCD : CSkillBase
                 // The first wave lasts m_fEffBreakTime + 1 seconds. For 0.5 that is 1.5 s, after
                 // which the timers restart for the second wave and the list is emptied so it can
                 // be indexed from 0 again.
-                if (GameTime.time - m_fCreateTime > (m_fEffBreakTime + 1) && m_bIsEffect)
+                if (GameTime.time - m_fCreateTime > (m_fEffBreakTime + 1) && (m_bIsEffect || m_iDCEffectId == 0))
                 {
                     m_fCreateTime = GameTime.time;
                     m_fSCCreateTime = GameTime.time;
@@ -700,7 +700,8 @@ public class SkillUpdateYWDCD : CSkillBase
            m_cSourceRole.GetTrans().localEulerAngles.y + m_fEffRotD + 90f * j+45f, m_cSourceRole.GetTrans().localEulerAngles.z));
                             m_lstCollider.Add(Singleton<ActorManager>.GetInstance().GetObject(m_iNowEffectId).GetComponentInChildren<ColliderCheckObject>());
 
-                            m_lstCollider[j].CloseCheck();
+                            if (m_lstCollider[j] != null)
+                                m_lstCollider[j].CloseCheck();
                         }
                     }
                 }
