@@ -453,11 +453,10 @@ public class SkillUpdateYWFN : CSkillBase {
                     }
 
                     // The camera path pauses once, after m_fPauseTime seconds from the landing.
-                    // cpm is used without a null check, so this assumes the open object carries a
-                    // CameraPathMovement whenever Go was found.
                     if (Go != null && GameTime.time - m_fCreateTime > m_fPauseTime && !IsPause) {
                         IsPause = true;
-                        cpm.Pause();
+                        if (cpm != null)
+                            cpm.Pause();
                     }
 
                     // This stage ends only after both m_fEffBreakTime and m_fBreakTime have
@@ -485,7 +484,8 @@ public class SkillUpdateYWFN : CSkillBase {
                         if (Go != null) {
                             Player.Instance.m_cModCamera.isLockCamera = false;
                             Player.Instance.m_cModCamera.mainCamera.transform.rotation = Quaternion.identity;
-                            cpm.Stop();
+                            if (cpm != null)
+                                cpm.Stop();
                         }
                         m_fCreateTime = GameTime.time;
                         ++m_sUpdateStatus;

@@ -46,8 +46,8 @@ public class SkillUpdateZMZF : CSkillBase
     private Quaternion quCF;
     private Quaternion quMC;
     /// <summary>
-    /// Taken from the open path object and used later to pause and stop the path; later steps call
-    /// it without a null check.
+    /// Taken from the open path object and used later to pause and stop the path; null when the
+    /// object has no path movement.
     /// </summary>
     private CameraPathMovement cpm;
     private bool IsPause = false;
@@ -296,7 +296,8 @@ public class SkillUpdateZMZF : CSkillBase
                     if (GameTime.time - m_fCreateTime > m_fPauseTime && IsPause == false)
                     {
                         IsPause = true;
-                        cpm.Pause();
+                        if (cpm != null)
+                            cpm.Pause();
 
                     }
                 }
@@ -346,7 +347,8 @@ public class SkillUpdateZMZF : CSkillBase
                         Player.Instance.m_cModCamera.isLockCamera = false;
                         Player.Instance.m_cModCamera.mainCamera.transform.rotation = Quaternion.identity;
 
-                        cpm.Stop();
+                        if (cpm != null)
+                            cpm.Stop();
                     }
 
                     m_sUpdateStatus++;
