@@ -82,29 +82,41 @@ namespace Program.Tests
             Game.Frames(10);
             Assert.Equal(stopped, lift.transform.position.y);
         }
-            [Fact]
-        public void PushBoxIsGrabbedWithFPushedWithWAndLetGo()
+
+        // An inactive crate at (-20, 0.5, -20) that the player pushes, with a grab point at each
+        // given local place.
+        static StagePushBoxByCharacterController Crate(params Vector3[] grabPlaces)
         {
-            Game.Start();
-            Player p = Player.Instance;
-            p.SetPos(new Vector3(-20f, 0.2f, -18f));
-            Game.Frames(5);
             GameObject boxGo = new GameObject("Crate");
             boxGo.SetActive(false);
             boxGo.transform.position = new Vector3(-20f, 0.5f, -20f);
             CharacterController cc = boxGo.AddComponent<CharacterController>();
             cc.height = 1f;
             cc.radius = 0.5f;
-            Transform[] points = new Transform[4];
-            for (int i = 0; i < 4; i++)
+            Transform[] points = new Transform[grabPlaces.Length];
+            for (int i = 0; i < points.Length; i++)
             {
                 points[i] = new GameObject("Point" + i).transform;
                 points[i].parent = boxGo.transform;
-                points[i].localPosition = new Vector3(0f, -0.4f, 1.5f);
+                points[i].localPosition = grabPlaces[i];
             }
             StagePushBoxByCharacterController push = boxGo.AddComponent<StagePushBoxByCharacterController>();
             push.m_TranXiangzi = cc;
             push.m_TranPoints = points;
+            return push;
+        }
+
+        [Fact]
+        public void PushBoxIsGrabbedWithFPushedWithWAndLetGo()
+        {
+            Game.Start();
+            Player p = Player.Instance;
+            p.SetPos(new Vector3(-20f, 0.2f, -18f));
+            Game.Frames(5);
+            Vector3 front = new Vector3(0f, -0.4f, 1.5f);
+            StagePushBoxByCharacterController push = Crate(front, front, front, front);
+            GameObject boxGo = push.gameObject;
+            Transform[] points = push.m_TranPoints;
             push.m_Speed = 3f;
             boxGo.SetActive(true);
             Game.Frames(1);
@@ -422,24 +434,10 @@ namespace Program.Tests
             Player p = Player.Instance;
             p.SetPos(new Vector3(-20f, 0.2f, -22f));
             Game.Frames(5);
-            GameObject boxGo = new GameObject("Crate");
-            boxGo.SetActive(false);
-            boxGo.transform.position = new Vector3(-20f, 0.5f, -20f);
-            CharacterController cc = boxGo.AddComponent<CharacterController>();
-            cc.height = 1f;
-            cc.radius = 0.5f;
-            Vector3[] sides = { Vector3.forward, Vector3.right, Vector3.back, Vector3.left };
-            Transform[] points = new Transform[4];
-            for (int i = 0; i < 4; i++)
-            {
-                points[i] = new GameObject("Point" + i).transform;
-                points[i].parent = boxGo.transform;
-                points[i].localPosition = sides[i] * 1.5f + new Vector3(0f, -0.4f, 0f);
-            }
-            StagePushBoxByCharacterController push = boxGo.AddComponent<StagePushBoxByCharacterController>();
-            push.m_TranXiangzi = cc;
-            push.m_TranPoints = points;
-            boxGo.SetActive(true);
+            StagePushBoxByCharacterController push = Crate(new Vector3(0f, -0.4f, 1.5f), new Vector3(1.5f, -0.4f, 0f),
+                new Vector3(0f, -0.4f, -1.5f), new Vector3(-1.5f, -0.4f, 0f));
+            Transform[] points = push.m_TranPoints;
+            push.gameObject.SetActive(true);
             Game.Frames(1);
 
             // The player stands behind the crate (-z): its 激活 command finds him there, at point 2.
