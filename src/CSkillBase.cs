@@ -134,7 +134,7 @@ public class CSkillBase
 	}
 
 	/// <summary>
-	/// The stop state of the boss skills in 176100.cs: the attack state is kept to the end.
+	/// The stop state of the boss skills in SkillUpdateEYCall.cs: the attack state is kept to the end.
 	/// </summary>
 	public class const_SkillCommon
 	{
