@@ -14,7 +14,7 @@ namespace Program.Tests
             Game.Frames(1);
         }
 
-        // Jobs 12, 104-106: the operable spawn records (script module 12) place a chest, a herb and
+        // The operable spawn records (script module 12) place a chest, a herb and
         // an organ; F opens the chest onto the loot plane, gathers the herb, and works the organ,
         // whose gate (its door) runs and whose cut-scene plays after its delay.
         [Fact]
@@ -53,7 +53,7 @@ namespace Program.Tests
             Assert.True(MovieManager.MovieMag.IsPlaying());
         }
 
-        // Job 105: a herb gathered from a step away shows its pickup flying to the player, where it
+        // A herb gathered from a step away shows its pickup flying to the player, where it
         // goes.
         [Fact]
         public void GatheredHerbShowsItsPickupFlyingToThePlayer()
@@ -68,7 +68,7 @@ namespace Program.Tests
             Assert.True(pickup == null);
         }
 
-        // Job 91: an upgrade chest (ChestType 0, spawn record 8) opens the upgrade screen in its
+        // An upgrade chest (ChestType 0, spawn record 8) opens the upgrade screen in its
         // mode 1.5 s after F, and closes it again a few seconds later, used up.
         [Fact]
         public void UpgradeChestOpensTheUpgradeScreenAndIsUsedUp()
@@ -88,7 +88,7 @@ namespace Program.Tests
             Assert.False(chest.useAble);
         }
 
-        // Jobs 72, 74, 75, 78: the lever (organ row 2, spawn record 10) plays movie 3, whose talk shows
+        // The lever (organ row 2, spawn record 10) plays movie 3, whose talk shows
         // and holds the movie until its lines are clicked away, while the player walks to (-6, 0, -4)
         // through the talk's click box; then the screen fades out (901), is filled (902) and fades in
         // (900), and the movie is over.
@@ -119,7 +119,7 @@ namespace Program.Tests
             Assert.False(MovieManager.MovieMag.IsPlaying());
         }
 
-        // Job 109: spawn record 11 places the dream bird (object type 1104004); the flare widget
+        // Spawn record 11 places the dream bird (object type 1104004); the flare widget
         // (widget 3 of the level, script module 60) flies to it and, on arrival, heals it by 1% of
         // its maximum life.
         [Fact]
@@ -153,7 +153,7 @@ namespace Program.Tests
             Game.Frames(2);
         }
 
-        // Job 70: the fallen beam (stage QTE 1), F not pressed: at 1.8 s the beam is thrown down
+        // The fallen beam (stage QTE 1), F not pressed: at 1.8 s the beam is thrown down
         // (AddForce) as it drops on the player.
         [Fact]
         public void BeamQteThrowsTheBeamDownWhenFIsLate()
@@ -169,7 +169,7 @@ namespace Program.Tests
             Assert.True(beam.rigidbody.velocity.y < 0f, "beam velocity " + beam.rigidbody.velocity);
         }
 
-        // Job 70: the crate's zone (stage QTE 3): F grabs the crate, then W pushes crate and player
+        // The crate's zone (stage QTE 3): F grabs the crate, then W pushes crate and player
         // on together (PushBox) until E is pressed again.
         [Fact]
         public void CrateQtePushesTheCrateWhileWIsHeld()

@@ -149,7 +149,7 @@ namespace Program.Tests
             Assert.Equal(atk, player.m_cModAttribute.GetAttributeValue(ATTRIBUTE_TYPE.ATT_PHY_ATK));
         }
     
-        // Job 79/86: the B page lists the props by tab; a pill set into slot A is the E item, which the HUD
+        // The B page lists the props by tab; a pill set into slot A is the E item, which the HUD
         // shows and the E key uses, once a cool-down; a load shows the saved count there again.
         [Fact]
         public void PropBagListsPropsByTabAndTheEKeyUsesThePillSetInSlotA()
@@ -191,7 +191,7 @@ namespace Program.Tests
             Assert.Equal(pills.ToString(), Text(UIRoot, slot + "Value"));
         }
 
-        // Job 101: a help step that leads to the equipment page (its exit type) makes the next Esc open
+        // A help step that leads to the equipment page (its exit type) makes the next Esc open
         // that page with the weapon rows open and the first one highlighted (UI effect 11).
         [Fact]
         public void HelpStepLeadsEscToTheEquipmentPageWithTheWeaponRowHighlighted()
@@ -520,7 +520,7 @@ namespace Program.Tests
             Assert.False(plane.activeSelf);
         }
 
-        // Job 91: three body chests (spawn record 8) at one place, opened with F in turn, count 1/3 to 3/3 on
+        // Three body chests (spawn record 8) at one place, opened with F in turn, count 1/3 to 3/3 on
         // the upgrade screen; the third raises the maximum life, its bars blink, and the game runs on.
         [Fact]
         public void ThirdUpgradeItemRaisesMaxLife()

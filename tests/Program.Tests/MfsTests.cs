@@ -19,7 +19,7 @@ namespace Program.Tests
             return false;
         }
 
-        // Job 45: the Dancer tree (6) of monster 106 circles in from afar, side-steps around the
+        // The Dancer tree (6) of monster 106 circles in from afar, side-steps around the
         // player at mid range, falls back when he comes close and goes weak at low blood.
         [Fact]
         public void DancerTreeCirclesInSideStepsFallsBackAndWeakens()

@@ -6,7 +6,7 @@ namespace Program.Tests
     // Coverage of the control states (JOBS 3), movement primitives (4), combat (5) and role lifecycle (6).
     public class MovementTests
     {
-        // Job 14: combat-ready idle sheathes the weapon after its stay time, then goes back to idle.
+        // Combat-ready idle sheathes the weapon after its stay time, then goes back to idle.
         [Fact]
         public void AttackIdleSheathesTheWeaponAfterItsStayTimeThenIdles()
         {
@@ -24,7 +24,7 @@ namespace Program.Tests
             Assert.Equal(CONTROL_STATE.IDLE, p.modMFS.GetCurrentStateId());
         }
 
-        // Job 15: the dodge roll faces the roll direction, is invincible while the body is hidden, then idles.
+        // The dodge roll faces the roll direction, is invincible while the body is hidden, then idles.
         [Fact]
         public void RollFacesItsDirectionIsInvincibleAndEndsInIdle()
         {
@@ -41,7 +41,7 @@ namespace Program.Tests
             Assert.Equal(CONTROL_STATE.IDLE, p.modMFS.GetCurrentStateId());
         }
 
-        // Job 21: a monster's feature close-up plays once per MonsterID, holding the hotkeys and the camera meanwhile.
+        // A monster's feature close-up plays once per MonsterID, holding the hotkeys and the camera meanwhile.
         [Fact]
         public void FeatureCloseUpPlaysOncePerMonsterKind()
         {
@@ -65,7 +65,7 @@ namespace Program.Tests
             Assert.True(KeyManager.hotKeyEnabled);
         }
 
-        // Job 30: a wind area switched on pushes the roles inside along its forward in gusts, and switches off.
+        // A wind area switched on pushes the roles inside along its forward in gusts, and switches off.
         [Fact]
         public void WindAreaBlowsInGustsAlongItsForwardUntilSwitchedOff()
         {
@@ -97,7 +97,7 @@ namespace Program.Tests
             Assert.Equal(x2, p.GetPos().x, 2);
         }
 
-        // Job 30: a wind area whose mask leaves out the player's layer does not push the player.
+        // A wind area whose mask leaves out the player's layer does not push the player.
         [Fact]
         public void WindAreaLeavesRolesOfLayersOutsideItsMask()
         {
@@ -117,7 +117,7 @@ namespace Program.Tests
             Assert.Equal(z0, p.GetPos().z, 2);
         }
 
-        // Job 22: the jump mover rises to the height it was given, carries the role forward and lands.
+        // The jump mover rises to the height it was given, carries the role forward and lands.
         [Fact]
         public void JumpMoverRisesToItsHeightMovesAheadAndLands()
         {
@@ -143,7 +143,7 @@ namespace Program.Tests
             Assert.InRange(p.GetPos().y, start.y - 0.3f, start.y + 0.3f);
         }
 
-        // Job 22: Space while walking leaves the floor at once and plays the jump clips of the animation table.
+        // Space while walking leaves the floor at once and plays the jump clips of the animation table.
         [Fact]
         public void SpaceWhileWalkingRisesAtOnceThroughTheJumpClips()
         {

@@ -29,7 +29,7 @@ namespace Program.Tests
             Game.Frames(1);
         }
 
-        // Job 85: the H key opens the skill book; tapping a skill shows its name and cost.
+        // The H key opens the skill book; tapping a skill shows its name and cost.
         [Fact]
         public void SkillBookOpensOnHAndATappedSkillShowsItsNameAndCost()
         {
@@ -47,7 +47,7 @@ namespace Program.Tests
             Assert.StartsWith("        " + des.skillDes.Substring(0, 5), UIFind("PlayerSKill(Clone)/Middle/SkillInfo/SkillInfoFram/Des").GetComponent<SpriteText>().Text);
         }
 
-        // Job 85: T opens the talisman page; a double tap on a learned talisman equips it, and its
+        // T opens the talisman page; a double tap on a learned talisman equips it, and its
         // effect shows on the player.
         [Fact]
         public void TalismanPageEquipsATalismanOnADoubleTap()
@@ -67,7 +67,7 @@ namespace Program.Tests
             Assert.Equal("GuardTalisman", UIFind("PlayerSKill(Clone)/Middle/SkillInfo/SkillInfoFram/Title").GetComponent<SpriteText>().Text);
             Assert.NotNull(Player.Instance.GetTrans().Find("body_aura"));
         }
-            // Job 88: the character sheet fills its texts from the player's attributes when shown
+            // The character sheet fills its texts from the player's attributes when shown
         // (health as current/max, critical as value and chance) and hides again.
         [Fact]
         public void CharacterSheetShowsThePlayersStatsAndHides()
@@ -87,7 +87,7 @@ namespace Program.Tests
             sheet.Hide();
             Assert.False(UIFind("PlayerAttribute(Clone)").activeSelf);
         }
-            // Job 99: radio lines queue under RadioCenter; the newest plays first, rises and fades,
+            // Radio lines queue under RadioCenter; the newest plays first, rises and fades,
         // and when it ends it is destroyed and the next one plays.
         [Fact]
         public void RadioPlaysQueuedLinesOneAtATimeNewestFirst()
@@ -115,7 +115,7 @@ namespace Program.Tests
             Assert.True(left.gameObject.activeSelf);
             Assert.Equal("first", left.FindChild("Text").GetComponent<SpriteText>().Text);
         }
-            // Job 101: UI overlay effects come from GUIEffectConfig under a control, switch on and off
+            // UI overlay effects come from GUIEffectConfig under a control, switch on and off
         // by group, come back when destroyed, and go when removed; an unknown id gives -1.
         [Fact]
         public void UIEffectsAreMadeFromTheTableGroupedRebuiltAndRemoved()
@@ -141,7 +141,7 @@ namespace Program.Tests
             Assert.Null(fx[glow]);
             Assert.Equal(new[] { ring }, new System.Collections.Generic.List<int>(fx.GetGroup(7).Keys).ToArray());
         }
-            // Job 103: a confirmed drill loads the drill land behind a fade, spawns the mission's
+            // A confirmed drill loads the drill land behind a fade, spawns the mission's
         // monsters and shows the mission; killing them completes it, which lets the player exit
         // back to where they stood.
         [Fact]
@@ -192,7 +192,7 @@ namespace Program.Tests
             target.tempdata1 = 3;
             Assert.True(target.IsSucessed());
         }
-            // Job 111 (low-HP warning): at 30% HP or less the camera overlay plays its animation and
+            // The low-HP warning: at 30% HP or less the camera overlay plays its animation and
         // the warning sound starts two seconds later; healed, the overlay goes and the sound stops.
         [Fact]
         public void LowHealthShowsTheWarningOverlayAndSoundUntilHealed()

@@ -14,7 +14,7 @@ namespace Program.Tests
 			return go;
 		}
 
-		// Job 37: the talisman table (FigureSkill) gives each talisman its levels; the GM command
+		// The talisman table (FigureSkill) gives each talisman its levels; the GM command
 		// teaches every talisman of the table, and only known ids are learned.
 		[Fact]
 		public void TalismanTableGivesLevelsAndTheGmCommandTeachesItsTalismans()
@@ -33,7 +33,7 @@ namespace Program.Tests
 			Assert.Equal(new List<int> { 4001, 4002, 4003 }, player.SystemFigure.LearnedSkillID);
 		}
 
-		// Job 40: a talisman skill (SkillFL) buffs its caster with both its buffs after its break time, then ends.
+		// A talisman skill (SkillFL) buffs its caster with both its buffs after its break time, then ends.
 		[Fact]
 		public void TalismanSkillBuffsTheCasterAfterItsBreakTimeAndEnds()
 		{
@@ -51,7 +51,7 @@ namespace Program.Tests
 			Assert.DoesNotContain(skill, CSkillManager.Instance.m_lstSkill);
 		}
 
-		// Job 42 (boss signature skills, LT: SkillUpdateLTHF): the field rolls out in front of the
+		// The boss signature skill LT (SkillUpdateLTHF): the field rolls out in front of the
 		// boss and strengthens the monsters it meets (not the player, not those behind); it is
 		// cleared after 10 s and the skill ends.
 		[Fact]
@@ -76,7 +76,7 @@ namespace Program.Tests
 			Assert.DoesNotContain(field, CSkillManager.Instance.m_lstSkill);
 		}
 
-		// Job 43: the behaviour trees saved to the binary .dat file load back with the same shape, and
+		// The behaviour trees saved to the binary .dat file load back with the same shape, and
 		// each node reads back exactly what it wrote: saving the loaded trees gives the same bytes.
 		[Fact]
 		public void BehaviourTreesSavedToDatLoadBackTheSame()
@@ -109,7 +109,7 @@ namespace Program.Tests
 			}
 		}
 
-		// Jobs 21, 46: the wolf chieftain (monster 107, tree 7) shows itself in a close-up (Feature)
+		// The wolf chieftain (monster 107, tree 7) shows itself in a close-up (Feature)
 		// and its entrance (BossShow), then casts the skills of its list: its restore (3002) and its
 		// howl's buff (3003) on itself, 2001 and 4201 at the player; it taunts (ShowTime) while they cool down.
 		[Fact]
@@ -146,7 +146,7 @@ namespace Program.Tests
 			Assert.True(player.GetCurHpPercent() < 1f);
 		}
 
-		// Job 46: the skill attack node weighs its skills by range; the chieftain's own restore (3002)
+		// The skill attack node weighs its skills by range; the chieftain's own restore (3002)
 		// has range 0 and must not shadow its rush (2001, range 8) when the player stands 7 away.
 		[Fact]
 		public void SkillAttackNodeCastsTheRushInRangeWhileASelfSkillIsReady()
@@ -161,7 +161,7 @@ namespace Program.Tests
 			Assert.Contains(CSkillManager.Instance.m_lstSkill, skill => skill.m_cSourceRole == chief && skill.ID == 2001);
 		}
 
-		// Job 70: the grey wolf's grip (QTE 2, which its tree starts at half life) runs its steps: the
+		// The grey wolf's grip (QTE 2, which its tree starts at half life) runs its steps: the
 		// wolf is pulled in front of the player with a glow on it and the QTE camera locked; Space in
 		// time breaks free: the player strikes, sparks fly, the wolf is thrown back and the player
 		// catches his breath alone (QTE 4, his fighting stance); the grip costs him no life.
@@ -198,7 +198,7 @@ namespace Program.Tests
 			Assert.Equal(hp, player.GetCurHp());
 		}
 
-		// Job 51: the transform trigger fades to white, holds the hotkeys, moves the player to its
+		// The transform trigger fades to white, holds the hotkeys, moves the player to its
 		// place and gives the keys back; it is used up after one entry. The sun-shaft trigger where
 		// he lands moves the sun.
 		[Fact]

@@ -478,7 +478,7 @@ namespace Program.Tests
             Assert.True(Quaternion.Angle(Quaternion.identity, wolf.GetTrans().rotation) < 1f);
         }
 
-        // Job 100: a drag on an equipment row opens its right menu (装备 / 脱下 / 摧毁) over a
+        // A drag on an equipment row opens its right menu (装备 / 脱下 / 摧毁) over a
         // nine-grid back; 装备 wears the row's weapon and closes the menu with its back.
         [Fact]
         public void EquipRowRightMenuOpensOverItsBackAndWears()
