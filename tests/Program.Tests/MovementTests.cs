@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Program.Tests
 {
-    // Coverage of the control states (JOBS 3), movement primitives (4), combat (5) and role lifecycle (6).
+    // Coverage of the control states, movement primitives, combat and role lifecycle.
     public class MovementTests
     {
         // Combat-ready idle sheathes the weapon after its stay time, then goes back to idle.

@@ -52,7 +52,7 @@ namespace Program.Tests
             return SceneManager.RoleMan.CreateRoleGO(info, false);
         }
 
-        // Job: the framework. The screens are created and initialised at the start, the M key
+        // The framework. The screens are created and initialised at the start, the M key
         // opens and closes the big map, and the death screen's child messages reach it.
         [Fact]
         public void FrameworkCreatesScreensOpensThemByKeyAndRoutesTheirMessages()
@@ -90,7 +90,7 @@ namespace Program.Tests
             Assert.Empty(OwnFaults());
         }
 
-        // Job: the play screens show the player's and the current enemy's data.
+        // The play screens show the player's and the current enemy's data.
         [Fact]
         public void PlayScreensShowPlayerAndEnemyData()
         {
@@ -199,7 +199,7 @@ namespace Program.Tests
             Assert.Null(GameObject.Find("MsgCenter/MsgBoxs_77"));
         }
 
-        // Job: the tutorial panel. Show stops game time, takes the hotkeys and shows the cursor;
+        // The tutorial panel. Show stops game time, takes the hotkeys and shows the cursor;
         // its Sure button closes it after the hide transition and gives time and keys back.
         [Fact]
         public void TeachPlaneHoldsTheGameUntilSureIsClicked()
@@ -220,7 +220,7 @@ namespace Program.Tests
             Assert.True(KeyManager.hotKeyEnabled);
         }
 
-        // Job: the hint panel. The autosave hint goes away by itself after 3.5 s; the "cannot skip"
+        // The hint panel. The autosave hint goes away by itself after 3.5 s; the "cannot skip"
         // hint is not shown over a hint that is up.
         [Fact]
         public void TipplaneShowsTimedHintsOneAtATime()
@@ -241,7 +241,7 @@ namespace Program.Tests
             Assert.False(tip._JuQPlane.activeSelf);
         }
 
-        // Job: the setting tips. The tip shows the setting's explanation from the string table with
+        // The setting tips. The tip shows the setting's explanation from the string table with
         // the current and recommended values, and Close parks it away.
         [Fact]
         public void UITipsShowTheSettingExplanation()
@@ -259,7 +259,7 @@ namespace Program.Tests
             Assert.Equal(-10000000f, tip.transform.position.z);
         }
 
-        // Job: achievement toasts. Completing an achievement queues a toast with its name, which
+        // Achievement toasts. Completing an achievement queues a toast with its name, which
         // expires after its life time.
         [Fact]
         public void FinishedAchievementShowsAToastThatExpires()
@@ -281,7 +281,7 @@ namespace Program.Tests
             Singleton<AchievementData>.RemoveInstance();
         }
 
-        // Job: the countdown prompt. A level's countdown component shows the countdown button, which
+        // The countdown prompt. A level's countdown component shows the countdown button, which
         // steps through its states and goes away at the end.
         [Fact]
         public void StageCountdownStepsAndEnds()
@@ -301,7 +301,7 @@ namespace Program.Tests
             Assert.Null(GameObject.Find("UICamera/UICam/StageUI(Clone)"));
         }
 
-        // Job: the interact prompt. Walking into a key trigger shows it, pressing the interact key
+        // The interact prompt. Walking into a key trigger shows it, pressing the interact key
         // hides it.
         [Fact]
         public void KeyTriggerShowsAndHidesTheInteractPrompt()
@@ -319,7 +319,7 @@ namespace Program.Tests
             Assert.False(GUIControl.OpeText.activeSelf);
         }
 
-        // Job: movie subtitles. Each line of the dialog shows at its start time and goes at its end;
+        // Movie subtitles. Each line of the dialog shows at its start time and goes at its end;
         // a line still up when the movie ends goes with it.
         [Fact]
         public void DialogShowsTimedLinesDuringAMovie()
@@ -348,7 +348,7 @@ namespace Program.Tests
             return (Texture2D)bar.GetType().GetField("showTex", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(bar);
         }
 
-        // Job: the floating health and mana bars. A bar on a GameObject draws each frame; its shown
+        // The floating health and mana bars. A bar on a GameObject draws each frame; its shown
         // texture keeps the bottom share of the rows, and a value out of range leaves it as it was.
         [Fact]
         public void HealthAndManaBarsEmptyFromTheTop()
@@ -379,7 +379,7 @@ namespace Program.Tests
             Assert.DoesNotContain(EngineHost.Exceptions, e => e.StackTrace != null && (e.StackTrace.Contains(" Hbar.") || e.StackTrace.Contains(" Mbar.")));
         }
 
-        // Job: speech bubbles. A bubble holds its text over a nine-grid back, faces the main camera
+        // Speech bubbles. A bubble holds its text over a nine-grid back, faces the main camera
         // each frame, and takes its parts with it when destroyed.
         [Fact]
         public void TalkPopShowsTextAndFollowsTheCamera()
@@ -402,7 +402,7 @@ namespace Program.Tests
             Assert.Null(GameObject.Find("PopManager/Pop"));
         }
 
-        // Job: NPC talk. A choice list (module 2) shows the speaker, the line and the choices; a
+        // NPC talk. A choice list (module 2) shows the speaker, the line and the choices; a
         // choice opens a two-head line (module 1) whose click runs the next line in the same panel,
         // and the last line closes the talk and gives the keys back.
         [Fact]
