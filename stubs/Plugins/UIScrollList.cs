@@ -139,7 +139,7 @@ public class UIScrollList : MonoBehaviour, IUIObject
 	{
 		if (prefab == null)
 			return null;
-		GameObject go = (GameObject)Object.Instantiate(prefab);
+		GameObject go = Object.Instantiate(prefab);
 		go.SetActive(true);
 		IUIListObject item = ListObjectOf(go);
 		if (text != null)

@@ -231,7 +231,7 @@ public class iTween : MonoBehaviour
 			else
 				transform.position = v;
 			Vector3? look = m_lookTarget is Vector3 ? (Vector3)m_lookTarget
-				: m_lookTarget is Transform ? ((Transform)m_lookTarget).position : (Vector3?)null;
+				: m_lookTarget is Transform ? ((Transform)m_lookTarget).position : null;
 			if (look.HasValue && (look.Value - transform.position).sqrMagnitude > 1e-8f)
 				transform.LookAt(look.Value);
 		}

@@ -626,8 +626,8 @@ namespace UnityEngine
 				if (!ReferenceEquals(co.m_Owner, owner)) continue;
 				if (methodName != null && co.m_MethodName != methodName) continue;
 				if (routine != null && !ReferenceEquals(co.m_Routine, routine)) continue;
-				if ((object)coroutine != null && !ReferenceEquals(co, coroutine)) continue;
-				if (methodName == null && routine == null && (object)coroutine == null) continue;
+				if (coroutine != null && !ReferenceEquals(co, coroutine)) continue;
+				if (methodName == null && routine == null && coroutine == null) continue;
 				Finish(co, false);
 			}
 		}

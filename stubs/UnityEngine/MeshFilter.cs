@@ -25,7 +25,7 @@ namespace UnityEngine
 				}
 				else if (!m_Owned)
 				{
-					Mesh copy = (Mesh)Instantiate(m_SharedMesh);
+					Mesh copy = Instantiate(m_SharedMesh);
 					copy.name = m_SharedMesh.name + " Instance";
 					m_SharedMesh = copy;
 					m_Owned = true;

@@ -80,7 +80,7 @@ namespace Program.Tests
             CItemBase item = items[id];
             Input.PressKey(KeyCode.C);
             Frames(1);
-            string group = (int)item.CHILD_TYPE_ID + "_" + id;
+            string group = item.CHILD_TYPE_ID + "_" + id;
             Assert.True(UIClick.Click(GameObject.Find("UICamera/UICam/EquipPlane(Clone)/RightLayer/" + group + "/ItemBtn")));
             Frames(1);
             GameObject row = GameObject.Find("Child_" + group + "/ItemBtn");
