@@ -615,7 +615,7 @@ public class AttachMagicPlane : GUIBase {
                     ActiveBack(index);
                     // The hit point is read before OpenRightMenu, and the menu is positioned only
                     // after its buttons have been set up.
-                    Vector3 v = (Vector3)pt.hitInfo.point;
+                    Vector3 v = pt.hitInfo.point;
                     this.OpenRightMenu(index);
                     rightMenu.SetPos(v, -0.01f);
                 }

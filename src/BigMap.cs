@@ -78,13 +78,13 @@ public class BigMap : GUIBase
         _bigMap = Instantiate(resGameObject, Vector3.zero, Quaternion.identity) as GameObject;
 
         _bigBack = _bigMap.transform.FindChild("Back").gameObject;
-        _mapImage = (GameObject)_bigMap.transform.FindChild(KEY_IMAGE).gameObject;
-        _mapRender = (MeshRenderer)_mapImage.transform.GetComponent<MeshRenderer>();
+        _mapImage = _bigMap.transform.FindChild(KEY_IMAGE).gameObject;
+        _mapRender = _mapImage.transform.GetComponent<MeshRenderer>();
         // Both quads start with the same texture, and Call replaces them with the scene's map
         // images each time the map opens.
         _mapRender.material.mainTexture = (Texture)ResourceLoader.Load(IMAGEPATH, typeof(Texture));
-        _mapImageBack = (GameObject)_bigMap.transform.FindChild(KEY_IMAGE_BACK).gameObject;
-        _mapBackRender = (MeshRenderer)_mapImageBack.transform.GetComponent<MeshRenderer>();
+        _mapImageBack = _bigMap.transform.FindChild(KEY_IMAGE_BACK).gameObject;
+        _mapBackRender = _mapImageBack.transform.GetComponent<MeshRenderer>();
         _mapBackRender.material.mainTexture = (Texture)ResourceLoader.Load(IMAGEPATH, typeof(Texture));
 
         _mapClose = _bigMap.transform.FindChild(KEY_CLOSE).GetComponent<UIButton>();

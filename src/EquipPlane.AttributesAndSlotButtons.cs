@@ -278,9 +278,9 @@ public partial class EquipPlane : GUIBase
             // look but cannot be pressed.
             for (int i = 1; i <= _list_new.Count; i++)
             {
-                ((UIButton)((IUIObject)_list_new[i - 1]).transform.FindChild("ItemNew").GetComponent<UIButton>()).controlIsEnabled = true;
-                ((UIButton)((IUIObject)_list_new[i - 1]).transform.FindChild("ItemNew").GetComponent<UIButton>()).SetControlState(UIButton.CONTROL_STATE.ACTIVE);
-                ((UIButton)((IUIObject)_list_new[i - 1]).transform.FindChild("ItemNew").GetComponent<UIButton>()).controlIsEnabled = false;
+                ((IUIObject)_list_new[i - 1]).transform.FindChild("ItemNew").GetComponent<UIButton>().controlIsEnabled = true;
+                ((IUIObject)_list_new[i - 1]).transform.FindChild("ItemNew").GetComponent<UIButton>().SetControlState(UIButton.CONTROL_STATE.ACTIVE);
+                ((IUIObject)_list_new[i - 1]).transform.FindChild("ItemNew").GetComponent<UIButton>().controlIsEnabled = false;
 
                 if (m_mapItmeInfo_NEW.Count > 0)
                 {
