@@ -94,7 +94,7 @@ public class AchievementPanel : SynopsisChildBase
     /// </summary>
     private int lastItemIndex = -1;
 
-    private string[] optionKey = new string[3] { "a", "b", "c" };
+    private string[] optionKey = new string[OPTION_COUNT] { "a", "b", "c" };
 
     void Awake()
     {

@@ -28,7 +28,7 @@ public class BaseRole : MonoBehaviour
 	/// <summary>
 	/// The default ID equals MONSTER_ID.
 	/// </summary>
-	private int 	_nID 			= 30000; //人物对象数据库ID
+	private int 	_nID 			= MONSTER_ID; //人物对象数据库ID
 	public float 	maxHealth 		= 500f;
 	public float 	curHealth 		= 500f;
 	public float 	maxMana 		= 100f;

@@ -86,11 +86,11 @@ public class CultureDisplayPlane : SynopsisChildBase
 	//上一个被激活的条目索引
 	private int lastItemIndex=-1;
 	//成就id
-	private int[] linkId = new int[3] {-1,-1,-1};
+	private int[] linkId = new int[LINK_COUNT] {-1,-1,-1};
 	//选项按键关联的字符串
-	private string[] optionKey = new string[4] {"district","food","culture","treasure"};
+	private string[] optionKey = new string[OPTION_COUNT] {"district","food","culture","treasure"};
 	//成就关联字符串
-	private string[] linkKey = new string[3] {"link1","link2","link3"};
+	private string[] linkKey = new string[LINK_COUNT] {"link1","link2","link3"};
 	#endregion
 	
 	private void Awake()
@@ -315,7 +315,7 @@ public class CultureDisplayPlane : SynopsisChildBase
 		}
 		// The loop bound matches LINK_COUNT and the three paths in pathAchBtn and keys in linkKey;
 		// all of them must change together.
-		for(int i=0;i<3;i++)
+		for(int i=0;i<LINK_COUNT;i++)
 		{
 			tmp=father.Find(pathAchBtn[i]);
 			if(tmp!=null)
@@ -718,7 +718,7 @@ public class CultureDisplayPlane : SynopsisChildBase
 		for(int i=0;i<id.Length;i++ )
 		{
 			// Only the first three achievement ids get a button; any extra ids are ignored.
-			if(i<3){
+			if(i<LINK_COUNT){
 				AchievementData.AchData data=Singleton<AchievementData>.GetInstance().GetAchData(id[i]);
 				if(data!=null)
 				{
@@ -733,7 +733,7 @@ public class CultureDisplayPlane : SynopsisChildBase
 		{
 			achTitle.Hide(false);
 			//将多余的隐藏
-			for(int i=0;i<3;i++)
+			for(int i=0;i<LINK_COUNT;i++)
 			{
 				achBtn[i].Hide(linkId[i]<0);
 			}
