@@ -78,7 +78,7 @@ public class ControlStateAttackIdle : ControlStateBase {
 
         if (temp == 0)
         {
-            temp = 405;
+            temp = (int)ACTION_INDEX.AN_BATTLE_STAND;
         }
         m_cAnimation.PlayAnimation((ACTION_INDEX)temp, WrapMode.Loop);
         return true;
