@@ -47,7 +47,7 @@ class ControlStateSpawn : ControlStateBase {
 		// IDs of 0 or less fall back to entry 100, so BornBevID 0 loads the same data as 100.
 		if (index <= 0)
 		{
-			index = 100;
+			index = BornData.DEFAULT_BORN_BEV;
 		}
 
 		born = Singleton<BornData>.GetInstance().GetData(index);
