@@ -316,7 +316,7 @@ public class FloatShow
                 {
                     if (m_eMoveEffectStyle == MoveEffectStyle.FMES_TRANS_FROTH_ASB)
                     {
-                        m_lstAlphaTransList.Add(SrcAlpha / (float)(TotleCount));
+                        m_lstAlphaTransList.Add(SrcAlpha / TotleCount);
                     }
 
                 }
@@ -369,8 +369,8 @@ public class FloatShow
                 // at step 1 avoids dividing by zero.
                 if (bIsHx == true && m_ElapseCount >= m_FrothRang.x && m_ElapseCount <= m_FrothRang.y)
                 {
-                    NewWidth = m_SrcTransRect.width * (1f + m_fTransFrothRadio / ((float)m_ElapseCount));
-                    NewHeight = m_SrcTransRect.height * (1f + m_fTransFrothRadio / ((float)m_ElapseCount));
+                    NewWidth = m_SrcTransRect.width * (1f + m_fTransFrothRadio / m_ElapseCount);
+                    NewHeight = m_SrcTransRect.height * (1f + m_fTransFrothRadio / m_ElapseCount);
                 }
                 // Glyph i is placed one current width to the right of the first glyph's left edge,
                 // so the glyphs stay adjacent as they grow. With width 20 and left 20 they sit at

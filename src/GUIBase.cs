@@ -180,6 +180,6 @@ public class GUIBase : MonoBehaviour
 				x = 0f;
 				break;
 		}
-		return new Vector3(origin.x + x, origin.y, origin.z + (float)(int)layer);
+		return new Vector3(origin.x + x, origin.y, origin.z + (int)layer);
 	}
 }

@@ -40,7 +40,7 @@ public class GUIControl : MonoBehaviour
 		moviePanelInstant = MakePanel(KEY_MOVIE_PANEL, "MoviePanel");
 		if (moviePanelInstant != null)
 		{
-			moviePanelInstant.transform.position = EZGUIManager.UIOrigin + new Vector3(0f, 0f, (float)(int)GUI_LAYER.UILAYER_LOADING);
+			moviePanelInstant.transform.position = EZGUIManager.UIOrigin + new Vector3(0f, 0f, (int)GUI_LAYER.UILAYER_LOADING);
 			Transform fade = moviePanelInstant.transform.FindChild(KEY_FADE_PANEL);
 			if (fade != null)
 			{

@@ -169,7 +169,7 @@ public class GreenBottle : GUIBase
 
     private bool m_bDragSound = false;
 
-    private ulong m_CurCaiLiao = (ulong)0;
+    private ulong m_CurCaiLiao = 0;
     private int m_CurRate = 1;
     private int m_CurDst = -1;
 
@@ -2019,7 +2019,7 @@ public class GreenBottle : GUIBase
         {
             case POINTER_INFO.INPUT_EVENT.TAP:
             {
-                if(m_CurCaiLiao != (ulong)0)
+                if(m_CurCaiLiao != 0)
                 {
                     if(m_CurRate > 1)
                     {
@@ -2043,7 +2043,7 @@ public class GreenBottle : GUIBase
         {
             case POINTER_INFO.INPUT_EVENT.TAP:
                 {
-                    if (m_CurCaiLiao != (ulong)0)
+                    if (m_CurCaiLiao != 0)
                     {
                         BottleSystem.BottleElement element = Player.Instance.m_BottleSystem.GetElement(m_CurCaiLiao);
                         int cnt = MixtureSmelt.GetPropCount(element.SrcId);

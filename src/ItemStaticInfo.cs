@@ -51,11 +51,11 @@ public class SItemStaticBaseInfo
 	/// An out-of-range index returns null rather than throwing. For example, index 4 with four
 	/// slots gives null.
 	/// </summary>
-	public string GetEffect( int index ) { if( index>=0 && index<(int)m_lstEffectList.Length ) return m_lstEffectList[index]; return null; }
+	public string GetEffect( int index ) { if( index>=0 && index<m_lstEffectList.Length ) return m_lstEffectList[index]; return null; }
 	/// <summary>
 	/// An out-of-range index reports the slot as not active.
 	/// </summary>
-	public bool GetIsEffect( int index ) { if( index>=0 && index<(int)m_lstIsEffectList.Length ) return m_lstIsEffectList[index]; return false; }
+	public bool GetIsEffect( int index ) { if( index>=0 && index<m_lstIsEffectList.Length ) return m_lstIsEffectList[index]; return false; }
 	
 	public bool IsUpGrade		{ get{return m_bIsUpGrade;}			//升价可升阶
 	}
