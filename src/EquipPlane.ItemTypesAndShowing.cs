@@ -249,7 +249,7 @@ public partial class EquipPlane : GUIBase
                 {
                     CloseRightMenu();
                     EquipPlane.EquipItemInfo item = null;
-                    if (((Renderer)m_MRBT_Jie).material.mainTexture != (Texture)ResourceLoader.Load(EquipPlane.IMAGEPATH, typeof(Texture)) && m_mapItemInfo_Shiwu.TryGetValue(m_UIID_Jie, out item))
+                    if (m_MRBT_Jie.material.mainTexture != (Texture)ResourceLoader.Load(EquipPlane.IMAGEPATH, typeof(Texture)) && m_mapItemInfo_Shiwu.TryGetValue(m_UIID_Jie, out item))
                     {
                         SetItemInfo(item, false, false);
                     }
@@ -264,7 +264,7 @@ public partial class EquipPlane : GUIBase
                     {
                         if (_repeat)
                         {
-                            ((Renderer)m_MRBT_Jie).material.mainTexture = (Texture)ResourceLoader.Load(EquipPlane.IMAGEPATH, typeof(Texture));
+                            m_MRBT_Jie.material.mainTexture = (Texture)ResourceLoader.Load(EquipPlane.IMAGEPATH, typeof(Texture));
 
                             OnListOperate(false, 0, false);
                         }
@@ -290,7 +290,7 @@ public partial class EquipPlane : GUIBase
                                 // agree with the player's worn gear after TakeOff.
                                 item.IS_USER = false;
                             }
-                            ((Renderer)m_MRBT_Jie).material.mainTexture = (Texture)ResourceLoader.Load(EquipPlane.IMAGEPATH, typeof(Texture));
+                            m_MRBT_Jie.material.mainTexture = (Texture)ResourceLoader.Load(EquipPlane.IMAGEPATH, typeof(Texture));
                         }
                     }
 
@@ -302,7 +302,7 @@ public partial class EquipPlane : GUIBase
                     ShowPuppet(false);
                     // After the tap, the state helper that runs depends on whether the slot now
                     // shows the icon at this fixed path.
-                    if (((Renderer)m_MRBT_Jie).material.mainTexture == (Texture)ResourceLoader.Load("ItemAtlas/icon/Item_icon_0", typeof(Texture)))
+                    if (m_MRBT_Jie.material.mainTexture == (Texture)ResourceLoader.Load("ItemAtlas/icon/Item_icon_0", typeof(Texture)))
                     {
                         UIC_STATE(pt);
                     }
@@ -327,7 +327,7 @@ public partial class EquipPlane : GUIBase
                     // previous fLastKey and fLastTimer, just as the ring handler does.
                     bool _repeat = Time.fixedTime - fLastTimer <= fSpaceTimer && m_UIID_Fu.ToString() == fLastKey;
                     EquipPlane.EquipItemInfo item = null;
-                    if (((Renderer)m_MRBT_Fu).material.mainTexture != (Texture)ResourceLoader.Load(EquipPlane.IMAGEPATH, typeof(Texture)) && m_mapItemInfo_Shiwu.TryGetValue(m_UIID_Fu, out item))
+                    if (m_MRBT_Fu.material.mainTexture != (Texture)ResourceLoader.Load(EquipPlane.IMAGEPATH, typeof(Texture)) && m_mapItemInfo_Shiwu.TryGetValue(m_UIID_Fu, out item))
                     {
                         SetItemInfo(item, false, false);
                     }
@@ -336,7 +336,7 @@ public partial class EquipPlane : GUIBase
                         CloseRightMenu();
                         if (_repeat)
                         {
-                            ((Renderer)m_MRBT_Fu).material.mainTexture = (Texture)ResourceLoader.Load(EquipPlane.IMAGEPATH, typeof(Texture));
+                            m_MRBT_Fu.material.mainTexture = (Texture)ResourceLoader.Load(EquipPlane.IMAGEPATH, typeof(Texture));
                             OnListOperate(false, 0, false);
                         }
                     }
@@ -356,7 +356,7 @@ public partial class EquipPlane : GUIBase
                             {
                                 item.IS_USER = false;
                             }
-                            ((Renderer)m_MRBT_Fu).material.mainTexture = (Texture)ResourceLoader.Load(EquipPlane.IMAGEPATH, typeof(Texture));
+                            m_MRBT_Fu.material.mainTexture = (Texture)ResourceLoader.Load(EquipPlane.IMAGEPATH, typeof(Texture));
                         }
                     }
                     // The key and time are updated for every tap, so a tap on another slot in
@@ -364,7 +364,7 @@ public partial class EquipPlane : GUIBase
                     fLastKey = m_UIID_Fu.ToString();
                     fLastTimer = Time.fixedTime;
                     ShowPuppet(false);
-                    if (((Renderer)m_MRBT_Fu).material.mainTexture == (Texture)ResourceLoader.Load("ItemAtlas/icon/Item_icon_0", typeof(Texture)))
+                    if (m_MRBT_Fu.material.mainTexture == (Texture)ResourceLoader.Load("ItemAtlas/icon/Item_icon_0", typeof(Texture)))
                     {
                         UIC_STATE(pt);
                     }

@@ -368,7 +368,7 @@ public class GUIPlayerSkill : GUIBase
                     UIButton ite = leftIconBox.GetUIbutton(i, j);
                     if (ite != null)
                     {
-                        (ite.transform.FindChild("new")as Transform).gameObject.active = false;
+                        ite.transform.FindChild("new").gameObject.active = false;
                     }
                 }
             }
@@ -398,7 +398,7 @@ public class GUIPlayerSkill : GUIBase
                                 if (!Player.Instance.m_RoleGrowDatas.m_GFItmeInfo_NEW.Contains(m_arrSkillDes[i][j].id.ToString()))
                                 {
                                     Player.Instance.m_RoleGrowDatas.m_GFItmeInfo_NEW.Add(m_arrSkillDes[i][j].id.ToString());
-                                    (ite.transform.FindChild("new") as Transform).gameObject.active = true;
+                                    ite.transform.FindChild("new").gameObject.active = true;
                                     // Hide at 0.1 s and then Reveal at 0.2 s; the two timeouts
                                     // must keep this order so that the panel ends up shown.
                                     TimeOutManager.SetTimeOut(Main.Instance.transform, 0.1f, ite.transform.GetComponent<UIBistateInteractivePanel>().Hide);
@@ -406,7 +406,7 @@ public class GUIPlayerSkill : GUIBase
                                 }
                                 else
                                 {
-                                    (ite.transform.FindChild("new") as Transform).gameObject.active = false;
+                                    ite.transform.FindChild("new").gameObject.active = false;
                                 }
                                 // Every skill below the one in use in the same school is greyed
                                 // out. Example: if index 3 is found, indices 2, 1 and 0 get the

@@ -1377,7 +1377,7 @@ public class GreenBottle : GUIBase
         // transform name.
         string key = "Child_" + infos.ChildTypeID + "_" + infos.ITEM_STATIC_ID;
         
-        IUIListObject item_1 = m_GBList.CreateItem((GameObject)m_ListChildPrefab);
+        IUIListObject item_1 = m_GBList.CreateItem(m_ListChildPrefab);
         ((IEZDragDrop)item_1).Data = infos;
         ((IUIObject)item_1).gameObject.name = key;
         

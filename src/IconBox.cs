@@ -450,7 +450,7 @@ public class IconBox:IEnumerable
                 newdemoTexture = ResourceLoader.Load("GameLegend/Icon/Item/lock", typeof(Texture2D)) as Texture2D;
                 // The sound plays only when the player panel's head texture differs from the
                 // loaded lock texture.
-                if (((MeshRenderer)(Singleton<EZGUIManager>.GetInstance().GetGUI<PlayerGUI>()._cPlayerPanel.transform.FindChild("Player/Back/head").GetComponent<MeshRenderer>())).material.mainTexture != newdemoTexture)
+                if (Singleton<EZGUIManager>.GetInstance().GetGUI<PlayerGUI>()._cPlayerPanel.transform.FindChild("Player/Back/head").GetComponent<MeshRenderer>().material.mainTexture != newdemoTexture)
                 {
                     EZGUIManager.SetSoundEx(5032, EZGUIManager._aSkillCancel);
                 }

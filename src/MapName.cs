@@ -41,7 +41,7 @@ public class MapName : GUIBase
         _namePlane = _mapName.transform.GetComponent<UIBistateInteractivePanel>();
         _nameButton = _mapName.transform.FindChild(KEY_NAME).GetComponent<UIButton>();
 
-        _nameRender = (MeshRenderer)_mapName.transform.FindChild(KEY_NAME).GetComponent<MeshRenderer>();
+        _nameRender = _mapName.transform.FindChild(KEY_NAME).GetComponent<MeshRenderer>();
         _nameRender.material.mainTexture = (Texture)ResourceLoader.Load(IMAGEPATH, typeof(Texture));
         SetParentEx(_mapName);
 

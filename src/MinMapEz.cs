@@ -60,8 +60,8 @@ public class MinMapEz : GUIBase
     public void AdjustPosition()
     {
         // The MapTop button's width and height are used as the offset from the right-side anchor.
-        float x = ((UIButton)_minMapTop.transform.FindChild("MapTop").GetComponent<UIButton>()).width;
-        float y = ((UIButton)_minMapTop.transform.FindChild("MapTop").GetComponent<UIButton>()).height;
+        float x = _minMapTop.transform.FindChild("MapTop").GetComponent<UIButton>().width;
+        float y = _minMapTop.transform.FindChild("MapTop").GetComponent<UIButton>().height;
         _minMapTop.transform.position = Position(GUI_LAYER.UILAYER_MAIN, GUI_POS.UIPOS_RIGHT, x, y);
         // Fixed offsets of -0.7 on x and +9.381383 on y are applied after the anchored layout.
         _minMapTop.transform.position = new Vector3(_minMapTop.transform.position.x - 0.7f, _minMapTop.transform.position.y + 9.381383f, _minMapTop.transform.position.z);

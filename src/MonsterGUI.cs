@@ -27,10 +27,10 @@ public class MonsterGUI : GUIBase {
 	{	
 		Object objRes = ResourceLoader.Load("EZGUI/MonsterPanel",typeof(GameObject));
 		
-		_cMonsterPanel = ((GameObject)Instantiate(
+		_cMonsterPanel = (GameObject)Instantiate(
 			objRes,
             Vector3.zero,
-            Quaternion.identity)) as GameObject;
+            Quaternion.identity);
 		_gMonsterBarGo = _cMonsterPanel.transform.FindChild("MonsterPanel/BloodM").gameObject;
 		_background = _cMonsterPanel.transform.FindChild("MonsterPanel").gameObject;
 		
