@@ -21,7 +21,7 @@ public class MobAnimation : MonoBehaviour
 		base.animation.Play(this.GetAniName(ACTION_INDEX.AN_IDLE));
 		for (int num = 0; num < this.attackAniAmount; num++)
 		{
-			base.animation[this.GetAniName((ACTION_INDEX)(350 + num))].wrapMode = WrapMode.Once;
+			base.animation[this.GetAniName(ACTION_INDEX.AN_ATTACK_0 + num)].wrapMode = WrapMode.Once;
 		}
 		base.animation[this.GetAniName(ACTION_INDEX.AN_BEATTACK_0)].wrapMode = WrapMode.Once;
 	}
@@ -56,7 +56,7 @@ public class MobAnimation : MonoBehaviour
 	{
 		for (int num = 0; num < this.attackAniAmount; num++)
 		{
-			if (base.animation.IsPlaying(this.GetAniName((ACTION_INDEX)(350 + num))))
+			if (base.animation.IsPlaying(this.GetAniName(ACTION_INDEX.AN_ATTACK_0 + num)))
 			{
 				return true;
 			}
@@ -107,7 +107,7 @@ public class MobAnimation : MonoBehaviour
 			// The integer Range excludes its upper bound, so with nFallowAmount 3 the pick is 300,
 			// 301 or 302.
 			int num = UnityEngine.Random.Range(0, this.nFallowAmount);
-			this.PlayAniByName(this.GetAniName((ACTION_INDEX)(300 + num)), true);
+			this.PlayAniByName(this.GetAniName(ACTION_INDEX.AN_FALLOW_0 + num), true);
 		}
 		base.animation.PlayQueued(this.GetAniName(ACTION_INDEX.AN_IDLE));
 	}
@@ -132,7 +132,7 @@ public class MobAnimation : MonoBehaviour
 		if (this.attackAniAmount != 0)
 		{
 			int num = UnityEngine.Random.Range(0, this.attackAniAmount);
-			this.PlayAniByName(this.GetAniName((ACTION_INDEX)(350 + num)), true);
+			this.PlayAniByName(this.GetAniName(ACTION_INDEX.AN_ATTACK_0 + num), true);
 		}
 		base.animation.PlayQueued(this.GetAniName(ACTION_INDEX.AN_IDLE));
 	}
@@ -164,7 +164,7 @@ public class MobAnimation : MonoBehaviour
 
 	public void PlayAniByActionNum(ACTION_INDEX an)
 	{
-		if ((int)an == 0)
+		if (an == ACTION_INDEX.AN_NONE)
 		{
 			return;
 		}
