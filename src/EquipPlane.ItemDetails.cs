@@ -70,8 +70,7 @@ using System.Collections.Generic;
                  ((EquipItemInfo)((IEZDragDrop)child).Data).TYPE_ID == (Int32)EquipPart.TREASURE)
              {
                  UInt64 ie = eii.ID;
-                 UInt64 main = m_AddWeapon;
-                 if (ie != main)
+                 if (ie != m_AddWeapon)
                  {
                      Material tmpmater = m_weaponMain.renderer.material;
                      GameData.Instance.ItemStaticMan.ItemAtlasMan.SetImgInAtlasByEZGUI(eii.ID / 10, ref tmpmater);
@@ -87,8 +86,7 @@ using System.Collections.Generic;
                  ((EquipItemInfo)((IEZDragDrop)child).Data).TYPE_ID == (Int32)EquipPart.TREASURE)
              {
                  UInt64 ie = eii.ID;
-                 UInt64 main = m_MainWeapon;
-                 if (ie != main)
+                 if (ie != m_MainWeapon)
                  {
                      Material tmpmater = m_weaponAdd.renderer.material;
                      GameData.Instance.ItemStaticMan.ItemAtlasMan.SetImgInAtlasByEZGUI(eii.ID / 10, ref tmpmater);
@@ -141,8 +139,7 @@ using System.Collections.Generic;
                  ((EquipItemInfo)((IEZDragDrop)child).Data).TYPE_ID == (Int32)EquipPart.TREASURE)
              {
                  UInt64 ie = eii.ID;
-                 UInt64 main = m_MainWeapon;
-                 if (main == ie)
+                 if (m_MainWeapon == ie)
                  {
                      m_weaponMain.material.mainTexture = (Texture)ResourceLoader.Load(IMAGEPATH, typeof(Texture));
                      m_MainWeapon = 0;
@@ -156,8 +153,7 @@ using System.Collections.Generic;
              ((EquipItemInfo)((IEZDragDrop)child).Data).TYPE_ID == (Int32)EquipPart.TREASURE))
          {
              UInt64 ie = eii.ID;
-             UInt64 main = m_AddWeapon;
-             if (main == ie)
+             if (m_AddWeapon == ie)
              {
                  m_weaponAdd.material.mainTexture = (Texture)ResourceLoader.Load(IMAGEPATH, typeof(Texture));
                  m_AddWeapon = 0;

@@ -335,10 +335,9 @@ public partial class EquipPlane : GUIBase
 
 		foreach ( Transform ieChild in root )
 		{
-			Transform next = ieChild;
-			if (null != next)
+			if (null != ieChild)
 			{
-				EquipPlane.ModifyTagAndLayer(next, strTagName, strLayName);
+				EquipPlane.ModifyTagAndLayer(ieChild, strTagName, strLayName);
 			}
 		}
 	}

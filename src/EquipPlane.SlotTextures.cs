@@ -199,8 +199,7 @@ public partial class EquipPlane:GUIBase {
                     // If the item is already the main weapon, main is cleared and its icon reset
                     // to the default image before it goes into the spare slot, so one item is not
                     // shown in both slots.
-                    ulong attemp = m_MainWeapon;
-                    if(attemp != KEY) {
+                    if(m_MainWeapon != KEY) {
                         // This sets mainTexture directly from the passed texture, unlike the atlas
                         // path used by Weapon just above.
                         m_weaponAdd.material.mainTexture = tex;
@@ -292,8 +291,7 @@ public partial class EquipPlane:GUIBase {
         if(main) {
             // If the item matches the tracked main weapon, it is taken off the player, the main
             // field is cleared and its icon reset to the default image before the spare icon is set.
-            ulong attemp = m_MainWeapon;
-            if(attemp != id) {
+            if(m_MainWeapon != id) {
                 Material mat = m_weaponAdd.renderer.material;
                 GameData.Instance.ItemStaticMan.ItemAtlasMan.SetImgInAtlasByEZGUI(id / 10, ref mat);
                 m_weaponAdd.renderer.material = mat;

@@ -756,10 +756,9 @@ public class FiveElementCharts : MonoBehaviour
 
 		foreach ( Transform child in root )
 		{
-			Transform transChild = child;
-			if ( transChild != null )
+			if ( child != null )
 			{
-				ModifyTagAndLayer( transChild, strTagName, strLayName );
+				ModifyTagAndLayer( child, strTagName, strLayName );
 			}
 		}
 	}
