@@ -498,7 +498,7 @@ public void AddItem(UInt64 itemid)
         return;
     }
 
-    IUIListObject obj = m_UIList.CreateItem(m_ItemPrefab, (string)(ItemName));
+    IUIListObject obj = m_UIList.CreateItem(m_ItemPrefab, ItemName);
 
     //  设置实体对象 
     obj.gameObject.name = itemid.ToString() + "_" + ItemName;

@@ -31,14 +31,14 @@ public class PlayerAttribute : GUIBase
         Transform middle = m_AttributeGo.transform.FindChild(KEY_M_LAYER);
         if(middle != null)
         {
-            m_MiddleUI_Left = middle.FindChild("Left").GetComponent<UIButton>() as UIButton;
+            m_MiddleUI_Left = middle.FindChild("Left").GetComponent<UIButton>();
             if (null != m_MiddleUI_Left)
             {
                 // Only the middle layer carries the rotate buttons; if it is missing the sheet
                 // still loads but cannot rotate the model.
                 m_MiddleUI_Left.AddInputDelegate(OnCallLeftRotate);
             }
-            m_MiddleUI_Right = middle.FindChild("Right").GetComponent<UIButton>() as UIButton;
+            m_MiddleUI_Right = middle.FindChild("Right").GetComponent<UIButton>();
             if (null != m_MiddleUI_Right)
             {
                 m_MiddleUI_Right.AddInputDelegate(OnCallRightRotate);

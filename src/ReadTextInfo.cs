@@ -19,7 +19,7 @@ public class ReadTextInfo : MonoBehaviour
 			TextInfo ti = new TextInfo();
 			if(strs.Length < 7) continue;
 			//id
-			int i = (int)0;
+			int i = 0;
 			ti._textID = Convert.ToInt32(strs[i]);
 			i++;
 			ti._textColor = new Color(Convert.ToInt32(strs[i++]),Convert.ToInt32(strs[i++]),
