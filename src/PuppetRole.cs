@@ -488,9 +488,8 @@ public class PuppetRole : Player
 
         // Children are visited recursively, so the whole hierarchy ends up on the given tag and
         // layer.
-        foreach (Transform t in root)
+        foreach (Transform childTransform in root)
         {
-            Transform childTransform = t;
             if (childTransform != null) ModifyTagAndLayer(childTransform, strTagName, strLayName);
         }
     }
