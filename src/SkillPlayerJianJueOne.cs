@@ -74,8 +74,8 @@ public class SkillPlayerJianJueOne : SkillPlayer
 
     public SkillPlayerJianJueOne()
     {
-        m_sTargetType = (short)SkillConfig.SKILL_TARGET_TYPE_NONE;
-        m_sRangeType = (short)SkillConfig.SKILL_RANGE_TYPE_SCOPE_ENEMY;
+        m_sTargetType = SkillConfig.SKILL_TARGET_TYPE_NONE;
+        m_sRangeType = SkillConfig.SKILL_RANGE_TYPE_SCOPE_ENEMY;
         // 4 equals this class's SKILL_STATUS_SHOOT_END value.
         m_sStopAnimateState = 4;
     }

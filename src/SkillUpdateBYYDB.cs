@@ -343,7 +343,7 @@ public class SkillUpdateBYYDB : CSkillBase
                             hurtInfo._role = m_cSourceRole;
                             // Hurt values are stored positive and negated here, e.g. 120 becomes a
                             // damage of -120.
-                            hurtInfo._damage = (float)(m_lstHurtValue[i] * -1);
+                            hurtInfo._damage = m_lstHurtValue[i] * -1;
                             hurtInfo._fightType = (FightInfo.FightType)m_sDamageType;
                             hurtInfo.hurtBev = SkillHitID;
                             // Hits are dealt by the effect's own collider, so nothing happens in a

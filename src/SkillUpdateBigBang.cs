@@ -231,7 +231,7 @@ public class SkillUpdateBigBang : CSkillBase
                         {
                             FightInfo hurtInfo = new FightInfo();
                             hurtInfo._role = m_cSourceRole;
-                            hurtInfo._damage = (float)(m_lstHurtValue[i] * -1);
+                            hurtInfo._damage = m_lstHurtValue[i] * -1;
                             hurtInfo._fightType = (FightInfo.FightType)m_sDamageType;
                             hurtInfo.hurtBev = SkillHitID;
 

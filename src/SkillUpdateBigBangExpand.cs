@@ -141,13 +141,13 @@ public class SkillUpdateBigBangExpand : CSkillBase
         ModAnimation ani = (ModAnimation)m_cSourceRole.GetModule(MODULE_TYPE.MT_MOTION);
         switch (m_sUpdateStatus)
         {
-            case (Int16)SKILL_STATUS_NONE:
+            case SKILL_STATUS_NONE:
                 break;
-            case (Int16)SKILL_STATUS_BEGIN:
+            case SKILL_STATUS_BEGIN:
                 ani.PlayAnimation((ACTION_INDEX)m_iReadyAnimation);
                 ++m_sUpdateStatus;
                 break;
-            case (Int16)SKILL_STATUS_SHOOT_BEGIN:
+            case SKILL_STATUS_SHOOT_BEGIN:
                 if (!ani.IsPlaying((ACTION_INDEX)m_iReadyAnimation))
                 {
                     ani.PlayAnimation((ACTION_INDEX)m_iAnimation);
@@ -157,7 +157,7 @@ public class SkillUpdateBigBangExpand : CSkillBase
                     ++m_sUpdateStatus;
                 }
                 break;
-            case (Int16)SKILL_STATUS_SHOOT_MIDDLE:
+            case SKILL_STATUS_SHOOT_MIDDLE:
                 for (int i = 0; i < m_iHitCount; i++)
                 {
                     ModColliderProperty prop = m_cSourceRole.GetModule(MODULE_TYPE.MT_COLLIDER) as ModColliderProperty;
@@ -198,10 +198,10 @@ public class SkillUpdateBigBangExpand : CSkillBase
                     ++m_sUpdateStatus;
                 }
                 break;
-            case (Int16)SKILL_STATUS_SHOOT_END:
+            case SKILL_STATUS_SHOOT_END:
                 ++m_sUpdateStatus;
                 break;
-            case (Int16)SKILL_STATUS_END:
+            case SKILL_STATUS_END:
                 return false;
         }
 

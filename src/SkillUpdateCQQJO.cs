@@ -236,12 +236,12 @@ public class SkillUpdateCQQJO : CSkillBase
         switch (this.m_sUpdateStatus)
         {
             // Spends one frame here before the shot starts.
-            case (short)SKILL_STATUS_BEGIN:
+            case SKILL_STATUS_BEGIN:
                 {
                     this.m_sUpdateStatus++;
                     break;
                 }
-            case (short)SKILL_STATUS_SHOOT_BEGIN:
+            case SKILL_STATUS_SHOOT_BEGIN:
                 {
                     mam.PlayAnimation((ACTION_INDEX)this.m_iAnimation, this.m_fAnimationSpeed);
                     // The spawned effect must contain both a ColliderCheckObject and a
@@ -256,7 +256,7 @@ public class SkillUpdateCQQJO : CSkillBase
                     this.m_sUpdateStatus++;
                     break;
                 }
-            case (short)SKILL_STATUS_SHOOT_MIDDLE:
+            case SKILL_STATUS_SHOOT_MIDDLE:
                 {
                     for (int i = 0; i < m_iHitCount; i++)
                     {
@@ -298,12 +298,12 @@ public class SkillUpdateCQQJO : CSkillBase
 
                     break;
                 }
-            case (short)SKILL_STATUS_SHOOT_END:
+            case SKILL_STATUS_SHOOT_END:
                 {
                     this.m_sUpdateStatus++;
                     break;
                 }
-            case (short)SKILL_STATUS_END:
+            case SKILL_STATUS_END:
                 {
                     return false;
                 }

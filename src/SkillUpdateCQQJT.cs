@@ -231,12 +231,12 @@ public class SkillUpdateCQQJT : CSkillBase
 
         switch (this.m_sUpdateStatus)
         {
-            case (short)SKILL_STATUS_BEGIN:
+            case SKILL_STATUS_BEGIN:
                 {
                     this.m_sUpdateStatus++;
                     break;
                 }
-            case (short)SKILL_STATUS_SHOOT_BEGIN:
+            case SKILL_STATUS_SHOOT_BEGIN:
                 {
                     mam.PlayAnimation((ACTION_INDEX)this.m_iAnimation, this.m_fAnimationSpeed);
                     // Cast effect placed at the caster with its current facing, before the turn
@@ -249,7 +249,7 @@ public class SkillUpdateCQQJT : CSkillBase
                     this.m_sUpdateStatus++;
                     break;
                 }
-            case (short)SKILL_STATUS_SHOOT_MIDDLE:
+            case SKILL_STATUS_SHOOT_MIDDLE:
                 {
                     if (!m_bEff)
                     {
@@ -312,12 +312,12 @@ public class SkillUpdateCQQJT : CSkillBase
 
                     break;
                 }
-            case (short)SKILL_STATUS_SHOOT_END:
+            case SKILL_STATUS_SHOOT_END:
                 {
                     this.m_sUpdateStatus++;
                     break;
                 }
-            case (short)SKILL_STATUS_END:
+            case SKILL_STATUS_END:
                 {
                     return false;
                 }
