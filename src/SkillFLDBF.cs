@@ -185,7 +185,7 @@ public class SkillFLDBF : CSkillBase
                     m_sUpdateStatus++;
                 }  
                 break;
-            case 5:
+            case SKILL_STATUS_END:
                 return false;
         }
 

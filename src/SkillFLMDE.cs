@@ -134,7 +134,7 @@ public class SkillFLMDE : SkillPlayer
 		}
 		switch (this.m_sUpdateStatus)
 		{
-		case 1:
+		case SKILL_STATUS_BEGIN:
 		{
 			Vector3 targetPos = base.GetTargetPos();
 			if (targetPos != Vector3.zero)
@@ -150,7 +150,7 @@ public class SkillFLMDE : SkillPlayer
 			this.m_sUpdateStatus++;
 			break;
 		}
-		case 2:
+		case SKILL_STATUS_SHOOT_BEGIN:
 		{
 			float num = GameTime.time - this.m_fCreateTime;
 			// Hits count only inside [0.2, 1.3) seconds; at exactly 1.3 neither branch runs, so
@@ -168,13 +168,13 @@ public class SkillFLMDE : SkillPlayer
 			}
 			break;
 		}
-		case 3:
+		case SKILL_STATUS_SHOOT_MIDDLE:
 			this.m_sUpdateStatus++;
 			break;
-		case 4:
+		case SKILL_STATUS_SHOOT_END:
 			this.m_sUpdateStatus++;
 			break;
-		case 5:
+		case SKILL_STATUS_END:
 			return false;
 		}
 		return true;

@@ -120,15 +120,15 @@ public class SkillFLMT : CSkillBase
 		ModAnimation modAnimation = (ModAnimation)this.m_cSourceRole.GetModule(MODULE_TYPE.MT_MOTION);
 		switch (this.m_sUpdateStatus)
 		{
-		case 1:
+		case SKILL_STATUS_BEGIN:
 			this.m_sUpdateStatus += 1;
 			break;
-		case 2:
+		case SKILL_STATUS_SHOOT_BEGIN:
 			modAnimation.PlayAnimation((ACTION_INDEX)this.m_iAnimation);
 			this.m_fCreateTime = GameTime.time;
 			this.m_sUpdateStatus += 1;
 			break;
-		case 3:
+		case SKILL_STATUS_SHOOT_MIDDLE:
 		{
 			// Enemies are gathered every frame in this step, but they are only used on the single
 			// frame that applies the buff.
@@ -162,10 +162,10 @@ public class SkillFLMT : CSkillBase
 			}
 			break;
 		}
-		case 4:
+		case SKILL_STATUS_SHOOT_END:
 			this.m_sUpdateStatus += 1;
 			break;
-		case 5:
+		case SKILL_STATUS_END:
 			return false;
 		}
 		return true;

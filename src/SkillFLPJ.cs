@@ -234,10 +234,10 @@ public class SkillFLPJ : CSkillBase
 		ModAnimation modAnimation = (ModAnimation)this.m_cSourceRole.GetModule(MODULE_TYPE.MT_MOTION);
 		switch (this.m_sUpdateStatus)
 		{
-		case 1:
+		case SKILL_STATUS_BEGIN:
 			this.m_sUpdateStatus += 1;
 			break;
-		case 2:
+		case SKILL_STATUS_SHOOT_BEGIN:
 			modAnimation.PlayAnimation((ACTION_INDEX)this.m_iAnimation, this.m_fAnimationSpeed);
 			// With id 0 no collider is found, and the hit step then skips its collider work.
 			if (this.m_iReadyEffectId != 0)
@@ -251,7 +251,7 @@ public class SkillFLPJ : CSkillBase
 			this.m_fSCCreateTime = GameTime.time;
 			this.m_sUpdateStatus += 1;
 			break;
-		case 3:
+		case SKILL_STATUS_SHOOT_MIDDLE:
 		{
 			// Each stage i opens hits in [hit time, end time); stages 0, 1 and 2 set radius 2.5,
 			// 3.5 and 5, and later stages keep the last radius.
@@ -302,10 +302,10 @@ public class SkillFLPJ : CSkillBase
 			}
 			break;
 		}
-		case 4:
+		case SKILL_STATUS_SHOOT_END:
 			this.m_sUpdateStatus += 1;
 			break;
-		case 5:
+		case SKILL_STATUS_END:
 			return false;
 		}
 		return true;

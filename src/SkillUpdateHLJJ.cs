@@ -287,7 +287,7 @@ public class SkillUpdateHLJJ : SkillPlayer
 
 		{
 
-		case 1:
+		case SKILL_STATUS_BEGIN:
 
 			if (this.m_cTargetRole != null)
 
@@ -303,7 +303,7 @@ public class SkillUpdateHLJJ : SkillPlayer
 
 			break;
 
-		case 2:
+		case SKILL_STATUS_SHOOT_BEGIN:
 
 			// Delays chain from m_fCreateTime as it stood on entry: the effect appears after 0.65
 			// s, hits open 0.35 s later and close 0.2 s after that, 1.2 s in all.
@@ -327,7 +327,7 @@ public class SkillUpdateHLJJ : SkillPlayer
 
 			break;
 
-		case 3:
+		case SKILL_STATUS_SHOOT_MIDDLE:
 
 			if (GameTime.time - this.m_fCreateTime > 0.35f)
 
@@ -349,7 +349,7 @@ public class SkillUpdateHLJJ : SkillPlayer
 
 			break;
 
-		case 4:
+		case SKILL_STATUS_SHOOT_MIDDLE1:
 
 			if (GameTime.time - this.m_fCreateTime > 0.2f)
 
@@ -363,13 +363,13 @@ public class SkillUpdateHLJJ : SkillPlayer
 
 			break;
 
-		case 5:
+		case SKILL_STATUS_SHOOT_END:
 
 			this.m_sUpdateStatus += 1;
 
 			break;
 
-		case 6:
+		case SKILL_STATUS_END:
 
 			return false;
 

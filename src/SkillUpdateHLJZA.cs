@@ -259,10 +259,10 @@ public class SkillUpdateHLJZA : CSkillBase
 		ModAnimation modAnimation = (ModAnimation)m_cSourceRole.GetModule(MODULE_TYPE.MT_MOTION);
 		switch (m_sUpdateStatus)
 		{
-		case 1:
+		case SKILL_STATUS_BEGIN:
 			m_sUpdateStatus++;
 			break;
-		case 2:
+		case SKILL_STATUS_SHOOT_BEGIN:
 		{
 			// Turns the caster toward the target only on the horizontal plane, by keeping the
 			// caster's own height.
@@ -286,7 +286,7 @@ public class SkillUpdateHLJZA : CSkillBase
 			m_sUpdateStatus++;
 			break;
 		}
-		case 3:
+		case SKILL_STATUS_SHOOT_MIDDLE:
 		{
 			// Each window is open while the elapsed time t satisfies start <= t < end. Example:
 			// start 0.3 and end 0.6 means the collider is restarted on every frame for t in [0.3,
@@ -337,10 +337,10 @@ public class SkillUpdateHLJZA : CSkillBase
 			}
 			break;
 		}
-		case 4:
+		case SKILL_STATUS_SHOOT_END:
 			m_sUpdateStatus++;
 			break;
-		case 5:
+		case SKILL_STATUS_END:
 			return false;
 		}
 		return true;

@@ -247,10 +247,10 @@ public class SkillUpdateHLJZB : CSkillBase
 		ModAnimation modAnimation = (ModAnimation)m_cSourceRole.GetModule(MODULE_TYPE.MT_MOTION);
 		switch (m_sUpdateStatus)
 		{
-		case 1:
+		case SKILL_STATUS_BEGIN:
 			m_sUpdateStatus++;
 			break;
-		case 2:
+		case SKILL_STATUS_SHOOT_BEGIN:
 		{
 			if (m_cTargetRole != null)
 			{
@@ -276,7 +276,7 @@ public class SkillUpdateHLJZB : CSkillBase
 			m_sUpdateStatus++;
 			break;
 		}
-		case 3:
+		case SKILL_STATUS_SHOOT_MIDDLE:
 		{
 			// Applies buff 230 once to enemies within 4 units of the caster when m_fEffBreakTime
 			// passes. m_bIsEffect prevents a repeat on later frames.
@@ -358,10 +358,10 @@ public class SkillUpdateHLJZB : CSkillBase
 			}
 			break;
 		}
-		case 4:
+		case SKILL_STATUS_SHOOT_END:
 			m_sUpdateStatus++;
 			break;
-		case 5:
+		case SKILL_STATUS_END:
 			return false;
 		}
 		return true;
