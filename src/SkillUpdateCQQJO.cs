@@ -315,11 +315,10 @@ public class SkillUpdateCQQJO : CSkillBase
     void HitEnter(object sender, HitEventArgs hea)
     {
         Collider source = hea.collider;
-        Role r = m_cSourceRole;
         Role hitter = RoleBaseFun.GetRoleScriptFromGo(source.gameObject);
         if (hitter != null)
         {
-            if (hitter._roleType != r._roleType)
+            if (hitter._roleType != m_cSourceRole._roleType)
             {
                 // Hit effect placed 1.2 units above the hit role's position.
                 SingletonMono<EffectManager>.GetInstance().AddEffectFixure(159, hitter.GetPos() + new Vector3(0, 1.2f, 0), Quaternion.identity);

@@ -328,11 +328,10 @@ public class SkillUpdateCQQJT : CSkillBase
     void HitEnter(object sender, HitEventArgs hea)
     {
         Collider source = hea.collider;
-        Role r = m_cSourceRole;
         Role hitter = RoleBaseFun.GetRoleScriptFromGo(source.gameObject);
         if (hitter != null)
         {
-            if (hitter._roleType != r._roleType)
+            if (hitter._roleType != m_cSourceRole._roleType)
             {
                 SingletonMono<EffectManager>.GetInstance().AddEffectFixure(159, hitter.GetPos() + new Vector3(0, 1.2f, 0), Quaternion.identity);
                 ModFight attackee = (ModFight)hitter.GetModule(MODULE_TYPE.MT_FIGHT);
