@@ -42,7 +42,7 @@ public class SkillFLHL : CSkillBase
     /// <summary>
     /// True while the collider window is open, so the Stop branch runs only once per window.
     /// </summary>
-    private bool m_lstIsHit;
+    private bool m_bIsHit;
 
     private float m_fCTime;
     #endregion
@@ -108,7 +108,7 @@ public class SkillFLHL : CSkillBase
         m_iNowEffectId = 0;
         HitCount = 0;
         MonsterNum = 0;
-        m_lstIsHit = false;
+        m_bIsHit = false;
     }
 
     public override void Write(CSerializer cs)
@@ -231,17 +231,17 @@ public class SkillFLHL : CSkillBase
                             pEffectBase.ColliderProperty.SetCallBack(EffectCallBack);
                             pEffectBase.ColliderProperty.Start(null, 0);
                         }
-                        m_lstIsHit = true;
+                        m_bIsHit = true;
                     }
                 }
                 else if (fNowAnimationTime >= 0.25f)
                 {
                     EffectBase pEffectBase = SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffectId);
-                    if (pEffectBase != null && m_lstIsHit)
+                    if (pEffectBase != null && m_bIsHit)
                     {
                         pEffectBase.ColliderProperty.Stop();
                     }
-                    m_lstIsHit = false;
+                    m_bIsHit = false;
                     m_fCreateTime = GameTime.time;
                 }
                 if (HitCount>10 && GameTime.time - m_fCTime>2)

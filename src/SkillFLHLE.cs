@@ -26,7 +26,7 @@ public class SkillFLHLE : CSkillBase
     private int m_iHitId;
     private int m_iCount;
     private float m_fTimeSpeed;
-    private bool m_lstIsHit;
+    private bool m_bIsHit;
     private int count;
 
     private Role FirstRole;
@@ -96,7 +96,7 @@ public class SkillFLHLE : CSkillBase
         base.Init(sourceRole,targetRole,targetPos);
         // Resetting these lets a cloned or reused skill fire its first bolt again and count hops
         // from zero.
-        m_lstIsHit = false;
+        m_bIsHit = false;
         count = 0;
     }
 
@@ -194,9 +194,9 @@ public class SkillFLHLE : CSkillBase
                 {
 
                     //主动技能第一下
-                    if (!m_lstIsHit)
+                    if (!m_bIsHit)
                     {
-                        m_lstIsHit = true;
+                        m_bIsHit = true;
                         #region 移动特效
                         int index = SingletonMono<EffectManager>.GetInstance().AddEffectFixure(655,m_cSourceRole.GetPos(), m_cSourceRole.GetTrans().rotation);
                         LightingCombine lightCombine = Singleton<ActorManager>.GetInstance().GetObject(index).GetComponent<LightingCombine>();// 获取脚本
