@@ -33,11 +33,11 @@ public class SkillUpdateFQXL : SkillPlayer
 	//震动释放时间点
 	private float m_fBreakTime;
 	//受击时间段
-	private float m_lstHitTime;
+	private float m_fHitTime;
 	//受击时间段
-	private float m_lstEndTime;
+	private float m_fEndTime;
 	//受击效果
-	private float m_lstHurtValue;
+	private float m_fHurtValue;
 	//受击动作
 	private int m_iHitAnimation;
 	//摄像机切换盒子Id
@@ -84,9 +84,9 @@ public class SkillUpdateFQXL : SkillPlayer
 		m_bIsShakeCamera = suec.m_bIsShakeCamera;
 		m_iShakeId = suec.m_iShakeId;
 
-		m_lstHitTime = suec.m_lstHitTime;
-		m_lstEndTime = suec.m_lstEndTime;
-		m_lstHurtValue = suec.m_lstHurtValue;
+		m_fHitTime = suec.m_fHitTime;
+		m_fEndTime = suec.m_fEndTime;
+		m_fHurtValue = suec.m_fHurtValue;
 		m_iHitAnimation = suec.m_iHitAnimation;
 		m_iAreaId = suec.m_iAreaId;
 		m_iFaetureId = suec.m_iFaetureId;
@@ -129,7 +129,7 @@ public class SkillUpdateFQXL : SkillPlayer
 		FightInfo fi = new FightInfo();
 		fi._role = m_cSourceRole;
 		// Table damage values are stored positive and negated here.
-		fi._damage = m_lstHurtValue * -1f;
+		fi._damage = m_fHurtValue * -1f;
 		fi.hurtBev = m_iHitAnimation;
 		fi._fightType = (FightInfo.FightType)m_sDamageType;
 		if (m_cTargetRole != null) {
@@ -154,9 +154,9 @@ public class SkillUpdateFQXL : SkillPlayer
 		cs.Write(m_bIsShakeCamera);
 		cs.Write(m_iShakeId);
 
-		cs.Write(m_lstHitTime);
-		cs.Write(m_lstEndTime);
-		cs.Write(m_lstHurtValue);
+		cs.Write(m_fHitTime);
+		cs.Write(m_fEndTime);
+		cs.Write(m_fHurtValue);
 		cs.Write(m_iHitAnimation);
 		cs.Write(m_iAreaId);
 		cs.Write(m_iFaetureId);
@@ -175,9 +175,9 @@ public class SkillUpdateFQXL : SkillPlayer
 		m_bIsShakeCamera = cs.ReadBool();
 		m_iShakeId = cs.ReadInt32();
 
-		m_lstHitTime = cs.ReadFloat();
-		m_lstEndTime = cs.ReadFloat();
-		m_lstHurtValue = cs.ReadFloat();
+		m_fHitTime = cs.ReadFloat();
+		m_fEndTime = cs.ReadFloat();
+		m_fHurtValue = cs.ReadFloat();
 		m_iHitAnimation = cs.ReadInt32();
 		m_iAreaId = cs.ReadInt32();
 		m_iFaetureId = cs.ReadInt32();
@@ -195,9 +195,9 @@ public class SkillUpdateFQXL : SkillPlayer
 		m_strEffectPart = infoList[index++];
 		m_bIsShakeCamera = Convert.ToBoolean(infoList[index++]);
 		m_iShakeId = Convert.ToInt32(infoList[index++]);
-		m_lstHitTime = Convert.ToSingle(infoList[index++]);
-		m_lstEndTime = Convert.ToSingle(infoList[index++]);
-		m_lstHurtValue = Convert.ToSingle(infoList[index++]);
+		m_fHitTime = Convert.ToSingle(infoList[index++]);
+		m_fEndTime = Convert.ToSingle(infoList[index++]);
+		m_fHurtValue = Convert.ToSingle(infoList[index++]);
 		m_iHitAnimation = Convert.ToInt32(infoList[index++]);
 		m_iAreaId = Convert.ToInt32(infoList[index++]);
 		m_iFaetureId = Convert.ToInt32(infoList[index++]);
@@ -262,7 +262,7 @@ public class SkillUpdateFQXL : SkillPlayer
 			}
 
 			// m_bIsColl makes the opening and the optional shake happen once per cast.
-			if ((GameTime.time - m_fCreateTime) > m_lstHitTime && !m_bIsColl) {
+			if ((GameTime.time - m_fCreateTime) > m_fHitTime && !m_bIsColl) {
 				//启动碰撞器并启动碰撞
 				m_collider.OnHitEnter = HitEnter;
 				m_collider.OpenCheck();
@@ -275,7 +275,7 @@ public class SkillUpdateFQXL : SkillPlayer
 
 			// Closing is not flagged, so CloseCheck is called every frame after the end time until
 			// the animation stops.
-			if ((GameTime.time - m_fCreateTime) > m_lstEndTime) {
+			if ((GameTime.time - m_fCreateTime) > m_fEndTime) {
 				//关闭碰撞器
 				m_collider.CloseCheck();
 			}

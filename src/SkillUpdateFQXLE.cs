@@ -38,9 +38,9 @@ public class SkillUpdateFQXLE : SkillPlayer
     float m_fSCTime;
     float m_fBreakTime;
     //外部业力
-    float m_lstHitTime;
-    float m_lstEndTime;
-    float m_lstHurtValue;
+    float m_fHitTime;
+    float m_fEndTime;
+    float m_fHurtValue;
     //伤害类型
     int m_iHitAnimation;
 	
@@ -86,9 +86,9 @@ public class SkillUpdateFQXLE : SkillPlayer
         m_strEffectPart = suec.m_strEffectPart;
         m_bIsShakeCamera = suec.m_bIsShakeCamera;
 		m_iShakeId = suec.m_iShakeId;
-        m_lstHitTime = suec.m_lstHitTime;
-        m_lstEndTime = suec.m_lstEndTime;
-        m_lstHurtValue = suec.m_lstHurtValue;
+        m_fHitTime = suec.m_fHitTime;
+        m_fEndTime = suec.m_fEndTime;
+        m_fHurtValue = suec.m_fHurtValue;
         m_iHitAnimation = suec.m_iHitAnimation;
 		m_iCount = suec.m_iCount;
 		m_iAreaId = suec.m_iAreaId;
@@ -147,9 +147,9 @@ public class SkillUpdateFQXLE : SkillPlayer
 		cs.Write(m_bIsShakeCamera);
 		cs.Write(m_iShakeId);
 		
-        cs.Write(m_lstHitTime);
-        cs.Write(m_lstEndTime);
-        cs.Write(m_lstHurtValue);
+        cs.Write(m_fHitTime);
+        cs.Write(m_fEndTime);
+        cs.Write(m_fHurtValue);
         cs.Write(m_iHitAnimation);
 		
 		cs.Write(m_iCount);
@@ -172,9 +172,9 @@ public class SkillUpdateFQXLE : SkillPlayer
 		
 		m_bIsShakeCamera = cs.ReadBool();
 		m_iShakeId = cs.ReadInt32();
-        m_lstHitTime = cs.ReadFloat();
-        m_lstEndTime = cs.ReadFloat();
-        m_lstHurtValue = cs.ReadFloat();
+        m_fHitTime = cs.ReadFloat();
+        m_fEndTime = cs.ReadFloat();
+        m_fHurtValue = cs.ReadFloat();
         m_iHitAnimation = cs.ReadInt32();
 		
 		m_iCount = cs.ReadInt32();
@@ -198,9 +198,9 @@ public class SkillUpdateFQXLE : SkillPlayer
 		m_bIsShakeCamera = Convert.ToBoolean(infoList[index++]);
 		m_iShakeId = Convert.ToInt32(infoList[index++]);
 		
-        m_lstHitTime = Convert.ToSingle(infoList[index++]);
-        m_lstEndTime = Convert.ToSingle(infoList[index++]);
-        m_lstHurtValue = Convert.ToSingle(infoList[index++]);
+        m_fHitTime = Convert.ToSingle(infoList[index++]);
+        m_fEndTime = Convert.ToSingle(infoList[index++]);
+        m_fHurtValue = Convert.ToSingle(infoList[index++]);
         m_iHitAnimation = Convert.ToInt32(infoList[index++]);
 		
 		m_iCount = Convert.ToInt32(infoList[index++]);
@@ -294,7 +294,7 @@ public class SkillUpdateFQXLE : SkillPlayer
 			#region 特效与伤害
 			
 			// Spawns the effect once per strike after m_fEffBreakTime; its collider is closed at
-			// once so nothing is hit before m_lstHitTime.
+			// once so nothing is hit before m_fHitTime.
 			if(GameTime.time - m_fCreateTime > m_fEffBreakTime && !m_bIsEffect)
 			{
 				m_bIsEffect = true;
@@ -313,14 +313,14 @@ public class SkillUpdateFQXLE : SkillPlayer
 				m_collider.CloseCheck();				
 			}
 			
-			// Opens the hit check once per strike after m_lstHitTime; m_lstHitTime should not be
+			// Opens the hit check once per strike after m_fHitTime; m_fHitTime should not be
 			// earlier than m_fEffBreakTime, as m_collider comes from the effect spawned above.
-			if(GameTime.time - m_fCreateTime > m_lstHitTime && !m_bIsColl)
+			if(GameTime.time - m_fCreateTime > m_fHitTime && !m_bIsColl)
 			{
 				FightInfo fif = new FightInfo();					
 				fif._role = m_cSourceRole;						
-				// Damage is stored negative, so m_lstHurtValue 100 becomes -100.
-				fif._damage = m_lstHurtValue*-1;
+				// Damage is stored negative, so m_fHurtValue 100 becomes -100.
+				fif._damage = m_fHurtValue*-1;
 				if(m_cTargetRole != null)
 				{
 					fif.attackPoint = mrole.GetPos();					
