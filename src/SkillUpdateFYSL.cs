@@ -26,7 +26,7 @@ public class SkillUpdateFYSL : CSkillBase
 	private   int m_iMonsterId;					//怪物ID
 	private   int m_iShootEffectId;				//魂部位特效
 	private   string m_strShootEffectPart;		//魂身体绑定部位
-	private   float m_iShootSpeed;				//魂移动的速度
+	private   float m_fShootSpeed;				//魂移动的速度
 	private   bool m_bIsBreak;					//魂伤害标识
 	private   int m_iNowEffectId;				//当前特效的ID
 	private   Vector3 m_vecShootTarget;			//魂吸入的位置
@@ -50,7 +50,7 @@ public class SkillUpdateFYSL : CSkillBase
 		m_iMonsterId = sufys.m_iMonsterId;
 		m_iShootEffectId = sufys.m_iShootEffectId;
 		m_strShootEffectPart = sufys.m_strShootEffectPart;
-		m_iShootSpeed = sufys.m_iShootSpeed;
+		m_fShootSpeed = sufys.m_fShootSpeed;
 	}
 	
 	//指定资源文件
@@ -103,7 +103,7 @@ public class SkillUpdateFYSL : CSkillBase
 		cs.Write (m_strShootEffectPart);
 		// The write order must match Read. TextRead reads the bone part before the shoot effect
 		// id, so the text column order differs from this binary order.
-		cs.Write (m_iShootSpeed);
+		cs.Write (m_fShootSpeed);
 	}
 
 	public override void Read(UnityUtility.CSerializer cs)
@@ -115,7 +115,7 @@ public class SkillUpdateFYSL : CSkillBase
 		m_iMonsterId = cs.ReadInt32 ();
 		m_iShootEffectId = cs.ReadInt32 ();
 		m_strShootEffectPart = cs.ReadStr ();
-		m_iShootSpeed = cs.ReadFloat ();
+		m_fShootSpeed = cs.ReadFloat ();
 	}
 	
 	//文件读取接口	
@@ -129,7 +129,7 @@ public class SkillUpdateFYSL : CSkillBase
 		m_iMonsterId = System.Convert.ToInt32(infoList[index++]);
 		m_strShootEffectPart = infoList[index++];
 		m_iShootEffectId = System.Convert.ToInt32(infoList[index++]);
-		m_iShootSpeed = System.Convert.ToSingle(infoList[index++]);
+		m_fShootSpeed = System.Convert.ToSingle(infoList[index++]);
 	}
 
 	public override void Destory() 
@@ -203,7 +203,7 @@ public class SkillUpdateFYSL : CSkillBase
 					Vector3 pos = this.GetMeshPosByBone(m_cSourceRole,m_strShootEffectPart);
 
 					m_iNowEffectId = SingletonMono<EffectManager>.GetInstance().AddEffectFllow(m_iShootEffectId, pos, 
-					                                                                           Quaternion.identity, m_cTargetRole.GetTrans().gameObject, m_iShootSpeed);
+					                                                                           Quaternion.identity, m_cTargetRole.GetTrans().gameObject, m_fShootSpeed);
 					SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffectId).GetComponent<EffectFllow>().SetCallBackFun(EffCollisionEnter);
 					
 					Collider col2 = Singleton<ActorManager>.GetInstance().GetObject(m_iNowEffectId).GetComponent<Collider>();
