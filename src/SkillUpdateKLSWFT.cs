@@ -389,7 +389,7 @@ public class SkillUpdateKLSWFT : CSkillBase
                                 // The configured hurt value is stored as a positive number, and it
                                 // is negated here because the damage is applied as a negative
                                 // change.
-                                fi._damage = m_lstHurtValue[i] * (float)(-1);
+                                fi._damage = m_lstHurtValue[i] * -1;
                                 fi._fightType = (FightInfo.FightType)m_sDamageType;
                                 fi.hurtBev = (int)RoleHurtBevType.ShaRuHuanBev1;
 
@@ -470,7 +470,7 @@ public class SkillUpdateKLSWFT : CSkillBase
                             {
                                 FightInfo fi = new FightInfo();
                                 fi._role = m_cSourceRole;
-                                fi._damage = m_lstHurtValue[i] * (float)(-1);
+                                fi._damage = m_lstHurtValue[i] * -1;
                                 fi._fightType = (FightInfo.FightType)m_sDamageType;
                                 fi.hurtBev = (int)RoleHurtBevType.ShaRuHuanBev2;
 
@@ -549,7 +549,7 @@ public class SkillUpdateKLSWFT : CSkillBase
                             {
                                 FightInfo fi = new FightInfo();
                                 fi._role = m_cSourceRole;
-                                fi._damage = m_lstHurtValue[i] * (float)(-1);
+                                fi._damage = m_lstHurtValue[i] * -1;
                                 fi._fightType = (FightInfo.FightType)m_sDamageType;
                                 fi.hurtBev = (int)RoleHurtBevType.ShaRuHuanBev2;
 

@@ -56,7 +56,7 @@ public class SkillUpdateKLSZ : CSkillBase
 	/// share them with the template.
 	/// </summary>
 	public SkillUpdateKLSZ(SkillUpdateKLSZ susz)
-		: base(susz as CSkillBase)
+		: base(susz)
 	{
 		m_iAnimation = susz.m_iAnimation;
 		m_fAnimationSpeed = susz.m_fAnimationSpeed;

@@ -44,7 +44,7 @@ public class SkillUpdateKLWX : CSkillBase
 	/// Only configuration is copied; per-cast state is reset in Init.
 	/// </summary>
 	public SkillUpdateKLWX(SkillUpdateKLWX sukl)
-		: base(sukl as CSkillBase)
+		: base(sukl)
 	{
 		m_iAnimation = sukl.m_iAnimation;
 		m_iEffectId = sukl.m_iEffectId;

@@ -188,7 +188,7 @@ public class SkillUpdateKillSelf : CSkillBase
                 if (!m_bIsEffect && m_iEffectId != 0)
                 {
                     m_bIsEffect = true;
-                    int index = SingletonMono<EffectManager>.GetInstance().AddEffectFixure((int)m_iEffectId, new Vector3(m_vecPos.x, m_vecPos.y+3.5f, m_vecPos.z), m_cSourceRole.GetTrans().rotation);
+                    int index = SingletonMono<EffectManager>.GetInstance().AddEffectFixure(m_iEffectId, new Vector3(m_vecPos.x, m_vecPos.y+3.5f, m_vecPos.z), m_cSourceRole.GetTrans().rotation);
                     GameObject obj = Singleton<ActorManager>.GetInstance().GetObject(index);
                     obj.transform.parent = m_cSourceRole.GetTrans();
                 }

@@ -213,7 +213,7 @@ public class SkillUpdateLFYF : CSkillBase
                     m_cSourceRole.GetTrans().LookAt(new Vector3(m_cTargetRole.GetPos().x, m_cSourceRole.GetPos().y, m_cTargetRole.GetPos().z));
                 }
                 pAnimationModule.PlayAnimation((ACTION_INDEX)m_iAnimation,m_fAnimationSpeed);
-                m_iNowEffectId = SingletonMono<EffectManager>.GetInstance().AddEffectFixure((int)m_iReadyEffectId, m_cSourceRole.GetPos(), m_cSourceRole.GetTrans().rotation);
+                m_iNowEffectId = SingletonMono<EffectManager>.GetInstance().AddEffectFixure(m_iReadyEffectId, m_cSourceRole.GetPos(), m_cSourceRole.GetTrans().rotation);
                 m_fCreateTime = GameTime.time;
                 // The shake timer and the hit timer start on the same frame.
                 m_fSCCreateTime = GameTime.time;

@@ -10,7 +10,7 @@ using UnityUtility;
 /// </summary>
 public class SkillUpdateMJJDD : CSkillBase
 {
-    const Int16 SKILL_VALUE_COUNT = (Int16)1;
+    const Int16 SKILL_VALUE_COUNT = 1;
     private const Int16 SKILL_STATUS_NONE = 0;
     private const Int16 SKILL_STATUS_BEGIN = 1;
     private const Int16 SKILL_STATUS_SHOOT_BEGIN = 2;                       //施展前摇

@@ -277,7 +277,7 @@ public class SkillUpdateMJJDZ : CSkillBase
                         m_fHitStartTime = GameTime.time;
                         // Damage passes m_vecTargetPos, the position given to Init, while the
                         // effect and spawns use the locked m_vecTagePos.
-                        CalculationValue((int)0, m_cSourceRole, m_cTargetRole, m_vecTargetPos);
+                        CalculationValue(0, m_cSourceRole, m_cTargetRole, m_vecTargetPos);
                     }
                     if (mAni.IsPlaying((ACTION_INDEX)m_iAnimation) == false)
                     {
@@ -295,7 +295,7 @@ public class SkillUpdateMJJDZ : CSkillBase
                     if (GameTime.time - m_fHitStartTime >= m_fIntervalHitTime)
                     {
                         m_fHitStartTime = GameTime.time;
-                        CalculationValue((int)0, m_cSourceRole, m_cTargetRole, m_vecTargetPos);
+                        CalculationValue(0, m_cSourceRole, m_cTargetRole, m_vecTargetPos);
                     }
 
                     // After a 1 s delay, one monster spawns every 0.25 s, up to 6. For example,

@@ -338,7 +338,7 @@ public class SkillUpdateTL : CSkillBase
                             {
                                 m_bIsBomb = true;
                                 m_cSourceRole.roleGameObject.RoleColliderCheck.CloseCheck();
-                                m_iNowEffectId = SingletonMono<EffectManager>.GetInstance().AddEffectFixure((int)495, m_cSourceRole.GetPos(), Quaternion.identity);
+                                m_iNowEffectId = SingletonMono<EffectManager>.GetInstance().AddEffectFixure(495, m_cSourceRole.GetPos(), Quaternion.identity);
                                 SkillAutoOpenCheck sso = Singleton<ActorManager>.GetInstance().GetObject(m_iNowEffectId).AddComponent<SkillAutoOpenCheck>();
                                 sso.Init(GameTime.time, 3, m_cSourceRole, m_fHitValue, m_iHitAni);
 
@@ -402,7 +402,7 @@ public class SkillUpdateTL : CSkillBase
                     {
                         m_bIsBomb = true;
                         m_cSourceRole.roleGameObject.RoleColliderCheck.CloseCheck();
-                        m_iNowEffectId = SingletonMono<EffectManager>.GetInstance().AddEffectFixure((int)495, m_cSourceRole.GetPos(), Quaternion.identity);
+                        m_iNowEffectId = SingletonMono<EffectManager>.GetInstance().AddEffectFixure(495, m_cSourceRole.GetPos(), Quaternion.identity);
                         SkillAutoOpenCheck sso = Singleton<ActorManager>.GetInstance().GetObject(m_iNowEffectId).AddComponent<SkillAutoOpenCheck>();
                         sso.Init(GameTime.time, 3, m_cSourceRole, m_fHitValue, m_iHitAni);
                         ++m_sUpdateStatus;

@@ -186,7 +186,7 @@ public class SkillUpdateXMLYBE : CSkillBase
 			// The dash lasts at most 0.8 seconds; at 1.5 times dir per second it covers about 1.2
 			// times the starting gap before the time limit.
 			if((GameTime.time - m_fCreateTime) < 0.8f){
-				CharacterController t = m_cSourceRole.GetTrans().GetComponent<CharacterController>() as CharacterController;
+				CharacterController t = m_cSourceRole.GetTrans().GetComponent<CharacterController>();
 				// The flag keeps the bound trail effect 590 from being spawned again on each frame
 				// of the dash.
 				if(!m_bIsEffect){

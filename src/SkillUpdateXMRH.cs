@@ -241,7 +241,7 @@ public class SkillUpdateXMRH : CSkillBase
 
 					Actor actor = Singleton<ActorManager>.GetInstance().GetObject(m_iNowEffectId);
 					actor.GetComponent<EffectRadial>().SetCallBackFun(EffCollisionEnter);
-					Collider col = actor.GetComponent<Collider>() as Collider;
+					Collider col = actor.GetComponent<Collider>();
 					List<Role> al=SceneManager.RoleMan.GetAllyRole(m_cSourceRole);
 					// The projectile ignores the caster, every ally and the active terrain, so
 					// only non-allied roles and other colliders can trigger the hit callback.

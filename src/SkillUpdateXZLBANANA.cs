@@ -384,7 +384,7 @@ public class SkillUpdateXZLBANANA : CSkillBase
     void EffectCallBack(object arg, object arg1)
     {
         Collider collider = arg1 as Collider;
-        role = RoleBaseFun.GetRoleScriptFromGo((collider as Collider).gameObject);
+        role = RoleBaseFun.GetRoleScriptFromGo(collider.gameObject);
         // Any other role type, or a collider with no role, leaves the status unchanged, yet the
         // boom effect is still deleted below.
         if (role != null && role._roleType == ROLE_TYPE.RT_PLAYER)

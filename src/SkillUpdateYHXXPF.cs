@@ -33,7 +33,7 @@ public class SkillUpdateYHXXPF : CSkillBase
     {
         this.m_sTargetType = (short)MAGIC_TARGETTYPE.TYPE_POINT;
         this.m_sRangeType = (short)SKILL_RANGE_TYPE.RANGE_RANGE;
-        m_sStopAnimateState =(short)4;
+        m_sStopAnimateState =4;
     }
     /// <summary>
     /// Clone goes through this constructor. Any new config field must be copied here, or clones get

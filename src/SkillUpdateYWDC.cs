@@ -71,7 +71,7 @@ public class SkillUpdateYWDC : CSkillBase
     {
         m_sTargetType = (Int16)NS_RoleBaseFun.ETargetType.ETT_NONE;
         // The range type is set to the literal 3, and the target type starts as none.
-        m_sRangeType = (Int16)3;
+        m_sRangeType = 3;
     }
 
     /// <summary>

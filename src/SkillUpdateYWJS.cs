@@ -480,7 +480,7 @@ public class SkillUpdateYWJS : CSkillBase
                 // with a speed set so it takes m_fJumpTime.
                 if (!_modAnim.IsPlaying((ACTION_INDEX)m_iAnimation))
                 {
-                    _modAnim.PlayAnimation((ACTION_INDEX)(ACTION_INDEX.AN_BORN_RETURN));
+                    _modAnim.PlayAnimation(ACTION_INDEX.AN_BORN_RETURN);
                     
                     // For example, at 12 units from the jump point with m_fJumpTime 1.5, the speed
                     // is 8 units per second. A zero jump time would give an infinite or undefined
@@ -538,7 +538,7 @@ public class SkillUpdateYWJS : CSkillBase
                 }
                 // The main animation is replayed once the return animation finishes. The stone
                 // states then wait for it to end.
-                if (!_modAnim.IsPlaying((ACTION_INDEX)(ACTION_INDEX.AN_BORN_RETURN)))
+                if (!_modAnim.IsPlaying(ACTION_INDEX.AN_BORN_RETURN))
                 {
                     _modAnim.PlayAnimation((ACTION_INDEX)m_iAnimation);
                     m_sUpdateStatus++;

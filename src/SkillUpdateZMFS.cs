@@ -60,13 +60,13 @@ public class SkillUpdateZMFS : CSkillBase
         }
 
         KeyValuePair<string, Type>[] effectRes = null;
-        effectRes = UtilityRoleResource.GetEffectResPath((int)m_iEffectId);
+        effectRes = UtilityRoleResource.GetEffectResPath(m_iEffectId);
         if (effectRes != null)
         {
             reList.AddRange(effectRes);
         }
         KeyValuePair<string, Type>[] effectRes2 = null;
-        effectRes2 = UtilityRoleResource.GetEffectResPath((int)492);
+        effectRes2 = UtilityRoleResource.GetEffectResPath(492);
         if (effectRes2 != null)
         {
             reList.AddRange(effectRes2);
@@ -225,7 +225,7 @@ public class SkillUpdateZMFS : CSkillBase
                     if (GameTime.time - m_fCreateTime > m_fBreakTime && m_bIsEffect == false)
                     {
                         m_bIsEffect = true;
-                        m_iNowEffectId = SingletonMono<EffectManager>.GetInstance().AddEffectFixure((int)m_iEffectId,
+                        m_iNowEffectId = SingletonMono<EffectManager>.GetInstance().AddEffectFixure(m_iEffectId,
                                                                m_cSourceRole.GetPos(),
                                                                m_cSourceRole.GetTrans().rotation);
                     }
@@ -339,7 +339,7 @@ public class SkillUpdateZMFS : CSkillBase
     {
         Collider col = arg1 as Collider;
 
-        Role role = NS_RoleBaseFun.RoleBaseFun.GetRoleScriptFromGo(((Component)col).gameObject);
+        Role role = NS_RoleBaseFun.RoleBaseFun.GetRoleScriptFromGo(col.gameObject);
 
         if (null != role && role._roleType != m_cSourceRole._roleType)
         {

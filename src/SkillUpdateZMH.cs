@@ -39,7 +39,7 @@ public class SkillUpdateZMH : CSkillBase
         }
 
         KeyValuePair<string, Type>[] effectRes = null;
-        effectRes = UtilityRoleResource.GetEffectResPath((int)539);
+        effectRes = UtilityRoleResource.GetEffectResPath(539);
         if (effectRes != null)
         {
             reList.AddRange(effectRes);

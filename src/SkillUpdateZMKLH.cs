@@ -43,13 +43,13 @@ public class SkillUpdateZMKLH : CSkillBase
         }
 
         KeyValuePair<string, Type>[] effectRes = null;
-        effectRes = UtilityRoleResource.GetEffectResPath((int)m_iBoomEffect);
+        effectRes = UtilityRoleResource.GetEffectResPath(m_iBoomEffect);
         if (effectRes != null)
         {
             reList.AddRange(effectRes);
         }
         KeyValuePair<string, Type>[] effectRes2 = null;
-        effectRes2 = UtilityRoleResource.GetEffectResPath((int)m_iShootEffect);
+        effectRes2 = UtilityRoleResource.GetEffectResPath(m_iShootEffect);
         if (effectRes2 != null)
         {
             reList.AddRange(effectRes2);
@@ -167,7 +167,7 @@ public class SkillUpdateZMKLH : CSkillBase
                 {
                     if (r.GetMeshIdx() == 1403005)
                     {
-                        m_iNowEffectId = SingletonMono<EffectManager>.GetInstance().AddEffectFllow((int)m_iShootEffect,
+                        m_iNowEffectId = SingletonMono<EffectManager>.GetInstance().AddEffectFllow(m_iShootEffect,
                                                                                         m_cSourceRole.GetPos(),
                                                                                         r.GetTrans().rotation,
                                                                                         r.GetTrans().gameObject,
@@ -217,7 +217,7 @@ public class SkillUpdateZMKLH : CSkillBase
             // The first contact point locates the boom; the projectile is deleted before the boom
             // is spawned.
             SingletonMono<EffectManager>.GetInstance().Delete(id);
-            SingletonMono<EffectManager>.GetInstance().AddEffectFixure((int)m_iBoomEffect, contactPoints[0].point, Quaternion.identity);
+            SingletonMono<EffectManager>.GetInstance().AddEffectFixure(m_iBoomEffect, contactPoints[0].point, Quaternion.identity);
         }
     }
 
