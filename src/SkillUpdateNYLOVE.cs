@@ -293,7 +293,7 @@ public class SkillUpdateNYLOVE : CSkillBase
                     if (m_bIsLove == true)
                     {
                         // A landed hit jumps straight to SHOOT_END and skips the weak animation.
-                        m_sUpdateStatus = 5;
+                        m_sUpdateStatus = SKILL_STATUS_SHOOT_END;
                     }
                     // If nothing is hit after m_iCount extra jumps, animation 453 plays and the
                     // skill moves to SHOOT_MIDDLE_END.

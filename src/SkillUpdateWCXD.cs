@@ -377,7 +377,7 @@ public class SkillUpdateWCXD : CSkillBase
                              m_harm.Reset();
                              m_playAni.Reset();
                              m_playAni.ResetPlay = true;
-                             m_sUpdateStatus = 2;
+                             m_sUpdateStatus = SKILL_STATUS_BEGIN_END;
                          }
 
 

@@ -266,7 +266,7 @@ public class SkillUpdateWCXX : CSkillBase
 
                 }
                 break;
-            case 5:
+            case SKILL_STATUS_SHOOT_END_BEGIN:
                 {
                     // The drain lands 0.6 seconds after the catch, once only; m_fdelHp is a
                     // fraction of max HP, so 0.1 with a max HP of 2000 takes 200 from the target
@@ -305,7 +305,7 @@ public class SkillUpdateWCXX : CSkillBase
                     }
                 }
                 break;
-            case 6:
+            case SKILL_STATUS_SHOOT_END:
                 {
                     if (fca != null)
                     {
@@ -318,7 +318,7 @@ public class SkillUpdateWCXX : CSkillBase
                     ++m_sUpdateStatus;
                 }
                 break;
-            case 7:
+            case SKILL_STATUS_END:
                 {
                     return false;
                 }
