@@ -259,10 +259,9 @@ public class SkillUpdateRayScene : CSkillBase
                     CEffectData ceff = Singleton<EffectTableManager>.GetInstance().GetEffectInfo(m_iShootEffect);
                     if (ceff != null && ceff.Type == 4)
                     {
-                        Vector3 pos = m_vecPos;                        
                         // m_vecDir is passed unscaled, so its length sets the ray's speed vector.
                         // The rotation is identity whatever the caster faces.
-                        m_iNowEffectId = SingletonMono<EffectManager>.GetInstance().AddEffectRay(m_iShootEffect,pos , Quaternion.identity, m_vecDir);
+                        m_iNowEffectId = SingletonMono<EffectManager>.GetInstance().AddEffectRay(m_iShootEffect, m_vecPos, Quaternion.identity, m_vecDir);
                         SingletonMono<EffectManager>.GetInstance().GetEffectById(m_iNowEffectId).GetComponent<EffectRadial>().SetCallBackFun(EffCollisionEnter);
                         //删除子弹碰撞体上面的自己的碰撞体
                         Collider col = ActorManager.GetInstance().GetObject(m_iNowEffectId).GetComponent<Collider>();
