@@ -240,7 +240,7 @@ public class StageBevSplineInerpolator : UpdateBevBase
 		// find the first node beyond timeParam.
 		int idx = 1;
 		
-		for( ; idx < (int)mNodes.Count - 1; ++idx )
+		for( ; idx < mNodes.Count - 1; ++idx )
 			if( mNodes[idx].Time > timeParam )
 				break;
 		

@@ -108,7 +108,7 @@ public class StageBevTranAccCharacterController : UpdateBevBase
 					m_CurPosSpeed += (m_PosAcc * GameTime.deltaTime);
 					if (!m_IsLocal)
 					{
-						m_Target.SimpleMove(m_CurPosSpeed * (float)Dir);
+						m_Target.SimpleMove(m_CurPosSpeed * Dir);
 					}
 				}
 			}

@@ -128,7 +128,7 @@ public class StageRotateArmTwoPoint : StageState
         // m_TranPoints[2] and is then handled as StateActive.
         if (args.State >= 100 && args.State <= 103)
         {
-            m_CurPointIndex = (int)(args.State % 100);
+            m_CurPointIndex = args.State % 100;
             args.State = StateActive;
         }
         else if (args.State == StateActive)

@@ -111,7 +111,7 @@ public class StageSpawnInterval : StageState
         else if (args.State == StateEnd)
         {
             // End restarts the sequence from item 0, looping the waves.
-            Excute(new StageGateTriggerArgs((Role)null, StateActive));//做个循环...
+            Excute(new StageGateTriggerArgs(null, StateActive));//做个循环...
         }
         // Returns false even on success, unlike the other states.
         return false;

@@ -59,7 +59,7 @@ public class StageUI : GUIBase {
 			// states 0 to 3 lasts 1 second.
 			_length = _stageUIStage.States.Length -1;
 			_stageUIStage.SetToggleState(0);
-			deltaTime = time /(float)_length;
+			deltaTime = time /_length;
 			index = 0;
             timecount = 0;
             this.enabled = true;
@@ -108,7 +108,7 @@ public class StageUI : GUIBase {
             _stageUIStage.ignoreClipping = true;
             _length = _stageUIStage.States.Length - 1;
             _stageUIStage.SetToggleState(0);
-            deltaTime = time / (float)_length;
+            deltaTime = time / _length;
             index = 0;
             timecount = 0;
             this.enabled = true;

@@ -83,7 +83,7 @@ public class UITips : GUIBase
             }
 
         }
-        _textExplain.Text = GameData.Instance.GetStr((int)textExplain);
+        _textExplain.Text = GameData.Instance.GetStr(textExplain);
      	// Rough wrapped line count from characters per line width; Mathf.RoundToInt can undercount
      	// a final partial line.
      	int line=Mathf.RoundToInt(_textExplain.Text.Length/(_textExplain.maxWidth/(_textExplain.characterSize*_textExplain.lineSpacing)));       
