@@ -20,8 +20,8 @@ public class TextFade : MonoBehaviour {
 			text.Text = "Hello World";
 			if(text)
 			{
-				Color Col0rTemp= new Color(1,0,0,0);
-    			FadeText fadeAnim = FadeText.Do(text,EZAnimation.ANIM_MODE.To,Col0rTemp,EZAnimation.linear,0.5f,1f,null,DoneFading);
+				Color ColorTemp= new Color(1,0,0,0);
+    			FadeText fadeAnim = FadeText.Do(text,EZAnimation.ANIM_MODE.To,ColorTemp,EZAnimation.linear,0.5f,1f,null,DoneFading);
    				// The clone is stored in Data because DoneFading receives only the animation and
    				// needs it to find the object to destroy.
    				fadeAnim.Data = go;
