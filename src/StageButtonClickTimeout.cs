@@ -40,8 +40,8 @@ public class StageButtonClickTimeout : StageState
 	{
 		Dictionary<string, int> dictionary = new Dictionary<string, int>();
 		// Command values map to args.State in Excute: 0 activates and 1 terminates.
-		dictionary.Add("激活", 0);
-		dictionary.Add("终止", 1);
+		dictionary.Add("激活", StateActive);
+		dictionary.Add("终止", StateDisactive);
 		return dictionary;
 	}
 
@@ -66,7 +66,7 @@ public class StageButtonClickTimeout : StageState
 			StageExParam.ExParam(OnTimeout);
 			// This uses the timeout value, so Update stops polling. Activating again resets the
 			// button.
-			m_State = 2;
+			m_State = StateTimeout;
 		}));
 	}
 
@@ -79,17 +79,17 @@ public class StageButtonClickTimeout : StageState
 		}
 		// Only a real state change runs the action, so repeating a command does not fire OnActive
 		// or OnDisactive a second time.
-		if (args.State == 0 && m_State != 0)
+		if (args.State == StateActive && m_State != StateActive)
 		{
 			m_BevButton.Reset();
-			m_State = 0;
+			m_State = StateActive;
 
 			StageExParam.ExParam(OnActive);
 
 		}
-		else if (args.State == 1 && m_State != 1)
+		else if (args.State == StateDisactive && m_State != StateDisactive)
 		{
-			m_State = 1;
+			m_State = StateDisactive;
 
 			StageExParam.ExParam(OnDisactive);
 
@@ -100,7 +100,7 @@ public class StageButtonClickTimeout : StageState
 
 	private void Update()
 	{
-		if (m_State == 0 && m_BevButton != null)
+		if (m_State == StateActive && m_BevButton != null)
 		{
 			m_BevButton.Update();
 		}

@@ -33,8 +33,8 @@ public class StageButtonDown : StageState
 	public override Dictionary<string, int> GetCmds()
 	{
 		Dictionary<string, int> dictionary = new Dictionary<string, int>();
-		dictionary.Add("激活", 0);
-		dictionary.Add("取消", 1);
+		dictionary.Add("激活", StateActive);
+		dictionary.Add("取消", StateDisactive);
 		return dictionary;
 	}
 
@@ -65,17 +65,17 @@ public class StageButtonDown : StageState
 
 		// Activation resets the button before OnActive runs. A repeated command with the same
 		// state does nothing.
-		if (args.State == 0 && m_State != 0)
+		if (args.State == StateActive && m_State != StateActive)
 		{
 			m_BevButton.Reset();
-			m_State = 0;
+			m_State = StateActive;
 
 			StageExParam.ExParam(OnActive);
 
 		}
-		else if (args.State == 1 && m_State != 1)
+		else if (args.State == StateDisactive && m_State != StateDisactive)
 		{
-			m_State = 1;
+			m_State = StateDisactive;
 			StageExParam.ExParam(OnDisactive);
 
 		}
@@ -88,7 +88,7 @@ public class StageButtonDown : StageState
 	/// </summary>
 	private void Update()
 	{
-		if (m_State == 0 && m_BevButton != null)
+		if (m_State == StateActive && m_BevButton != null)
 		{
 			m_BevButton.Update();
 		}

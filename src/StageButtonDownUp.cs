@@ -29,8 +29,8 @@ public class StageButtonDownUp : StageState
 	public override Dictionary<string, int> GetCmds()
 	{
 		Dictionary<string, int> dictionary = new Dictionary<string, int>();
-		dictionary.Add("激活", 0);
-		dictionary.Add("终止", 1);
+		dictionary.Add("激活", StateActive);
+		dictionary.Add("终止", StateDisactive);
 		return dictionary;
 	}
 
@@ -61,17 +61,17 @@ public class StageButtonDownUp : StageState
 
 		// The button is reset when activated so that leftover press state does not fire OnUp or
 		// OnDown straight away.
-		if (args.State == 0 && m_State != 0)
+		if (args.State == StateActive && m_State != StateActive)
 		{
 			m_BevButton.Reset();
-			m_State = 0;
+			m_State = StateActive;
 
 			StageExParam.ExParam(OnActive);
 
 		}
-		else if (args.State == 1 && m_State != 1)
+		else if (args.State == StateDisactive && m_State != StateDisactive)
 		{
-			m_State = 1;
+			m_State = StateDisactive;
 			// Deactivating stops polling, so a key still held at that moment never gets its OnUp.
 			StageExParam.ExParam(OnDisactive);
 
@@ -85,7 +85,7 @@ public class StageButtonDownUp : StageState
 	/// </summary>
 	private void Update()
 	{
-		if (m_State == 0 && m_BevButton != null)
+		if (m_State == StateActive && m_BevButton != null)
 		{
 			m_BevButton.Update();
 		}

@@ -32,8 +32,8 @@ public class StageButtonTaptap : StageState
 	public override Dictionary<string, int> GetCmds()
 	{
 		Dictionary<string, int> dictionary = new Dictionary<string, int>();
-		dictionary.Add("激活", 0);
-		dictionary.Add("终止", 1);
+		dictionary.Add("激活", StateActive);
+		dictionary.Add("终止", StateDisactive);
 		return dictionary;
 	}
 
@@ -61,16 +61,16 @@ public class StageButtonTaptap : StageState
 		}
 		// Activating resets the tap tracking before OnActive, so taps from before activation are
 		// not counted.
-		if (args.State == 0 && m_State != 0)
+		if (args.State == StateActive && m_State != StateActive)
 		{
 			m_BevTaptap.Reset();
-			m_State = 0;
+			m_State = StateActive;
 
 			StageExParam.ExParam(OnActive);
 		}
-		else if (args.State == 1 && m_State != 1)
+		else if (args.State == StateDisactive && m_State != StateDisactive)
 		{
-			m_State = 1;
+			m_State = StateDisactive;
 			StageExParam.ExParam(OnDisactive);
 
 		}
@@ -80,7 +80,7 @@ public class StageButtonTaptap : StageState
 	private void Update()
 	{
 		// Taps are tracked only while active. In state 1 nothing is polled.
-		if (m_State == 0 && m_BevTaptap != null)
+		if (m_State == StateActive && m_BevTaptap != null)
 		{
 			m_BevTaptap.Update();
 		}

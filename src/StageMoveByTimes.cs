@@ -76,10 +76,10 @@ public class StageMoveByTimes : StageState {
 
     public override Dictionary<string,int> GetCmds(){
 		Dictionary<string, int> dict = new Dictionary<string, int>();
-		dict.Add("正向转动",0);
-		dict.Add("反向转动",1);
-		dict.Add("取反转动",2);
-		dict.Add("停止转动",3);
+		dict.Add("正向转动",StatePositive);
+		dict.Add("反向转动",StateDispositive);
+		dict.Add("取反转动",StateRevert);
+		dict.Add("停止转动",StateStop);
 		return dict;
     }
 

@@ -50,9 +50,9 @@ public class StageMoveTo: StageState {
     public override Dictionary<string, int> GetCmds()
     {
         Dictionary<string, int> cmds = new Dictionary<string, int>();
-        cmds.Add("移动到", 0);
-        cmds.Add("停止移动", 1);
-		cmds.Add("瞬移到B点", 2);
+        cmds.Add("移动到", StateActive);
+        cmds.Add("停止移动", StateDisactive);
+		cmds.Add("瞬移到B点", StateEnd);
         return cmds;
     }
     /// <summary>

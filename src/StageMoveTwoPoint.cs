@@ -79,12 +79,12 @@ public class StageMoveTwoPoint : StageState {
     }
     public override Dictionary<string,int> GetCmds(){
         Dictionary<string, int> cmds = new Dictionary<string, int>();
-        cmds.Add("到A点",0);
-        cmds.Add("A到B",1);
-        cmds.Add("B到A",2);
-        cmds.Add("到B点",3);
-        cmds.Add("反转移动",4);
-        cmds.Add("停止移动",5);
+        cmds.Add("到A点",StateA);
+        cmds.Add("A到B",StateAtoB);
+        cmds.Add("B到A",StateBtoA);
+        cmds.Add("到B点",StateB);
+        cmds.Add("反转移动",StateRevert);
+        cmds.Add("停止移动",StateStop);
         return cmds;
     }
     public override void Reset()

@@ -85,12 +85,12 @@ public class StageQTECurveAbsolute : StageState {
     public override Dictionary<string, int> GetCmds()
     {
         Dictionary<string, int> kv = new Dictionary<string, int>();
-        kv.Add("到A点", 0);
-        kv.Add("A到B", 1);
-        kv.Add("B到A", 2);
-        kv.Add("到B点", 3);
-        kv.Add("反转移动", 4);
-        kv.Add("停止移动", 5);
+        kv.Add("到A点", StateA);
+        kv.Add("A到B", StateAtoB);
+        kv.Add("B到A", StateBtoA);
+        kv.Add("到B点", StateB);
+        kv.Add("反转移动", StateRevert);
+        kv.Add("停止移动", StateStop);
         return kv;
     }
     /// <summary>

@@ -37,7 +37,7 @@ public class StageQTEJump : StageState {
     public override Dictionary<string, int> GetCmds()
     {
         Dictionary<string, int> kv = new Dictionary<string, int>();
-        kv.Add("激活跳跃", 0);
+        kv.Add("激活跳跃", StateActive);
         return kv;
     }
     public override bool Excute(StageGateTriggerArgs args)
