@@ -27,7 +27,7 @@ using System.Linq;
 			if (args.State == StateActive)
 			{
 				// -100 matches no command value, so a later 激活 is never skipped as a repeat.
-				m_State = -100;
+				m_State = StateEnable;
 				ResetCamera();
 				StageExParam.ExParam(OnActive);
 			}

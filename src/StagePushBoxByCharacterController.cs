@@ -128,7 +128,7 @@ public class StagePushBoxByCharacterController : StageState
             // values -100 and -101. Any state where the player is holding or pushing the box
             // blocks it.
             if (m_State != StateDisactive && 
-                m_State != -101 && m_State != -100 &&
+                m_State != StateDisable && m_State != StateEnable &&
                 m_State != StateKickEnd)
                 return false;
 

@@ -128,7 +128,7 @@ public class StageRotateArmBy : StageState
             {
                 // Activation is accepted only from Disactive or from the raw values -100 and -101.
                 // From Hook, Unhook or a rotation state, the call returns false.
-                if (m_State != StageRotateArmBy.StateDisactive && m_State != -101 && m_State != -100)
+                if (m_State != StageRotateArmBy.StateDisactive && m_State != StateDisable && m_State != StateEnable)
                     return false;
 
                 m_State = StageRotateArmBy.StateActive;
