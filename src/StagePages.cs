@@ -344,25 +344,25 @@ public class StagePageCTaskB : StageState
                 m_StageTriggers[0].SendCmd((int)StageGateTriggerArgsCombine.CmdType.Disactive);
                 // Arm command 3 is used when both planes are at A, and command 4 when both are at
                 // B.
-                m_StageRotArms[0].SendCmd(3);
+                m_StageRotArms[0].SendCmd(StageRotateArmTwoPoint.StateA);
             }
             else if (m_StagePlanes[0].State == StageMoveTwoPoint.StateB
                 && m_StagePlanes[1].State == StageMoveTwoPoint.StateB)
             {
                 m_StageTriggers[0].SendCmd((int)StageGateTriggerArgsCombine.CmdType.Disactive);
-                m_StageRotArms[0].SendCmd(4);
+                m_StageRotArms[0].SendCmd(StageRotateArmTwoPoint.StateB);
             }
             if (m_StagePlanes[1].State == StageMoveTwoPoint.StateA
                 && m_StagePlanes[2].State == StageMoveTwoPoint.StateA)
             {
                 m_StageTriggers[1].SendCmd((int)StageGateTriggerArgsCombine.CmdType.Disactive);
-                m_StageRotArms[1].SendCmd(3);
+                m_StageRotArms[1].SendCmd(StageRotateArmTwoPoint.StateA);
             }
             else if (m_StagePlanes[1].State == StageMoveTwoPoint.StateB
                 && m_StagePlanes[2].State == StageMoveTwoPoint.StateB)
             {
                 m_StageTriggers[1].SendCmd((int)StageGateTriggerArgsCombine.CmdType.Disactive);
-                m_StageRotArms[1].SendCmd(4);
+                m_StageRotArms[1].SendCmd(StageRotateArmTwoPoint.StateB);
             }
 
             //检查右侧三个
@@ -370,26 +370,26 @@ public class StagePageCTaskB : StageState
                 && m_StagePlanes[4].State == StageMoveTwoPoint.StateA)
             {
                 m_StageTriggers[2].SendCmd((int)StageGateTriggerArgsCombine.CmdType.Disactive);
-                m_StageRotArms[2].SendCmd(3);
+                m_StageRotArms[2].SendCmd(StageRotateArmTwoPoint.StateA);
             }
             else if (m_StagePlanes[3].State == StageMoveTwoPoint.StateB
                 && m_StagePlanes[4].State == StageMoveTwoPoint.StateB)
             {
                 m_StageTriggers[2].SendCmd((int)StageGateTriggerArgsCombine.CmdType.Disactive);
-                m_StageRotArms[2].SendCmd(4);
+                m_StageRotArms[2].SendCmd(StageRotateArmTwoPoint.StateB);
             }
 
             if (m_StagePlanes[4].State == StageMoveTwoPoint.StateA
                 && m_StagePlanes[5].State == StageMoveTwoPoint.StateA)
             {
                 m_StageTriggers[3].SendCmd((int)StageGateTriggerArgsCombine.CmdType.Disactive);
-                m_StageRotArms[3].SendCmd(3);
+                m_StageRotArms[3].SendCmd(StageRotateArmTwoPoint.StateA);
             }
             else if (m_StagePlanes[4].State == StageMoveTwoPoint.StateB
                 && m_StagePlanes[5].State == StageMoveTwoPoint.StateB)
             {
                 m_StageTriggers[3].SendCmd((int)StageGateTriggerArgsCombine.CmdType.Disactive);
-                m_StageRotArms[3].SendCmd(4);
+                m_StageRotArms[3].SendCmd(StageRotateArmTwoPoint.StateB);
             }
         }
 
@@ -435,25 +435,25 @@ public class StagePageCTaskC : StageState
                 && m_StagePlanes[1].State == StageMoveTwoPoint.StateA)
             {
                 m_StageTriggers[0].SendCmd((int)StageGateTriggerArgsCombine.CmdType.Disactive);
-                m_StageRotArms[0].SendCmd(3);
+                m_StageRotArms[0].SendCmd(StageRotateArmTwoPoint.StateA);
             }
             else if (m_StagePlanes[0].State == StageMoveTwoPoint.StateB
                 && m_StagePlanes[1].State == StageMoveTwoPoint.StateB)
             {
                 m_StageTriggers[0].SendCmd((int)StageGateTriggerArgsCombine.CmdType.Disactive);
-                m_StageRotArms[0].SendCmd(4);
+                m_StageRotArms[0].SendCmd(StageRotateArmTwoPoint.StateB);
             }
             if (m_StagePlanes[1].State == StageMoveTwoPoint.StateA
                 && m_StagePlanes[2].State == StageMoveTwoPoint.StateA)
             {
                 m_StageTriggers[1].SendCmd((int)StageGateTriggerArgsCombine.CmdType.Disactive);
-                m_StageRotArms[1].SendCmd(3);
+                m_StageRotArms[1].SendCmd(StageRotateArmTwoPoint.StateA);
             }
             else if (m_StagePlanes[1].State == StageMoveTwoPoint.StateB
                 && m_StagePlanes[2].State == StageMoveTwoPoint.StateB)
             {
                 m_StageTriggers[1].SendCmd((int)StageGateTriggerArgsCombine.CmdType.Disactive);
-                m_StageRotArms[1].SendCmd(4);
+                m_StageRotArms[1].SendCmd(StageRotateArmTwoPoint.StateB);
             }
 
             //检查右侧三个
@@ -461,26 +461,26 @@ public class StagePageCTaskC : StageState
                 && m_StagePlanes[4].State == StageMoveTwoPoint.StateA)
             {
                 m_StageTriggers[2].SendCmd((int)StageGateTriggerArgsCombine.CmdType.Disactive);
-                m_StageRotArms[2].SendCmd(3);
+                m_StageRotArms[2].SendCmd(StageRotateArmTwoPoint.StateA);
             }
             else if (m_StagePlanes[3].State == StageMoveTwoPoint.StateB
                 && m_StagePlanes[4].State == StageMoveTwoPoint.StateB)
             {
                 m_StageTriggers[2].SendCmd((int)StageGateTriggerArgsCombine.CmdType.Disactive);
-                m_StageRotArms[2].SendCmd(4);
+                m_StageRotArms[2].SendCmd(StageRotateArmTwoPoint.StateB);
             }
 
             if (m_StagePlanes[4].State == StageMoveTwoPoint.StateA
                 && m_StagePlanes[5].State == StageMoveTwoPoint.StateA)
             {
                 m_StageTriggers[3].SendCmd((int)StageGateTriggerArgsCombine.CmdType.Disactive);
-                m_StageRotArms[3].SendCmd(3);
+                m_StageRotArms[3].SendCmd(StageRotateArmTwoPoint.StateA);
             }
             else if (m_StagePlanes[4].State == StageMoveTwoPoint.StateB
                 && m_StagePlanes[5].State == StageMoveTwoPoint.StateB)
             {
                 m_StageTriggers[3].SendCmd((int)StageGateTriggerArgsCombine.CmdType.Disactive);
-                m_StageRotArms[3].SendCmd(4);
+                m_StageRotArms[3].SendCmd(StageRotateArmTwoPoint.StateB);
             }
         }
 

@@ -97,7 +97,7 @@ public class StageSpawnAttackBallInterval : StageState
                 Destroy(twopoint.gameObject);
             };
             // Starts the mover right away.
-            twopoint.m_InitState = 1;
+            twopoint.m_InitState = StageMoveTwoPoint.StateAtoB;
             StageTriggerCollider trigger = go.AddComponent<StageTriggerCollider>();
             // A hit sends Attack back to this spawner, which runs OnAttack.
             trigger.OnEnters = new StageGateTriggerArgsCombine[]{new StageGateTriggerArgsCombine(this.gameObject, StageSpawnAttackBallInterval.StateAttack)};
