@@ -26,7 +26,7 @@ using System.Linq;
 				return false;
 			if (args.State == StateActive)
 			{
-				// -100 matches no command value, so a later 激活 is never skipped as a repeat.
+				// StateEnable matches no command value, so a later 激活 is never skipped as a repeat.
 				m_State = StateEnable;
 				ResetCamera();
 				StageExParam.ExParam(OnActive);

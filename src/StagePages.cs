@@ -342,8 +342,7 @@ public class StagePageCTaskB : StageState
                 && m_StagePlanes[1].State == StageMoveTwoPoint.StateA)
             {
                 m_StageTriggers[0].SendCmd((int)StageGateTriggerArgsCombine.CmdType.Disactive);
-                // Arm command 3 is used when both planes are at A, and command 4 when both are at
-                // B.
+                // The arm is sent StateA when both planes are at A, and StateB when both are at B.
                 m_StageRotArms[0].SendCmd(StageRotateArmTwoPoint.StateA);
             }
             else if (m_StagePlanes[0].State == StageMoveTwoPoint.StateB

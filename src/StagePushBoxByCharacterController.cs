@@ -124,8 +124,8 @@ public class StagePushBoxByCharacterController : StageState
 
         if (args.State == StateActive && m_State != StateActive)
         {
-            // Activation is accepted only from StateDisactive, StateKickEnd, or the two negative
-            // values -100 and -101. Any state where the player is holding or pushing the box
+            // Activation is accepted only from StateDisactive, StateKickEnd, or the base states
+            // StateEnable and StateDisable. Any state where the player is holding or pushing the box
             // blocks it.
             if (m_State != StateDisactive && 
                 m_State != StateDisable && m_State != StateEnable &&

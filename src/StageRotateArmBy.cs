@@ -126,7 +126,7 @@ public class StageRotateArmBy : StageState
         {
             if (m_State != StageRotateArmBy.StateActive)
             {
-                // Activation is accepted only from Disactive or from the raw values -100 and -101.
+                // Activation is accepted only from Disactive or from the base states StateEnable and StateDisable.
                 // From Hook, Unhook or a rotation state, the call returns false.
                 if (m_State != StageRotateArmBy.StateDisactive && m_State != StateDisable && m_State != StateEnable)
                     return false;
