@@ -12,9 +12,9 @@ public class TextFade : MonoBehaviour {
 		if(DmageFont)
 		{
 			DmageFont.GetComponent<SpriteText>().text = "Hello World";
-			float kkk =0.6f;
+			float heightOffset =0.6f;
 			Vector3 position = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y,gameObject.transform.position.z+5);
-			position.y+=kkk;
+			position.y+=heightOffset;
 			GameObject go = Instantiate(DmageFont, position, Quaternion.identity) as GameObject;
 			SpriteText text = go.GetComponent<SpriteText>();
 			text.Text = "Hello World";
