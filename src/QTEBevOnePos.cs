@@ -14,7 +14,7 @@ public class QTEBevOnePos : QTEBev
     /// </summary>
     public bool m_bIsSource { get; private set; }
 
-    public int m_bRelativeType { get; private set; }
+    public int m_iRelativeType { get; private set; }
 
     public Vector3 m_vecPos { get; private set; }
 
@@ -33,7 +33,7 @@ public class QTEBevOnePos : QTEBev
         : base(clone)
     {
         m_bIsSource = clone.m_bIsSource;
-        m_bRelativeType = clone.m_bRelativeType;
+        m_iRelativeType = clone.m_iRelativeType;
         m_vecPos = clone.m_vecPos;
         m_vecElu = clone.m_vecElu;
         isMultiBev = true;
@@ -52,7 +52,7 @@ public class QTEBevOnePos : QTEBev
         base.TextRead(infoList, ref index);
 
         m_bIsSource = infoList[index++].StartsWith("TRUE") ? true : false;
-        m_bRelativeType = int.Parse(infoList[index++]);
+        m_iRelativeType = int.Parse(infoList[index++]);
 
         float x_Pos = float.Parse(infoList[index++]);
         float y_Pos = float.Parse(infoList[index++]);
@@ -90,7 +90,7 @@ public class QTEBevOnePos : QTEBev
         if (moveTrans == null)
             return false;
 
-        if (m_bRelativeType == 1 && relativeTrans == null)
+        if (m_iRelativeType == 1 && relativeTrans == null)
             return false;
 
         return true;
@@ -107,7 +107,7 @@ public class QTEBevOnePos : QTEBev
 
         // The relative transform can vanish mid-step; the step then ends instead of using a stale
         // reference.
-        if (m_bRelativeType == 1 && relativeTrans == null)
+        if (m_iRelativeType == 1 && relativeTrans == null)
         {
             Quit();
             return false;
@@ -115,8 +115,8 @@ public class QTEBevOnePos : QTEBev
 
         if (!isStarted)
         {
-            targetPos = QTEBase.GetPosByType(m_bRelativeType, m_vecPos, moveTrans, relativeTrans);
-            targetEuler = QTEBase.GetEluByType(m_bRelativeType, m_vecElu, moveTrans, relativeTrans);
+            targetPos = QTEBase.GetPosByType(m_iRelativeType, m_vecPos, moveTrans, relativeTrans);
+            targetEuler = QTEBase.GetEluByType(m_iRelativeType, m_vecElu, moveTrans, relativeTrans);
             // Zero or negative time snaps to the target at once; otherwise iTween moves and turns
             // over m_fAbidanceTime seconds.
             if (m_fAbidanceTime <= 0f)
