@@ -34,7 +34,7 @@ public class SkillUpdateMJDLC : CSkillBase
     private float m_fShootTime = 0;
     private bool m_bIsLeft = false;
     private bool m_bIsRight = false;
-    private bool m_fIsEffect = false;
+    private bool m_bIsEffect = false;
     /// <summary>
     /// Update reads index 0 for the left point and index 1 for the right one, so the table must
     /// give at least two points.
@@ -124,7 +124,7 @@ public class SkillUpdateMJDLC : CSkillBase
         m_fShootTime = 0;
         m_bIsLeft = false;
         m_bIsRight = false;
-        m_fIsEffect = false;
+        m_bIsEffect = false;
 
         FightInfo fight = new FightInfo();
         fight._role = sourceRole;
@@ -264,12 +264,12 @@ public class SkillUpdateMJDLC : CSkillBase
             case SKILL_STATUS_SHOOT_MIDDLE:
                 {
                     // The marker appears at a fixed four seconds after the shot begins. The
-                    // m_fIsEffect flag makes it spawn only once.
+                    // m_bIsEffect flag makes it spawn only once.
                     if (GameTime.time - m_fCreateTime > 4)
                     {
-                        if (m_fIsEffect == false)
+                        if (m_bIsEffect == false)
                         {
-                            m_fIsEffect = true;
+                            m_bIsEffect = true;
                             //播放命令效果
                             if (m_bIsLeft)
                             {

@@ -34,7 +34,7 @@ public class SkillUpdateMJDLCN : CSkillBase
     private float m_fShootTime = 0;
     private bool m_bIsLeft = false;
     private bool m_bIsRight = false;
-    private bool m_fIsEffect = false;
+    private bool m_bIsEffect = false;
     private List<Vector3> m_lstPos = new List<Vector3>();                   // 释放点位置
     private ColliderCheckObject m_collider;
     /// <summary>
@@ -118,7 +118,7 @@ public class SkillUpdateMJDLCN : CSkillBase
         m_fShootTime = 0;
         m_bIsLeft = false;
         m_bIsRight = false;
-        m_fIsEffect = false;
+        m_bIsEffect = false;
 
         FightInfo fight = new FightInfo();
         fight._role = sourceRole;
@@ -246,9 +246,9 @@ public class SkillUpdateMJDLCN : CSkillBase
                     // once.
                     if (GameTime.time - m_fCreateTime > 3)
                     {
-                        if (m_fIsEffect == false)
+                        if (m_bIsEffect == false)
                         {
-                            m_fIsEffect = true;
+                            m_bIsEffect = true;
                             //播放命令效果
                             if (m_bIsLeft)
                             {
