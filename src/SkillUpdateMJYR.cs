@@ -31,7 +31,7 @@ public class SkillUpdateMJYR : CSkillBase
     /// Positive damage amount from config. It is negated when placed in FightInfo, so 300 here
     /// becomes a _damage of -300.
     /// </summary>
-    float m_lstHurtValue;
+    float m_fHurtValue;
 
     int m_iShakeId;
 
@@ -69,7 +69,7 @@ public class SkillUpdateMJYR : CSkillBase
         m_iAnimationRight = sun.m_iAnimationRight;
         m_iAnimationW = sun.m_iAnimationW;
         m_iHurtID = sun.m_iHurtID;
-        m_lstHurtValue = sun.m_lstHurtValue;
+        m_fHurtValue = sun.m_fHurtValue;
         m_iShakeId = sun.m_iShakeId;
     }
 	
@@ -123,7 +123,7 @@ public class SkillUpdateMJYR : CSkillBase
         FightInfo fInfo = new FightInfo();
         fInfo._role = m_cSourceRole;
         // Negated because FightInfo expects a negative _damage for harm.
-        fInfo._damage = m_lstHurtValue * -1;
+        fInfo._damage = m_fHurtValue * -1;
         fInfo.hurtBev = 2;
         fInfo.attackPoint = m_cSourceRole.GetPos();
         fInfo._fightType = (FightInfo.FightType)m_sDamageType;
@@ -150,7 +150,7 @@ public class SkillUpdateMJYR : CSkillBase
         cs.Write(m_iAnimationRight);
         cs.Write(m_iAnimationW);
         cs.Write(m_iHurtID);
-        cs.Write(m_lstHurtValue);
+        cs.Write(m_fHurtValue);
         cs.Write(m_iShakeId);
     }
     public override void Read(UnityUtility.CSerializer cs)
@@ -161,7 +161,7 @@ public class SkillUpdateMJYR : CSkillBase
         m_iAnimationRight = cs.ReadInt32();
         m_iAnimationW = cs.ReadInt32();
         m_iHurtID = cs.ReadInt32();
-        m_lstHurtValue = cs.ReadFloat();
+        m_fHurtValue = cs.ReadFloat();
         m_iShakeId = cs.ReadInt32();
     }
     /// <summary>
@@ -176,7 +176,7 @@ public class SkillUpdateMJYR : CSkillBase
         m_iAnimationRight = System.Convert.ToInt32(infoList[index++]);
         m_iAnimationW = System.Convert.ToInt32(infoList[index++]);
         m_iHurtID = System.Convert.ToInt32(infoList[index++]);
-        m_lstHurtValue = System.Convert.ToSingle(infoList[index++]);
+        m_fHurtValue = System.Convert.ToSingle(infoList[index++]);
         m_iShakeId = System.Convert.ToInt32(infoList[index++]);
     }
     public override void Destory()
@@ -336,7 +336,7 @@ public class SkillUpdateMJYR : CSkillBase
                 ModFight fight = role.GetModule(MODULE_TYPE.MT_FIGHT) as ModFight;
                 FightInfo fInfo = new FightInfo();
                 fInfo._role = m_cSourceRole;
-                fInfo._damage = m_lstHurtValue * -1;
+                fInfo._damage = m_fHurtValue * -1;
                 fInfo._fightType = (FightInfo.FightType)m_sDamageType;
                 // The hit point is the object that detected the hit, not the caster, so hurt
                 // direction follows the effect or head.

@@ -5,7 +5,7 @@ using UnityUtility;
 
 /// <summary>
 /// Delayed ground effect: marks the target's spot 0.7 s before the effect appears there, then its
-/// collider damages whatever enters it between m_lstHitTime and m_lstEndTime.
+/// collider damages whatever enters it between m_fHitTime and m_fEndTime.
 /// </summary>
 public class SkillUpdateWCFJ : CSkillBase
 {
@@ -37,11 +37,11 @@ public class SkillUpdateWCFJ : CSkillBase
 	//技能打断保护时间戳
 	private float m_fBreakTime;
 	//碰撞起始时间
-	private float m_lstHitTime;
+	private float m_fHitTime;
 	//碰撞结束时间
-	private float m_lstEndTime;
+	private float m_fEndTime;
 	//伤害值
-	private float m_lstHurtValue;
+	private float m_fHurtValue;
 	//击中反馈动作
 	private int m_iHitAnimation;  
 	//镜头区域
@@ -82,9 +82,9 @@ public class SkillUpdateWCFJ : CSkillBase
         m_strEffectPart = suec.m_strEffectPart;
         m_bIsShakeCamera = suec.m_bIsShakeCamera;
         m_iShakeId = suec.m_iShakeId;
-        m_lstHitTime = suec.m_lstHitTime;
-        m_lstEndTime = suec.m_lstEndTime;
-        m_lstHurtValue = suec.m_lstHurtValue;
+        m_fHitTime = suec.m_fHitTime;
+        m_fEndTime = suec.m_fEndTime;
+        m_fHurtValue = suec.m_fHurtValue;
         m_iHitAnimation = suec.m_iHitAnimation;
         m_iAreaId = suec.m_iAreaId;
         m_iFaetureId = suec.m_iFaetureId;
@@ -131,7 +131,7 @@ public class SkillUpdateWCFJ : CSkillBase
         FightInfo fi = new FightInfo();
         fi._role = m_cSourceRole;
         // Damage is stored as a negative amount, so a configured hurt value of 50 becomes -50.
-        fi._damage = m_lstHurtValue * -1;
+        fi._damage = m_fHurtValue * -1;
 		// hurtBev is set twice to the same value; the second assignment changes nothing.
 		fi.hurtBev = m_iHitAnimation;
         fi._fightType = (FightInfo.FightType)m_sDamageType;
@@ -151,9 +151,9 @@ public class SkillUpdateWCFJ : CSkillBase
 		cs.Write(m_strEffectPart);
 		cs.Write(m_bIsShakeCamera);
 		cs.Write(m_iShakeId);
-		cs.Write(m_lstHitTime);
-		cs.Write(m_lstEndTime);
-		cs.Write(m_lstHurtValue);
+		cs.Write(m_fHitTime);
+		cs.Write(m_fEndTime);
+		cs.Write(m_fHurtValue);
 		cs.Write(m_iHitAnimation);
 		cs.Write(m_iAreaId);
 		cs.Write(m_iFaetureId);
@@ -170,9 +170,9 @@ public class SkillUpdateWCFJ : CSkillBase
         m_strEffectPart = cs.ReadStr();
         m_bIsShakeCamera = cs.ReadBool();
         m_iShakeId = cs.ReadInt32();
-        m_lstHitTime = cs.ReadFloat();
-        m_lstEndTime = cs.ReadFloat();
-        m_lstHurtValue = cs.ReadFloat();
+        m_fHitTime = cs.ReadFloat();
+        m_fEndTime = cs.ReadFloat();
+        m_fHurtValue = cs.ReadFloat();
         m_iHitAnimation = cs.ReadInt32();
         m_iAreaId = cs.ReadInt32();
         m_iFaetureId = cs.ReadInt32();
@@ -190,9 +190,9 @@ public class SkillUpdateWCFJ : CSkillBase
         // Convert.ToBoolean accepts only "True" or "False" in any case; any other text throws.
         m_bIsShakeCamera = Convert.ToBoolean(infoList[index++]);
         m_iShakeId = Convert.ToInt32(infoList[index++]);
-        m_lstHitTime = Convert.ToSingle(infoList[index++]);
-        m_lstEndTime = Convert.ToSingle(infoList[index++]);
-        m_lstHurtValue = Convert.ToSingle(infoList[index++]);
+        m_fHitTime = Convert.ToSingle(infoList[index++]);
+        m_fEndTime = Convert.ToSingle(infoList[index++]);
+        m_fHurtValue = Convert.ToSingle(infoList[index++]);
         m_iHitAnimation = Convert.ToInt32(infoList[index++]);
         m_iAreaId = Convert.ToInt32(infoList[index++]);
         m_iFaetureId = Convert.ToInt32(infoList[index++]);
@@ -253,7 +253,7 @@ public class SkillUpdateWCFJ : CSkillBase
                     m_bIsEffect = true;
                     m_iNowEffectId = SingletonMono<EffectManager>.GetInstance().AddEffectFixure(m_iEffectId, m_vecPos, Quaternion.identity);
                     // The collider comes from the spawned effect object; it is closed at once so
-                    // nothing is hit before m_lstHitTime.
+                    // nothing is hit before m_fHitTime.
                     m_collider = Singleton<ActorManager>.GetInstance().GetObject(m_iNowEffectId).GetComponentInChildren<ColliderCheckObject>();
                     m_collider.CloseCheck();
                     if (m_bIsShakeCamera)
@@ -263,15 +263,15 @@ public class SkillUpdateWCFJ : CSkillBase
                 }
                 // The handler is attached once, with the check opened in the same step, so each
                 // hit is passed to m_harm.
-                if (GameTime.time - m_fCreateTime > m_lstHitTime && !m_bIsColl && m_collider != null)
+                if (GameTime.time - m_fCreateTime > m_fHitTime && !m_bIsColl && m_collider != null)
                 {
                     m_collider.OnHitEnter = new ColliderCheckHandle(HitEnter);
                     m_collider.OpenCheck();
                     m_bIsColl = true;
                 }
-                // Runs every frame once past m_lstEndTime; closing an already closed check repeats
+                // Runs every frame once past m_fEndTime; closing an already closed check repeats
                 // harmlessly in the shown flow.
-                if (GameTime.time - m_fCreateTime > m_lstEndTime && m_collider != null)
+                if (GameTime.time - m_fCreateTime > m_fEndTime && m_collider != null)
                 {
                     m_collider.CloseCheck();
                 }

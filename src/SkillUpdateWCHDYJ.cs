@@ -24,7 +24,7 @@ public class SkillUpdateWCHDYJ : CSkillBase
 	//特效ID
 	private int m_iEffID;	
 	//伤害值
-	private float m_lstHurtValue;  
+	private float m_fHurtValue;  
 	//击中反馈动作
 	private int m_iHitAnimation; 
     private float m_fColTime;
@@ -60,7 +60,7 @@ public class SkillUpdateWCHDYJ : CSkillBase
         m_iAnimation = suec.m_iAnimation;
         m_fSpeed = suec.m_fSpeed;
         m_iEffID = suec.m_iEffID;
-        m_lstHurtValue = suec.m_lstHurtValue;
+        m_fHurtValue = suec.m_fHurtValue;
         m_iHitAnimation = suec.m_iHitAnimation;
         m_fColTime = suec.m_fColTime;
         m_iAreaId = suec.m_iAreaId;
@@ -109,7 +109,7 @@ public class SkillUpdateWCHDYJ : CSkillBase
         FightInfo fi = new FightInfo();
         fi._role = m_cSourceRole;
         // Damage is stored as a negative amount, so a configured hurt value of 50 becomes -50.
-        fi._damage = m_lstHurtValue * -1;
+        fi._damage = m_fHurtValue * -1;
         fi.hurtBev = m_iHitAnimation;
         fi._fightType = (FightInfo.FightType)m_sDamageType;
         fi.hurtBev = m_iHitAnimation;
@@ -124,7 +124,7 @@ public class SkillUpdateWCHDYJ : CSkillBase
 		cs.Write(m_iAnimation);
 		cs.Write(m_fSpeed);
 		cs.Write(m_iEffID);
-		cs.Write(m_lstHurtValue);
+		cs.Write(m_fHurtValue);
 		cs.Write(m_iHitAnimation);
         cs.Write(m_fColTime);
 		cs.Write(m_iAreaId);
@@ -138,7 +138,7 @@ public class SkillUpdateWCHDYJ : CSkillBase
         m_iAnimation = cs.ReadInt32();
         m_fSpeed = cs.ReadFloat();
         m_iEffID = cs.ReadInt32();
-        m_lstHurtValue = cs.ReadFloat();
+        m_fHurtValue = cs.ReadFloat();
         m_iHitAnimation = cs.ReadInt32();
         m_fColTime = cs.ReadFloat();
         m_iAreaId = cs.ReadInt32();
@@ -152,7 +152,7 @@ public class SkillUpdateWCHDYJ : CSkillBase
         m_iAnimation = Convert.ToInt32(infoList[index++]);
         m_fSpeed = Convert.ToSingle(infoList[index++]);
         m_iEffID = Convert.ToInt32(infoList[index++]);
-        m_lstHurtValue = Convert.ToSingle(infoList[index++]);
+        m_fHurtValue = Convert.ToSingle(infoList[index++]);
         m_iHitAnimation = Convert.ToInt32(infoList[index++]);
         m_fColTime = Convert.ToSingle(infoList[index++]);
         m_iAreaId = Convert.ToInt32(infoList[index++]);

@@ -35,7 +35,7 @@ public class SkillUpdateWCXD : CSkillBase
     private bool m_bIsShakeCamera;        //是否震动屏幕
     private int m_iShake;                 //震动的类型
     private float m_fColTime;             //碰撞开始时间
-    private float m_lstHurtValue;         //受伤的生命血量
+    private float m_fHurtValue;         //受伤的生命血量
     private int m_iHitAnimation;          //播放的被击动画
     private int m_iCou;           //技能播放的次数
     private int	m_iAreaId;        //照相机效果ID
@@ -78,7 +78,7 @@ public class SkillUpdateWCXD : CSkillBase
         this.m_bIsShakeCamera = suc.m_bIsShakeCamera;
         this.m_iShake = suc.m_iShake;
         this.m_fColTime = suc.m_fColTime;
-        this.m_lstHurtValue = suc.m_lstHurtValue;
+        this.m_fHurtValue = suc.m_fHurtValue;
         this.m_iHitAnimation = suc.m_iHitAnimation;
         this.m_iAreaId = suc.m_iAreaId;
         this.m_iFaetureId = suc.m_iFaetureId;
@@ -141,7 +141,7 @@ public class SkillUpdateWCXD : CSkillBase
         Info._role = m_cSourceRole;
         // The configured hurt value is stored positive and negated here, so 30 becomes a damage of
         // -30.
-        Info._damage = m_lstHurtValue * -1;
+        Info._damage = m_fHurtValue * -1;
         Info.hurtBev = m_iHitAnimation;
         Info._fightType = (FightInfo.FightType)m_sDamageType;
         Info.hurtBev = m_iHitAnimation;
@@ -163,7 +163,7 @@ public class SkillUpdateWCXD : CSkillBase
         cs.Write(m_bIsShakeCamera);
         cs.Write(m_iShake);
         cs.Write(m_fColTime);
-        cs.Write(m_lstHurtValue);
+        cs.Write(m_fHurtValue);
         cs.Write(m_iHitAnimation);
         cs.Write(m_iAreaId);
         cs.Write(m_iFaetureId);
@@ -183,7 +183,7 @@ public class SkillUpdateWCXD : CSkillBase
         this.m_bIsShakeCamera = cs.ReadBool();
         this.m_iShake = cs.ReadInt32();
         this.m_fColTime = cs.ReadFloat();
-        this.m_lstHurtValue = cs.ReadFloat();
+        this.m_fHurtValue = cs.ReadFloat();
         this.m_iHitAnimation = cs.ReadInt32();
         this.m_iAreaId = cs.ReadInt32();
         this.m_iFaetureId = cs.ReadInt32();
@@ -204,7 +204,7 @@ public class SkillUpdateWCXD : CSkillBase
         this.m_bIsShakeCamera = System.Convert.ToBoolean(infoList[index++]);
         this.m_iShake = System.Convert.ToInt32(infoList[index++]);
         this.m_fColTime = System.Convert.ToSingle(infoList[index++]);
-        this.m_lstHurtValue = System.Convert.ToSingle(infoList[index++]);
+        this.m_fHurtValue = System.Convert.ToSingle(infoList[index++]);
         this.m_iHitAnimation = System.Convert.ToInt32(infoList[index++]);
         this.m_iAreaId = System.Convert.ToInt32(infoList[index++]);
         this.m_iFaetureId = System.Convert.ToInt32(infoList[index++]);

@@ -35,13 +35,13 @@ public class SkillUpdateYHXSCJB : CSkillBase
     bool m_bIsShakeCamera;
 
 	/// <summary>
-	/// Despite the names, these three hold single values, not lists; m_lstHitTime and m_lstEndTime
+	/// Despite the names, these three hold single values, not lists; m_fHitTime and m_fEndTime
 	/// are only stored and serialised here.
 	/// </summary>
-	float m_lstHitTime;
-	float m_lstEndTime;
+	float m_fHitTime;
+	float m_fEndTime;
 	//伤害值
-	float m_lstHurtValue;
+	float m_fHurtValue;
 	int m_iHitAnimation;
 	int m_iAreaId;
 	int m_iFaetureId;
@@ -84,9 +84,9 @@ public class SkillUpdateYHXSCJB : CSkillBase
         m_bIsShakeCamera = suec.m_bIsShakeCamera;
 
 		m_iShakeId = suec.m_iShakeId;
-		m_lstHitTime = suec.m_lstHitTime;
-		m_lstEndTime = suec.m_lstEndTime;
-		m_lstHurtValue = suec.m_lstHurtValue;
+		m_fHitTime = suec.m_fHitTime;
+		m_fEndTime = suec.m_fEndTime;
+		m_fHurtValue = suec.m_fHurtValue;
 		m_iHitAnimation = suec.m_iHitAnimation;
 		m_iAreaId = suec.m_iAreaId;
 		m_iFaetureId = suec.m_iFaetureId;
@@ -129,7 +129,7 @@ public class SkillUpdateYHXSCJB : CSkillBase
 		FightInfo info = new FightInfo();
 		info._role = m_cSourceRole;
 		// Configured hurt value is stored negated, so a value of 50 becomes a damage of -50.
-		info._damage = m_lstHurtValue * (-1);
+		info._damage = m_fHurtValue * (-1);
 		// Set twice below with the same value; either assignment alone gives the same result.
 		info.hurtBev = m_iHitAnimation;
 		info.attackPoint = m_cSourceRole.GetPos();
@@ -153,9 +153,9 @@ public class SkillUpdateYHXSCJB : CSkillBase
         cs.Write(m_bIsShakeCamera);
 
 		cs.Write(m_iShakeId);
-		cs.Write(m_lstHitTime);
-		cs.Write(m_lstEndTime);
-		cs.Write(m_lstHurtValue);
+		cs.Write(m_fHitTime);
+		cs.Write(m_fEndTime);
+		cs.Write(m_fHurtValue);
 		cs.Write(m_iHitAnimation);
 		cs.Write(m_iAreaId);
 		cs.Write(m_iFaetureId);
@@ -173,9 +173,9 @@ public class SkillUpdateYHXSCJB : CSkillBase
         m_bIsShakeCamera = cs.ReadBool();
 
 		m_iShakeId = cs.ReadInt32();
-		m_lstHitTime = cs.ReadFloat();
-		m_lstEndTime = cs.ReadFloat();
-		m_lstHurtValue = cs.ReadFloat();
+		m_fHitTime = cs.ReadFloat();
+		m_fEndTime = cs.ReadFloat();
+		m_fHurtValue = cs.ReadFloat();
 		m_iHitAnimation = cs.ReadInt32();
 		m_iAreaId = cs.ReadInt32();
 		m_iFaetureId = cs.ReadInt32();
@@ -196,9 +196,9 @@ public class SkillUpdateYHXSCJB : CSkillBase
         m_bIsShakeCamera = System.Convert.ToBoolean(infoList[index++]);
 
 		m_iShakeId = System.Convert.ToInt32(infoList[index++]);
-		m_lstHitTime = System.Convert.ToSingle(infoList[index++]);
-		m_lstEndTime = System.Convert.ToSingle(infoList[index++]);
-		m_lstHurtValue = System.Convert.ToSingle(infoList[index++]);
+		m_fHitTime = System.Convert.ToSingle(infoList[index++]);
+		m_fEndTime = System.Convert.ToSingle(infoList[index++]);
+		m_fHurtValue = System.Convert.ToSingle(infoList[index++]);
 		m_iHitAnimation = System.Convert.ToInt32(infoList[index++]);
 		m_iAreaId = System.Convert.ToInt32(infoList[index++]);
 		m_iFaetureId = System.Convert.ToInt32(infoList[index++]);

@@ -21,9 +21,9 @@ public class SkillUpdateYHXXPF : CSkillBase
     private bool m_bIsShakeCamera;
     private float m_fSCTime;
     private float m_fBreakTime;
-    private float m_lstHitTime;
-    private float m_lstEndTime;
-    private float m_lstHurtValue;
+    private float m_fHitTime;
+    private float m_fEndTime;
+    private float m_fHurtValue;
     private int m_iHitAnimation;
     private int m_iAreaId;
     private int m_iFaetureId;
@@ -49,9 +49,9 @@ public class SkillUpdateYHXXPF : CSkillBase
         this.m_strEffectPart = suec.m_strEffectPart;
         this.m_bIsShakeCamera = suec.m_bIsShakeCamera;
         this.m_iShakeId = suec.m_iShakeId;
-        this.m_lstHitTime = suec.m_lstHitTime;
-        this.m_lstEndTime = suec.m_lstEndTime;
-        this.m_lstHurtValue = suec.m_lstHurtValue;
+        this.m_fHitTime = suec.m_fHitTime;
+        this.m_fEndTime = suec.m_fEndTime;
+        this.m_fHurtValue = suec.m_fHurtValue;
         this.m_iHitAnimation = suec.m_iHitAnimation;
         this.m_iAreaId = suec.m_iAreaId;
         this.m_iFaetureId = suec.m_iFaetureId;
@@ -109,7 +109,7 @@ public class SkillUpdateYHXXPF : CSkillBase
         m_info._role = m_cSourceRole;
         // The configured hurt value is stored positive and negated here. For example, 120 becomes
         // a _damage of -120.
-        m_info._damage = m_lstHurtValue*-1;
+        m_info._damage = m_fHurtValue*-1;
         m_info.hurtBev = m_iHitAnimation;
         m_info._fightType = (FightInfo.FightType)this.m_sDamageType;
         m_info.hurtBev = this.m_iHitAnimation;
@@ -130,9 +130,9 @@ public class SkillUpdateYHXXPF : CSkillBase
         cs.Write(this.m_strEffectPart);
         cs.Write(this.m_bIsShakeCamera);
         cs.Write(this.m_iShakeId);
-        cs.Write(this.m_lstHitTime);
-        cs.Write(this.m_lstEndTime);
-        cs.Write(this.m_lstHurtValue);
+        cs.Write(this.m_fHitTime);
+        cs.Write(this.m_fEndTime);
+        cs.Write(this.m_fHurtValue);
         cs.Write(this.m_iHitAnimation);
         cs.Write(this.m_iAreaId);
         cs.Write(this.m_iFaetureId);
@@ -153,9 +153,9 @@ public class SkillUpdateYHXXPF : CSkillBase
         this.m_strEffectPart = cs.ReadStr();
         this.m_bIsShakeCamera = cs.ReadBool();
         this.m_iShakeId = cs.ReadInt32();
-        this.m_lstHitTime = cs.ReadFloat();
-        this.m_lstEndTime = cs.ReadFloat();
-        this.m_lstHurtValue = cs.ReadFloat();
+        this.m_fHitTime = cs.ReadFloat();
+        this.m_fEndTime = cs.ReadFloat();
+        this.m_fHurtValue = cs.ReadFloat();
         this.m_iHitAnimation = cs.ReadInt32();
         this.m_iAreaId = cs.ReadInt32();
         this.m_iFaetureId = cs.ReadInt32();
@@ -175,9 +175,9 @@ public class SkillUpdateYHXXPF : CSkillBase
         this.m_strEffectPart = infoList[index++];
         this.m_bIsShakeCamera = Convert.ToBoolean(infoList[index++]);
         this.m_iShakeId = Convert.ToInt32(infoList[index++]);
-        this.m_lstHitTime = Convert.ToSingle(infoList[index++]);
-        this.m_lstEndTime = Convert.ToSingle(infoList[index++]);
-        this.m_lstHurtValue = Convert.ToSingle(infoList[index++]);
+        this.m_fHitTime = Convert.ToSingle(infoList[index++]);
+        this.m_fEndTime = Convert.ToSingle(infoList[index++]);
+        this.m_fHurtValue = Convert.ToSingle(infoList[index++]);
         this.m_iHitAnimation = Convert.ToInt32(infoList[index++]);
         this.m_iAreaId = Convert.ToInt32(infoList[index++]);
         this.m_iFaetureId = Convert.ToInt32(infoList[index++]);
@@ -228,7 +228,7 @@ public class SkillUpdateYHXXPF : CSkillBase
                 break;
             case 2:
                 man.PlayAnimation((ACTION_INDEX)m_iAnimation);
-                // Both m_fEffBreakTime and m_lstHitTime count from this moment. With 0.2 and 0.5,
+                // Both m_fEffBreakTime and m_fHitTime count from this moment. With 0.2 and 0.5,
                 // the effect appears after 0.2 s and hits register from 0.5 s.
                 this.m_fCreateTime = GameTime.time;
                 this.m_sUpdateStatus++;
@@ -244,7 +244,7 @@ public class SkillUpdateYHXXPF : CSkillBase
                     int effectId = SingletonMono<EffectManager>.GetInstance().AddEffectFixure(m_iEffectId, m_cSourceRole.GetPos(), m_cSourceRole.GetTrans().rotation);
                     m_colliders=Singleton<ActorManager>.GetInstance().GetObject(effectId).GetComponentInChildren<ColliderCheckObject>().GetComponentsInChildren<ColliderCheckObject>();
                     // Checks are closed right after spawning so nothing registers before
-                    // m_lstHitTime.
+                    // m_fHitTime.
                     foreach (ColliderCheckObject col in m_colliders)
                     {
                         col.CloseCheck();
@@ -255,7 +255,7 @@ public class SkillUpdateYHXXPF : CSkillBase
                     }
                     
                 }
-                if (GameTime.time - this.m_fCreateTime > this.m_lstHitTime && !m_bIsColl && (m_bIsEffect || this.m_iEffectId == 0))  
+                if (GameTime.time - this.m_fCreateTime > this.m_fHitTime && !m_bIsColl && (m_bIsEffect || this.m_iEffectId == 0))  
                 {
                     foreach (ColliderCheckObject col in m_colliders)
                     {
@@ -269,7 +269,7 @@ public class SkillUpdateYHXXPF : CSkillBase
                 }
 
                 // The skill leaves this step only once the animation has stopped and the hit
-                // window has opened. A short animation therefore still waits for m_lstHitTime.
+                // window has opened. A short animation therefore still waits for m_fHitTime.
                 if (!man.IsPlaying((ACTION_INDEX)m_iAnimation) && this.m_bIsColl)
                 {
                     this.m_sUpdateStatus++;
