@@ -11,7 +11,7 @@ public class SActionInfo
     private int m_iId;
     private string m_strName;
     private short m_sActionType;
-    private float m_iCoolTime;
+    private float m_fCoolTime;
     private SActionProp[] m_lstAction;
 
     public SActionInfo()
@@ -49,7 +49,7 @@ public class SActionInfo
     {
         get
         {
-            return m_iCoolTime;
+            return m_fCoolTime;
         }
     }
 
@@ -67,7 +67,7 @@ public class SActionInfo
         cs.Write(m_iId);
         cs.Write(m_strName);
         cs.Write(m_sActionType);
-        cs.Write(m_iCoolTime);
+        cs.Write(m_fCoolTime);
 
         for (int i = 0; i < 4; ++i)
         {
@@ -79,7 +79,7 @@ public class SActionInfo
         m_iId = cs.ReadInt32();
         m_strName = cs.ReadStr();
         m_sActionType = cs.ReadInt16();
-        m_iCoolTime = cs.ReadFloat();
+        m_fCoolTime = cs.ReadFloat();
 
         for (int i = 0; i < 4; ++i)
         {
@@ -99,7 +99,7 @@ public class SActionInfo
 
         m_sActionType = System.Convert.ToInt16(infoList[index++]);
 
-        m_iCoolTime = System.Convert.ToSingle(infoList[index++]);
+        m_fCoolTime = System.Convert.ToSingle(infoList[index++]);
 
         for (int i = 0; i < 4; ++i)
         {
