@@ -12,7 +12,7 @@ using UnityEngine;
 public class ControlEventMoveFallBack : ControlEventBase
 {
     private Transform m_fTarget;
-    private Vector3 m_fTargetPos;
+    private Vector3 m_vecTargetPos;
     private ACTION_INDEX m_actIdf;
     private float m_fSpeed;
     private float m_fDistance;
@@ -28,7 +28,7 @@ public class ControlEventMoveFallBack : ControlEventBase
         m_iInputId = CONTROL_INPUT.FALL_BACK;
         m_bForced = Forced;
         m_fTarget = target;
-        m_fTargetPos = targetPos;
+        m_vecTargetPos = targetPos;
         m_actIdf = act;
         m_fSpeed = speed;
         m_fDistance = dis;
@@ -43,7 +43,7 @@ public class ControlEventMoveFallBack : ControlEventBase
         m_iInputId = CONTROL_INPUT.FALL_BACK;
         m_bForced = Forced;
         m_fTarget = target;
-        m_fTargetPos = targetPos;
+        m_vecTargetPos = targetPos;
         m_actIdf = act;
         m_fSpeed = speed;
         m_fDistance = dis;
@@ -59,7 +59,7 @@ public class ControlEventMoveFallBack : ControlEventBase
         m_iInputId = CONTROL_INPUT.FALL_BACK;
         m_bForced = Forced;
         m_fTarget = target;
-        m_fTargetPos = targetPos;
+        m_vecTargetPos = targetPos;
         m_actIdf = act;
         m_fSpeed = speed;
         m_fDistance = dis;
@@ -82,7 +82,7 @@ public class ControlEventMoveFallBack : ControlEventBase
 
     public Vector3 TargetPos {
         get {
-            return m_fTargetPos;
+            return m_vecTargetPos;
         }
     }
 
