@@ -131,29 +131,29 @@ public class MultiverseSpacePlane : GUIBase
         }
         for (int i = 0; i < this.Chapter_KEYS.Length; i++)
         {
-            UIButton component = this.Plane.transform.FindChild(this.Chapter_KEYS[i]).GetComponent<UIButton>();
-            if (component != null)
+            UIButton chapterBtn = this.Plane.transform.FindChild(this.Chapter_KEYS[i]).GetComponent<UIButton>();
+            if (chapterBtn != null)
             {
                 EventEZMsg eventEZMsg = base.RegisterChildEZMsg(GUI_TYPE.UICMD_NONE, this.Chapter_KEYS[i]);
                 if (eventEZMsg != null)
                 {
-                    component.AddInputDelegate(new EZInputDelegate(eventEZMsg.OnCallBackMethod));
+                    chapterBtn.AddInputDelegate(new EZInputDelegate(eventEZMsg.OnCallBackMethod));
                 }
             }
             // The hover sound is created on first use, then shared by every chapter button.
             if (EZGUIManager._aButtonThreeOver != null)
             {
-                component.soundOnOver = EZGUIManager._aButtonThreeOver;
+                chapterBtn.soundOnOver = EZGUIManager._aButtonThreeOver;
             }
             else
             {
                 EZGUIManager.CreatAudio(5021);
-                component.soundOnOver = EZGUIManager._aButtonThreeOver;
+                chapterBtn.soundOnOver = EZGUIManager._aButtonThreeOver;
             }
             // Index 0 is the close button; only the chapter keys go into _ChapterGroups.
             if (i > 0)
             {
-                this._ChapterGroups.Add(this.Chapter_KEYS[i], component);
+                this._ChapterGroups.Add(this.Chapter_KEYS[i], chapterBtn);
             }
         }
         for (int j = 0; j < this.MAPSPACE_KEYS.Length; j++)
@@ -161,36 +161,36 @@ public class MultiverseSpacePlane : GUIBase
             // Slot j maps to enum value j + 1: "Space/1".."Space/4" become the SL_SMAP slots and
             // "Space/5".."Space/8" the SL_HMAP slots.
             MultiverseSpacePlane.SPACE_LOCAT key = (MultiverseSpacePlane.SPACE_LOCAT)(j + 1);
-            UIRadioBtn component2 = this.Plane.transform.FindChild(this.MAPSPACE_KEYS[j]).GetComponent<UIRadioBtn>();
-            if (component2 != null)
+            UIRadioBtn spaceBtn = this.Plane.transform.FindChild(this.MAPSPACE_KEYS[j]).GetComponent<UIRadioBtn>();
+            if (spaceBtn != null)
             {
                 // Space buttons register under the enum name such as "SL_SMAP1", so
                 // OnChildEZMessage can route them through Enum.IsDefined.
                 EventEZMsg eventEZMsg2 = base.RegisterChildEZMsg(GUI_TYPE.UICMD_NONE, key.ToString());
                 if (eventEZMsg2 != null)
                 {
-                    component2.AddInputDelegate(new EZInputDelegate(eventEZMsg2.OnCallBackMethod));
+                    spaceBtn.AddInputDelegate(new EZInputDelegate(eventEZMsg2.OnCallBackMethod));
                 }
-                this._SpaceGroups.Add(key, component2);
+                this._SpaceGroups.Add(key, spaceBtn);
             }
         }
         for (int k = 0; k < this.PRODUCT_KEYS.Length; k++)
         {
             // Same 1-based mapping: "Products/1" becomes PL_1.
             MultiverseSpacePlane.PRODUCT_LOCAT key2 = (MultiverseSpacePlane.PRODUCT_LOCAT)(k + 1);
-            UIButton component3 = this.Plane.transform.FindChild(this.PRODUCT_KEYS[k]).GetComponent<UIButton>();
-            if (component3 != null)
+            UIButton productBtn = this.Plane.transform.FindChild(this.PRODUCT_KEYS[k]).GetComponent<UIButton>();
+            if (productBtn != null)
             {
-                this._ProductsGroups.Add(key2, component3);
+                this._ProductsGroups.Add(key2, productBtn);
             }
         }
-        UIButton component4 = this.Plane.transform.FindChild(MultiverseSpacePlane.START_TRANSFER).GetComponent<UIButton>();
-        if (component4 != null)
+        UIButton startBtn = this.Plane.transform.FindChild(MultiverseSpacePlane.START_TRANSFER).GetComponent<UIButton>();
+        if (startBtn != null)
         {
             EventEZMsg eventEZMsg3 = base.RegisterChildEZMsg(GUI_TYPE.UICMD_NONE, MultiverseSpacePlane.START_TRANSFER);
             if (eventEZMsg3 != null)
             {
-                component4.AddInputDelegate(new EZInputDelegate(eventEZMsg3.OnCallBackMethod));
+                startBtn.AddInputDelegate(new EZInputDelegate(eventEZMsg3.OnCallBackMethod));
             }
         }
     }
@@ -230,73 +230,73 @@ public class MultiverseSpacePlane : GUIBase
         this.CurrentChapterID = Toolset.Get<int>(key);
         this.ClearChapterMap();
         List<ModMultiverseSpace.SpaceData> spaceDatas = this._ModMultiverse.GetSpaceDatas(this.CurrentChapterID);
-        bool flag = false;
+        bool shownHardTitle = false;
         if (spaceDatas != null && spaceDatas.Count > 0)
         {
-            MultiverseSpacePlane.SPACE_LOCAT sl_SMAP = MultiverseSpacePlane.SPACE_LOCAT.SL_SMAP1;
-            MultiverseSpacePlane.SPACE_LOCAT sl_HMAP = MultiverseSpacePlane.SPACE_LOCAT.SL_HMAP1;
+            MultiverseSpacePlane.SPACE_LOCAT softSlot = MultiverseSpacePlane.SPACE_LOCAT.SL_SMAP1;
+            MultiverseSpacePlane.SPACE_LOCAT hardSlot = MultiverseSpacePlane.SPACE_LOCAT.SL_HMAP1;
             // Soft spaces fill SL_SMAP1..4 and hard spaces fill SL_HMAP1..4 in list order. With
             // three soft and two hard spaces, soft fills SL_SMAP1..3 and hard fills SL_HMAP1..2; a
             // fifth soft would reach SL_HMAP1, sharing the hard counter's first slot.
             foreach (ModMultiverseSpace.SpaceData current in spaceDatas)
             {
-                // sl_SMAP2 holds the slot written in this pass: the soft slot before its
+                // curSlot holds the slot written in this pass: the soft slot before its
                 // increment, or the hard slot when the entry is hard.
-                MultiverseSpacePlane.SPACE_LOCAT sl_SMAP2 = sl_SMAP;
+                MultiverseSpacePlane.SPACE_LOCAT curSlot = softSlot;
                 if (current.eType == ModMultiverseSpace.SPACE_TYPE.ST_SOFT)
                 {
-                    if (this._SpaceGroups.ContainsKey(sl_SMAP))
+                    if (this._SpaceGroups.ContainsKey(softSlot))
                     {
-                        this._SpaceGroups[sl_SMAP].Data = current.MapID;
+                        this._SpaceGroups[softSlot].Data = current.MapID;
                     }
-                    sl_SMAP++;
+                    softSlot++;
                 }
                 else if (current.eType == ModMultiverseSpace.SPACE_TYPE.ST_HARD)
                 {
-                    if (this._SpaceGroups.ContainsKey(sl_HMAP))
+                    if (this._SpaceGroups.ContainsKey(hardSlot))
                     {
-                        if (!this._SpaceGroups[sl_HMAP].gameObject.activeSelf)
+                        if (!this._SpaceGroups[hardSlot].gameObject.activeSelf)
                         {
-                            this._SpaceGroups[sl_HMAP].gameObject.SetActive(true);
+                            this._SpaceGroups[hardSlot].gameObject.SetActive(true);
                         }
-                        this._SpaceGroups[sl_HMAP].Data = current.MapID;
+                        this._SpaceGroups[hardSlot].Data = current.MapID;
                     }
-                    sl_SMAP2 = sl_HMAP;
-                    sl_HMAP++;
+                    curSlot = hardSlot;
+                    hardSlot++;
                     // The hard-section title on SL_HMAP1 is shown once, on the first hard entry
                     // only.
-                    if (this._SpaceGroups.ContainsKey(MultiverseSpacePlane.SPACE_LOCAT.SL_HMAP1) && !flag)
+                    if (this._SpaceGroups.ContainsKey(MultiverseSpacePlane.SPACE_LOCAT.SL_HMAP1) && !shownHardTitle)
                     {
-                        Transform transform = this._SpaceGroups[MultiverseSpacePlane.SPACE_LOCAT.SL_HMAP1].transform.FindChild("Title");
-                        if (transform != null && !transform.gameObject.activeSelf)
+                        Transform titleTrans = this._SpaceGroups[MultiverseSpacePlane.SPACE_LOCAT.SL_HMAP1].transform.FindChild("Title");
+                        if (titleTrans != null && !titleTrans.gameObject.activeSelf)
                         {
-                            transform.gameObject.SetActive(true);
+                            titleTrans.gameObject.SetActive(true);
                         }
-                        flag = true;
+                        shownHardTitle = true;
                     }
                 }
                 // The indexer has no ContainsKey guard, so a chapter whose slot runs past those in
                 // _SpaceGroups throws here.
-                Transform transform2 = this._SpaceGroups[sl_SMAP2].transform.FindChild("Name");
-                if (transform2 != null)
+                Transform nameTrans = this._SpaceGroups[curSlot].transform.FindChild("Name");
+                if (nameTrans != null)
                 {
-                    SpriteText component = transform2.GetComponent<SpriteText>();
-                    if (component != null)
+                    SpriteText nameText = nameTrans.GetComponent<SpriteText>();
+                    if (nameText != null)
                     {
-                        component.Text = this._ModMultiverse.GetMapName(current.MapID);
+                        nameText.Text = this._ModMultiverse.GetMapName(current.MapID);
                     }
                 }
-                Transform transform3 = this._SpaceGroups[sl_SMAP2].transform.FindChild("Icon");
+                Transform iconTrans = this._SpaceGroups[curSlot].transform.FindChild("Icon");
                 // Locked spaces or those without an image keep the lock icon ClearChapterMap set.
-                if (transform3 != null && current.CheckUnlock() && current.Image != null)
+                if (iconTrans != null && current.CheckUnlock() && current.Image != null)
                 {
-                    if (!this._SpaceGroups[sl_SMAP2].gameObject.activeSelf)
+                    if (!this._SpaceGroups[curSlot].gameObject.activeSelf)
                     {
-                        this._SpaceGroups[sl_SMAP2].gameObject.SetActive(true);
+                        this._SpaceGroups[curSlot].gameObject.SetActive(true);
                     }
-                    Material sharedMaterial = transform3.renderer.sharedMaterial;
+                    Material sharedMaterial = iconTrans.renderer.sharedMaterial;
                     this.SetMapImg(current.Image, ref sharedMaterial);
-                    transform3.renderer.sharedMaterial = sharedMaterial;
+                    iconTrans.renderer.sharedMaterial = sharedMaterial;
                 }
             }
         }
@@ -318,31 +318,31 @@ public class MultiverseSpacePlane : GUIBase
         {
             return;
         }
-        MultiverseSpacePlane.SPACE_LOCAT sPACE_LOCAT = (MultiverseSpacePlane.SPACE_LOCAT)((int)Enum.Parse(typeof(MultiverseSpacePlane.SPACE_LOCAT), key));
-        if (!this._SpaceGroups.ContainsKey(sPACE_LOCAT))
+        MultiverseSpacePlane.SPACE_LOCAT slot = (MultiverseSpacePlane.SPACE_LOCAT)((int)Enum.Parse(typeof(MultiverseSpacePlane.SPACE_LOCAT), key));
+        if (!this._SpaceGroups.ContainsKey(slot))
         {
             return;
         }
-        this.CurrentSpace = sPACE_LOCAT;
+        this.CurrentSpace = slot;
         this.ClearMapSpaceInfo();
         // Unboxes the map id OnSelectChapter stored; a slot with no Data assigned shows nothing.
-        if (this._SpaceGroups[sPACE_LOCAT].Data == null)
+        if (this._SpaceGroups[slot].Data == null)
         {
             return;
         }
-        int num = (int)this._SpaceGroups[sPACE_LOCAT].Data;
-        string text = this._ModMultiverse.GetDesc(this.CurrentChapterID, num);
-        Transform transform = this.Plane.transform.FindChild("Desc");
-        if (transform != null)
+        int mapId = (int)this._SpaceGroups[slot].Data;
+        string desc = this._ModMultiverse.GetDesc(this.CurrentChapterID, mapId);
+        Transform descTrans = this.Plane.transform.FindChild("Desc");
+        if (descTrans != null)
         {
-            SpriteText component = transform.GetComponent<SpriteText>();
-            if (component != null)
+            SpriteText descText = descTrans.GetComponent<SpriteText>();
+            if (descText != null)
             {
-                component.Text = text;
+                descText.Text = desc;
             }
         }
-        List<ulong> products = this._ModMultiverse.GetProducts(this.CurrentChapterID, num);
-        MultiverseSpacePlane.PRODUCT_LOCAT pRODUCT_LOCAT = MultiverseSpacePlane.PRODUCT_LOCAT.PL_1;
+        List<ulong> products = this._ModMultiverse.GetProducts(this.CurrentChapterID, mapId);
+        MultiverseSpacePlane.PRODUCT_LOCAT productSlot = MultiverseSpacePlane.PRODUCT_LOCAT.PL_1;
         // Product slots run PL_1 upward, one per product id, even for ids not found; so a list
         // longer than eight passes PL_8 and the dictionary lookup throws.
         for (int i = 0; i < products.Count; i++)
@@ -352,28 +352,28 @@ public class MultiverseSpacePlane : GUIBase
             {
                 // A slot is shown only once its item resolves; ClearMapSpaceInfo hid all of them
                 // first.
-                if (!this._ProductsGroups[pRODUCT_LOCAT].gameObject.activeSelf)
+                if (!this._ProductsGroups[productSlot].gameObject.activeSelf)
                 {
-                    this._ProductsGroups[pRODUCT_LOCAT].gameObject.SetActive(true);
+                    this._ProductsGroups[productSlot].gameObject.SetActive(true);
                 }
-                Transform transform2 = this._ProductsGroups[pRODUCT_LOCAT].transform.FindChild("Name");
-                if (transform2 != null)
+                Transform nameTrans = this._ProductsGroups[productSlot].transform.FindChild("Name");
+                if (nameTrans != null)
                 {
-                    SpriteText component2 = transform2.GetComponent<SpriteText>();
-                    if (component2 != null)
+                    SpriteText nameText = nameTrans.GetComponent<SpriteText>();
+                    if (nameText != null)
                     {
-                        component2.Text = itemPropertyConfig.ITEM_NAME;
+                        nameText.Text = itemPropertyConfig.ITEM_NAME;
                     }
                 }
-                Transform transform3 = this._ProductsGroups[pRODUCT_LOCAT].transform.FindChild("Icon");
-                if (transform3 != null)
+                Transform iconTrans = this._ProductsGroups[productSlot].transform.FindChild("Icon");
+                if (iconTrans != null)
                 {
-                    Material material = transform3.renderer.material;
+                    Material material = iconTrans.renderer.material;
                     GameData.Instance.ItemStaticMan.ItemAtlasMan.SetImgInAtlasByEZGUI(itemPropertyConfig.ITEM_STATIC_ID, ref material);
-                    transform3.renderer.material = material;
+                    iconTrans.renderer.material = material;
                 }
             }
-            pRODUCT_LOCAT++;
+            productSlot++;
         }
         if (this.CurrentTransferMsgID != -1)
         {
@@ -395,8 +395,8 @@ public class MultiverseSpacePlane : GUIBase
         this.Console.Put(new object[] { "修炼空间准备传送...\n" });
         // Data is boxed; an unassigned slot falls back to -1, which no scene id is expected to
         // match in the same-scene check below.
-        int num = (int)((this._SpaceGroups[this.CurrentSpace].Data != null) ? this._SpaceGroups[this.CurrentSpace].Data : -1);
-        if (SceneManager.scenenInfo.id == num)
+        int mapId = (int)((this._SpaceGroups[this.CurrentSpace].Data != null) ? this._SpaceGroups[this.CurrentSpace].Data : -1);
+        if (SceneManager.scenenInfo.id == mapId)
         {
             this.Console.Put(new object[] { "目标场景即是当前场景,拒绝传送!\n" });
             return 1;
@@ -407,7 +407,7 @@ public class MultiverseSpacePlane : GUIBase
             return 1;
         }
         float attributeValue = this._ModAttribute.GetAttributeValue(ATTRIBUTE_TYPE.ATT_MONEY);
-        ModMultiverseSpace.SpaceData spaceData = this._ModMultiverse.GetSpaceData(this.CurrentChapterID, num);
+        ModMultiverseSpace.SpaceData spaceData = this._ModMultiverse.GetSpaceData(this.CurrentChapterID, mapId);
         // Only a balance strictly below Price is refused; a balance equal to Price is allowed and
         // leaves zero.
         if (attributeValue < spaceData.Price)
@@ -429,7 +429,7 @@ public class MultiverseSpacePlane : GUIBase
                 " 灵石. 准备传送...\n"
             })
         });
-        SceneInfo sceneInfo = GameData.Instance.cacheData.getSceneInfo(num);
+        SceneInfo sceneInfo = GameData.Instance.cacheData.getSceneInfo(mapId);
         SceneManager.currentTeleport = null;
         // The current scene name, player position and y rotation are stored before scenenInfo is
         // replaced, so the entry point is captured from the scene being left.
@@ -454,30 +454,30 @@ public class MultiverseSpacePlane : GUIBase
             UIRadioBtn value = current.Value;
             value.Value = false;
             value.Data = null;
-            Transform transform = value.transform.FindChild("Name");
-            if (transform != null)
+            Transform nameTrans = value.transform.FindChild("Name");
+            if (nameTrans != null)
             {
-                SpriteText component = transform.GetComponent<SpriteText>();
-                if (component != null)
+                SpriteText nameText = nameTrans.GetComponent<SpriteText>();
+                if (nameText != null)
                 {
-                    component.Text = string.Empty;
+                    nameText.Text = string.Empty;
                 }
             }
-            Transform transform2 = value.transform.FindChild("Icon");
-            if (transform2 != null)
+            Transform iconTrans = value.transform.FindChild("Icon");
+            if (iconTrans != null)
             {
-                Material sharedMaterial = transform2.renderer.sharedMaterial;
+                Material sharedMaterial = iconTrans.renderer.sharedMaterial;
                 // Resets the icon to the lock texture; SetMapImg leaves the material unchanged if
                 // DefultLock failed to load.
                 this.SetMapImg(this.DefultLock, ref sharedMaterial);
-                transform2.renderer.sharedMaterial = sharedMaterial;
+                iconTrans.renderer.sharedMaterial = sharedMaterial;
             }
             if (current.Key == MultiverseSpacePlane.SPACE_LOCAT.SL_HMAP1)
             {
-                Transform transform3 = value.transform.FindChild("Title");
-                if (transform3 != null && transform3.gameObject.activeSelf)
+                Transform titleTrans = value.transform.FindChild("Title");
+                if (titleTrans != null && titleTrans.gameObject.activeSelf)
                 {
-                    transform3.gameObject.SetActive(false);
+                    titleTrans.gameObject.SetActive(false);
                 }
             }
             // Values 5 and up are the SL_HMAP slots; they start hidden and are shown only when a
@@ -491,24 +491,24 @@ public class MultiverseSpacePlane : GUIBase
 
     private void ClearMapSpaceInfo()
     {
-        Transform transform = this.Plane.transform.FindChild("Desc");
-        if (transform != null)
+        Transform descTrans = this.Plane.transform.FindChild("Desc");
+        if (descTrans != null)
         {
-            SpriteText component = transform.GetComponent<SpriteText>();
-            if (component != null)
+            SpriteText descText = descTrans.GetComponent<SpriteText>();
+            if (descText != null)
             {
-                component.Text = string.Empty;
+                descText.Text = string.Empty;
             }
         }
         foreach (UIButton current in this._ProductsGroups.Values)
         {
-            Transform transform2 = current.transform.FindChild("Name");
-            if (transform2 != null)
+            Transform nameTrans = current.transform.FindChild("Name");
+            if (nameTrans != null)
             {
-                SpriteText component2 = transform2.GetComponent<SpriteText>();
-                if (component2 != null)
+                SpriteText nameText = nameTrans.GetComponent<SpriteText>();
+                if (nameText != null)
                 {
-                    component2.Text = string.Empty;
+                    nameText.Text = string.Empty;
                 }
             }
             if (current.gameObject.activeSelf)
@@ -658,52 +658,52 @@ public class MultiverseSpacePlane : GUIBase
         {
             if (pt.evt == POINTER_INFO.INPUT_EVENT.TAP)
             {
-                bool flag = true;
+                bool unhandled = true;
                 // Close plays the panel's hide animation and calls Hide after 0.4 s, so the plane
                 // is not deactivated mid-animation.
                 if (strChildKey == this.Chapter_KEYS[0])
                 {
                     this.Plane.transform.GetComponent<UIBistateInteractivePanel>().Hide();
                     TimeOutManager.SetTimeOut(Main.Instance.transform, 0.4f, new Callback(this.Hide));
-                    flag = false;
+                    unhandled = false;
                 }
-                if (flag)
+                if (unhandled)
                 {
                     for (int i = 1; i < this.Chapter_KEYS.Length; i++)
                     {
                         if (strChildKey == this.Chapter_KEYS[i])
                         {
                             this.OnSelectChapter(strChildKey);
-                            flag = false;
+                            unhandled = false;
                             break;
                         }
                     }
                 }
-                // Keys are tested in order: close, chapters, spaces, Start. Each match clears flag
+                // Keys are tested in order: close, chapters, spaces, Start. Each match clears unhandled
                 // so no later branch also handles the tap.
-                if (flag && Enum.IsDefined(typeof(MultiverseSpacePlane.SPACE_LOCAT), strChildKey))
+                if (unhandled && Enum.IsDefined(typeof(MultiverseSpacePlane.SPACE_LOCAT), strChildKey))
                 {
                     this.OnSelectMapSpace(strChildKey);
-                    flag = false;
+                    unhandled = false;
                 }
-                if (flag && strChildKey == MultiverseSpacePlane.START_TRANSFER && this._ModMultiverse != null)
+                if (unhandled && strChildKey == MultiverseSpacePlane.START_TRANSFER && this._ModMultiverse != null)
                 {
                     // Any earlier confirm box is removed so only one is open at a time.
                     if (this.CurrentTransferMsgID != -1)
                     {
                         Singleton<MsgBoxs>.GetInstance().RemoveMsgBox(this.CurrentTransferMsgID);
                     }
-                    int num = (int)((this._SpaceGroups[this.CurrentSpace].Data != null) ? this._SpaceGroups[this.CurrentSpace].Data : -1);
-                    ModMultiverseSpace.SpaceData spaceData = this._ModMultiverse.GetSpaceData(this.CurrentChapterID, num);
+                    int mapId = (int)((this._SpaceGroups[this.CurrentSpace].Data != null) ? this._SpaceGroups[this.CurrentSpace].Data : -1);
+                    ModMultiverseSpace.SpaceData spaceData = this._ModMultiverse.GetSpaceData(this.CurrentChapterID, mapId);
                     // Locked or unknown spaces get no confirm box, so only unlocked spaces can
                     // reach OnStartTransfer.
                     if (spaceData != null && spaceData.CheckUnlock())
                     {
-                        string text = (spaceData.eType == ModMultiverseSpace.SPACE_TYPE.ST_SOFT) ? "轻质芥子空间" : "重质芥子空间";
-                        string text2 = this._ModMultiverse.GetMapName(num);
+                        string typeName = (spaceData.eType == ModMultiverseSpace.SPACE_TYPE.ST_SOFT) ? "轻质芥子空间" : "重质芥子空间";
+                        string mapName = this._ModMultiverse.GetMapName(mapId);
                         // The box id is 100 times the map id; the returned id is kept so later
                         // selections, chapter changes or Hide can remove it.
-                        this.CurrentTransferMsgID = Singleton<MsgBoxs>.GetInstance().MessageBox(100 * num, "确认传送：" + text2 + "?", Vector3.zero, new MsgBoxs.MsgBoxCallFunction(this.OnStartTransfer));
+                        this.CurrentTransferMsgID = Singleton<MsgBoxs>.GetInstance().MessageBox(100 * mapId, "确认传送：" + mapName + "?", Vector3.zero, new MsgBoxs.MsgBoxCallFunction(this.OnStartTransfer));
                     }
                 }
                 return base.OnChildEZMessage(type, strChildKey, pt);
