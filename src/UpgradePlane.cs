@@ -133,7 +133,7 @@ public class UpgradePlane : GUIBase
 
 	/// <summary>
 	/// Adds one item of the given kind and opens the panel at the new count. The count is read
-	/// before UpdateMod, so num is the value after this item: 2 stored becomes 3, which triggers
+	/// before UpdateMod, so count is the value after this item: 2 stored becomes 3, which triggers
 	/// the raise.
 	/// </summary>
 	public void RoleUpgrade(UpgradePlane.UpgradeMode mode)
@@ -144,18 +144,18 @@ public class UpgradePlane : GUIBase
 			// instead.
 			if (Player.Instance.m_RoleGrowDatas.JINGJIE_Shen < 4)
 			{
-				int num = (int)this.GetMod(mode);
-				num++;
+				int count = (int)this.GetMod(mode);
+				count++;
 				this.UpdateMod(mode);
-				this.OpenPlane(mode, num);
+				this.OpenPlane(mode, count);
 				// Text is cleared now and filled one second later by ShowShenText, after the item
 				// animation starts.
 				this._text.Text = string.Empty;
-				TimeOutManager.SetTimeOut<int>(Main.Instance.transform, 1f, new Callback<int>(this.ShowShenText), num);
+				TimeOutManager.SetTimeOut<int>(Main.Instance.transform, 1f, new Callback<int>(this.ShowShenText), count);
 				this.UP_mode = string.Empty;
 				// On the third item the stage goes up right away, but the raise itself runs at 5
 				// seconds, so RunUpgrade sees the new stage value.
-				if (num == 3)
+				if (count == 3)
 				{
 					Player.Instance.m_RoleGrowDatas.JINGJIE_Shen++;
 					this.UP_mode = "shen";
@@ -172,14 +172,14 @@ public class UpgradePlane : GUIBase
 		}
 		else if (mode == UpgradePlane.UpgradeMode.URM_TI)
 		{
-			int num2 = (int)this.GetMod(mode);
-			num2++;
+			int count = (int)this.GetMod(mode);
+			count++;
 			this.UpdateMod(mode);
-			this.OpenPlane(mode, num2);
+			this.OpenPlane(mode, count);
 			this._text.Text = string.Empty;
-			TimeOutManager.SetTimeOut<int>(Main.Instance.transform, 1f, new Callback<int>(this.ShowTiText), num2);
+			TimeOutManager.SetTimeOut<int>(Main.Instance.transform, 1f, new Callback<int>(this.ShowTiText), count);
 			this.UP_mode = string.Empty;
-			if (num2 == 3)
+			if (count == 3)
 			{
 				this.UP_mode = "ti";
 				Player.Instance.m_RoleGrowDatas.JINGJIE_Ti++;
@@ -207,10 +207,10 @@ public class UpgradePlane : GUIBase
 	/// </summary>
 	private void ShowShenText(int val)
 	{
-		string text;
-		if (this._allList.ContainsKey(val) && this._allList.TryGetValue(val, out text))
+		string countText;
+		if (this._allList.ContainsKey(val) && this._allList.TryGetValue(val, out countText))
 		{
-			this._text.Text = text;
+			this._text.Text = countText;
 			this._text.transform.GetComponent<UIBistateInteractivePanel>().Reveal();
 			TimeOutManager.SetTimeOut(base.transform.parent, 4f, new Callback(this._text.transform.GetComponent<UIBistateInteractivePanel>().Hide));
 		}
@@ -221,10 +221,10 @@ public class UpgradePlane : GUIBase
 	/// </summary>
 	private void ShowTiText(int val)
 	{
-		string text;
-		if (this._allList.ContainsKey(val + 3) && this._allList.TryGetValue(val + 3, out text))
+		string countText;
+		if (this._allList.ContainsKey(val + 3) && this._allList.TryGetValue(val + 3, out countText))
 		{
-			this._text.Text = text;
+			this._text.Text = countText;
 			this._text.transform.GetComponent<UIBistateInteractivePanel>().Reveal();
 			TimeOutManager.SetTimeOut(base.transform.parent, 4f, new Callback(this._text.transform.GetComponent<UIBistateInteractivePanel>().Hide));
 		}
@@ -385,17 +385,17 @@ public class UpgradePlane : GUIBase
 		{
 			return null;
 		}
-		Transform transform = this.PlaneObject.transform.FindChild(key);
-		if (transform == null)
+		Transform child = this.PlaneObject.transform.FindChild(key);
+		if (child == null)
 		{
 			return null;
 		}
-		UIButton component = transform.GetComponent<UIButton>();
-		if (component == null)
+		UIButton btn = child.GetComponent<UIButton>();
+		if (btn == null)
 		{
 			return null;
 		}
-		return component;
+		return btn;
 	}
 
 	/// <summary>
