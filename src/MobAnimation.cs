@@ -19,9 +19,9 @@ public class MobAnimation : MonoBehaviour
 	{
 		this.defaultName = this.GetAniName(ACTION_INDEX.AN_IDLE);
 		base.animation.Play(this.GetAniName(ACTION_INDEX.AN_IDLE));
-		for (int num = 0; num < this.attackAniAmount; num++)
+		for (int i = 0; i < this.attackAniAmount; i++)
 		{
-			base.animation[this.GetAniName(ACTION_INDEX.AN_ATTACK_0 + num)].wrapMode = WrapMode.Once;
+			base.animation[this.GetAniName(ACTION_INDEX.AN_ATTACK_0 + i)].wrapMode = WrapMode.Once;
 		}
 		base.animation[this.GetAniName(ACTION_INDEX.AN_BEATTACK_0)].wrapMode = WrapMode.Once;
 	}
@@ -54,9 +54,9 @@ public class MobAnimation : MonoBehaviour
 
 	public bool IsPlayingAtk()
 	{
-		for (int num = 0; num < this.attackAniAmount; num++)
+		for (int i = 0; i < this.attackAniAmount; i++)
 		{
-			if (base.animation.IsPlaying(this.GetAniName(ACTION_INDEX.AN_ATTACK_0 + num)))
+			if (base.animation.IsPlaying(this.GetAniName(ACTION_INDEX.AN_ATTACK_0 + i)))
 			{
 				return true;
 			}
@@ -106,8 +106,8 @@ public class MobAnimation : MonoBehaviour
 		{
 			// The integer Range excludes its upper bound, so with nFallowAmount 3 the pick is 300,
 			// 301 or 302.
-			int num = UnityEngine.Random.Range(0, this.nFallowAmount);
-			this.PlayAniByName(this.GetAniName(ACTION_INDEX.AN_FALLOW_0 + num), true);
+			int fallowIndex = UnityEngine.Random.Range(0, this.nFallowAmount);
+			this.PlayAniByName(this.GetAniName(ACTION_INDEX.AN_FALLOW_0 + fallowIndex), true);
 		}
 		base.animation.PlayQueued(this.GetAniName(ACTION_INDEX.AN_IDLE));
 	}
@@ -131,8 +131,8 @@ public class MobAnimation : MonoBehaviour
 	{
 		if (this.attackAniAmount != 0)
 		{
-			int num = UnityEngine.Random.Range(0, this.attackAniAmount);
-			this.PlayAniByName(this.GetAniName(ACTION_INDEX.AN_ATTACK_0 + num), true);
+			int attackIndex = UnityEngine.Random.Range(0, this.attackAniAmount);
+			this.PlayAniByName(this.GetAniName(ACTION_INDEX.AN_ATTACK_0 + attackIndex), true);
 		}
 		base.animation.PlayQueued(this.GetAniName(ACTION_INDEX.AN_IDLE));
 	}
