@@ -323,8 +323,8 @@ public class PlayerUIManager : GUIBase
             {
                 return;
             }
-            bool flag = false;
-            bool flag2 = false;
+            bool hasNewProp = false;
+            bool hasNewEquip = false;
             // _Pick holds picked-up item ids as strings. An id starting with '1' counts as
             // equipment and is looked up in the seen list with "1" appended; any other id except
             // "5030070" counts as a prop. An id with no characters makes chArray[0] throw.
@@ -333,14 +333,14 @@ public class PlayerUIManager : GUIBase
                 char[] chArray = Player.Instance.m_RoleGrowDatas._Pick[i].ToCharArray();
                 if ((!Player.Instance.m_RoleGrowDatas.m_PropItmeInfo_NEW.Contains(Player.Instance.m_RoleGrowDatas._Pick[i]) && (Player.Instance.m_RoleGrowDatas._Pick[i] != "5030070")) && (chArray[0].ToString() != "1"))
                 {
-                    flag = true;
+                    hasNewProp = true;
                 }
                 if (!Player.Instance.m_RoleGrowDatas.m_EquipItmeInfo_NEW.Contains(Player.Instance.m_RoleGrowDatas._Pick[i] + "1") && (chArray[0].ToString() == "1"))
                 {
-                    flag2 = true;
+                    hasNewEquip = true;
                 }
             }
-            if (flag)
+            if (hasNewProp)
             {
                 this._buttonProp.transform.FindChild("ItemNew").GetComponent<UIButton>().active = true;
                 this._buttonProp.transform.FindChild("ItemNew").GetComponent<UIButton>().SetControlState(UIButton.CONTROL_STATE.ACTIVE);
@@ -349,7 +349,7 @@ public class PlayerUIManager : GUIBase
             {
                 this._buttonProp.transform.FindChild("ItemNew").GetComponent<UIButton>().active = false;
             }
-            if (flag2)
+            if (hasNewEquip)
             {
                 this._buttonItem.transform.FindChild("ItemNew").GetComponent<UIButton>().active = true;
                 this._buttonItem.transform.FindChild("ItemNew").GetComponent<UIButton>().SetControlState(UIButton.CONTROL_STATE.ACTIVE);
