@@ -28,24 +28,24 @@ public class DecalPolygon
 
 	public static DecalPolygon ClipPolygonAgainstPlane(DecalPolygon polygon, Vector4 plane)
 	{
-		bool[] array = new bool[10];
-		int num = 0;
-		Vector3 lhs = new Vector3(plane.x, plane.y, plane.z);
+		bool[] dropped = new bool[10];
+		int droppedCount = 0;
+		Vector3 planeNormal = new Vector3(plane.x, plane.y, plane.z);
 		for (int i = 0; i < polygon.verticeCount; i++)
 		{
 			// A vertex is dropped when dot(vertex, normal) + w is negative, and a vertex lying
 			// exactly on the plane is kept.
-			array[i] = (Vector3.Dot(polygon.vertice[i], lhs) + plane.w < 0f);
-			if (array[i])
+			dropped[i] = (Vector3.Dot(polygon.vertice[i], planeNormal) + plane.w < 0f);
+			if (dropped[i])
 			{
-				num++;
+				droppedCount++;
 			}
 		}
-		if (num == polygon.verticeCount)
+		if (droppedCount == polygon.verticeCount)
 		{
 			return null;
 		}
-		if (num == 0)
+		if (droppedCount == 0)
 		{
 			return polygon;
 		}
@@ -55,36 +55,36 @@ public class DecalPolygon
 		{
 			// Each edge runs from the previous vertex to the current one, and vertex 0 wraps back
 			// to the last vertex.
-			int num2 = (i != 0) ? (i - 1) : (polygon.verticeCount - 1);
-			if (array[i])
+			int prevIndex = (i != 0) ? (i - 1) : (polygon.verticeCount - 1);
+			if (dropped[i])
 			{
-				if (!array[num2])
+				if (!dropped[prevIndex])
 				{
 					Vector3 v = polygon.vertice[i];
-					Vector3 v2 = polygon.vertice[num2];
+					Vector3 v2 = polygon.vertice[prevIndex];
 					Vector3 normalized = (v2 - v).normalized;
 					// d is the distance from the dropped vertex v along the edge to the plane. For
 					// plane (0,1,0,0), v (0,-1,0) and kept v2 (0,1,0), d = 1 and the new vertex is
 					// (0,0,0); its tangent and normal move the same fraction of the edge toward the
 					// kept vertex's values.
-					float d = -(Vector3.Dot(lhs, v) + plane.w) / Vector3.Dot(lhs, normalized);
-					decalPolygon.tangent[decalPolygon.verticeCount] = polygon.tangent[i] + (polygon.tangent[num2] - polygon.tangent[i]) * (d / (v2 - v).magnitude);
+					float d = -(Vector3.Dot(planeNormal, v) + plane.w) / Vector3.Dot(planeNormal, normalized);
+					decalPolygon.tangent[decalPolygon.verticeCount] = polygon.tangent[i] + (polygon.tangent[prevIndex] - polygon.tangent[i]) * (d / (v2 - v).magnitude);
 					decalPolygon.vertice[decalPolygon.verticeCount] = v + (v2 - v).normalized * d;
-					decalPolygon.normal[decalPolygon.verticeCount] = polygon.normal[i] + (polygon.normal[num2] - polygon.normal[i]) * (d / (v2 - v).magnitude);
+					decalPolygon.normal[decalPolygon.verticeCount] = polygon.normal[i] + (polygon.normal[prevIndex] - polygon.normal[i]) * (d / (v2 - v).magnitude);
 					decalPolygon.verticeCount++;
 				}
 			}
 			else
 			{
-				if (array[num2])
+				if (dropped[prevIndex])
 				{
-					Vector3 v = polygon.vertice[num2];
+					Vector3 v = polygon.vertice[prevIndex];
 					Vector3 v2 = polygon.vertice[i];
 					Vector3 normalized = (v2 - v).normalized;
-					float d = -(Vector3.Dot(lhs, v) + plane.w) / Vector3.Dot(lhs, normalized);
-					decalPolygon.tangent[decalPolygon.verticeCount] = polygon.tangent[num2] + (polygon.tangent[i] - polygon.tangent[num2]) * (d / (v2 - v).magnitude);
+					float d = -(Vector3.Dot(planeNormal, v) + plane.w) / Vector3.Dot(planeNormal, normalized);
+					decalPolygon.tangent[decalPolygon.verticeCount] = polygon.tangent[prevIndex] + (polygon.tangent[i] - polygon.tangent[prevIndex]) * (d / (v2 - v).magnitude);
 					decalPolygon.vertice[decalPolygon.verticeCount] = v + (v2 - v).normalized * d;
-					decalPolygon.normal[decalPolygon.verticeCount] = polygon.normal[num2] + (polygon.normal[i] - polygon.normal[num2]) * (d / (v2 - v).magnitude);
+					decalPolygon.normal[decalPolygon.verticeCount] = polygon.normal[prevIndex] + (polygon.normal[i] - polygon.normal[prevIndex]) * (d / (v2 - v).magnitude);
 					decalPolygon.verticeCount++;
 				}
 				decalPolygon.tangent[decalPolygon.verticeCount] = polygon.tangent[i];
