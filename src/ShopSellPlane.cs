@@ -1279,15 +1279,15 @@ public class ShopSellPlane : GUIBase
                     }
                     SpriteText count = countTrans.GetComponent<SpriteText>();
                     #region 出售全部的物品减去七夕;
-                    int num = Convert.ToInt16(count.Text);
+                    int sellNum = Convert.ToInt16(count.Text);
                     foreach (var ownedData in _shopProp.ownedData)
                     {
                         ulong ItemStaticID = ownedData.Value[0].ITEM_STATIC_ID;
                         if (ItemStaticID.ToString() == pt.targetObj.transform.parent.name)
                         {
-                            if (num != 0)
+                            if (sellNum != 0)
                             {
-                                yushouls -= num * ownedData.Value[0].DynamicData.ITEM_ITEMATT_MAP[ITEM_ATTRIBUTE_TYPE.IAT_SELL_PRICE];
+                                yushouls -= sellNum * ownedData.Value[0].DynamicData.ITEM_ITEMATT_MAP[ITEM_ATTRIBUTE_TYPE.IAT_SELL_PRICE];
                             }
                             // This adds stack size times unit price directly, apart from the
                             // yushouls total.
@@ -1303,11 +1303,11 @@ public class ShopSellPlane : GUIBase
                     }
                     if (count.Text != " - ")
                     {
-                        ulong num2 = Convert.ToUInt32(pt.targetObj.transform.parent.gameObject.name);
-                        int count2 = _shopProp.ownedData[num2].Count;
+                        ulong itemStaticID = Convert.ToUInt32(pt.targetObj.transform.parent.gameObject.name);
+                        int count2 = _shopProp.ownedData[itemStaticID].Count;
                         // The sale is done through ShopProp before the row is removed. If it
                         // fails, the screen is hidden.
-                        if (!_shopProp.SellItemByID(num2, count2, ItemOwner.ITO_HEROFOLDER))
+                        if (!_shopProp.SellItemByID(itemStaticID, count2, ItemOwner.ITO_HEROFOLDER))
                         {
                             ItemSellFailed();
                             break;
@@ -1318,7 +1318,7 @@ public class ShopSellPlane : GUIBase
                         // Rows are matched by GameObject name, which is the static id.
                         for (int i = 0; i < Sell_item.Count; i++)
                         {
-                            if (Sell_item[i].name == num2.ToString() && Sell_item[i] != null)
+                            if (Sell_item[i].name == itemStaticID.ToString() && Sell_item[i] != null)
                             {
                                 shopSellScrollList.RemoveItem(Sell_item[i], false);
                                 Sell_item.Remove(Sell_item[i]);
@@ -1326,9 +1326,9 @@ public class ShopSellPlane : GUIBase
                         }
                         // The header's visible count is lowered so the position walk stays aligned
                         // with the list after the row is removed.
-                        itemParentTag[_shopProp.ownedData[num2][0].CHILD_TYPE_ID]--;
-                        _shopProp.ownedData.Remove(num2);
-                        _shopProp.preSellOwnedInfo.Remove(num2);
+                        itemParentTag[_shopProp.ownedData[itemStaticID][0].CHILD_TYPE_ID]--;
+                        _shopProp.ownedData.Remove(itemStaticID);
+                        _shopProp.preSellOwnedInfo.Remove(itemStaticID);
                     }
                     EZGUIManager.SetSoundEx(5022, EZGUIManager._aButtonTwoClick);
                 }
