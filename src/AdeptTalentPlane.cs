@@ -740,7 +740,7 @@ public class AdeptTalentPlane : GUIBase
     #region 私有函数
     public void Awake()
     {
-        bool flag = RegisterGUI();
+        bool registered = RegisterGUI();
         if (Application.isEditor)
         {
             KeyManager.addUIKey(KeyCode.KeypadPlus, this.TempAddHunVal);
