@@ -62,9 +62,9 @@ public class CurveEffect : MonoBehaviour
 	/// </summary>
 	private void Update()
 	{
-		float num = 50f;
-		num *= GameTime.deltaTime;
-		base.transform.Translate(Vector3.forward * num);
+		float distance = 50f;
+		distance *= GameTime.deltaTime;
+		base.transform.Translate(Vector3.forward * distance);
 	}
 
 	private void PlayExplosions()
