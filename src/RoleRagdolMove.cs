@@ -69,8 +69,8 @@ public class RoleRagdolMove:RoleBev
                         // Non-root bodies get a fixed 500 push along the force direction plus a
                         // random equal spin on all axes, so the fall differs every time.
                         rigi.AddForce(Force.normalized * 500);
-                        float num = UnityEngine.Random.Range(-100000f, 100000f);
-                        rigi.angularVelocity = new Vector3(num, num, num);
+                        float spin = UnityEngine.Random.Range(-100000f, 100000f);
+                        rigi.angularVelocity = new Vector3(spin, spin, spin);
                     }
                 }
             }
