@@ -43,7 +43,7 @@ public class SGMonoTriggerOnHit : SGMonoTrigger
         // After the fixed arguments comes a count N and then N event ids. Fewer than N ids throws.
         int beginIndex = 3;
         m_iHitCount = int.Parse(args[beginIndex++]);
-        for (int num = 0; num < m_iHitCount; num++)
+        for (int i = 0; i < m_iHitCount; i++)
         {
             m_lstActions.Add(int.Parse(args[beginIndex++]));
         }
