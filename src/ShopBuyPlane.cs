@@ -1063,8 +1063,8 @@ public class ShopBuyPlane : GUIBase
 
         if (m_Buy)
         {
-            bool flag = Time.fixedTime - fLastTimer > fSpaceTimer;
-            if (flag)
+            bool intervalPassed = Time.fixedTime - fLastTimer > fSpaceTimer;
+            if (intervalPassed)
             {
                 BuyLeft(pt);
                 fLastTimer = Time.fixedTime;
@@ -1280,8 +1280,8 @@ public class ShopBuyPlane : GUIBase
         if (m_Buy)
         {
 
-            bool flag = Time.fixedTime - fLastTimer > fSpaceTimer;
-            if (flag)
+            bool intervalPassed = Time.fixedTime - fLastTimer > fSpaceTimer;
+            if (intervalPassed)
             {
                 BuyRight(pt);
                 fLastTimer = Time.fixedTime;
