@@ -152,16 +152,16 @@ public class SkillFLMDE : SkillPlayer
 		}
 		case SKILL_STATUS_SHOOT_BEGIN:
 		{
-			float num = GameTime.time - this.m_fCreateTime;
+			float elapsed = GameTime.time - this.m_fCreateTime;
 			// Hits count only inside [0.2, 1.3) seconds; at exactly 1.3 neither branch runs, so
 			// the step waits one more frame. Re-assigning the handler each frame replaces it
 			// rather than adding another.
-			if (num >= 0.2f && num < 1.3f)
+			if (elapsed >= 0.2f && elapsed < 1.3f)
 			{
 				this.scco.OnHitEnter = new ColliderCheckHandle(this.HitEnter);
 				this.scco.OpenCheck();
 			}
-			else if (num > 1.3f)
+			else if (elapsed > 1.3f)
 			{
 				this.scco.CloseCheck();
 				this.m_sUpdateStatus++;
