@@ -145,9 +145,9 @@ public class SkillFLMT : CSkillBase
 				{
 					SingletonMono<EffectManager>.GetInstance().AddEffectFixure(this.m_iStartEffect, this.m_cSourceRole.GetPos(), this.m_cSourceRole.GetTrans().rotation);
 				}
-				foreach (Role current in nearestEnmitys)
+				foreach (Role enemy in nearestEnmitys)
 				{
-					ModBuffProperty modBuffProperty = (ModBuffProperty)current.GetModule(MODULE_TYPE.MT_BUFF);
+					ModBuffProperty modBuffProperty = (ModBuffProperty)enemy.GetModule(MODULE_TYPE.MT_BUFF);
 					if (modBuffProperty != null)
 					{
 						modBuffProperty.AddBuff(this.m_iBuffId);
