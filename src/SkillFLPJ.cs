@@ -257,8 +257,8 @@ public class SkillFLPJ : CSkillBase
 			// 3.5 and 5, and later stages keep the last radius.
 			for (int i = 0; i < this.m_iHitCount; i++)
 			{
-				float num = GameTime.time - this.m_fCreateTime;
-				if (this.m_collider != null && num >= this.m_lstHitTime[i] && num < this.m_lstEndTime[i])
+				float elapsed = GameTime.time - this.m_fCreateTime;
+				if (this.m_collider != null && elapsed >= this.m_lstHitTime[i] && elapsed < this.m_lstEndTime[i])
 				{
 					if (i == 0)
 					{
@@ -277,7 +277,7 @@ public class SkillFLPJ : CSkillBase
 					this.m_lstIsHit[i] = true;
 					this.m_iNowHitIndex = i;
 				}
-				else if (this.m_collider != null && num > this.m_lstEndTime[i] && this.m_lstIsHit[i])
+				else if (this.m_collider != null && elapsed > this.m_lstEndTime[i] && this.m_lstIsHit[i])
 				{
 					this.m_collider.CloseCheck();
 					this.m_lstIsHit[i] = false;
