@@ -201,10 +201,10 @@ public class SkillUpdateDL : CSkillBase
             case SKILL_STATUS_SHOOT_MIDDLE:
                 {
                     ModColliderProperty mbp = m_cSourceRole.GetModule(MODULE_TYPE.MT_COLLIDER) as ModColliderProperty;
-                    float num = GameTime.time - m_fCreateTime;
+                    float elapsed = GameTime.time - m_fCreateTime;
                     // The collider is set up again on every frame inside the window, because the
                     // effect may load some frames after AddEffectFixure returns.
-                    if (num < m_fTime)
+                    if (elapsed < m_fTime)
                     {
                         if(mbp!=null)
                         {
@@ -220,7 +220,7 @@ public class SkillUpdateDL : CSkillBase
                             }
                         }
                     }
-                    else if(num >m_fTime)
+                    else if(elapsed >m_fTime)
                     {
                         EffectBase effect = EffectManager.GetInstance().GetEffectById(m_iNowEffectId);
                         if (effect != null)
