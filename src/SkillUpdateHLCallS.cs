@@ -343,15 +343,15 @@ public class SkillUpdateHLCallS : CSkillBase
 				// roles from m_iMonsterIdb and m_iMonsterIdc are left in place.
 				List<Role> nextParty = SceneManager.RoleMan.GetNearestParty(this.m_cSourceRole, this.m_cSourceRole.GetPos(), 100f);
 
-				foreach (Role current in nextParty)
+				foreach (Role role in nextParty)
 
 				{
 
-					if (current.GetMeshIdx() == this.m_iMonsterId)
+					if (role.GetMeshIdx() == this.m_iMonsterId)
 
 					{
 
-						SceneManager.RoleMan.DelRole(current);
+						SceneManager.RoleMan.DelRole(role);
 
 					}
 
