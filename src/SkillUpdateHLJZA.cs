@@ -277,8 +277,8 @@ public class SkillUpdateHLJZA : CSkillBase
 			}
 			// The main effect lands at a random point 4 units around the caster. Its id is kept so
 			// the collider can be found later.
-			Vector3 vector = RoleBaseFun.GetRandomPosOnAngleRadius(m_cSourceRole.GetPos(), 4f, m_cSourceRole);
-			m_iNowEffectId = EffectManager.GetInstance().AddEffectFixure(m_iEffectId, vector, m_cSourceRole.GetTrans().rotation);
+			Vector3 effectPos = RoleBaseFun.GetRandomPosOnAngleRadius(m_cSourceRole.GetPos(), 4f, m_cSourceRole);
+			m_iNowEffectId = EffectManager.GetInstance().AddEffectFixure(m_iEffectId, effectPos, m_cSourceRole.GetTrans().rotation);
 			// Both timers start here. Hit windows and the camera shake delay are measured from
 			// this moment.
 			m_fCreateTime = GameTime.time;
@@ -294,8 +294,8 @@ public class SkillUpdateHLJZA : CSkillBase
 			for (int i = 0; i < m_iHitCount; i++)
 			{
 				ModColliderProperty modColliderProperty = m_cSourceRole.GetModule(MODULE_TYPE.MT_COLLIDER) as ModColliderProperty;
-				float num = GameTime.time - m_fCreateTime;
-				if (num >= m_lstHitTime[i] && num < m_lstEndTime[i])
+				float elapsed = GameTime.time - m_fCreateTime;
+				if (elapsed >= m_lstHitTime[i] && elapsed < m_lstEndTime[i])
 				{
 					if (modColliderProperty != null)
 					{
@@ -308,7 +308,7 @@ public class SkillUpdateHLJZA : CSkillBase
 						}
 					}
 				}
-				else if (num > m_lstEndTime[i] && m_lstIsHit[i])
+				else if (elapsed > m_lstEndTime[i] && m_lstIsHit[i])
 				{
 					EffectBase effectById2 = EffectManager.GetInstance().GetEffectById(m_iNowEffectId);
 					if (effectById2 != null)
