@@ -257,18 +257,18 @@ public class SkillUpdateHLJZB : CSkillBase
 				m_cSourceRole.GetTrans().LookAt(new Vector3(m_cTargetRole.GetPos().x, m_cSourceRole.GetPos().y, m_cTargetRole.GetPos().z));
 			}
 			modAnimation.PlayAnimation((ACTION_INDEX)m_iAnimation, m_fAnimationSpeed);
-			Vector3 vector;
+			Vector3 effectPos;
 			// When m_bIsTarget is true and a target exists, the effect is placed on the target
 			// role; otherwise a random position near the caster is used.
 			if (!m_bIsTarget || m_cTargetRole == null)
 			{
-				vector = RoleBaseFun.GetRandomPosOnAngleRadius(m_cSourceRole.GetPos(), 4f, m_cSourceRole);
+				effectPos = RoleBaseFun.GetRandomPosOnAngleRadius(m_cSourceRole.GetPos(), 4f, m_cSourceRole);
 			}
 			else
 			{
-				vector = m_cTargetRole.GetPos();
+				effectPos = m_cTargetRole.GetPos();
 			}
-			m_iNowEffectId = EffectManager.GetInstance().AddEffectFixure(m_iEffectId, vector, m_cSourceRole.GetTrans().rotation);
+			m_iNowEffectId = EffectManager.GetInstance().AddEffectFixure(m_iEffectId, effectPos, m_cSourceRole.GetTrans().rotation);
 			// Unlike HLJZA, the ready effect is spawned even when its id is 0.
 			EffectManager.GetInstance().AddEffectFixure(m_iReadyEffectId, m_cSourceRole.GetPos(), m_cSourceRole.GetTrans().rotation);
 			m_fCreateTime = GameTime.time;
@@ -296,10 +296,10 @@ public class SkillUpdateHLJZB : CSkillBase
 			for (int i = 0; i < m_iHitCount; i++)
 			{
 				ModColliderProperty modColliderProperty = m_cSourceRole.GetModule(MODULE_TYPE.MT_COLLIDER) as ModColliderProperty;
-				float num = GameTime.time - m_fCreateTime;
+				float elapsed = GameTime.time - m_fCreateTime;
 				// Window i is open while start <= elapsed < end. The collider restarts with window
 				// i's own damage, negated, on every frame in range.
-				if (num >= m_lstHitTime[i] && num < m_lstEndTime[i])
+				if (elapsed >= m_lstHitTime[i] && elapsed < m_lstEndTime[i])
 				{
 					if (modColliderProperty != null)
 					{
@@ -330,7 +330,7 @@ public class SkillUpdateHLJZB : CSkillBase
 						}
 					}
 				}
-				else if (num > m_lstEndTime[i] && m_lstIsHit[i])
+				else if (elapsed > m_lstEndTime[i] && m_lstIsHit[i])
 				{
 					EffectBase effectById2 = EffectManager.GetInstance().GetEffectById(m_iNowEffectId);
 					if (effectById2 != null)
