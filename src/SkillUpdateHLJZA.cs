@@ -206,30 +206,29 @@ public class SkillUpdateHLJZA : CSkillBase
 	public override void TextRead(List<string> infoList, ref int index)
 	{
 		base.TextRead(infoList, ref index);
-		int num;
-		m_iAnimation = Convert.ToInt32(infoList[num = index++]);
-		m_fAnimationSpeed = Convert.ToSingle(infoList[num = index++]);
-		m_iReadyEffectId = Convert.ToInt32(infoList[num = index++]);
-		m_iEffectId = Convert.ToInt32(infoList[num = index++]);
-		m_fEffBreakTime = Convert.ToSingle(infoList[num = index++]);
-		m_strEffectPart = infoList[num = index++];
-		m_bIsShakeCamera = Convert.ToBoolean(infoList[num = index++]);
-		float x = Convert.ToSingle(infoList[num = index++]);
-		float y = Convert.ToSingle(infoList[num = index++]);
-		float z = Convert.ToSingle(infoList[num = index++]);
+		m_iAnimation = Convert.ToInt32(infoList[index++]);
+		m_fAnimationSpeed = Convert.ToSingle(infoList[index++]);
+		m_iReadyEffectId = Convert.ToInt32(infoList[index++]);
+		m_iEffectId = Convert.ToInt32(infoList[index++]);
+		m_fEffBreakTime = Convert.ToSingle(infoList[index++]);
+		m_strEffectPart = infoList[index++];
+		m_bIsShakeCamera = Convert.ToBoolean(infoList[index++]);
+		float x = Convert.ToSingle(infoList[index++]);
+		float y = Convert.ToSingle(infoList[index++]);
+		float z = Convert.ToSingle(infoList[index++]);
 		m_vecSCPosition = new Vector3(x, y, z);
-		m_fSCTime = Convert.ToSingle(infoList[num = index++]);
-		m_fBreakTime = Convert.ToSingle(infoList[num = index++]);
-		m_iHitAnimation = Convert.ToInt32(infoList[num = index++]);
-		m_iHitCount = Convert.ToInt32(infoList[num = index++]);
+		m_fSCTime = Convert.ToSingle(infoList[index++]);
+		m_fBreakTime = Convert.ToSingle(infoList[index++]);
+		m_iHitAnimation = Convert.ToInt32(infoList[index++]);
+		m_iHitCount = Convert.ToInt32(infoList[index++]);
 		m_lstHitTime.Clear();
 		m_lstEndTime.Clear();
 		m_lstHurtValue.Clear();
 		for (int i = 0; i < m_iHitCount; i++)
 		{
-			m_lstHitTime.Add(Convert.ToSingle(infoList[num = index++]));
-			m_lstEndTime.Add(Convert.ToSingle(infoList[num = index++]));
-			m_lstHurtValue.Add(Convert.ToSingle(infoList[num = index++]));
+			m_lstHitTime.Add(Convert.ToSingle(infoList[index++]));
+			m_lstEndTime.Add(Convert.ToSingle(infoList[index++]));
+			m_lstHurtValue.Add(Convert.ToSingle(infoList[index++]));
 		}
 	}
 
