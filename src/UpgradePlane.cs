@@ -276,18 +276,18 @@ public class UpgradePlane : GUIBase
 			btn.active = false;
 		}
 		// val must be 1-3; other values index outside the key arrays.
-		string key2 = (mode != UpgradePlane.UpgradeMode.URM_SHEN) ? this.strTiBtnKey[val - 1] : this.strShenBtnKey[val - 1];
-		UIButton btn2 = this.GetBtn(key2);
+		string newKey = (mode != UpgradePlane.UpgradeMode.URM_SHEN) ? this.strTiBtnKey[val - 1] : this.strShenBtnKey[val - 1];
+		UIButton newBtn = this.GetBtn(newKey);
 		// GetBtn can return null; this slot is used without a check.
-		btn2.active = true;
-		btn2.SetControlState(UIButton.CONTROL_STATE.ACTIVE);
+		newBtn.active = true;
+		newBtn.SetControlState(UIButton.CONTROL_STATE.ACTIVE);
 		// The newest slot is enlarged to 1.2 at the centre and revealed; earlier slots are shown
 		// lit at normal scale.
 		if (val == 1)
 		{
-			btn2.transform.localPosition = new Vector3(-0.15f, 0f, -0.315918f);
-			btn2.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
-			btn2.transform.GetComponent<UIBistateInteractivePanel>().Reveal();
+			newBtn.transform.localPosition = new Vector3(-0.15f, 0f, -0.315918f);
+			newBtn.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
+			newBtn.transform.GetComponent<UIBistateInteractivePanel>().Reveal();
             if (mode == UpgradePlane.UpgradeMode.URM_SHEN)
 			{
 				TimeOutManager.SetTimeOut(base.transform.parent, 0.8f, new Callback<int, AudioSource>(EZGUIManager.SetSoundEx), 5036, EZGUIManager._aLianShen);
@@ -296,73 +296,73 @@ public class UpgradePlane : GUIBase
 			{
 				TimeOutManager.SetTimeOut(base.transform.parent, 0.8f, new Callback<int, AudioSource>(EZGUIManager.SetSoundEx), 5037, EZGUIManager._aLianTi);
 			}
-			TimeOutManager.SetTimeOut(base.transform.parent, 3f, new Callback(btn2.transform.GetComponent<UIBistateInteractivePanel>().Hide));
+			TimeOutManager.SetTimeOut(base.transform.parent, 3f, new Callback(newBtn.transform.GetComponent<UIBistateInteractivePanel>().Hide));
 		}
 		if (val == 2)
 		{
-			string key3 = string.Empty;
+			string firstKey = string.Empty;
 			if (mode == UpgradePlane.UpgradeMode.URM_SHEN)
 			{
-				key3 = "UPBtnS1";
+				firstKey = "UPBtnS1";
 				TimeOutManager.SetTimeOut(base.transform.parent, 0.8f, new Callback<int, AudioSource>(EZGUIManager.SetSoundEx), 5036, EZGUIManager._aLianShen);
 			}
 			else
 			{
-				key3 = "UPBtnT1";
+				firstKey = "UPBtnT1";
 				TimeOutManager.SetTimeOut(base.transform.parent, 0.8f, new Callback<int, AudioSource>(EZGUIManager.SetSoundEx), 5037, EZGUIManager._aLianTi);
 			}
-			UIButton btn3 = this.GetBtn(key3);
-			btn3.active = true;
-			btn3.SetControlState(UIButton.CONTROL_STATE.ACTIVE);
-			btn3.transform.localScale = new Vector3(1f, 1f, 1f);
-			btn3.transform.localPosition = new Vector3(-0.15f, 3.6f, -0.315918f);
-			btn2.transform.localPosition = new Vector3(-0.15f, 0f, -0.315918f);
-			btn2.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
-			btn2.transform.GetComponent<UIBistateInteractivePanel>().Reveal();
-			TimeOutManager.SetTimeOut(base.transform.parent, 3f, new Callback(btn2.transform.GetComponent<UIBistateInteractivePanel>().Hide));
+			UIButton firstBtn = this.GetBtn(firstKey);
+			firstBtn.active = true;
+			firstBtn.SetControlState(UIButton.CONTROL_STATE.ACTIVE);
+			firstBtn.transform.localScale = new Vector3(1f, 1f, 1f);
+			firstBtn.transform.localPosition = new Vector3(-0.15f, 3.6f, -0.315918f);
+			newBtn.transform.localPosition = new Vector3(-0.15f, 0f, -0.315918f);
+			newBtn.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
+			newBtn.transform.GetComponent<UIBistateInteractivePanel>().Reveal();
+			TimeOutManager.SetTimeOut(base.transform.parent, 3f, new Callback(newBtn.transform.GetComponent<UIBistateInteractivePanel>().Hide));
 		}
 		// On the third item the highlight stays for 5 seconds instead of 3.
 		if (val == 3)
 		{
-			string key4 = string.Empty;
-			string key5 = string.Empty;
+			string firstKey = string.Empty;
+			string secondKey = string.Empty;
 			if (mode == UpgradePlane.UpgradeMode.URM_SHEN)
 			{
-				key4 = "UPBtnS1";
-				key5 = "UPBtnS2";
-				UIButton btn4 = this.GetBtn(key4);
-				UIButton btn5 = this.GetBtn(key5);
-				btn4.active = true;
-				btn4.SetControlState(UIButton.CONTROL_STATE.ACTIVE);
-				btn5.active = true;
-				btn5.SetControlState(UIButton.CONTROL_STATE.ACTIVE);
-				btn4.transform.localScale = new Vector3(1f, 1f, 1f);
-				btn5.transform.localScale = new Vector3(1f, 1f, 1f);
-				btn4.transform.localPosition = new Vector3(-0.15f, 3.6f, -0.315918f);
-				btn5.transform.localPosition = new Vector3(-4.579529f, -2.900002f, -0.315918f);
+				firstKey = "UPBtnS1";
+				secondKey = "UPBtnS2";
+				UIButton firstBtn = this.GetBtn(firstKey);
+				UIButton secondBtn = this.GetBtn(secondKey);
+				firstBtn.active = true;
+				firstBtn.SetControlState(UIButton.CONTROL_STATE.ACTIVE);
+				secondBtn.active = true;
+				secondBtn.SetControlState(UIButton.CONTROL_STATE.ACTIVE);
+				firstBtn.transform.localScale = new Vector3(1f, 1f, 1f);
+				secondBtn.transform.localScale = new Vector3(1f, 1f, 1f);
+				firstBtn.transform.localPosition = new Vector3(-0.15f, 3.6f, -0.315918f);
+				secondBtn.transform.localPosition = new Vector3(-4.579529f, -2.900002f, -0.315918f);
 				TimeOutManager.SetTimeOut(base.transform.parent, 0.8f, new Callback<int, AudioSource>(EZGUIManager.SetSoundEx), 5036, EZGUIManager._aLianShen);
 			}
 			else
 			{
-				key4 = "UPBtnT1";
-				key5 = "UPBtnT2";
-				UIButton btn6 = this.GetBtn(key4);
-				UIButton btn7 = this.GetBtn(key5);
-				btn6.active = true;
-				btn6.SetControlState(UIButton.CONTROL_STATE.ACTIVE);
-				btn7.active = true;
-				btn7.SetControlState(UIButton.CONTROL_STATE.ACTIVE);
-				btn6.transform.localScale = new Vector3(1f, 1f, 1f);
-				btn7.transform.localScale = new Vector3(1f, 1f, 1f);
-				btn6.transform.localPosition = new Vector3(-0.15f, 3.6f, -0.315918f);
+				firstKey = "UPBtnT1";
+				secondKey = "UPBtnT2";
+				UIButton firstBtn = this.GetBtn(firstKey);
+				UIButton secondBtn = this.GetBtn(secondKey);
+				firstBtn.active = true;
+				firstBtn.SetControlState(UIButton.CONTROL_STATE.ACTIVE);
+				secondBtn.active = true;
+				secondBtn.SetControlState(UIButton.CONTROL_STATE.ACTIVE);
+				firstBtn.transform.localScale = new Vector3(1f, 1f, 1f);
+				secondBtn.transform.localScale = new Vector3(1f, 1f, 1f);
+				firstBtn.transform.localPosition = new Vector3(-0.15f, 3.6f, -0.315918f);
 				// The second TI slot is placed away from the centre, like the second SHEN slot.
-				btn7.transform.localPosition = new Vector3(-4.579529f, -2.900002f, -0.315918f);
+				secondBtn.transform.localPosition = new Vector3(-4.579529f, -2.900002f, -0.315918f);
 				TimeOutManager.SetTimeOut(base.transform.parent, 0.8f, new Callback<int, AudioSource>(EZGUIManager.SetSoundEx), 5037, EZGUIManager._aLianTi);
 			}
-			btn2.transform.localPosition = new Vector3(-0.15f, 0f, -0.315918f);
-			btn2.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
-			btn2.transform.GetComponent<UIBistateInteractivePanel>().Reveal();
-			TimeOutManager.SetTimeOut(base.transform.parent, 5f, new Callback(btn2.transform.GetComponent<UIBistateInteractivePanel>().Hide));
+			newBtn.transform.localPosition = new Vector3(-0.15f, 0f, -0.315918f);
+			newBtn.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
+			newBtn.transform.GetComponent<UIBistateInteractivePanel>().Reveal();
+			TimeOutManager.SetTimeOut(base.transform.parent, 5f, new Callback(newBtn.transform.GetComponent<UIBistateInteractivePanel>().Hide));
 		}
 		if (mode == UpgradePlane.UpgradeMode.URM_SHEN)
 		{
