@@ -19,8 +19,7 @@ public class SkillUpdateHLCallS : CSkillBase
 	private const short SKILL_VALUE_COUNT = 1;
 
 	/// <summary>
-	/// These constants name the values of m_sUpdateStatus that Update switches on, but Update
-	/// compares against the raw numbers, so renumbering only the constants changes nothing.
+	/// These constants name the values of m_sUpdateStatus that Update switches on.
 	/// </summary>
 	private const short SKILL_STATUS_NONE = 0;
 
@@ -306,13 +305,13 @@ public class SkillUpdateHLCallS : CSkillBase
 
 		{
 
-		case 1:
+		case SKILL_STATUS_BEGIN:
 
 			this.m_sUpdateStatus += 1;
 
 			break;
 
-		case 2:
+		case SKILL_STATUS_SHOOT_BEGIN:
 
 			modAnimation.PlayAnimation((ACTION_INDEX)this.m_iAnimation);
 
@@ -330,7 +329,7 @@ public class SkillUpdateHLCallS : CSkillBase
 
 			break;
 
-		case 3:
+		case SKILL_STATUS_SHOOT_MIDDLE:
 
 			// Spawning waits until more than 0.3 s after the time stored in status 2.
 			if (GameTime.time - this.m_fCreateTime > 0.3f && !this.m_IsBreak)
@@ -420,7 +419,7 @@ public class SkillUpdateHLCallS : CSkillBase
 
 			break;
 
-		case 4:
+		case SKILL_STATUS_SHOOT_END:
 
 			// Ends the skill once the animation started in status 2 is no longer playing.
 			if (!modAnimation.IsPlaying((ACTION_INDEX)this.m_iAnimation))
@@ -433,7 +432,7 @@ public class SkillUpdateHLCallS : CSkillBase
 
 			break;
 
-		case 5:
+		case SKILL_STATUS_END:
 
 			return false;
 

@@ -138,12 +138,12 @@ public class SkillUpdateMHQ : CSkillBase
 
         switch (m_sUpdateStatus)
         {
-            case 1:
+            case SKILL_STATUS_BEGIN:
                 {
                     m_sUpdateStatus++;
                     break;
                 }
-            case 2:
+            case SKILL_STATUS_SHOOT_BEGIN:
                 {
                     // The effect takes the child's x and z but a fixed height of 0.8, so it sits
                     // at the same height whatever the mesh pose.
@@ -155,7 +155,7 @@ public class SkillUpdateMHQ : CSkillBase
                     m_sUpdateStatus++;
                     break;
                 }
-            case 3:
+            case SKILL_STATUS_SHOOT_MIDDLE:
                 {
                     // An id of 0 means no summon; the spawned monster uses the caster's position,
                     // rotation and area and names the caster as its source.
@@ -185,14 +185,14 @@ public class SkillUpdateMHQ : CSkillBase
                 }
             // Removing the caster happens after the summon and buff so both still read its
             // position and area.
-            case 4:
+            case SKILL_STATUS_SHOOT_END:
                 {
                     SceneManager.RoleMan.DelRole(m_cSourceRole);
                     m_sUpdateStatus++;
                     break;
                 }
             // Returning false ends the skill.
-            case 5:
+            case SKILL_STATUS_END:
                 {
                     return false;
                 }

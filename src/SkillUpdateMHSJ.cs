@@ -167,18 +167,18 @@ public class SkillUpdateMHSJ : CSkillBase
 
         switch (m_sUpdateStatus)
         {
-            case 1:
+            case SKILL_STATUS_BEGIN:
                 {
                     m_sUpdateStatus++;
                     break;
                 }
-            case 2:
+            case SKILL_STATUS_SHOOT_BEGIN:
                 {
                     m_fCreateTime = GameTime.time;
                     m_sUpdateStatus++;
                     break;
                 }
-            case 3:
+            case SKILL_STATUS_SHOOT_MIDDLE:
                 {
                     // A wave fires only once more than m_fTime has passed since the last one; with
                     // m_fTime 2 and m_iCount 3, the third wave comes about 6 seconds after the
@@ -230,12 +230,12 @@ public class SkillUpdateMHSJ : CSkillBase
                     }
                     break;
                 }
-            case 4:
+            case SKILL_STATUS_SHOOT_END:
                 {
                     m_sUpdateStatus++;
                     break;
                 }
-            case 5:
+            case SKILL_STATUS_END:
                 {
                     return false;
                 }

@@ -205,7 +205,7 @@ public class SkillUpdateMJBT : CSkillBase
         ModAnimation anim = (ModAnimation)m_cSourceRole.GetModule(MODULE_TYPE.MT_MOTION);
         switch (m_sUpdateStatus)
         {
-            case 1:
+            case SKILL_STATUS_BEGIN:
                 {
                     // Turns the caster toward the target on the horizontal plane only, by keeping
                     // its own height.
@@ -219,7 +219,7 @@ public class SkillUpdateMJBT : CSkillBase
                     m_sUpdateStatus++;
                     break;
                 }
-            case 2:
+            case SKILL_STATUS_SHOOT_BEGIN:
                 {
                     if (m_cSourceRole != null)
                     {
@@ -232,7 +232,7 @@ public class SkillUpdateMJBT : CSkillBase
                     m_sUpdateStatus++;
                     break;
                 }
-            case 3:
+            case SKILL_STATUS_SHOOT_MIDDLE:
                 {
                     float curTime = GameTime.time - m_fCreateTime;
 
@@ -301,17 +301,17 @@ public class SkillUpdateMJBT : CSkillBase
 
                     break;
                 }
-            case 4:
+            case SKILL_STATUS_SHOOT_MIDDLE_MIDDLE:
                 {
                     m_sUpdateStatus++;
                     break;
                 }
-            case 5:
+            case SKILL_STATUS_SHOOT_END:
                 {
                     m_sUpdateStatus++;
                     break;
                 }
-            case 6:
+            case SKILL_STATUS_END:
                 {
                     return false;
                 }

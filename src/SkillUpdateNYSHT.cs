@@ -6,8 +6,7 @@ using NS_RoleBaseFun;
 public class SkillUpdateNYSHT : CSkillBase
 {
     /// <summary>
-    /// Status values 1 to 7 match the case labels in Update. The switch uses the literal numbers,
-    /// so renumbering these changes nothing there.
+    /// Status values 1 to 7 are the case labels of Update's switch.
     /// </summary>
     const short SKILL_VALUE_COUNT = 1;
     const short SKILL_STATUS_NONE = 0;
@@ -253,7 +252,7 @@ public class SkillUpdateNYSHT : CSkillBase
         ModAnimation modAnimation = (ModAnimation)m_cSourceRole.GetModule(MODULE_TYPE.MT_MOTION);
 		switch (m_sUpdateStatus)
         {
-            case 1:
+            case SKILL_STATUS_BEGIN:
             {
                 // fca is kept so status 6 can apply m_iInitalId to the same camera area and
                 // restore the view.
@@ -283,7 +282,7 @@ public class SkillUpdateNYSHT : CSkillBase
                 ++m_sUpdateStatus;
             }
             break;
-            case 2:
+            case SKILL_STATUS_SHOOT_BEGIN:
                 // Waits for the start animation to finish before the shot animation. On later
                 // cycles that animation is no longer playing, so this step passes within the same
                 // frame.
@@ -307,7 +306,7 @@ public class SkillUpdateNYSHT : CSkillBase
                     ++m_sUpdateStatus;
                 }
                 break;
-            case 3: 
+            case SKILL_STATUS_SHOOT_MIDDLE: 
 					
 					// 0.5 s into each cycle the aim point drops from 1.6 to 0.6 above the target's
 					// position and the boss turns to face it again on the horizontal plane. A shot
@@ -390,7 +389,7 @@ public class SkillUpdateNYSHT : CSkillBase
 						}
                     }
 				break;
-            case 4:
+            case SKILL_STATUS_SHOOT_MIDDLE_TWO:
                 // Starts the sixth and final cycle directly, without waiting on the start
                 // animation.
                 modAnimation.PlayAnimation((ACTION_INDEX)m_iAnimation, m_fAnimationSpeed);
@@ -404,7 +403,7 @@ public class SkillUpdateNYSHT : CSkillBase
                 ++m_sUpdateStatus;
                 break;
 			
-			case 5: 
+			case SKILL_STATUS_SHOOT_MIDDLE_TWO_END: 
 					
 					if(GameTime.time -m_fCreateTime > 0.5f && !IsPos && m_cTargetRole != null)
 					{
@@ -459,7 +458,7 @@ public class SkillUpdateNYSHT : CSkillBase
                     }
 				break;
 			
-            case 6:
+            case SKILL_STATUS_SHOOT_END:
             {
                 if (fca != null)
                 {
@@ -472,7 +471,7 @@ public class SkillUpdateNYSHT : CSkillBase
                 ++m_sUpdateStatus;
             }
             break;
-            case 7:
+            case SKILL_STATUS_END:
                 return false;
         }
         return true;

@@ -212,7 +212,7 @@ public class SkillUpdateYHXXPF : CSkillBase
 
         switch(m_sUpdateStatus)
         {
-            case 1:
+            case SKILL_STATUS_BEGIN:
                 // fca is kept so step 4 can restore the camera on the same area.
                 fca = BroadcastManager.Instance.GetArea(m_iAreaId);
                 if (fca != null)
@@ -226,14 +226,14 @@ public class SkillUpdateYHXXPF : CSkillBase
                 }
                 this.m_sUpdateStatus++;
                 break;
-            case 2:
+            case SKILL_STATUS_SHOOT_BEGIN:
                 man.PlayAnimation((ACTION_INDEX)m_iAnimation);
                 // Both m_fEffBreakTime and m_fHitTime count from this moment. With 0.2 and 0.5,
                 // the effect appears after 0.2 s and hits register from 0.5 s.
                 this.m_fCreateTime = GameTime.time;
                 this.m_sUpdateStatus++;
                 break;
-            case 3:
+            case SKILL_STATUS_SHOOT_MIDDLE:
                 if (GameTime.time - this.m_fCreateTime > this.m_fEffBreakTime && !m_bIsEffect && this.m_iEffectId != 0)
                 {
 
@@ -275,7 +275,7 @@ public class SkillUpdateYHXXPF : CSkillBase
                     this.m_sUpdateStatus++;
                 }
                 break;
-            case 4:
+            case SKILL_STATUS_SHOOT_END:
                 if (fca != null)
                 {
                     fca.ApplyFeature(m_iInitalId, null);
@@ -297,7 +297,7 @@ public class SkillUpdateYHXXPF : CSkillBase
                 }
                 this.m_sUpdateStatus++;
                 break;
-            case 5:
+            case SKILL_STATUS_END:
                 return false;
             default:
                 break;

@@ -265,7 +265,7 @@ public class SkillUpdateYYC : CSkillBase
 
 		{
 
-		case 1: //播放动作，开启范围检测
+		case SKILL_STATUS_BEGIN: //播放动作，开启范围检测
 
 			modAnim.PlayAnimation((ACTION_INDEX)m_iAnimation);
 
@@ -279,7 +279,7 @@ public class SkillUpdateYYC : CSkillBase
 
 			break;
 
-		case 2: //等待动作执行完毕。期间创建态macdon
+		case SKILL_STATUS_SHOOT_BEGIN: //等待动作执行完毕。期间创建态macdon
 
 			// m_bIsCall makes the summon happen only once, after m_fBreakTime has passed since the
 			// animation started.
@@ -325,7 +325,7 @@ public class SkillUpdateYYC : CSkillBase
 
 			
 
-		case 3://等待mecdonEffect执行完毕，然后判定范围
+		case SKILL_STATUS_SHOOT_MIDDLE://等待mecdonEffect执行完毕，然后判定范围
 
 			go.transform.LookAt (m_vecStartPos);
 
@@ -359,7 +359,7 @@ public class SkillUpdateYYC : CSkillBase
 
 
 
-		case 4:
+		case SKILL_STATUS_SHOOT_END:
 
 			EffectManager.GetInstance().Delete(m_iNowEffectId);
 
@@ -369,7 +369,7 @@ public class SkillUpdateYYC : CSkillBase
 
 			
 
-		case 5:
+		case SKILL_STATUS_END:
 
 			return false;
 
