@@ -152,7 +152,7 @@ public class AmbitRagePlane : GUIBase {
         // The glow stays hidden and the bar stays empty until LightOn and SetProgress are called.
         light.Hide(true); //默认隐藏光晕
         
-        progress.ValueBar = 0f; //默认进度条不可见
+        progress.Value = 0f; //默认进度条不可见
 
         Hide();
 
@@ -331,7 +331,7 @@ public class AmbitRagePlane : GUIBase {
             return;
         }
 
-        progress.ValueBar = pecent;
+        progress.Value = pecent;
     }
 
     public bool IsFull() {
@@ -339,7 +339,7 @@ public class AmbitRagePlane : GUIBase {
             return false;
         }
 
-        return (progress.ValueBar >= 1.0f) ? true : false;
+        return (progress.Value >= 1.0f) ? true : false;
     }
 
     /// <summary>

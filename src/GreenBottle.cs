@@ -85,7 +85,7 @@ public class GreenBottle : GUIBase
     public UIButton m_UIBT_Cai = null;      // 采药按钮
     public UIButton m_UIBT_Za = null;       // 杂项按钮
 
-    private UIProgress _energy;
+    private UIProgressBar _energy;
 
     // 详细说明
     private SpriteText m_UIDescTitle = null; // 说明标题
@@ -363,7 +363,7 @@ public class GreenBottle : GUIBase
 			m_AValue = m_UIBT_JoyKeyA.transform.FindChild("Value").GetComponent<SpriteText>();			
 		}
 
-        _energy = m_PlaneMiddle.transform.FindChild("energy").GetComponent<UIProgress>();
+        _energy = m_PlaneMiddle.transform.FindChild("energy").GetComponent<UIProgressBar>();
         _energy.Value = 0;
         _energy.transform.collider.enabled = false;
  

@@ -115,7 +115,7 @@ public class MonsterGUI : GUIBase {
 		
 		if(_cMonsterPanel != null)
 		{
-			UIProgress hpBar = _gMonsterBarGo.GetComponent<UIProgress>();
+			UIProgressBar hpBar = _gMonsterBarGo.GetComponent<UIProgressBar>();
 			// Fill is the health fraction, e.g. 30 of 120 gives 0.25.
 			hpBar.Value = curHp/maxHp;
 			

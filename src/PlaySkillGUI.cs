@@ -9,8 +9,8 @@ public class PlaySkillGUI : GUIBase
 	
 	public static GameObject _skillPanel;
 	
-	UIProgress _pBar;
-    UIProgress _pMP;
+	UIProgressBar _pBar;
+    UIProgressBar _pMP;
     
 	GameObject _cHpGameObject;
 	GameObject _cMpGameObject;
@@ -29,8 +29,8 @@ public class PlaySkillGUI : GUIBase
 		// reaches SetParentEx.
 		_cBloodProtagonist    = _skillPanel.transform.FindChild("Top/BloodP").gameObject;
         _cMpProtagonist    = _skillPanel.transform.Find("Top/BlueP").gameObject;
-        _pBar                 = _cBloodProtagonist.GetComponent<UIProgress>();
-        _pMP                  = _cMpProtagonist.GetComponent<UIProgress>();
+        _pBar                 = _cBloodProtagonist.GetComponent<UIProgressBar>();
+        _pMP                  = _cMpProtagonist.GetComponent<UIProgressBar>();
 		
         SetParentEx(_skillPanel);
 		

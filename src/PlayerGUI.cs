@@ -9,11 +9,11 @@ public class PlayerGUI : GUIBase
 
     public GameObject _cPlayerPanel;
 
-	public UIProgress _pBar;
-    public UIProgress _pBarBK;
-    public UIProgress _pMP;
-    public UIProgress _pMPBK;
-    public UIProgress _pFL;
+	public UIProgressBar _pBar;
+    public UIProgressBar _pBarBK;
+    public UIProgressBar _pMP;
+    public UIProgressBar _pMPBK;
+    public UIProgressBar _pFL;
     
 
     public GameObject _cBloodProtagonist;
@@ -54,11 +54,11 @@ public class PlayerGUI : GUIBase
         _cFLProtagonist         = _cPlayerPanel.transform.FindChild("Player/FuP").gameObject;
 
         _cBack                = _cPlayerPanel.transform.FindChild("Player/Back").gameObject.GetComponent<UIButton>();
-        _pBar        = _cBloodProtagonist.GetComponent<UIProgress>();
-        _pBarBK    = __cBloodBK.GetComponent<UIProgress>();
-        _pMP         = _cMpProtagonist.GetComponent<UIProgress>();
-        _pMPBK     = _cMPBK.GetComponent<UIProgress>();
-        _pFL = _cFLProtagonist.GetComponent<UIProgress>();
+        _pBar        = _cBloodProtagonist.GetComponent<UIProgressBar>();
+        _pBarBK    = __cBloodBK.GetComponent<UIProgressBar>();
+        _pMP         = _cMpProtagonist.GetComponent<UIProgressBar>();
+        _pMPBK     = _cMPBK.GetComponent<UIProgressBar>();
+        _pFL = _cFLProtagonist.GetComponent<UIProgressBar>();
         QH_value = _cPlayerPanel.transform.FindChild("Player/Back/QH_Value").GetComponent<SpriteText>();
         Instance = this;
         SetParentEx(_cPlayerPanel);

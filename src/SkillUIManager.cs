@@ -376,12 +376,12 @@ public class SkillUIManager: GUIBase
     /// </summary>
     public void SetRageBarProgress(float current, float max)
     {
-        rageProgressBar.ValueBar = current / max;
+        rageProgressBar.Value = current / max;
     }
 
     public void SetRageBarProgress(float pecent)
     {
-        rageProgressBar.ValueBar = pecent;
+        rageProgressBar.Value = pecent;
     }
 
     public void CloseMenu(bool isFade)//关闭按键面板

@@ -172,12 +172,9 @@ namespace Host
             SpriteText text = t.GetComponent<SpriteText>();
             if (text != null)
                 line += " \"" + text.Text + "\"";
-            UIProgress bar = t.GetComponent<UIProgress>();
+            UIProgressBar bar = t.GetComponent<UIProgressBar>();
             if (bar != null)
                 line += " [" + bar.Value.ToString("0.00") + "]";
-            UIProgressBar progressBar = t.GetComponent<UIProgressBar>();
-            if (progressBar != null)
-                line += " [" + progressBar.ValueBar.ToString("0.00") + "]";
             // A body with animations or a camera: where it stands and what it plays (nothing is drawn).
             Animation anim = t.GetComponent<Animation>();
             if (anim != null || t.GetComponent<Camera>() != null || placed)

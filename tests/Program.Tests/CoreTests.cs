@@ -52,7 +52,7 @@ namespace Program.Tests
             Assert.True(p.SystemFigure.LearnSkill(4001));
             Assert.True(hud.Find("FuP").gameObject.activeSelf);
             p.SystemFigure.AddFigureEnergy(50);
-            Assert.Equal(0.5f, hud.Find("FuP").GetComponent<UIProgress>().Value);
+            Assert.Equal(0.5f, hud.Find("FuP").GetComponent<UIProgressBar>().Value);
         }
 
         [Fact]

@@ -102,7 +102,7 @@ namespace Program.Tests
             PlayerGUI hud = UI.GetGUI<PlayerGUI>();
             Assert.Equal(0.25f, hud._pBar.Value, 3);
             Assert.Equal(att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_MP) / att.GetAttributeValue(ATTRIBUTE_TYPE.ATT_MAXMP), hud._pMP.Value, 3);
-            Assert.Equal(0.25f, GameObject.Find("UICamera/UICam/BottomUI(Clone)/Top/BloodP").GetComponent<UIProgress>().Value, 3);
+            Assert.Equal(0.25f, GameObject.Find("UICamera/UICam/BottomUI(Clone)/Top/BloodP").GetComponent<UIProgressBar>().Value, 3);
 
             MonsterGUI enemyBar = UI.GetGUI<MonsterGUI>();
             Assert.False(enemyBar._cMonsterPanel.activeSelf);
@@ -111,7 +111,7 @@ namespace Program.Tests
             matt.SetAttributeNum(ATTRIBUTE_TYPE.ATT_HP, monster.GetMaxHp() / 2f, false);
             Game.Frames(1);
             Assert.True(enemyBar._cMonsterPanel.activeSelf);
-            Assert.Equal(0.5f, enemyBar._cMonsterPanel.transform.FindChild("MonsterPanel/BloodM").GetComponent<UIProgress>().Value, 3);
+            Assert.Equal(0.5f, enemyBar._cMonsterPanel.transform.FindChild("MonsterPanel/BloodM").GetComponent<UIProgressBar>().Value, 3);
 
             SkillUIManager bar = UI.GetGUI<SkillUIManager>();
             bar.SetItemCDTime(0, 2f);
