@@ -316,7 +316,7 @@ public class AttachMagicPlane : GUIBase {
             {
                 // A crystal used by another weapon is greyed out. ActiveBack and the right menu
                 // also refuse to select it or attach it.
-                back.SetControlState(UIButton.CONTROL_STATE.CS_DISABLED);
+                back.SetControlState(UIButton.CONTROL_STATE.DISABLED);
                 // Assumes the owning weapon is still in the player's folder. If it is not,
                 // GetFolderItem's result is dereferenced.
                 attachInfo.Text = attachInfo.Text + " " + player.ItemFolder.GetFolderItem<ItemWeapon>(magicFigure.WeaponId).Name;
@@ -349,7 +349,7 @@ public class AttachMagicPlane : GUIBase {
             {
                 UIListItemContainer itemContainer = containerList[index];
                 UIButton back = itemContainer.GetElement(containerBackPath) as UIButton;
-                back.SetControlState(UIButton.CONTROL_STATE.CS_PUSHED);
+                back.SetControlState(UIButton.CONTROL_STATE.ACTIVE);
 
                 // [金焰燎原]新手引导附魔操作
                 // 如果前一步引导已完成,继续执行附魔引导
@@ -368,7 +368,7 @@ public class AttachMagicPlane : GUIBase {
                 {
                     UIListItemContainer itemContainer = containerList[currentTapIndex];
                     UIButton back = itemContainer.GetElement(containerBackPath) as UIButton;
-                    back.SetControlState(UIButton.CONTROL_STATE.CS_NORMAL);
+                    back.SetControlState(UIButton.CONTROL_STATE.NORMAL);
                 }
             }
 
@@ -483,7 +483,7 @@ public class AttachMagicPlane : GUIBase {
             {
                 // Throws if the weapon's crystal ID is missing from magicFigures.
                 ItemMagicFigure figure = magicFigures[weapon.MagicFigureId];
-                magicDetachBut.SetControlState(UIButton.CONTROL_STATE.CS_NORMAL);
+                magicDetachBut.SetControlState(UIButton.CONTROL_STATE.NORMAL);
             }
             else
             {
@@ -497,7 +497,7 @@ public class AttachMagicPlane : GUIBase {
     /// </summary>
     private void ClearIcon()
     {
-        magicDetachBut.SetControlState(UIButton.CONTROL_STATE.CS_DISABLED);
+        magicDetachBut.SetControlState(UIButton.CONTROL_STATE.DISABLED);
     }
 
     /// <summary>
@@ -667,18 +667,18 @@ public class AttachMagicPlane : GUIBase {
         // enabled. Free crystal: only Attach is enabled.
         if (figure.IS_USED && figure.WeaponId != weaponId)
         {
-            rightMenu.SetButtonContorlState(0, UIButton.CONTROL_STATE.CS_DISABLED);
-            rightMenu.SetButtonContorlState(1, UIButton.CONTROL_STATE.CS_DISABLED);
+            rightMenu.SetButtonContorlState(0, UIButton.CONTROL_STATE.DISABLED);
+            rightMenu.SetButtonContorlState(1, UIButton.CONTROL_STATE.DISABLED);
         }
         else if(figure.IS_USED && figure.WeaponId == weaponId)
         {
-            rightMenu.SetButtonContorlState(0, UIButton.CONTROL_STATE.CS_DISABLED);
-            rightMenu.SetButtonContorlState(1, UIButton.CONTROL_STATE.CS_NORMAL);
+            rightMenu.SetButtonContorlState(0, UIButton.CONTROL_STATE.DISABLED);
+            rightMenu.SetButtonContorlState(1, UIButton.CONTROL_STATE.NORMAL);
         }
         else
         {
-            rightMenu.SetButtonContorlState(0, UIButton.CONTROL_STATE.CS_NORMAL);
-            rightMenu.SetButtonContorlState(1, UIButton.CONTROL_STATE.CS_DISABLED);
+            rightMenu.SetButtonContorlState(0, UIButton.CONTROL_STATE.NORMAL);
+            rightMenu.SetButtonContorlState(1, UIButton.CONTROL_STATE.DISABLED);
         }
     }
 

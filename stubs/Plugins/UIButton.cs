@@ -9,11 +9,7 @@ public class UIButton : AutoSpriteControlBase
 		NORMAL,
 		OVER,
 		ACTIVE,
-		DISABLED,
-		CS_NORMAL = NORMAL,
-		CS_OVER = OVER,
-		CS_PUSHED = ACTIVE,
-		CS_DISABLED = DISABLED
+		DISABLED
 	}
 
 	public AudioSource soundOnOver;
