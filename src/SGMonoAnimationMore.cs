@@ -52,6 +52,11 @@ public class SGMonoAnimationMore : SGMonoAnimation
                 Animation[] anims = this.GetComponentsInChildren<Animation>();
                 foreach (Animation anim in anims)
                 {
+                    if (anim[m_strAniName] == null)
+                    {
+                        continue;
+                    }
+
                     anim[m_strAniName].wrapMode = WrapMode.ClampForever;
                     anim[m_strAniName].speed = m_fAniSpeed;
                     anim[m_strAniName].time = 0;

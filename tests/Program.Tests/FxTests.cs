@@ -367,5 +367,39 @@ namespace Program.Tests
             Assert.Equal(101, fired);
             SingletonMono<TimerManager>.GetInstance().RemoveTimer(timer);
         }
+
+        // A designer's fragment (the prefab form) placed into the level, as the host's `place` does.
+        static GameObject Place(string json, Vector3 at)
+        {
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "frag-" + System.Guid.NewGuid().ToString("N") + ".json");
+            System.IO.File.WriteAllText(file, json.Replace('\'', '"'));
+            try { return EngineHost.Place(file, at); }
+            finally { System.IO.File.Delete(file); }
+        }
+
+        // The counting door of gate row 12 opens its leaf and runs event 1 (the bars drop) though its
+        // frame, met first, holds no Open clip.
+        [Fact]
+        public void CountingDoorOpensItsLeafPastAChildWithoutTheClip()
+        {
+            Player p = Game.StartAtOrigin();
+            Game.Frames(100);   // past the 3 s window that counts from the start
+            GameObject bars = Place("{'name':'Gate','components':[{'type':'StageActiveGO','id':4901,'m_Targets':['@Bars']}],'children':[{'name':'Bars'}]}",
+                new Vector3(6, 0, 8)).transform.Find("Bars").gameObject;
+            GameObject door = Place("{'name':'Portcullis','components':[{'type':'BoxCollider','isTrigger':true,'size':[2,3,2]},{'type':'SGMonoTriggerCollosion_EXThis'}," +
+                "{'type':'StageGateSetting','m_lstArgs':['12']}],'children':[{'name':'Frame','components':[{'type':'Animation','playAutomatically':false}]}," +
+                "{'name':'Leaf','components':[{'type':'Animation','playAutomatically':false,'m_Animations':['Anim/Door/Open']}]}]}", new Vector3(0, 0, 6));
+            Animation leaf = door.transform.Find("Leaf").GetComponent<Animation>();
+            for (int entry = 0; entry < 2; entry++)
+            {
+                p.SetPos(new Vector3(0, 0.1f, 6));
+                Game.Frames(3);
+                p.SetPos(Vector3.zero);
+                Game.Frames(3);
+            }
+            Assert.True(leaf.IsPlaying("Open"));
+            Game.Frames(30);
+            Assert.False(bars.activeSelf);
+        }
     }
 }
