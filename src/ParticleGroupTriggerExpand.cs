@@ -1,7 +1,7 @@
 /*
  * Restarts every particle system in the list when any collider enters this object's trigger, and
- * clears and stops them all when any collider leaves. Play and Stop are public, so they can also
- * be called directly.
+ * clears and stops them all when any collider leaves while IsLeaveStop is set. Play and Stop are
+ * public, so they can also be called directly.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -28,7 +28,8 @@ public class ParticleGroupTriggerExpand : MonoBehaviour
 		
 	void  OnTriggerExit(Collider other)
 	{
-		Stop();
+		if (IsLeaveStop)
+			Stop();
 	}
 	
 	public void Play()
@@ -64,8 +65,7 @@ public class ParticleGroupTriggerExpand : MonoBehaviour
 		{
 			if (onePar !=null)
 			{
-				// Unlike ParticleTriggerExpand, this clears and stops on every exit, whatever
-				// IsLeaveStop holds.
+				// A direct call clears and stops whatever IsLeaveStop holds.
 				onePar.Simulate(onePar.time / 1000.0f);
 				onePar.Clear(true);
 				onePar.Stop(true);

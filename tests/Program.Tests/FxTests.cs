@@ -401,5 +401,25 @@ namespace Program.Tests
             Game.Frames(30);
             Assert.False(bars.activeSelf);
         }
+
+        // A particle group whose IsLeaveStop is off keeps playing when the player walks out; with it
+        // on, the walk out stops it.
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void ParticleGroupStopsWhenTheToucherLeavesOnlyIfAskedTo(bool leaveStop)
+        {
+            Player p = Game.StartAtOrigin();
+            GameObject zone = Place("{'name':'Fountain','components':[{'type':'BoxCollider','isTrigger':true,'size':[2,3,2]},{'type':'ParticleGroupTriggerExpand'," +
+                "'IsLeaveStop':" + (leaveStop ? "true" : "false") + ",'_ParticleGroup':['@Spray']}],'children':[{'name':'Spray','components':[{'type':'ParticleSystem','playOnAwake':false}]}]}",
+                new Vector3(0, 0, 6));
+            ParticleSystem spray = zone.GetComponentInChildren<ParticleSystem>();
+            p.SetPos(new Vector3(0, 0.1f, 6));
+            Game.Frames(3);
+            Assert.True(spray.isPlaying);
+            p.SetPos(Vector3.zero);
+            Game.Frames(3);
+            Assert.Equal(!leaveStop, spray.isPlaying);
+        }
     }
 }
