@@ -177,8 +177,8 @@ public class UICDEffect : MonoBehaviour
 
     void Update()
     {
-        // Pressing K starts a two-second cooldown.
-        if (Input.GetKeyDown(KeyCode.K))
+        // In debug mode, pressing K starts a two-second cooldown.
+        if (Config.DEBUG && Input.GetKeyDown(KeyCode.K))
         {
             StartCD(2);
         }

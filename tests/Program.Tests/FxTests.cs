@@ -421,5 +421,25 @@ namespace Program.Tests
             Game.Frames(3);
             Assert.Equal(!leaveStop, spray.isPlaying);
         }
+
+        // K opens the talent page in play; it leaves a running cooldown overlay alone.
+        [Fact]
+        public void KeyKLeavesARunningCooldownOverlayAlone()
+        {
+            Game.Start();
+            GameObject slot = new GameObject("SkillCD");
+            slot.AddComponent<MeshRenderer>();
+            SimpleSprite sprite = slot.AddComponent<SimpleSprite>();
+            sprite.SetSize(40f, 40f);
+            UICDEffect cd = slot.AddComponent<UICDEffect>();
+            cd.StartCD(10f);
+            Seconds(1f);
+            float height = sprite.height;
+            Assert.True(height < 40f);
+            Input.PressKey(KeyCode.K);
+            Game.Frames(1);
+            Assert.Equal(10f, cd.time);
+            Assert.True(sprite.height <= height);
+        }
     }
 }
