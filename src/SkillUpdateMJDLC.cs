@@ -128,9 +128,8 @@ public class SkillUpdateMJDLC : CSkillBase
 
         FightInfo fight = new FightInfo();
         fight._role = sourceRole;
-        // The harm info takes the negated m_fHateValue as its damage. m_fHurtValue is read from
-        // the table but is not used here.
-        fight._damage = m_fHateValue * (-1);
+        // The harm info takes the negated configured m_fHurtValue as its damage.
+        fight._damage = m_fHurtValue * (-1);
         fight.hurtBev = (int)RoleHurtBevType.NORMAL;
         fight._fightType = (FightInfo.FightType)m_sDamageType;
         m_harm.SetHarmInfo(fight);
