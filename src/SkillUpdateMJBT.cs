@@ -238,7 +238,7 @@ public class SkillUpdateMJBT : CSkillBase
 
 
                     // The m_bIsBreak flag makes the marking happen once per cast; with no target
-                    // role this throws.
+                    // role the marks go around the target point.
                     if ((curTime > m_fBreakTime) && !m_bIsBreak)
                     {
                         m_bIsBreak = true;
@@ -249,7 +249,8 @@ public class SkillUpdateMJBT : CSkillBase
                         {
                             // Each spot is random within radius 8 of a point 17 above the target;
                             // the ground mark goes 17 lower, straight under it.
-                            Vector3 pos = RoleBaseFun.GetRandomPosInRadius(new Vector3(m_cTargetRole.GetPos().x, m_cTargetRole.GetPos().y + 17.0f, m_cTargetRole.GetPos().z), 8);
+                            Vector3 target = m_cTargetRole != null ? m_cTargetRole.GetPos() : m_vecTargetPos;
+                            Vector3 pos = RoleBaseFun.GetRandomPosInRadius(new Vector3(target.x, target.y + 17.0f, target.z), 8);
                             m_lstSignEffectID.Add(SingletonMono<EffectManager>.GetInstance().AddEffectFixure(m_iFallSignEffect, new Vector3(pos.x, pos.y - 17.0f, pos.z), Quaternion.identity,false));
                             m_lstPos.Add(pos);
                         }
@@ -323,13 +324,13 @@ public class SkillUpdateMJBT : CSkillBase
 
 
     /// <summary>
-    /// Removes the meteor, puts the explosion at the contact point on the target's ground height,
-    /// and applies value slot 0 to the role hit.
+    /// Removes the meteor, puts the explosion at the contact point on the target's (or the target
+    /// point's) ground height, and applies value slot 0 to the role hit.
     /// </summary>
     private void EffCollisionEnter(int id, GameObject go, ContactPoint[] contactPoints)
     {
         SingletonMono<EffectManager>.GetInstance().Delete(id);
-        SingletonMono<EffectManager>.GetInstance().AddEffectFixure(m_iBoomEffect, new Vector3(contactPoints[0].point.x, m_cTargetRole.GetPos().y, contactPoints[0].point.z), Quaternion.identity);
+        SingletonMono<EffectManager>.GetInstance().AddEffectFixure(m_iBoomEffect, new Vector3(contactPoints[0].point.x, m_cTargetRole != null ? m_cTargetRole.GetPos().y : m_vecTargetPos.y, contactPoints[0].point.z), Quaternion.identity);
         Role role = RoleBaseFun.GetRoleScriptFromGo(go);
         CalculationValue(0, m_cSourceRole, role, contactPoints[0].point);
 
