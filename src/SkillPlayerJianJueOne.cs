@@ -58,6 +58,10 @@ public class SkillPlayerJianJueOne : SkillPlayer
     /// after the window closes; it is not serialized or copied, and Init rebuilds it.
     /// </summary>
     private List<bool> m_lstIsHit = new List<bool>();
+    /// <summary>
+    /// The window whose collider was started last; its hurt value is dealt in EffectCallBack.
+    /// </summary>
+    private int m_iNowHit;
 
     /// <summary>
     /// Id returned by EffectManager for this cast's strike effect; it is reset to 0 in Init and
@@ -314,6 +318,7 @@ public class SkillPlayerJianJueOne : SkillPlayer
                                     effect.ColliderProperty.SetCallBack(this.EffectCallBack);
                                     effect.ColliderProperty.Start();
                                     m_lstIsHit[i] = true;
+                                    m_iNowHit = i;
                                 }
                             }
                         }
@@ -376,9 +381,8 @@ public class SkillPlayerJianJueOne : SkillPlayer
                 ModFight hr = (ModFight)roleTarget.GetModule(MODULE_TYPE.MT_FIGHT);
                 FightInfo info = CreatFightInfo();
                 info._role = m_cSourceRole;
-                // Damage always uses the second hurt value, whichever window is open, with its
-                // sign flipped, so the lists need at least two entries.
-                info._damage = m_lstHurtValue[1] * -1;
+                // Damage uses the hurt value of the open window, with its sign flipped.
+                info._damage = m_lstHurtValue[m_iNowHit] * -1;
                 info._fightType = (FightInfo.FightType)m_sDamageType;
                 info.hurtBev = m_iHitAnimation;
                 info.attackPoint = attackPoint;
