@@ -201,9 +201,13 @@ public class SkillUpdateHLCall : CSkillBase
                                 ModAttribute otherAttr = temp.GetModule(MODULE_TYPE.MT_ATTRIBUTE) as ModAttribute;
                                 if (attr != null && otherAttr != null)
                                 {
-                                    // This only reassigns the local variable; no attribute data on
-                                    // the clone is changed by this line.
-                                    otherAttr = attr;
+                                    // The clone takes the caster's health, mana, attack, defence,
+                                    // critical and element values (at full health and mana); its own
+                                    // speeds and AI ranges stay.
+                                    for (ATTRIBUTE_TYPE type = ATTRIBUTE_TYPE.ATT_HP; type <= ATTRIBUTE_TYPE.ATT_EARTH_ELEMENT; type++)
+                                    {
+                                        otherAttr.SetAttributeNum(type, attr.GetAttributeValue(type), true);
+                                    }
                                 }
                             }
                         }
