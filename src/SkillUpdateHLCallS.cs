@@ -403,7 +403,16 @@ public class SkillUpdateHLCallS : CSkillBase
 
 						{
 
-							modAttribute2 = modAttribute;
+							// The monster takes the caster's health, mana, attack, defence, critical
+							// and element values (at full health and mana); its own speeds and AI
+							// ranges stay.
+							for (ATTRIBUTE_TYPE type = ATTRIBUTE_TYPE.ATT_HP; type <= ATTRIBUTE_TYPE.ATT_EARTH_ELEMENT; type++)
+
+							{
+
+								modAttribute2.SetAttributeNum(type, modAttribute.GetAttributeValue(type), true);
+
+							}
 
 						}
 
