@@ -249,21 +249,21 @@ public class SoulEffect : MonoBehaviour {
                         PlayerGUI.Instance.Show();
                 }
 				int hunLevel = (int)Player.Instance.m_cModAttribute.GetAttributeValue(ATTRIBUTE_TYPE.ATT_HunVal);
-				if(hunLevel >= 5000)
+				if(hunLevel >= 15000)
 				{
-					EZGUIManager.GetInstance().GetGUI<AdeptTalentPlane>().SetLeftSoul(1000600);
-				}
-				else if (hunLevel >= 8000)
-				{
-					EZGUIManager.GetInstance().GetGUI<AdeptTalentPlane>().SetLeftSoul(1000601);
+					EZGUIManager.GetInstance().GetGUI<AdeptTalentPlane>().SetLeftSoul(1000603);
 				}
 				else if (hunLevel >= 10000)
 				{
 					EZGUIManager.GetInstance().GetGUI<AdeptTalentPlane>().SetLeftSoul(1000602);
 				}
-				else if (hunLevel >= 15000)
+				else if (hunLevel >= 8000)
 				{
-					EZGUIManager.GetInstance().GetGUI<AdeptTalentPlane>().SetLeftSoul(1000603);
+					EZGUIManager.GetInstance().GetGUI<AdeptTalentPlane>().SetLeftSoul(1000601);
+				}
+				else if (hunLevel >= 5000)
+				{
+					EZGUIManager.GetInstance().GetGUI<AdeptTalentPlane>().SetLeftSoul(1000600);
 				}
 				else if (hunLevel >= 2000)
 				{

@@ -420,6 +420,21 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void SoulTotalsPastEachThresholdSetThatThresholdsTalentHelp()
+        {
+            Player player = StartWithPlayer();
+            int[] totals = { 2000, 5000, 8000, 10000, 15000 };
+            int[] helps = { 1000604, 1000600, 1000601, 1000602, 1000603 };
+            for (int i = 0; i < totals.Length; i++)
+            {
+                player.m_cModAttribute.SetAttributeNum(ATTRIBUTE_TYPE.ATT_HunVal, totals[i] - SoulEffect.DEFAULT_SOULE_VALUE, false);
+                SoulEffect.Create(SoulEffect.GET_VALUE_TYPE.SOULE, player.GetPos() + new Vector3(3f, 1f, 3f), 1);
+                Game.Frames(30 * 5);
+                Assert.Equal(helps[i], player.m_cAdeptSystem.LeftSoulHelpID);
+            }
+        }
+
+        [Fact]
         public void DropRulesGiveItemAndCountPairs()
         {
             StartWithPlayer();
