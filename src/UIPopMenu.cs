@@ -255,8 +255,8 @@ public class UIPopMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// _bIsLastDestroy takes bIsDestroy, so only a destroying close makes the next ShowMenu
-    /// rebuild; a non-destroying close keeps the entries and bindings.
+    /// A destroying close empties the list and makes the next ShowMenu rebuild; a non-destroying
+    /// close only hides the items, keeping the entries and bindings and any rebuild still due.
     /// </summary>
     public void CloseMenu(bool bIsDestroy)
     {
@@ -268,9 +268,9 @@ public class UIPopMenu : MonoBehaviour
         {
             _MenuInfos.Clear();
             _MenuMsgs.Clear();
+            _uiScrollist.ClearList(bIsDestroy);
         }
-        _uiScrollist.ClearList(bIsDestroy);
-        _bIsLastDestroy = bIsDestroy;
+        _bIsLastDestroy = _bIsLastDestroy || bIsDestroy;
     }
 
     public bool IsInvalid()

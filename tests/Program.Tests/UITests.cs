@@ -505,6 +505,30 @@ namespace Program.Tests
             Assert.Null(GameObject.Find("UICamera/UICam/PopBackGround"));
         }
 
+        // A pop-up menu closed without destroying, or closed before it was first shown, shows its
+        // entries when it is opened again.
+        [Fact]
+        public void PopMenuClosedWithoutDestroyingShowsItsEntriesAgain()
+        {
+            Game.Start();
+            GameObject row = new GameObject("Row");
+            row.AddComponent<UIListItem>().spriteText = row.AddComponent<SpriteText>();
+            foreach (bool showFirst in new[] { true, false })
+            {
+                UIPopMenu menu = new GameObject("Menu").AddComponent<UIPopMenu>();
+                Assert.True(menu.CreateMenu(row, null));
+                menu.AddMenuItem(0, "Wear", null);
+                menu.AddMenuItem(1, "Drop", null);
+                if (showFirst)
+                    Assert.True(menu.ShowMenu());
+                menu.CloseMenu(false);
+                Assert.True(menu.ShowMenu());
+                Assert.Equal(2, menu.UiScrollist.Count);
+                Assert.Equal("Drop", menu.UiScrollist.GetItem(1).Text);
+                Assert.True(menu.UiScrollist.GetItem(1).gameObject.activeInHierarchy);
+            }
+        }
+
         // A level's fight-camera area is found by its id once the level starts, and is gone after
         // the next level load.
         [Fact]
