@@ -629,8 +629,8 @@ public class FiveElementCharts : MonoBehaviour
             mapElementRatio[type] = 1.0f;
         }
 
-        // A ratio at or below zero leaves that vertex, the outline and the label as they were.
-        if (mapElementRatio[type] <= 0.0f)
+        // A ratio below zero leaves that vertex, the outline and the label as they were.
+        if (mapElementRatio[type] < 0.0f)
 		{
 			return;
 		}

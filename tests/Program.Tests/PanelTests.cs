@@ -87,6 +87,34 @@ namespace Program.Tests
             sheet.Hide();
             Assert.False(UIFind("PlayerAttribute(Clone)").activeSelf);
         }
+
+        // The five-element chart moves an element's inner corner and label with its share of the
+        // maximum, down to the centre and 0% when the value drops to zero.
+        [Fact]
+        public void FiveElementChartFollowsAValueDownToZero()
+        {
+            Game.Start(3);
+            GameObject root = new GameObject("Chart");
+            foreach (string name in new[] { "FiveCharts", "FiveChartsGo" })
+            {
+                GameObject part = new GameObject(name);
+                part.transform.parent = root.transform;
+                part.AddComponent<MeshFilter>().mesh = new Mesh();
+                part.AddComponent<MeshRenderer>();
+                part.AddComponent<LineRenderer>();
+            }
+            foreach (string name in new[] { "ChartsMetai", "ChartsWood", "ChartsWater", "ChartsFire", "ChartsEarth" })
+                new GameObject(name).AddComponent<SpriteText>().transform.parent = root.transform;
+            FiveElementCharts chart = root.AddComponent<FiveElementCharts>();
+            chart.BuildCharts(root.transform, "Chart");
+            chart.FillElements(true, 100f, 100f, 100f, 100f, 100f);
+            chart.FillElements(false, 50f, 50f, 50f, 50f, 50f);
+            SpriteText metal = root.transform.Find("ChartsMetai").GetComponent<SpriteText>();
+            Assert.Equal("金(50%)", metal.Text);
+            chart.SetElement(FiveElementType.FET_METAI, 0f);
+            Assert.Equal(0f, chart.GetFiveElementPosition(FiveElementType.FET_METAI, false).y);
+            Assert.Equal("金(0%)", metal.Text);
+        }
             // Radio lines queue under RadioCenter; the newest plays first, rises and fades,
         // and when it ends it is destroyed and the next one plays.
         [Fact]
