@@ -421,8 +421,9 @@ public class RoleHurtFly : RoleHurtBev
 		{
 			move.Update();
 
-			// While EnableSki is set, the role stays in AIR_DOWN after landing and keeps moving.
-			if( move.IsGrounded() && !EnableSki )
+			// While EnableSki is set, the role stays in AIR_DOWN after landing and keeps moving
+			// until the slide has stopped.
+			if( move.IsGrounded() && ( !EnableSki || !move.Enable ) )
 			{
 				play.AniINdex = TouchGroundAniIndex;
 				// Movement stops on touch-down so the landing clip plays in place.

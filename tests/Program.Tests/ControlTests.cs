@@ -543,6 +543,35 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void FlyReactionWithSlidingLandsSlidesAndStandsUp()
+        {
+            Player p = Game.StartOnGround();
+            Role wolf = SpawnMonster(new Vector3(0, 0.1f, 3f), 0);
+            Game.Frames(3);
+            // An attack effect row: thrown 2 high and 4 across, sliding on after it lands.
+            RoleAttackBevData data = new RoleAttackBevData();
+            int index = 0;
+            data.ReadData(new List<string> { "1", "1", "3", "0", "3", "TRUE", "FALSE", "2", "4", "0" }, ref index);
+            FightInfo hit = new FightInfo();
+            hit.attackPoint = p.GetPos();
+            RoleHurtBev fly = Singleton<RoleHurtBevFactory>.GetInstance().GetHurtBev(RoleHurtBevType.FLY);
+            fly.SetActor(wolf);
+            fly.Reset();
+            fly.GetData(data, hit);
+            bool standUp = false;
+            int frames = 0;
+            while (fly.Update() && frames < 30 * 6)
+            {
+                standUp |= wolf.roleGameObject.RoleAnimation.IsPlaying("StandUp");
+                Game.Frames(1);
+                frames++;
+            }
+            Assert.True(frames < 30 * 6, "the reaction never ended");
+            Assert.True(standUp);
+            Assert.True(wolf.GetPos().z > 4f, "z " + wolf.GetPos().z);
+        }
+
+        [Fact]
         public void SpaceJumpsThePlayerAheadAndItLandsToIdle()
         {
             Player p = Game.StartOnGround();
