@@ -201,6 +201,12 @@ public class SettingSaveLoad
 
     public static string SerializeToString(object obj)
     {
+        // An unset field has no text; SetPack then keeps the field's current value.
+        if (obj == null)
+        {
+            return null;
+        }
+
         StringBuilder strb = new StringBuilder();
         StringWriter f = new StringWriter(strb);
 

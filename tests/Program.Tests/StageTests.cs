@@ -131,6 +131,38 @@ namespace Program.Tests
             }
         }
 
+        // Settings with an unset text field.
+        public class DoorSettings
+        {
+            public string m_Name = "door";
+            public string m_Key;
+        }
+
+        [Fact]
+        public void SettingsWithAnUnsetFieldSaveAndLoadBack()
+        {
+            Game.Start();
+            string keep = SettingSaveLoad.dir;
+            SettingSaveLoad.dir = Path.Combine(Path.GetTempPath(), "stage-xmls-" + System.Guid.NewGuid().ToString("N"));
+            try
+            {
+                DoorSettings s = new DoorSettings();
+                s.m_Name = "gate";
+                SettingSaveLoad.Save(s, 3);
+                Assert.False(SettingSaveLoad.hasError);
+                s.m_Name = "x";
+                SettingSaveLoad.Load(s, 3);
+                Assert.False(SettingSaveLoad.hasError);
+                Assert.Equal("gate", s.m_Name);
+                Assert.Null(s.m_Key);
+            }
+            finally
+            {
+                Directory.Delete(SettingSaveLoad.dir, true);
+                SettingSaveLoad.dir = keep;
+            }
+        }
+
         [Fact]
         public void RoleTriggerFiresOnPlayerEnterAndExitButNotWhileSwitchedOff()
         {
