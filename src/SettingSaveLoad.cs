@@ -229,14 +229,14 @@ public class SettingSaveLoad
         }
     }
 
-    public static object DeserializeFromString(string str)
+    public static object DeserializeFromString(string str, Type type)
     {
         StringReader f = new StringReader(str);
         object obj = null;
         try
         {
-            // Reads the text as an XML-serialized string, whatever the field's declared type is.
-            XmlSerializer xz = new XmlSerializer(typeof(string));
+            // Reads the text as XML of the field's declared type, as SerializeToString wrote it.
+            XmlSerializer xz = new XmlSerializer(type);
             obj = xz.Deserialize(f);
         }
         catch (Exception exc)
@@ -325,7 +325,7 @@ public class SettingSaveLoad
                     switch (df.m_Type)
                     {
                         default:
-                            info.SetValue(obj, DeserializeFromString(df.m_Value));
+                            info.SetValue(obj, DeserializeFromString(df.m_Value, info.FieldType));
                             break;
                     }
                 }

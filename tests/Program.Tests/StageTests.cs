@@ -131,15 +131,17 @@ namespace Program.Tests
             }
         }
 
-        // Settings with an unset text field.
+        // Settings with an unset text field and number fields.
         public class DoorSettings
         {
             public string m_Name = "door";
             public string m_Key;
+            public int m_Count = 1;
+            public float m_Delay = 0.5f;
         }
 
         [Fact]
-        public void SettingsWithAnUnsetFieldSaveAndLoadBack()
+        public void SettingsWithNumbersAndAnUnsetFieldSaveAndLoadBack()
         {
             Game.Start();
             string keep = SettingSaveLoad.dir;
@@ -148,13 +150,19 @@ namespace Program.Tests
             {
                 DoorSettings s = new DoorSettings();
                 s.m_Name = "gate";
+                s.m_Count = 4;
+                s.m_Delay = 2.5f;
                 SettingSaveLoad.Save(s, 3);
                 Assert.False(SettingSaveLoad.hasError);
                 s.m_Name = "x";
+                s.m_Count = 9;
+                s.m_Delay = 9f;
                 SettingSaveLoad.Load(s, 3);
                 Assert.False(SettingSaveLoad.hasError);
                 Assert.Equal("gate", s.m_Name);
                 Assert.Null(s.m_Key);
+                Assert.Equal(4, s.m_Count);
+                Assert.Equal(2.5f, s.m_Delay);
             }
             finally
             {
