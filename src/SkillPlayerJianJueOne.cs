@@ -61,7 +61,7 @@ public class SkillPlayerJianJueOne : SkillPlayer
     /// <summary>
     /// The window whose collider was started last; its hurt value is dealt in EffectCallBack.
     /// </summary>
-    private int m_iNowHit;
+    private int m_iNowHitIndex;
 
     /// <summary>
     /// Id returned by EffectManager for this cast's strike effect; it is reset to 0 in Init and
@@ -318,7 +318,7 @@ public class SkillPlayerJianJueOne : SkillPlayer
                                     effect.ColliderProperty.SetCallBack(this.EffectCallBack);
                                     effect.ColliderProperty.Start();
                                     m_lstIsHit[i] = true;
-                                    m_iNowHit = i;
+                                    m_iNowHitIndex = i;
                                 }
                             }
                         }
@@ -382,7 +382,7 @@ public class SkillPlayerJianJueOne : SkillPlayer
                 FightInfo info = CreatFightInfo();
                 info._role = m_cSourceRole;
                 // Damage uses the hurt value of the open window, with its sign flipped.
-                info._damage = m_lstHurtValue[m_iNowHit] * -1;
+                info._damage = m_lstHurtValue[m_iNowHitIndex] * -1;
                 info._fightType = (FightInfo.FightType)m_sDamageType;
                 info.hurtBev = m_iHitAnimation;
                 info.attackPoint = attackPoint;

@@ -57,6 +57,8 @@ public class SkillUpdateHLJZA : CSkillBase
 
 	private List<bool> m_lstIsHit = new List<bool>();
 
+	private int m_iNowHitIndex;
+
 	private float m_fSCCreateTime;
 
 	public SkillUpdateHLJZA()
@@ -304,6 +306,7 @@ public class SkillUpdateHLJZA : CSkillBase
 							effectById.ColliderProperty.SetCallBack(EffectCallBack);
 							effectById.ColliderProperty.Start();
 							m_lstIsHit[i] = true;
+							m_iNowHitIndex = i;
 						}
 					}
 				}
@@ -361,9 +364,8 @@ public class SkillUpdateHLJZA : CSkillBase
 				ModFight modFight = (ModFight)roleScriptFromGo.GetModule(MODULE_TYPE.MT_FIGHT);
 				FightInfo fightInfo = new FightInfo();
 				fightInfo._role = m_cSourceRole;
-				// Every hit uses the damage of window index 1, so at least two windows must be
-				// configured. The value is negated to become damage.
-				fightInfo._damage = m_lstHurtValue[1] * -1f;
+				// Each hit uses the damage of the open window, negated to become damage.
+				fightInfo._damage = m_lstHurtValue[m_iNowHitIndex] * -1f;
 				fightInfo._fightType = (FightInfo.FightType)m_sDamageType;
 				fightInfo.hurtBev = SkillHitID;
 				fightInfo.attackPoint = m_vecTargetPos;

@@ -122,8 +122,8 @@ public class SkillUpdateMJDLCN : CSkillBase
 
         FightInfo fight = new FightInfo();
         fight._role = sourceRole;
-        // Damage comes from the negated m_fHateValue. m_fHurtValue is not used.
-        fight._damage = m_fHateValue * (-1);
+        // Damage comes from the negated configured m_fHurtValue.
+        fight._damage = m_fHurtValue * (-1);
         fight.hurtBev = (int)RoleHurtBevType.NORMAL;
         fight._fightType = (FightInfo.FightType)m_sDamageType;
         m_harm.SetHarmInfo(fight);
