@@ -368,15 +368,6 @@ namespace Program.Tests
             SingletonMono<TimerManager>.GetInstance().RemoveTimer(timer);
         }
 
-        // A designer's fragment (the prefab form) placed into the level, as the host's `place` does.
-        static GameObject Place(string json, Vector3 at)
-        {
-            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "frag-" + System.Guid.NewGuid().ToString("N") + ".json");
-            System.IO.File.WriteAllText(file, json.Replace('\'', '"'));
-            try { return EngineHost.Place(file, at); }
-            finally { System.IO.File.Delete(file); }
-        }
-
         // The counting door of gate row 12 opens its leaf and runs event 1 (the bars drop) though its
         // frame, met first, holds no Open clip.
         [Fact]
@@ -384,9 +375,9 @@ namespace Program.Tests
         {
             Player p = Game.StartAtOrigin();
             Game.Frames(100);   // past the 3 s window that counts from the start
-            GameObject bars = Place("{'name':'Gate','components':[{'type':'StageActiveGO','id':4901,'m_Targets':['@Bars']}],'children':[{'name':'Bars'}]}",
+            GameObject bars = StageTests.Place("{'name':'Gate','components':[{'type':'StageActiveGO','id':4901,'m_Targets':['@Bars']}],'children':[{'name':'Bars'}]}",
                 new Vector3(6, 0, 8)).transform.Find("Bars").gameObject;
-            GameObject door = Place("{'name':'Portcullis','components':[{'type':'BoxCollider','isTrigger':true,'size':[2,3,2]},{'type':'SGMonoTriggerCollosion_EXThis'}," +
+            GameObject door = StageTests.Place("{'name':'Portcullis','components':[{'type':'BoxCollider','isTrigger':true,'size':[2,3,2]},{'type':'SGMonoTriggerCollosion_EXThis'}," +
                 "{'type':'StageGateSetting','m_lstArgs':['12']}],'children':[{'name':'Frame','components':[{'type':'Animation','playAutomatically':false}]}," +
                 "{'name':'Leaf','components':[{'type':'Animation','playAutomatically':false,'m_Animations':['Anim/Door/Open']}]}]}", new Vector3(0, 0, 6));
             Animation leaf = door.transform.Find("Leaf").GetComponent<Animation>();
@@ -410,7 +401,7 @@ namespace Program.Tests
         public void ParticleGroupStopsWhenTheToucherLeavesOnlyIfAskedTo(bool leaveStop)
         {
             Player p = Game.StartAtOrigin();
-            GameObject zone = Place("{'name':'Fountain','components':[{'type':'BoxCollider','isTrigger':true,'size':[2,3,2]},{'type':'ParticleGroupTriggerExpand'," +
+            GameObject zone = StageTests.Place("{'name':'Fountain','components':[{'type':'BoxCollider','isTrigger':true,'size':[2,3,2]},{'type':'ParticleGroupTriggerExpand'," +
                 "'IsLeaveStop':" + (leaveStop ? "true" : "false") + ",'_ParticleGroup':['@Spray']}],'children':[{'name':'Spray','components':[{'type':'ParticleSystem','playOnAwake':false}]}]}",
                 new Vector3(0, 0, 6));
             ParticleSystem spray = zone.GetComponentInChildren<ParticleSystem>();

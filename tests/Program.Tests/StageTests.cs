@@ -17,7 +17,7 @@ namespace Program.Tests
         }
 
         // A designer's fragment (the prefab form) placed into the level, as the host's `place` does.
-        static GameObject Place(string json, Vector3 at)
+        internal static GameObject Place(string json, Vector3 at)
         {
             string file = Path.Combine(Path.GetTempPath(), "frag-" + System.Guid.NewGuid().ToString("N") + ".json");
             File.WriteAllText(file, json.Replace('\'', '"'));
